@@ -1,0 +1,71 @@
+using System.Diagnostics;
+using Microsoft.Xna.Framework;
+using Ixrivan.Engine.Managers;
+using Ixrivan.Engine.Services;
+using Ixrivan.Engine.Services.Localization;
+using Ixrivan.Engine.Services.Render2D;
+using Ixrivan.Engine.Animation;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services.Controller;
+using Ixrivan.Engine.Services.Input;
+using Ixrivan.Engine.Services.Schedule;
+using Ixrivan.Engine.Services.Trigger;
+using Ixrivan.Engine.Tools;
+
+namespace Ixrivan.Engine
+{
+    /// <summary>
+    /// Static registry of the engine's shared services and managers; every member is read through
+    /// this class instead of being passed around.
+    /// </summary>
+    public static class GE
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private static Game s_game;
+        /// <summary>
+        /// The backing field is hidden from the debugger, so inspect the game through this
+        /// property.
+        /// </summary>
+        public static Game Game { get { return s_game; } private set { s_game = value; } }
+
+        /// <summary>
+        /// Service properties have private setters and Initialize assigns only Game, so each of
+        /// these reads null until something inside this class sets it.
+        /// </summary>
+        public static RenderService2D RenderService { get; private set; }
+        public static UiSystem UiSystem { get; private set; }
+        public static ControllerService ControllerService { get; private set; }
+
+        public static TextureManager TextureManager { get; private set; }
+        public static ImageManager ImageManager { get; private set; }
+        public static AtlasManager AtlasManager { get; private set; }
+        public static FontManager FontManager { get; private set; }
+        public static BitmapFontManager BitmapFontManager { get; private set; }
+        public static UiXmlLoader UiXmlLoader { get; private set; }
+
+        public static AnimationStorage AnimationStorage { get; private set; }
+        public static AnimationManager AnimationManager { get; private set; }
+
+        public static InputService InputService { get; private set; }
+
+        public static TriggerService TriggerService { get; private set; }
+        public static SchedulerService SchedulerService { get; private set; }
+        public static LocalizationService LocalizationService { get; private set; }
+
+        public static DebugService DebugService { get; private set; }
+        public static BunchService BunchService { get; private set; }
+
+        /// <summary>
+        /// Stores the game instance; call this before anything reads GE.Game. A second call
+        /// replaces the earlier instance.
+        /// </summary>
+        public static void Initialize(Game game)
+        {
+            Game = game;
+        }
+
+        public static void Dispose()
+        {
+        }
+    }
+}

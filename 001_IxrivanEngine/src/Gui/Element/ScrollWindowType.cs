@@ -1,0 +1,16 @@
+using Ixrivan.Engine.Gui.Element.Sprite;
+using Ixrivan.Engine.Utilities;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Ixrivan.Engine.Gui.Element
+{
+    /// <summary>
+    /// Scrolling axis of a scroll window.
+    /// </summary>
+    public enum ScrollWindowType
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace Ixrivan.Engine.Services
+{
+    /// <summary>
+    /// Static registry of loggers keyed by type. It starts with just the file logger, disabled.
+    /// </summary>
+    public class LoggingService
+    {    
+        static LoggingService()
+        {
+            _loggers = new Dictionary<Type, ILogger>();
+            File = new LoggerFile();
+            _loggers.Add(typeof(LoggerFile), File);
+        }
+
+        public LoggingService()
+        {
+        }
+
+        public static List<ILogger> Loggers { get { return _loggers.Values.ToList(); } }
+
+        private static Dictionary<Type, ILogger> _loggers;
+
+        /// <summary>
+        /// Records the last requested state. It cannot be read back.
+        /// </summary>
+        private static bool _isEnabled;
+        public static bool IsEnabled
+        {
+            set
+            {
+                SetLoggersEnabled(value);
+            }
+        }
+
+        private static ILogger _loggerFile;
+        public static ILogger File { private set { _loggerFile = value; } get { return _loggerFile; } }
+
+        public static void StartLogging()
+        {
+            StopLogging();
+            LoggingService.SetLoggersEnabled(true);
+        }
+
+        public static void StopLogging()
+        {
+            LoggingService.SetLoggersEnabled(false);
+        }
+
+        /// <summary>
+        /// Applies the same state to every registered logger.
+        /// </summary>
+        public static void SetLoggersEnabled(bool enabled)
+        {
+            _isEnabled = enabled;
+            foreach(var log in _loggers.Values)
+            {
+                log.IsEnabled = enabled;
+            }
+        }
+
+        public static void Dispose()
+        {
+            StopLogging();
+        }
+
+        /// <summary>
+        /// Not registered. All methods do nothing.
+        /// </summary>
+        private class LoggerTrace<T> : ILogger
+        {
+            private string shortName;
+            private string fullName;
+
+            public LoggerTrace() : base() { }
+
+            public override void Log(string message)
+            {
+            }
+
+            public override void Log(object value)
+            {
+            }
+
+            public override void LogIf(bool condition, string message)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Logs to a writer that is never opened here, so writes are silently skipped while it is
+        /// null.
+        /// </summary>
+        private class LoggerFile : ILogger, IDisposable
+        {
+            const string FILENAME = "trace.log";
+            StreamWriter _fileWriter;
+
+            public LoggerFile() : base()
+            {
+            }
+
+            public override void Log(string message)
+            {
+                if (!IsEnabled)
+                    return;
+                _fileWriter?.WriteLine($"{Name}: {message}");
+            }
+
+            public override void Log(object value)
+            {
+                if (!IsEnabled)
+                    return;
+                // Throws on a null value when enabled.
+                _fileWriter?.WriteLine($"{Name}: {value.ToString()}");
+            }
+
+            public override void LogIf(bool condition, string message)
+            {
+                if (!IsEnabled)
+                    return;
+                if (!condition)
+                    return;
+                // Log checks IsEnabled again.
+                Log(message);
+            }
+
+            public void Dispose()
+            {
+                _fileWriter?.Flush();
+                _fileWriter?.Dispose();
+            }
+        }
+    }
+}

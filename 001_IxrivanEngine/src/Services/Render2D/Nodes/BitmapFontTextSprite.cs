@@ -1,0 +1,401 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using Ixrivan.Engine.Geometry;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Tools;
+using BmFontSerializer;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Ixrivan.Engine.Services.Render2D.Nodes
+{
+    /// <summary>
+    /// Text node drawn from a bitmap font atlas. It has a single-line mode aligned inside the
+    /// parent bounds, and a multiline mode that wraps at spaces inside its own bounds and can be
+    /// drag-scrolled.
+    /// </summary>
+    public class BitmapFontTextSprite : RenderNode2D
+    {
+        Color _color = Color.White;
+        float _alpha = 1.0f;
+
+        string _text = "";
+
+        string _fontName;
+        FontFile _fontFile;
+        Texture2D _fontTexture;
+        Dictionary<char, FontChar> _characterMap;
+        HorizontalAlignment _textAlignH = HorizontalAlignment.LEFT;
+        VerticalAlignment _textAlignV = VerticalAlignment.TOP;
+
+        int _lineSpacing;
+
+        bool _isMultiline;
+        bool _isVerticalScrollingEnabled;
+        bool _isScrolling;
+        int _scrollingPosY;
+
+        public BitmapFontTextSprite() { }
+
+        /// <summary>
+        /// Font is set before Text so that ValidateChars has a character map to check against.
+        /// </summary>
+        public BitmapFontTextSprite(string font, string text)
+        {
+            Font = font;
+            Text = text;
+            // Sizes the bounds to the font line height and the advance of the text.
+            UpdateBounding();
+        }
+
+        public string Font { set { _fontName = value; UpdateFont(); } }
+        /// <summary>
+        /// Setting the text does not resize the bounds. Only the constructor calls UpdateBounding.
+        /// </summary>
+        public string Text { set { _text = value; ValidateChars(_text); }}
+
+        /// <summary>
+        /// Only compiled into DEBUG builds. Calls are removed from release builds, so nothing here
+        /// may have side effects that the game relies on.
+        /// </summary>
+        [Conditional("DEBUG")]
+        private void ValidateChars(string text)
+        {
+            // Returns without checking when no font has been set yet, so text set before Font is
+            // never validated.
+            if (text == null || _characterMap == null) return;
+
+            foreach (var c in text)
+            {
+                if (!_characterMap.ContainsKey(c))
+                {
+                    Logger.LogIf(true, $"Not found char:'{c}' ({(int)c}) for font:{_fontName} file:{_fontFile.FileName}");
+                }
+            }
+        }
+
+        public int LineSpacing { set { _lineSpacing = value; } }
+        public bool IsMultiline { get { return _isMultiline; } }
+        public Vector2 TextRegion
+        {
+            set
+            {
+                UpdateBoundingBase(value.X, value.Y);
+            }
+        }
+
+        /// <summary>
+        /// The region becomes the node's width and height. In multiline mode UpdateBounding keeps
+        /// this size instead of measuring the text.
+        /// </summary>
+        public void SetMultiline(Vector2 region)
+        {
+            _isMultiline = true;
+            TextRegion = region;
+        }
+
+        /// <summary>
+        /// Will work only in multiline mode
+        /// </summary>
+        public void EnableVerticalScrolling()
+        {
+            _isVerticalScrollingEnabled = true;
+        }
+
+        public void SetTextAlignment(HorizontalAlignment hAlign, VerticalAlignment vAlign)
+        {
+            _textAlignH = hAlign;
+            _textAlignV = vAlign;
+        }
+
+        /// <summary>
+        /// Throws if the asset description is not found, because description is then dereferenced.
+        /// Characters are keyed by casting the font's char code to char.
+        /// </summary>
+        void UpdateFont()
+        {
+            var description = GameAssets.GetData<BitmapFontDescription>(_fontName);
+            _fontFile = description.FontFile;
+            _fontTexture = GameAssets.Get<Texture2D>(_fontFile.FileName);
+            // ToDictionary throws if the font lists the same char code twice.
+            _characterMap = _fontFile.CharDict.ToDictionary((x) => (char)x.Char, (y) => y);
+        }
+
+        public float Alpha
+        {
+            set { _alpha = value; }
+        }
+
+        public Color Color
+        {
+            set { _color = value; }
+        }
+
+        protected override void UpdateBounding()
+        {
+            // Falls back to a height of 1 when there is no font, so the bounds are never
+            // zero-height.
+            var height = _fontFile == null ? 1f : _fontFile.Common.LineHeight;
+            var width = 0f;
+            if (_characterMap != null && _text != null)
+            {
+                foreach (var c in _text)
+                {
+                    // Characters missing from the font add no width. Kerning is not counted here,
+                    // so the measured width can differ from the drawn width.
+                    if (_characterMap.TryGetValue(c, out var fc))
+                        width += fc.XAdvance * fc.ScaleX;
+                }
+            }
+            var w = _isMultiline ? Width : width;
+            var h = _isMultiline ? Height : height;
+            UpdateBoundingBase(w, h);
+        }
+
+        /// <summary>
+        /// This class does not support non-proportional scale. The scale can only be identical for X and Y dimmensions.
+        /// </summary>
+        public override void SetScale(float scaleX, float scaleY)
+        {
+            // Glyph scale comes from the font data, not from the node, so only a uniform node
+            // scale keeps the layout consistent.
+            Debug.Assert(System.Math.Abs(scaleX - scaleY) < 0.001f, "This class does not support non-proportional scale. The scale can only be identical for X and Y dimmensions.");
+            base.SetScale(scaleX, scaleY);
+        }
+
+        protected internal override void Render(RenderContext renderContext)
+        {
+            _Render(renderContext);
+        }
+
+        private void _Render(RenderContext renderContext)
+        {
+            if (_isMultiline)
+            {
+                RenderMultiline(renderContext);
+                return;
+            }
+
+            RenderSingleline(renderContext);
+        }
+
+        /// <summary>
+        /// Requires the font and text to be set. It measures the text first, then places it
+        /// relative to the parent's world bounds, or its own if it has no parent.
+        /// </summary>
+        private void RenderSingleline(RenderContext renderContext)
+        {
+            var size = Vector2.Zero;
+
+            int i = 0;
+            while (i < _text.Length)
+            {
+                var c = _text[i];
+                if (_characterMap.TryGetValue(c, out var fc))
+                {
+                    // The last character pairs with '\0', which matches no kerning pair. Kerning
+                    // is a linear search per character.
+                    var nc = i < _text.Length - 1 ? _text[i + 1] : default;
+                    var kerning = _fontFile.KerningDict.FirstOrDefault((x) => x.First == c && x.Second == nc);
+
+                    // The height is the last glyph's height, not the tallest.
+                    size.Y = fc.Height * fc.ScaleY;
+                    // The last glyph adds no kerning. For example, with "AV", A adds (XAdvance +
+                    // kern) * ScaleX and V adds XAdvance * ScaleX.
+                    if (i < _text.Length - 1) size.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX;
+                    else size.X += fc.XAdvance * fc.ScaleX;
+                }
+                else Logger.LogIf(true, c + " ;" + _fontName + " ;" + _fontFile.FileName);
+
+                i++;
+            }
+
+            // Alignment is worked out inside the parent's box, not the node's own box.
+            var bounds = Parent == null ? WorldBounds : Parent.WorldBounds;
+            var parentSize = new Vector2(bounds.Width, bounds.Height);
+
+            var pos = Vector2.Zero;
+            switch (_textAlignH)
+            {
+                case HorizontalAlignment.LEFT:
+                    // LEFT and TOP use the box edge. CENTER centres the measured size. RIGHT and
+                    // BOTTOM put the text's far edge on the box edge.
+                    pos.X = -parentSize.X / 2;
+                    break;
+                case HorizontalAlignment.CENTER:
+                    pos.X = -size.X / 2;
+                    break;
+                case HorizontalAlignment.RIGHT:
+                    pos.X = parentSize.X / 2 - size.X;
+                    break;
+            }
+            switch (_textAlignV)
+            {
+                case VerticalAlignment.TOP:
+                    pos.Y = -parentSize.Y / 2;
+                    break;
+                case VerticalAlignment.CENTER:
+                    pos.Y = -size.Y / 2;
+                    break;
+                case VerticalAlignment.BOTTOM:
+                    pos.Y = parentSize.Y / 2 - size.Y;
+                    break;
+            }
+
+            // Start point = box minimum + half the box + offset. For example, with a box of MinX 0
+            // and width 100, CENTER and text width 40 give 0 + 50 - 20 = 30.
+            var oP = new Vector2(bounds.MinX, bounds.MinY) + parentSize * 0.5f + pos;
+
+            i = 0;
+            while (i < _text.Length)
+            {
+                var c = _text[i];
+
+                if (_characterMap.TryGetValue(c, out var fc))
+                {
+                    var nc = i < _text.Length - 1 ? _text[i + 1] : default;
+                    var kerning = _fontFile.KerningDict.FirstOrDefault((x) => x.First == c && x.Second == nc);
+
+                    if (i != 0)
+                    {
+                        RenderChar(renderContext, fc, oP);
+                    }
+                    else
+                    {
+                        // The first glyph is moved back by its XOffset, which RenderChar adds
+                        // back, so the first glyph's ink starts exactly at the aligned edge.
+                        oP.X -= fc.XOffset * fc.ScaleX;
+                        RenderChar(renderContext, fc, oP);
+                    }
+                    // Here _lineSpacing works as extra spacing between letters. The measuring pass
+                    // above leaves it out.
+                    oP.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX + _lineSpacing;
+                }
+                else
+                {
+                    Logger.LogIf(true, c + " ;" + _fontName + " ;" + _fontFile.FileName);
+                }
+                i++;
+            }
+        }
+
+        /// <summary>
+        /// Draws rows from the top-left of the node's own world bounds and wraps only at spaces. A
+        /// single word wider than the region is never broken.
+        /// </summary>
+        private void RenderMultiline(RenderContext renderContext)
+        {
+            var bounds = WorldBounds;
+            float limitW = bounds.Width;
+            float limitH = bounds.Height;
+            float lineHeight = _fontFile.Common.LineHeight;
+            var rowStart = new Vector2(bounds.MinX, bounds.MinY);
+            var rowPosition = rowStart;
+            float rowSpaceX = 0;
+            var i = 0;
+
+            while (i < _text.Length)
+            {
+                var c = _text[i];
+
+                // A newline character is never drawn. It starts a new row, moving down by the line
+                // height plus _lineSpacing.
+                if (c == '\n')
+                {
+                    //newline
+                    rowPosition.X = rowStart.X;
+                    rowPosition.Y += lineHeight + _lineSpacing;
+                    rowSpaceX = 0;
+                    i++;
+                    continue;
+                }
+
+                if (c == ' ')
+                {
+                    // width of the space and of the word behind it
+                    var wordWidth = 0f;
+                    var wordEnd = i;
+                    // Adds up the width of the space plus the following run of characters above '
+                    // '. Kerning is not counted.
+                    do
+                    {
+                        if (_characterMap.TryGetValue(_text[wordEnd], out var wc))
+                            wordWidth += wc.XAdvance * wc.ScaleX;
+                        wordEnd++;
+                    }
+                    while (wordEnd < _text.Length && _text[wordEnd] > ' ');
+
+                    // Wraps only when the row already has content, so a long first word still goes
+                    // on the current row. The space that causes the wrap is skipped.
+                    if (rowSpaceX > 0 && rowSpaceX + wordWidth > limitW)
+                    {
+                        //WRAP
+                        rowPosition.X = rowStart.X;
+                        rowPosition.Y += lineHeight + _lineSpacing;
+                        rowSpaceX = 0;
+                        i++;
+                        continue;
+                    }
+                }
+
+                if (_characterMap.TryGetValue(c, out var fc))
+                {
+                    var nc = i < _text.Length - 1 ? _text[i + 1] : default;
+                    var kerning = _fontFile.KerningDict.FirstOrDefault((x) => x.First == c && x.Second == nc);
+
+                    RenderChar(renderContext, fc, rowPosition);
+
+                    var advance = (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX;
+                    rowPosition.X += advance;
+                    rowSpaceX += advance;
+                }
+                else Logger.LogIf(true, c + " ;" + _fontName + " ;" + _fontFile.FileName);
+
+                i++;
+            }
+
+            // The height runs from the top to the bottom of the last row, including that row.
+            var textHeight = rowPosition.Y + lineHeight - rowStart.Y;
+
+            // Scrolling is checked while drawing. A drag starts only when the text is taller than
+            // the region, and each frame the node's Y moves by the change in the cursor's screen
+            // Y.
+            if (_isVerticalScrollingEnabled)
+            {
+                if (Input.IsPressed(Input.VirtualActionType.CursorTrigger))
+                {
+                    if (textHeight > limitH)
+                    {
+                        _isScrolling = true;
+                        _scrollingPosY = Input.mouseScreenPos.Y;
+                    }
+                }
+                else if (Input.IsReleased(Input.VirtualActionType.CursorTrigger))
+                {
+                    _isScrolling = false;
+                }
+
+                if (_isScrolling)
+                {
+                    var posY = Input.mouseScreenPos.Y - _scrollingPosY;
+                    _scrollingPosY = Input.mouseScreenPos.Y;
+
+                    if (posY != 0)
+                        Y = LocalBounds.MinY + posY;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Cuts the glyph out of the atlas and draws it at pos plus the scaled glyph offset, tinted
+        /// by colour times alpha.
+        /// </summary>
+        void RenderChar(RenderContext renderContext, FontChar fc, Vector2 pos)
+        {
+            var source = new Rectangle(fc.X, fc.Y, fc.Width, fc.Height);
+            var offset = new Vector2(fc.XOffset * fc.ScaleX, fc.YOffset * fc.ScaleY);
+            renderContext.SpriteBatch.Draw(_fontTexture, pos + offset, source, _color * _alpha, 0f, Vector2.Zero, new Vector2(fc.ScaleX, fc.ScaleY), SpriteEffects.None, 0f);
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using Ixrivan.Engine.Geometry;
+using Ixrivan.Engine.Gui;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Ixrivan.Engine.Services.Render2D.Nodes
+{
+    /// <summary>
+    /// Draws one frame of an atlas, stretched to the node's world bounds.
+    /// </summary>
+    public class FrameSprite : RenderNode2D
+    {
+        protected SpriteEffects _spriteEffects = SpriteEffects.None;
+        protected Color _color = Color.White;
+        protected float _alpha = 1f;
+        protected AtlasImage _atlasImage;
+
+        public FrameSprite() { }
+
+        public FrameSprite(AtlasImage atlasImage)
+        {
+            Image = atlasImage;
+        }
+
+        /// <summary>
+        /// Any value set here is ignored.
+        /// </summary>
+        public BlendState BlendState { set { } }
+        public virtual AtlasImage Image
+        {
+            set
+            {
+                _atlasImage = value;
+                // Throws on null. The bounds take the frame's pixel size.
+                UpdateBoundingBase(_atlasImage.FrameRect.Width, _atlasImage.FrameRect.Height);
+            }
+        }
+
+        public Texture2D Texture
+        {
+            get { return _atlasImage.Atlas; }
+        }
+
+        /// <summary>
+        /// The flip setters overwrite each other, so only the last one set applies. Both flips
+        /// cannot be on together.
+        /// </summary>
+        public bool FlipHorizontally { set { _spriteEffects = value ? SpriteEffects.FlipHorizontally : SpriteEffects.None; } }
+        public bool FlipVertically { set { _spriteEffects = value ? SpriteEffects.FlipVertically : SpriteEffects.None; } }
+        public float Alpha { set { _alpha = value; } }
+        public Color Color { set { _color = value; } }
+
+        /// <summary>
+        /// Throws if no image has been set.
+        /// </summary>
+        protected override void UpdateBounding()
+        {
+            UpdateBoundingBase(_atlasImage.FrameRect.Width, _atlasImage.FrameRect.Height);
+        }
+
+        protected internal override void Render(RenderContext renderContext)
+        {
+            if (_atlasImage == null)
+                return;
+
+            // The frame is stretched to the world bounds. Rotation is applied around the top-left
+            // corner, because the origin is zero.
+            var scale = new Vector2(WorldBounds.Width / _atlasImage.FrameRect.Width, WorldBounds.Height / _atlasImage.FrameRect.Height);
+            renderContext.SpriteBatch.Draw(_atlasImage.Atlas, new Vector2(WorldBounds.MinX, WorldBounds.MinY), _atlasImage.FrameRect, _color * _alpha, WorldRotation, Vector2.Zero, scale, _spriteEffects, 0f);
+        }
+    }
+}

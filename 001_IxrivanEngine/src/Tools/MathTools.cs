@@ -1,0 +1,12 @@
+namespace Ixrivan.Engine.Tools
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class MathTools
+    {
+        public MathTools()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ParkingMania
+{
+	/// <summary>
+	/// Google Play region.
+	/// </summary>
+	public enum GPlayRegion
+	{
+		AJA,
+		ROW
+	}
+}

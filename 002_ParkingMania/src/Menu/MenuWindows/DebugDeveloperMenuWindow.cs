@@ -1,0 +1,29 @@
+using Microsoft.Xna.Framework;
+using Ixrivan.Engine.Gui;
+using Microsoft.Xna.Framework.Graphics;
+using ParkingMania.Platforms.IoC;
+using ParkingMania.Services.Social;
+using Ixrivan.Engine.Gui.Element;
+using System;
+
+namespace ParkingMania.Menu.MenuWindows
+{
+#region class DebugDeveloperMenu
+  /// <summary>
+  /// Debug menu that reacts to changes in the Facebook session; it must be disposed to stop
+  /// listening.
+  /// </summary>
+  public class DebugDeveloperMenuWindow : ClosableModalWindow, IDisposable
+  {
+    public void Dispose()
+    {
+    }
+
+    #region logic
+    private void _OnFacebookSessionStateChanged()
+    {
+    }
+    #endregion
+  }
+#endregion
+}

@@ -1,0 +1,56 @@
+using System;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Animation;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Services.Schedule;
+using Microsoft.Xna.Framework;
+
+namespace ParkingMania.Menu.MenuWindows
+{
+    //================================================================================
+    public class PM3DButton : Button, IDisposable
+    {
+        public PM3DButton()
+        {
+            // The button takes the white image's size so the whole flash area is clickable.
+            _white = new Image("white");
+            Width = _white.Width;
+            Height = _white.Height;
+            AddElement(_white);
+            // _fadeIn goes to 0 and _fadeOut back to 0.14; _fadeOut's callback starts the next
+            // _Blink, looping the pulse.
+            _fadeIn = new FadeTo(0.14f, 0);
+            _fadeOut = new FadeTo(0.31f, 0.14f, (e) => _Blink());
+
+            // Starts at alpha 0.14, matching _fadeOut's target, so the first blink does not jump.
+            InstantAction(() => _white.Tint = new Color(1f, 1f, 1f, 0.14f));
+        }
+
+        public Image _white;
+        public FadeTo _fadeIn;
+        public FadeTo _fadeOut;
+
+        #region IDisposable implementation
+
+        //========================================================================
+        public void Dispose()
+        {
+            // Marks the schedule entry as no longer needed so the blink loop stops after disposal.
+            if (_timer != null)
+                _timer.NotNeeded = true;
+        }
+        //========================================================================
+
+        #endregion
+
+        //========================================================================
+        void _Blink()
+        {
+        }
+        //========================================================================
+
+        ScheduleEntry _timer;
+    }
+    //================================================================================
+}

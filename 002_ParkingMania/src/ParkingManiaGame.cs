@@ -1,0 +1,160 @@
+using System;
+using System.Security.Permissions;
+
+using AdSupport;
+using ObjCRuntime;
+using Foundation;
+using CoreGraphics;
+using StoreKit;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Storage;
+
+using ICSharpCode.SharpZipLib.GZip;
+using ICSharpCode.SharpZipLib.Tar;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services;
+using ParkingMania.Services;
+using UIKit;
+using System.Threading.Tasks;
+using ParkingMania.Services.Store;
+using ParkingMania.Services.Facebook;
+using ParkingMania.Services.Leaderboards;
+using ParkingMania.Services.Friends;
+using ParkingMania_iOS;
+
+namespace ParkingMania
+{
+    public class ParkingManiaGame : Game
+    {
+        private readonly GraphicsDeviceManager _graphics;
+
+        public ParkingManiaGame()
+        {
+        }
+
+        public static ParkingManiaGame Instance { get; private set; }
+
+        //Don't ask me why but landscape means portrait AND portrait means landscape
+        private const bool IsLandscape = true;
+        public GameTime GameTime { get; private set; }
+
+        // constants for non-scaling layouts
+        private const int MaxNonScaleWidth = 1280;
+        private const int MaxNonScaleHeight = 800;
+        public const int MinNonScaleWidth = 960;
+        public const int MinNonScaleHeight = 640;
+
+        // constants used before 1024x768 LUI
+        private const int GameBaseWidth = 1024;
+        private const int GameBaseHeight = 768;
+        // iPad main screen 1024 x 768, physical width approx 7.75 inch, logical width = 7.75 * 163 = approx 1263.
+        // logical height = 7.75 * (1024/768) * 163 = approx 1684
+        private const int GameBaseDpi = 163;
+
+        protected override void Dispose(bool disposing)
+        {
+        }
+                
+        public void RecalcAndApplyPlatformPreferences()
+        {
+        }                
+                
+
+        /// <summary>
+        /// Allows the game to perform any initialization it needs to before starting to run.
+        /// This is where it can query for any required services and load any non-graphic
+        /// related content.  Calling base.Initialize will enumerate through any components
+        /// and initialize them as well.
+        /// </summary>
+        protected override void Initialize()
+        {
+        }
+
+        ILogger _logger;        
+
+        public void ReloadMenuController()
+        {
+
+        }
+
+        bool _isInUpdate;
+        bool _isExiting;
+
+        /// <summary>
+        /// Allows the game to run logic such as updating the world,
+        /// checking for collisions, gathering input, and playing audio.
+        /// </summary>
+        /// <param name="gameTime">Provides a snapshot of timing values.</param>
+        protected override void Update(GameTime gameTime)
+        {
+            GameTime = gameTime;
+        }
+
+        void _ShowExceptionMessage(Exception e, string message, bool willExit)
+        {
+            if (_isExiting)
+            {
+                return;
+            }
+
+            InvokeOnMainThread(() =>
+            {
+                var btnTitle = willExit ? "Exit" : GuiLib._StrByLocale.Text("Ok");
+                var alert = new UIAlertView("Error", message, null, btnTitle);
+
+                // OK button
+                alert.Clicked += (a, b) =>
+                {
+                    if (willExit)
+                    {
+                        _isExiting = true;
+                        // get UIApplication instance
+                        UIApplication app = UIKit.UIApplication.SharedApplication;
+                        // get the applications AppDelegate class
+                        AppDelegate del = (AppDelegate)app.Delegate;
+                        // get UIWindow instance and hide it
+                        del.Window.Hidden = true;
+                        // dispose the window
+                        del.Window.Dispose();
+
+                        // set to null, don't know if this is really important or not, but cleaning up pointers never hurts
+                        del.Window = null;
+                        // crash!
+                        throw e;
+
+                    }
+                };
+                alert.Show();
+            }); 
+        }
+
+        /// <summary>
+        /// This is called when the game should draw itself.
+        /// </summary>
+        /// <param name="gameTime">Provides a snapshot of timing values.</param>
+        protected override void Draw(GameTime gameTime)
+        {            
+        }        
+
+
+        protected override void OnExiting(object sender, EventArgs args)
+        {
+        }
+
+        void _OnTaskSchedulerUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)
+        {
+            e.SetObserved();
+
+            Exception ex = e.Exception;
+            while (ex is AggregateException)
+            {
+                ex = ex.InnerException;
+            }
+            _logger.Log("[IOS] Unobserved task exception: " + ex.ToString());
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ParkingMania.Services.Data
+{
+	/// <summary>
+	/// Steering input method.
+	/// </summary>
+	public enum ControlsType
+	{
+		DraggingWheel,
+		RotatingWheel,
+		Accelerometer
+	}
+}

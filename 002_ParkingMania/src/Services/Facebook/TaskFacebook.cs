@@ -1,0 +1,143 @@
+using System;
+using System.Net.Http;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Services;
+using System.Threading.Tasks;
+using ParkingMania.Network;
+
+namespace ParkingMania.Services.Facebook
+{
+    /// <summary>
+    /// Base for one social-network request. Each task owns its own HttpClient, and the completion
+    /// callback reports a TaskFacebookResult carrying Name.
+    /// </summary>
+    public abstract class TaskFacebook
+    {
+        protected TaskCompletedCallback _taskCmplCallback;
+        protected HttpClient _httpClient;
+        protected ILogger _logger;
+
+        public abstract Task StartAsync() ;
+        public TaskFacebook(string name, TaskCompletedCallback callback) {
+            _httpClient = new HttpClient() ;
+
+            Name = name;
+            _taskCmplCallback = callback;
+            _logger = ServiceLocator.Instance.Resolve<ILogger>() ;
+        }
+        public string Name { get;
+            private set ; }
+        public TaskFacebookResult CompletionResult {
+            get;
+            protected set ;
+        }
+
+        /// <summary>
+        /// This cancels every request tracked by RequestsManager, not just this task's.
+        /// </summary>
+        public void Cancel() {
+            RequestsManager.CancelAll() ;
+        }
+
+        protected delegate void HttpRequestCallback(bool isSuccess, byte[] data, int responseCode);
+        /// <summary>
+        /// Any response that carries data is reported as a success, whatever isSuccess says.
+        /// </summary>
+        protected void _OnRequestCompleted(bool isSuccess, byte[] data, int responseCode) {
+            RequestsManager.OnFacebookRequestCompleted(this);
+
+            if (data == null) {
+                _taskCmplCallback?.Invoke(new TaskFacebookResult(
+                    isSuccess,
+                    Name,
+                    null
+                ));
+            } else {
+                _taskCmplCallback?.Invoke(new TaskFacebookResult(
+                    true, Name, data
+                ));
+            }
+        }
+
+        /// <summary>
+        /// Never throws for HTTP or connection failures. It returns null and calls cb with
+        /// isSuccess false and responseCode 0 when no response arrived.
+        /// </summary>
+        protected async Task<byte[]> SendRequestWithoutReauthAsync(HttpMethod method, string requestUri,
+            HttpContent content = null, HttpRequestCallback cb = null) {
+
+            var message = new HttpRequestMessage(method, requestUri);
+            if (content != null)
+                message.Content = content;
+
+            var isSuccess = false;
+            byte[] result = null;
+            var responseCode = 0;
+            try {
+                var response = await _httpClient.SendAsync(message);
+                responseCode = (int)response.StatusCode;
+                if (response.IsSuccessStatusCode == false) {
+                    _logger.LogError("Facebook request error (no data or success status code was returned from Fuse server)");
+                }
+                else {
+                    result = await response.Content.ReadAsByteArrayAsync();
+                    isSuccess = true;
+                }
+            }
+            catch {
+                _logger.LogError("Facebook request error (connection failed)");
+            }
+
+            cb?.Invoke(isSuccess, result, responseCode);
+            return result ;
+        }
+    }
+
+    public partial class TaskRequestPermissions : TaskFacebook  {
+
+        enum TaskState {
+            Idle,
+            WaitingForStart,
+            WaitingForReauthCallback
+        };
+
+        TaskState _state;
+
+        string _readPermissions;
+        string _publishPermissions;
+
+        bool _doReloginOnError;
+        void _Relogin() {
+            _doReloginOnError = false;
+            _state = TaskState.WaitingForReauthCallback;
+        }
+        
+        /// <summary>
+        /// On the first failure with relogin enabled, this switches to waiting for reauth and
+        /// reports nothing. _Relogin clears the flag, so a second failure is reported.
+        /// </summary>
+        void _OnGetPermissionsRequestCompleted(bool isSuccess, byte[] data, int responseCode) {
+            if (isSuccess == false && _doReloginOnError) {
+                _Relogin();
+                return ;
+            }
+
+            RequestsManager.OnFacebookRequestCompleted(this);
+
+            if (data == null) {
+                _taskCmplCallback?.Invoke(new TaskFacebookResult(
+                    isSuccess,
+                    Name,
+                    null
+                ));
+            } else {
+                _taskCmplCallback?.Invoke(new TaskFacebookResult(
+                    true, Name, data
+                ));
+            }
+            return ;
+        }
+    }
+}

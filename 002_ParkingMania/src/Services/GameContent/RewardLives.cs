@@ -1,0 +1,39 @@
+using Ixrivan.Engine.Core;
+using ParkingMania.States.MapMenu;
+using ParkingMania.Utils;
+using System;
+
+namespace ParkingMania.Services.GameContent
+{
+    /// <summary>
+    /// Lives reward. Give adds Amount to TotalRewardGoldenHelmetFound and saves the stats.
+    /// </summary>
+    public class RewardLives : Reward
+    {
+        private RewardLives()
+        {
+
+        }
+
+        public RewardLives(int amount)
+        {
+            Amount = amount;
+            PictureName = "lives.png";
+            Type = RewardType.Lives;
+        }
+
+        protected override Reward _CreateClone()
+        {
+            return new RewardLives();
+        }
+
+        /// <summary>
+        /// Raises no achievement count, unlike the other rewards.
+        /// </summary>
+        public override void Give()
+        {
+            PMApplication.CarSpendingStats.TotalRewardGoldenHelmetFound += this.Amount;
+            PMApplication.CarSpendingStats.Save();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace ParkingMania.Services.GameContent
+{
+	/// <summary>
+	/// Kind of reward granted.
+	/// </summary>
+	public enum RewardType
+	{
+		Money,
+		Ticket,
+		MagGlass,
+		Booster,
+		Life,
+		Car
+	}
+}

@@ -1,0 +1,49 @@
+using Foundation;
+using UIKit;
+using Microsoft.Xna.Framework;
+
+namespace ParkingMania.Services
+{
+    class IOSCommands : NSObject, IPlatformCommands
+    {
+        public IOSCommands()
+        {
+        }
+
+        public void OpenUrl(string url)
+        {
+            UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
+        }
+        
+        public void ShowAlert(string msg, bool isNeedNegativeButton, string positiveButtonCaption,
+                              string negativeButtonCaption)
+        {
+            Game.Instance.InvokeOnMainThread(() =>
+            {
+                UIAlertView alert;
+
+                if (isNeedNegativeButton)
+                {
+                    alert = new UIAlertView("", msg, null, positiveButtonCaption, negativeButtonCaption);
+                }
+                else
+                    alert = new UIAlertView("", msg, null, null, positiveButtonCaption);
+
+                alert.Clicked += AlertButtonClicked;
+                alert.Show();
+            });
+        }
+
+        private void AlertButtonClicked(object sender, UIButtonEventArgs e)
+        {
+            var alert = sender as UIAlertView;
+            var positiveButtonCaption = alert.ButtonTitle(0);
+            var isNeedNegativeButton = alert.ButtonsCount > 1;
+
+            var b = (int)e.ButtonIndex;
+            var cancel = isNeedNegativeButton && b == 1;
+            var e1 = new ShowAlertEventArgs(cancel);
+            OnFinishShowAlert(e1);
+        }
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Collections.Generic;
+using GameKit;
+using UIKit;
+using System.IO;
+using Microsoft.Xna.Framework;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services;
+
+
+namespace ParkingMania.Services.Leaderboards
+{
+    /// <summary>
+    /// Temporary solution to textures not obtained with Player.LoadPhoto
+    /// </summary>
+    public class GcPicCache
+    {
+        static readonly GcPicCache _instance = new GcPicCache();
+
+        public const int PIC_SIZE = 64;
+        
+        public static GcPicCache Instance { get { return _instance; } }
+
+        Dictionary<string, AtlasImage> _pictures;
+        const int MAX_CACHE_SKIPS = 1;
+        // Temporary - problem with GKPlayer.LoadPhoto()
+        int _cacheSkipsCount;
+
+        class Request
+        {
+            GKPlayer _player;
+            bool _skipCache;            
+
+            TaskCompletionSource<AtlasImage> _tcs;
+
+            public Request(GKPlayer player, CancellationToken ct, bool skipCache)
+            {
+                _player = player;
+                _skipCache = skipCache;
+                _tcs = new TaskCompletionSource<AtlasImage>();
+                ct.Register(_OnCancel);
+            }
+
+            private void _OnCancel()
+            {
+                _tcs.TrySetCanceled();
+            }
+
+            public void SetResult(AtlasImage image)
+            {
+                _tcs.SetResult(image);
+            }
+
+            public Task<AtlasImage> Task { get { return _tcs.Task; } }
+            public GKPlayer Player { get { return _player; } private set { _player = value; } }
+            public bool SkipCache { get { return _skipCache; } private set { _skipCache = value; } }
+        }
+
+        List<Request> _requests;
+        Request _currentRequest;
+
+        ILogger _logger;
+
+        GcPicCache()
+        {           
+            _pictures = new Dictionary<string, AtlasImage>();
+            _requests = new List<Request>();
+            _logger = CommonServices.Instance.Logger;
+        }
+
+        async void _ProcessNextRequest()
+        {
+            if (_requests.Count == 0)
+            {
+                _currentRequest = null;
+                return;
+            }
+
+            _currentRequest = _requests[0];
+
+            var player = _currentRequest.Player;
+
+            var key = "gcId_" + player.PlayerID;
+            var pathPic = DirectoryUtil.AppLocalData + key + ".png";
+
+            if (File.Exists(pathPic))
+            {
+                Game.Instance.InvokeOnMainThread(() =>
+                {
+                    var texture = UIKit.UIImage.FromFile(pathPic).CGImage;
+
+                    AtlasImage img = null;
+                    if(texture != null)
+                    {
+                        img = new AtlasImage(ImagePool.OneTimeCache.GetWithXnaTextureAsync(_ =>  texture));
+                    }
+
+                    if (img == null)
+                    {
+                        _NotifyNoImage(player, false);
+                        return;
+                    }
+
+                    _pictures[key] = img;
+
+                    if (_currentRequest == null)
+                    {
+                        return;
+                    }
+
+                    // _currentRequest must be the same, otherwise it would have been cleared
+                    _currentRequest.SetResult(img);                        
+                    _cacheSkipsCount = 0;
+                });
+            }
+            else
+            {
+                UIImage uiImage;
+                try
+                {
+                    uiImage = await player.LoadPhotoAsync(GKPhotoSize.Small);
+                }
+                catch (Exception)
+                {
+                    uiImage = null;
+                }
+
+                Game.Instance.InvokeOnMainThread(() =>
+                {
+                    AtlasImage img;
+
+                    try
+                    {
+                        if (uiImage == null)
+                        {
+                            throw new Exception();
+                        }
+
+                        var texture = uiImage.CGImage;
+                        img = new AtlasImage(ImagePool.OneTimeCache.GetWithXnaTextureAsync(_ => texture));
+                        uiImage.AsPNG().Save(pathPic, true);
+                    }
+                    catch
+                    {
+                        _NotifyNoImage(player, false);
+                        return;
+                    }
+
+                    _pictures[key] = img;
+
+                    // _currentRequest must be the same, otherwise it would have been cleared
+                    _currentRequest.SetResult(img);                            
+                    _cacheSkipsCount = 0;
+                });
+            }
+        }
+
+        static Func<Request, bool> _fPredSR = r => r.SkipCache;
+        static Func<Request, bool> _fPredWR = r => !r.SkipCache;
+
+        void _NotifyNoImage(GKPlayer player, bool store)
+        {
+            var tcs = _currentRequest.Task;
+
+            if (_cacheSkipsCount >= MAX_CACHE_SKIPS)
+            {
+                if(store)
+                    _pictures.Remove("gcId_" + player.PlayerID);
+
+                _logger.LogWarning("Unregister cache skip - store:" + store);
+                _logger.Log("Friend's pic hasn't been found. Good time for a party! (Kidding). Replacing with matter.");
+                _currentRequest.SetResult(null);
+                return;
+            }
+
+            _RegisterCacheSkip();
+
+            if (_currentRequest.SkipCache)
+            {
+                _requests.RemoveAll(new Predicate<Request>(_fPredWR));
+                foreach (var r in _requests)
+                {
+                    r.SetResult(null);
+                }                    
+                _requests.Clear();
+                _requests.Add(_currentRequest);
+            }
+            else
+            {
+                _requests.RemoveAll(new Predicate<Request>(_fPredSR));
+                foreach (var r in _requests)
+                {
+                    r.SetResult(null);
+                }
+                _requests.Clear();
+                _requests.Add(_currentRequest);
+            }
+        }
+
+        void _RegisterCacheSkip()
+        {
+            _cacheSkipsCount++;
+        }
+
+        internal void UnregisterCacheSkip()
+        {
+            _cacheSkipsCount--;
+        }
+    }
+}

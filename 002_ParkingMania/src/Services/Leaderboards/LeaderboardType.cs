@@ -1,0 +1,14 @@
+namespace ParkingMania.Services.Leaderboards
+{
+	/// <summary>
+	/// Statistic a leaderboard ranks.
+	/// </summary>
+	public enum LeaderboardType
+	{
+		CoinsEarned,
+		StarsEarned,
+		LevelsPassed,
+		MedalsEarned,
+		CupsWin
+	}
+}

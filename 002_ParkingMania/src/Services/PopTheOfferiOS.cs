@@ -1,0 +1,33 @@
+using XmnOffersTerms;
+
+
+namespace ParkingMania.Services
+{
+    public class PopTheOfferIOS : IPopTheOffer
+    {
+        private XmnOffersWrapper _offersWrapper;
+
+        public PopTheOfferIOS() { }
+
+        public override void Init(string theme)
+        {
+            _offersWrapper = new XmnOffersWrapper();
+            _offersWrapper.InitWithTheme(theme);
+        }
+
+        public override void Show()
+        {
+            InvokeOnMainThread(() => _offersWrapper.ShowOffers());
+        }
+
+        public override void Hide()
+        {
+            InvokeOnMainThread(() => _offersWrapper.HideOffers());
+        }
+
+        public override void CloseSession()
+        {
+            _offersWrapper.CloseOffersSession();
+        }
+    }
+}

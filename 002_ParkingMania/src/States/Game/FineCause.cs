@@ -1,0 +1,12 @@
+namespace ParkingMania.States.Game
+{
+	/// <summary>
+	/// Reason a fine was given.
+	/// </summary>
+	public enum FineCause
+	{
+		RedLight,
+		CarDamage,
+		TrafficDamage
+	}
+}

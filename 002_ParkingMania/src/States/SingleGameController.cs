@@ -1,0 +1,8 @@
+using Ixrivan.Engine.Services.Controller;
+
+namespace ParkingMania.States
+{
+	public partial class SingleGameController : Controller
+	{
+	}
+}
