@@ -1,22 +1,19 @@
 using System;
 using System.Security.Permissions;
 
-using AdSupport;
-using ObjCRuntime;
 using Foundation;
-using CoreGraphics;
 using StoreKit;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services;
+using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Services;
 using UIKit;
 using System.Threading.Tasks;
@@ -24,6 +21,7 @@ using ParkingMania.Services.Store;
 using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Leaderboards;
 using ParkingMania.Services.Friends;
+using ParkingMania.Menu.MenuWindows;
 using ParkingMania_iOS;
 
 namespace ParkingMania
@@ -34,6 +32,13 @@ namespace ParkingMania
 
         public ParkingManiaGame()
         {
+            _graphics = new GraphicsDeviceManager(this);
+            _graphics.SupportedOrientations = IsLandscape ? DisplayOrientation.LandscapeLeft | DisplayOrientation.LandscapeRight : DisplayOrientation.Portrait;
+            _graphics.PreferredBackBufferWidth = GameBaseWidth;
+            _graphics.PreferredBackBufferHeight = GameBaseHeight;
+            Content.RootDirectory = "Content";
+            IsMouseVisible = true;
+            Instance = this;
         }
 
         public static ParkingManiaGame Instance { get; private set; }
@@ -57,6 +62,8 @@ namespace ParkingMania
 
         protected override void Dispose(bool disposing)
         {
+            TaskScheduler.UnobservedTaskException -= _OnTaskSchedulerUnobservedTaskException;
+            base.Dispose(disposing);
         }
                 
         public void RecalcAndApplyPlatformPreferences()
@@ -72,6 +79,9 @@ namespace ParkingMania
         /// </summary>
         protected override void Initialize()
         {
+            _logger = LoggerFactory.CreateLogger(typeof(ParkingManiaGame));
+            TaskScheduler.UnobservedTaskException += _OnTaskSchedulerUnobservedTaskException;
+            base.Initialize();
         }
 
         ILogger _logger;        
@@ -92,6 +102,7 @@ namespace ParkingMania
         protected override void Update(GameTime gameTime)
         {
             GameTime = gameTime;
+            base.Update(gameTime);
         }
 
         void _ShowExceptionMessage(Exception e, string message, bool willExit)
@@ -101,9 +112,9 @@ namespace ParkingMania
                 return;
             }
 
-            InvokeOnMainThread(() =>
+            this.InvokeOnMainThread(() =>
             {
-                var btnTitle = willExit ? "Exit" : GuiLib._StrByLocale.Text("Ok");
+                var btnTitle = willExit ? "Exit" : LocalizationService.GetText("Ok");
                 var alert = new UIAlertView("Error", message, null, btnTitle);
 
                 // OK button
@@ -137,12 +148,17 @@ namespace ParkingMania
         /// </summary>
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Draw(GameTime gameTime)
-        {            
+        {
+            GameTime = gameTime;
+            GraphicsDevice.Clear(MenuPresets.LoadingBkgColor);
+            base.Draw(gameTime);
         }        
 
 
-        protected override void OnExiting(object sender, EventArgs args)
+        protected override void OnExiting(object sender, ExitingEventArgs args)
         {
+            _isExiting = true;
+            base.OnExiting(sender, args);
         }
 
         void _OnTaskSchedulerUnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)

@@ -69,26 +69,45 @@ namespace Ixrivan.Engine.Services
         }
 
         /// <summary>
-        /// Not registered. All methods do nothing.
+        /// Logger of one class. It is not registered, so it stays enabled and writes to the
+        /// debug output and, while that is enabled, to the file logger.
         /// </summary>
         private class LoggerTrace<T> : ILogger
         {
             private string shortName;
             private string fullName;
 
-            public LoggerTrace() : base() { }
+            public LoggerTrace() : base()
+            {
+                shortName = typeof(T).Name;
+                fullName = typeof(T).FullName;
+                Name = shortName;
+                IsEnabled = true;
+            }
 
             public override void Log(string message)
             {
+                if (!IsEnabled)
+                    return;
+                System.Diagnostics.Debug.WriteLine(shortName + ": " + message);
+                File.Log(shortName + ": " + message);
             }
 
             public override void Log(object value)
             {
+                Log(value == null ? "null" : value.ToString());
             }
 
             public override void LogIf(bool condition, string message)
             {
+                if (condition)
+                    Log(message);
             }
+        }
+
+        internal static ILogger CreateTraceLogger(Type type)
+        {
+            return (ILogger)Activator.CreateInstance(typeof(LoggerTrace<>).MakeGenericType(type));
         }
 
         /// <summary>

@@ -16,6 +16,13 @@ namespace ParkingMania_iOS
 
         public NSDictionary LaunchOptions { get; private set; }
 
+        public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
+        {
+            LaunchOptions = launchOptions;
+            CreateAndRunGame();
+            return true;
+        }
+
         void CreateAndRunGame()
         {
             _game = new ParkingManiaGame();
