@@ -13,6 +13,7 @@ namespace Ixrivan.Engine.Services.Controller
 
         protected Controller(string name)
         {
+            _name = name;
         }
 
         /// <summary>
@@ -27,26 +28,51 @@ namespace Ixrivan.Engine.Services.Controller
         /// </summary>
         public event Action<Controller> Entered = delegate { };
 
-        public string Name { get { return null; } }
+        public string Name { get { return _name; } }
 
+        /// <summary>
+        /// Leaves the controller if it is entered, then unloads what it loaded.
+        /// </summary>
         internal void Unload()
         {
+            Leave();
+            if (!IsLoaded)
+                return;
+            IsLoaded = false;
+            OnUnload();
         }
 
         internal void Update(GameTime gameTime)
         {
+            if (IsEntered)
+                OnUpdate(gameTime);
         }
 
         internal void Render(GameTime gameTime)
         {
+            if (IsEntered)
+                OnRender(gameTime);
         }
 
+        /// <summary>
+        /// The first Enter marks the controller loaded; entering twice does nothing.
+        /// </summary>
         public void Enter()
         {
+            if (IsEntered)
+                return;
+            IsLoaded = true;
+            IsEntered = true;
+            OnEnter();
+            Entered(this);
         }
 
         public void Leave()
         {
+            if (!IsEntered)
+                return;
+            IsEntered = false;
+            OnLeave();
         }
 
         protected virtual void OnUnload()

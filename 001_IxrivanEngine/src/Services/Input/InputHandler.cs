@@ -7,6 +7,7 @@ namespace Ixrivan.Engine.Services.Input
     {
         protected InputHandler(string name)
         {
+            Name = name;
         }
 
         public string Name { private set; get; }

@@ -15,6 +15,12 @@ namespace Ixrivan.Engine.Services.Input
         /// </summary>
         public Keys Key { private set; get; }
 
+        protected KeyHandler(string name, Keys key)
+            : base(name)
+        {
+            Key = key;
+        }
+
         internal abstract bool Call(bool isPressed, int repeatCount);
     }
 }

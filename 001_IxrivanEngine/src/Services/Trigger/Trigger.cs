@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Ixrivan.Engine.Services.Trigger
 {
@@ -9,11 +10,13 @@ namespace Ixrivan.Engine.Services.Trigger
     public class Trigger
     {
         /// <summary>
-        /// oneShot is not stored. Type defaults to ONESHOT.
+        /// A one-shot trigger fires once, until it is reset; any other fires whenever its
+        /// conditions hold.
         /// </summary>
         public Trigger(string name, bool oneShot)
         {
             Name = name;
+            Type = oneShot ? TriggerType.OneTime : TriggerType.Continuous;
         }
 
         private readonly List<ITriggerAction> _actions = new List<ITriggerAction>();
@@ -23,10 +26,10 @@ namespace Ixrivan.Engine.Services.Trigger
         //in case of non-oneshot triggers should be typically zero or one (but not if rendering/simulation/other lags are present) - for one-shot triggers it cumulates down to zero (possibly over several frames)
         private int _activateCount = 0;
         private bool _active = true;
-        private TriggerType _type = TriggerType.ONESHOT;
+        private TriggerType _type = TriggerType.OneTime;
 
         public string Name { private set; get; }
-        public TriggerType Type { set { _type = value; } }
+        public TriggerType Type { set { _type = value; } get { return _type; } }
 
         public IEnumerable<ITriggerCondition> Conditions { get { return _conditions; } }
         public IEnumerable<ITriggerAction> Actions { get { return _actions; } }
@@ -47,6 +50,37 @@ namespace Ixrivan.Engine.Services.Trigger
         }
 
         #region Evaluation
+
+        /// <summary>
+        /// Checks the conditions, the least complex first; when all of them hold, one firing is
+        /// counted. A one-shot trigger is then disarmed until Reset.
+        /// </summary>
+        internal void Evaluate()
+        {
+            if (!_active)
+                return;
+            foreach (var condition in _conditions.OrderBy(c => c.Complexity))
+            {
+                if (!condition.IsTrue)
+                    return;
+            }
+            _activateCount++;
+            if (_type == TriggerType.OneTime)
+                _active = false;
+        }
+
+        /// <summary>
+        /// Runs the actions once for each firing counted since the last call.
+        /// </summary>
+        internal void Fire()
+        {
+            while (_activateCount > 0)
+            {
+                _activateCount--;
+                foreach (var action in _actions.ToArray())
+                    action.Do();
+            }
+        }
 
         /// <summary>
         /// Clears the fire count and re-arms the trigger.

@@ -3,7 +3,7 @@ using System;
 namespace Ixrivan.Engine.Services.Schedule.Entries
 {
     /// <summary>
-    /// Entry that runs its action once when it is terminated. The time arguments are not stored.
+    /// Entry that runs its action once when it is terminated, at the given global time.
     /// </summary>
     internal class GlobalTimeEntry : ScheduleEntry
     {
@@ -12,6 +12,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
         public GlobalTimeEntry(TimeSpan currentTime, TimeSpan globalTime, Action action)
         {
             _action = action;
+            DueTime = globalTime;
         }
 
         /// <summary>
@@ -21,7 +22,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
     }
 
     /// <summary>
-    /// Runs the action with one stored value when it is terminated. The time arguments are ignored.
+    /// Runs the action with one stored value when it is terminated, at the given global time.
     /// </summary>
     internal class GlobalTimeEntry<T> : ScheduleEntry
     {
@@ -31,6 +32,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
         public GlobalTimeEntry(TimeSpan currentTime, TimeSpan globalTime, Action<T> action, T data)
         {
             _action = action;
+            DueTime = globalTime;
             _data = data;
         }
 
@@ -38,8 +40,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
     }
 
     /// <summary>
-    /// Runs the action with two stored values when it is terminated. The time arguments are
-    /// ignored.
+    /// Runs the action with two stored values when it is terminated, at the given global
+    /// time.
     /// </summary>
     internal class GlobalTimeEntry<T1, T2> : ScheduleEntry
     {
@@ -50,6 +52,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
         public GlobalTimeEntry(TimeSpan currentTime, TimeSpan globalTime, Action<T1, T2> action, T1 data1, T2 data2)
         {
             _action = action;
+            DueTime = globalTime;
             _data1 = data1;
             _data2 = data2;
         }

@@ -16,6 +16,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
             _count = count;
             _action = action;
             _callCount = 0;
+            DueTime = currentTime + loopTime;
+            LoopTime = loopTime;
         }
 
         public override void Terminate()
@@ -23,11 +25,13 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
             // The action runs before counting, so an action that throws is not counted.
             _action?.Invoke();
 
-            // Nothing here stops the entry when the count is reached. The tally only grows.
+            // The entry is not needed any more once the count is reached.
             var notInfinite = _count != 0;
             if (notInfinite)
             {
                 _callCount++;
+                if (_callCount >= _count)
+                    NotNeeded = true;
             }
         }
     }
@@ -48,6 +52,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
             _action = action;
             _data = data;
             _callCount = 0;
+            DueTime = currentTime + loopTime;
+            LoopTime = loopTime;
         }
 
         public override void Terminate()
@@ -58,6 +64,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
             if (notInfinite)
             {
                 _callCount++;
+                if (_callCount >= _count)
+                    NotNeeded = true;
             }
         }
     }
@@ -80,6 +88,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
             _data1 = data1;
             _data2 = data2;
             _callCount = 0;
+            DueTime = currentTime + loopTime;
+            LoopTime = loopTime;
         }
 
         public override void Terminate()
@@ -90,6 +100,8 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
             if (notInfinite)
             {
                 _callCount++;
+                if (_callCount >= _count)
+                    NotNeeded = true;
             }
         }
     }

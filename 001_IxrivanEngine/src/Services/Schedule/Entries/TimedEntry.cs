@@ -3,7 +3,7 @@ using System;
 namespace Ixrivan.Engine.Services.Schedule.Entries
 {
     /// <summary>
-    /// One-shot delayed entry. The time arguments are not stored, and the action runs in Terminate.
+    /// One-shot delayed entry: due the given time after the current time; the action runs in Terminate.
     /// </summary>
     internal class TimedEntry : ScheduleEntry
     {
@@ -12,6 +12,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
         public TimedEntry(TimeSpan currentTime, TimeSpan time, Action action)
         {
             _action = action;
+            DueTime = currentTime + time;
         }
 
         public override void Terminate() => _action?.Invoke();
@@ -28,6 +29,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
         public TimedEntry(TimeSpan currentTime, TimeSpan time, Action<T1> action, T1 data1)
         {
             _action = action;
+            DueTime = currentTime + time;
             _data1 = data1;
         }
 
@@ -46,6 +48,7 @@ namespace Ixrivan.Engine.Services.Schedule.Entries
         public TimedEntry(TimeSpan currentTime, TimeSpan time, Action<T1, T2> action, T1 data1, T2 data2)
         {
             _action = action;
+            DueTime = currentTime + time;
             _data1 = data1;
             _data2 = data2;
         }
