@@ -1,4 +1,3 @@
-using UIKit;
 using System.Runtime.InteropServices;
 
 namespace Ixrivan.Engine

@@ -1,4 +1,3 @@
-using UIKit;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Ixrivan.Engine

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Ixrivan.Engine.Tools;
 
 namespace Ixrivan.Engine.Services
 {
@@ -66,6 +67,7 @@ namespace Ixrivan.Engine.Services
         public static void Dispose()
         {
             StopLogging();
+            ((IDisposable)File).Dispose();
         }
 
         /// <summary>
@@ -111,8 +113,8 @@ namespace Ixrivan.Engine.Services
         }
 
         /// <summary>
-        /// Logs to a writer that is never opened here, so writes are silently skipped while it is
-        /// null.
+        /// Logs to trace.log in the user's personal folder; the file is opened for appending at
+        /// the first message written while the logger is enabled.
         /// </summary>
         private class LoggerFile : ILogger, IDisposable
         {
@@ -127,6 +129,7 @@ namespace Ixrivan.Engine.Services
             {
                 if (!IsEnabled)
                     return;
+                _Open();
                 _fileWriter?.WriteLine($"{Name}: {message}");
             }
 
@@ -134,6 +137,7 @@ namespace Ixrivan.Engine.Services
             {
                 if (!IsEnabled)
                     return;
+                _Open();
                 // Throws on a null value when enabled.
                 _fileWriter?.WriteLine($"{Name}: {value.ToString()}");
             }
@@ -148,10 +152,17 @@ namespace Ixrivan.Engine.Services
                 Log(message);
             }
 
+            private void _Open()
+            {
+                if (_fileWriter == null)
+                    _fileWriter = new StreamWriter(Path.Combine(FileStorage.PersonalUserCatalogPath, FILENAME), true) { AutoFlush = true };
+            }
+
             public void Dispose()
             {
                 _fileWriter?.Flush();
                 _fileWriter?.Dispose();
+                _fileWriter = null;
             }
         }
     }
