@@ -9,7 +9,8 @@ namespace Ixrivan.Engine.Services.Input
     /// <summary>
     /// Polls the keyboard and the first gamepad on each Update and hands their changes to the
     /// registered handlers, the last registered first, until one of them reports it handled. A
-    /// held key repeats after REPEAT_DELAY, every REPEAT_INTERVAL.
+    /// held key repeats after REPEAT_DELAY, every REPEAT_INTERVAL. The gamepad's analog values go
+    /// to GamepadManager.Pad.
     /// </summary>
     public class InputService : GameComponent
     {
@@ -145,6 +146,7 @@ namespace Ixrivan.Engine.Services.Input
                     _CallGamepadButtonHandlers(button.Value, isPressed);
             }
             _gamePadState = state;
+            GamepadManager.Pad.Update(state);
         }
 
         private void _CallGamepadButtonHandlers(GamepadButton button, bool isPressed)
