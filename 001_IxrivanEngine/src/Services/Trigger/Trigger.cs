@@ -29,7 +29,7 @@ namespace Ixrivan.Engine.Services.Trigger
         private TriggerType _type = TriggerType.OneTime;
 
         public string Name { private set; get; }
-        public TriggerType Type { set { _type = value; } get { return _type; } }
+        public TriggerType Type { set { _type = value; } }
 
         public IEnumerable<ITriggerCondition> Conditions { get { return _conditions; } }
         public IEnumerable<ITriggerAction> Actions { get { return _actions; } }
