@@ -81,6 +81,7 @@ namespace ParkingMania
         {
             _logger = LoggerFactory.CreateLogger(typeof(ParkingManiaGame));
             TaskScheduler.UnobservedTaskException += _OnTaskSchedulerUnobservedTaskException;
+            ParkingMania.States.MapMenu.PMApplication.Init();
             base.Initialize();
         }
 
@@ -158,6 +159,7 @@ namespace ParkingMania
         protected override void OnExiting(object sender, ExitingEventArgs args)
         {
             _isExiting = true;
+            ParkingMania.States.MapMenu.PMApplication.Save("exit");
             base.OnExiting(sender, args);
         }
 

@@ -13,19 +13,23 @@ namespace ParkingMania.Services.Crypt
             _mode = mode;
             _xorKey = BitConverter.GetBytes(xorKey);
             // Length is captured once at construction and reads 0 in write mode.
-            _baseStreamLength = _mode == CryptMode.Read ? _baseStream.Length : 0;
+            _baseStreamLength = _mode == CryptMode.Decrypt ? _baseStream.Length : 0;
         }
 
-        public override bool CanRead { get { return _mode == CryptMode.Read; } }
+        public override bool CanRead { get { return _mode == CryptMode.Decrypt; } }
         
-        public override bool CanSeek { get { return _mode == CryptMode.Read; } }
+        public override bool CanSeek { get { return _mode == CryptMode.Decrypt; } }
 
-        public override bool CanWrite { get { return _mode == CryptMode.Write; } }
+        public override bool CanWrite { get { return _mode == CryptMode.Crypt; } }
 
         public override long Length { get { return _baseStreamLength; } }
 
         public override long Position
         { 
+            get
+            {
+                return _baseStream.Position;
+            }
             set
             {
                 _baseStream.Position = value;
@@ -41,15 +45,29 @@ namespace ParkingMania.Services.Crypt
         }
 
         /// <summary>
-        /// Encrypts the caller's buffer in place. The key index comes from the buffer offset, not
-        /// the stream position, so chunked writes only match a single full write when offsets line
-        /// up.
+        /// Encrypts the caller's buffer in place. The key index comes from the stream position, so
+        /// a file reads back the same whatever chunks it was written and read in.
         /// </summary>
         public override void Write(byte[] buffer, int offset, int count)
         {
+            long position = _baseStream.Position;
             for (int i = 0; i < count; i++)
-                buffer[offset + i] ^= _xorKey[(offset + i) % _xorKey.Length];
+                buffer[offset + i] ^= _xorKey[(position + i) % _xorKey.Length];
             _baseStream.Write(buffer, offset, count);
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            long position = _baseStream.Position;
+            int read = _baseStream.Read(buffer, offset, count);
+            for (int i = 0; i < read; i++)
+                buffer[offset + i] ^= _xorKey[(position + i) % _xorKey.Length];
+            return read;
+        }
+
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            return _baseStream.Seek(offset, origin);
         }
 
         private Stream _baseStream;

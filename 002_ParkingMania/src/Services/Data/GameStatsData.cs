@@ -1,6 +1,5 @@
 using ParkingMania.Services.SaveGame;
 using ParkingMania.Model;
-using Ixrivan.Framework.Utils;
 
 namespace ParkingMania.Services.Data
 {

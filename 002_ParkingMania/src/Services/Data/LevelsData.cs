@@ -26,6 +26,14 @@ namespace ParkingMania.Services.Data
 			IsMedal = isMedal;
 		}
 
+		/// <summary>
+		/// Progress read from a save of the older format.
+		/// </summary>
+		public LevelData(int id, int stars, bool isMedal, bool isCompleted) : this(id, stars, isMedal)
+		{
+			IsCompleted = isCompleted;
+		}
+
 		public int Stars { get { return _stars; } }
 
 		public bool IsCompleted { get; private set; }
@@ -41,15 +49,25 @@ namespace ParkingMania.Services.Data
 
 		public void OnSave(ISaver saverLocal, ISaver saverServer)
 		{
+			saverLocal.EnterSubtree("Level" + _id);
+			saverLocal.Save("Stars", _stars);
+			saverLocal.Save("IsCompleted", IsCompleted);
+			saverLocal.Save("IsMedal", IsMedal);
+			saverLocal.LeaveSubtree();
 		}
 
 		public void OnLoad(ILoader loader)
 		{
+			loader.EnterSubtree("Level" + _id);
+			_stars = loader.Load("Stars", _stars);
+			IsCompleted = loader.Load("IsCompleted", IsCompleted);
+			IsMedal = loader.Load("IsMedal", IsMedal);
+			loader.LeaveSubtree();
 		}
 
 		private static readonly int[] NIGHT_LEVELS =
 		{
-
+			8, 16, 24, 32, 40
 		};
 	}
 
@@ -66,46 +84,71 @@ namespace ParkingMania.Services.Data
 		}
 
 
+		/// <summary>
+		/// Levels up to the saved highest id are kept even when no level list has added them.
+		/// </summary>
 		public void OnLoad(ILoader loader)
 		{
+			int maxLevelId = loader.Load("MaxLevelId", MaxLevelId);
+			for (int id = 1; id <= maxLevelId; id++)
+			{
+				if (!_levels.ContainsKey(id))
+					_levels[id] = new LevelData(id);
+			}
+			foreach (var level in _levels.Values)
+				level.OnLoad(loader);
+			_medalsChanged?.Invoke();
 		}
 
 		public void OnSave(ISaver saverLocal, ISaver saverServer)
 		{
+			saverLocal.Save("MaxLevelId", MaxLevelId);
+			foreach (var level in _levels.Values)
+				level.OnSave(saverLocal, saverServer);
 		}
 
 		public void AddMultipleLevels(List<LevelData> levelDatas)
 		{
+			levelDatas.ForEach(AddLevel);
+			_medalsChanged?.Invoke();
 		}
 		
 		public void AddOneLevel(LevelData levelData)
 		{
-
+			AddLevel(levelData);
+			_medalsChanged?.Invoke();
 		}
 
+		/// <summary>
+		/// Replaces the level of the same id.
+		/// </summary>
 		private void AddLevel(LevelData newLevelData)
 		{
+			_levels[newLevelData.ID] = newLevelData;
 		}
 		
         public int CompletedLevelsNumber
 		{ 
 			get 
 			{ 
-				return 0;
+				return _levels.Values.Count(l => l.IsCompleted);
 			}
 		} 
 
+		/// <summary>
+		/// 0 while no level is completed.
+		/// </summary>
 		public int HighestCompletedLevelNumber 
 		{
 			get
 			{
-				return 0;
+				return _levels.Values.Where(l => l.IsCompleted).Select(l => l.ID).DefaultIfEmpty(0).Max();
 			}
 		}
 
 		private int MaxLevelId
 		{
-			get { return 0; }
+			get { return _levels.Keys.DefaultIfEmpty(0).Max(); }
 		}
 
 		private readonly Dictionary <int, LevelData> _levels = new Dictionary<int, LevelData>();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixrivan.Framework.Audio;
 
 namespace ParkingMania.Services.Data
 {

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
-using Ixrivan.Framework.Timer;
 using Fuse;
 using ParkingMania.Services.SaveGame;
 using ParkingMania.Model;
 using ParkingMania.Services.GameContent;
 using Foundation;
 using ParkingMania.Services.Store;
-using ParkingMania.Model.MyStuff;
-using Ixrivan.Engine.Services.Persistency;
 
 namespace ParkingMania.Services.Data
 {
@@ -48,7 +45,7 @@ namespace ParkingMania.Services.Data
         /// <summary>
         /// The offer is on only when the first coin pack is one of the two big-pack variants.
         /// </summary>
-        public bool IsSpecialOfferEnabled { get { return CoinPack1 == ProductId.BigPack4A || CoinPack1 == ProductId.BigPack4B; } }
+        public bool IsSpecialOfferEnabled { get { return CoinPack1 == ProductId.CoinPack4 || CoinPack1 == ProductId.CoinPack4Alt; } }
 
         /// <summary>
         /// Two bought lives is the maximum. The third-life cost is never used by NextLifeCost.
@@ -57,6 +54,7 @@ namespace ParkingMania.Services.Data
 
         public void Init()
         {
+            _LoadFuseConfig();
         }
 
         public int NextLifeCost
@@ -71,10 +69,44 @@ namespace ParkingMania.Services.Data
         
         public void OnSave(ISaver saverLocal, ISaver saverServer)
         {
+            saverLocal.Save("RemoveAdsBought", RemoveAdsBought);
+            saverLocal.Save("GoldenCarBought", GoldenCarBought);
+            saverLocal.Save("DoubleCoinsBought", DoubleCoinsBought);
+            saverLocal.Save("MagnifyingGlassBought", MagnifyingGlassBought);
+            saverLocal.Save("CoinsMultiplier", CoinsMultiplier);
+            saverLocal.Save("LivesBought", _livesBought);
         }
 
         public void OnLoad(ILoader loader)
         {
+            RemoveAdsBought = loader.Load("RemoveAdsBought", false);
+            GoldenCarBought = loader.Load("GoldenCarBought", false);
+            DoubleCoinsBought = loader.Load("DoubleCoinsBought", false);
+            MagnifyingGlassBought = loader.Load("MagnifyingGlassBought", false);
+            CoinsMultiplier = loader.Load("CoinsMultiplier", CoinsMultiplier);
+            _livesBought = loader.Load("LivesBought", 0);
+        }
+
+        /// <summary>
+        /// The remote config sets the cost of each bought life and which coin pack, 1 to 4, each
+        /// of the four bank slots shows, in its A or its Alt price variant.
+        /// </summary>
+        private void _LoadFuseConfig()
+        {
+            _life1Cost = GameConfigParam.GetInt("LIFE_1_COST").internalVal;
+            _life2Cost = GameConfigParam.GetInt("LIFE_2_COST").internalVal;
+            _life3Cost = GameConfigParam.GetInt("LIFE_3_COST").internalVal;
+            bool isAlt = GameConfigParam.GetInt("COINPACKS_ALT").internalVal != 0;
+            CoinPack1 = _GetCoinPack(GameConfigParam.GetInt("COINPACK_SLOT_1").internalVal, isAlt);
+            CoinPack2 = _GetCoinPack(GameConfigParam.GetInt("COINPACK_SLOT_2").internalVal, isAlt);
+            CoinPack3 = _GetCoinPack(GameConfigParam.GetInt("COINPACK_SLOT_3").internalVal, isAlt);
+            CoinPack4 = _GetCoinPack(GameConfigParam.GetInt("COINPACK_SLOT_4").internalVal, isAlt);
+            _coinpackInAppsIds = new List<ProductId> { CoinPack1, CoinPack2, CoinPack3, CoinPack4 };
+        }
+
+        private static ProductId _GetCoinPack(int packNum, bool isAlt)
+        {
+            return (isAlt ? ProductId.CoinPack1Alt : ProductId.CoinPack1) + (packNum - 1);
         }
 
         private void _OnGameConfigChanged(IDictionary<GameConfigParam, string> config)

@@ -18,6 +18,20 @@ namespace ParkingMania.Services.SaveGame
 
         public int LoaderVersion { get { return _loader.LoaderVersion; } }
 
+        public bool LoadItem(string itemName, out int value, int defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out float value, float defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out bool value, bool defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out long value, long defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out ulong value, ulong defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out string value, string defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out JObject value, JObject defaultValue) { return _LoadItem(_loader.LoadItem, _backupLoader.LoadItem, itemName, out value, defaultValue); }
+
+        public bool LoadFromStorage()
+        {
+            bool isLoaded = _loader.LoadFromStorage();
+            return _backupLoader.LoadFromStorage() && isLoaded;
+        }
+
         public void OnLoadCompleted()
         {
             _loader.OnLoadCompleted();
@@ -36,6 +50,18 @@ namespace ParkingMania.Services.SaveGame
         {
             _loader.LeaveSubtree();
             _backupLoader.LeaveSubtree();
+        }
+
+        private delegate bool LoadItemMethod<T>(string itemName, out T value, T defaultValue);
+
+        /// <summary>
+        /// An item the primary loader lacks comes from the backup.
+        /// </summary>
+        private static bool _LoadItem<T>(LoadItemMethod<T> load, LoadItemMethod<T> loadBackup, string itemName, out T value, T defaultValue)
+        {
+            bool isLoaded = load(itemName, out value, defaultValue) || loadBackup(itemName, out value, defaultValue);
+            _AssertIfItemNotLoaded(isLoaded, itemName, typeof(T));
+            return isLoaded;
         }
 
         private static void _AssertIfItemNotLoaded(bool isLoaded, string itemName, Type type) {

@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json.Linq;
 
 namespace ParkingMania.Services.SaveGame
@@ -10,6 +11,8 @@ namespace ParkingMania.Services.SaveGame
 	{
 		int SaverVersion { get; }
 		void SaveItem(string itemName, int value);
+		void SaveItem(string itemName, DateTime value);
+		void SaveItem(string itemName, TimeSpan value);
 		void SaveItem(string itemName, float value);
 		void SaveItem(string itemName, bool value);
 		void SaveItem(string itemName, long value);

@@ -1,6 +1,5 @@
 using System;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Storage;
 using Newtonsoft.Json.Linq;
 
 namespace ParkingMania.Services.SaveGame

@@ -19,6 +19,19 @@ namespace ParkingMania.Services.SaveGame
 
         public int LoaderVersion { get { return SaveGameJsonLoader250.VERSION; } }
 
+        public bool LoadItem(string itemName, out int value, int defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out float value, float defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out bool value, bool defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out long value, long defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out ulong value, ulong defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out string value, string defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+        public bool LoadItem(string itemName, out JObject value, JObject defaultValue) { Defaults[itemName] = defaultValue; return _baseLoader.LoadItem(itemName, out value, defaultValue); }
+
+        public bool LoadFromStorage()
+        {
+            return _baseLoader.LoadFromStorage();
+        }
+
         public void OnLoadCompleted()
         { }
 
@@ -41,7 +54,7 @@ namespace ParkingMania.Services.SaveGame
         public void LeaveSubtree()
         {
             // Relies on each node having been attached to a parent in EnterSubtree.
-            Defaults = (JObject)Defaults.Parent;
+            Defaults = (JObject)Defaults.Parent.Parent;
             _baseLoader.LeaveSubtree();
         }
 

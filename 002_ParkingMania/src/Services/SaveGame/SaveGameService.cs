@@ -1,5 +1,5 @@
 using System;
-using Ixrivan.Engine.Storage;
+using System.IO;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using Ixrivan.Engine.Services;
@@ -17,6 +17,33 @@ namespace ParkingMania.Services.SaveGame
         public static SaveGameService Instance { get { return _instance; } }
 
         /// <summary>
+        /// The folder of the save file: unless set before Init, the user's personal folder (the
+        /// app's Documents on iOS), made if it is missing.
+        /// </summary>
+        public string Folder { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
+
+        private string FileName { get { return Path.Combine(Folder, SaveGameJsonSaver.FILENAME); } }
+
+        /// <summary>
+        /// Reads the save file. Without a readable one the default loader gives every item its
+        /// default. The local saver writes the file back; the server profile goes nowhere here.
+        /// </summary>
+        public void Init()
+        {
+            var loader = new SaveGameJsonLoader250(FileName);
+            SaveGameLoaders.Default = loader.LoadFromStorage() ? (ILoader)loader : new SaveGameDefaultLoader();
+            SaveGameSavers.Default = new SaveGameJsonSaver(FileName);
+            _saverLocal = SaveGameSavers.Default;
+            _saverServer = new SaveGameDefaultSaver();
+            IsLoaded = false;
+        }
+
+        /// <summary>
+        /// True when Init found no save file to read.
+        /// </summary>
+        public bool IsNewSave { get { return SaveGameLoaders.Default is SaveGameDefaultLoader; } }
+
+        /// <summary>
         /// Resets the mode first so the proxy callbacks can detect whether local and server saving
         /// are mixed in one save.
         /// </summary>
@@ -24,7 +51,7 @@ namespace ParkingMania.Services.SaveGame
             _saveMode = SaveMode.None;
             foreach (var saveable in saveables)
             {
-                saveable.Save(_saver);
+                saveable.OnSave(_localSaver, _serverSaver);
             }
             _saver.SaveToStorage();
         }
@@ -54,12 +81,14 @@ namespace ParkingMania.Services.SaveGame
 
             foreach (var saveable in saveables)
             {
-                saveable.Load(mainLoader);
+                saveable.OnLoad(mainLoader);
             }
             
             SaverProxy localSaver = new SaverProxy(_saverLocal, _OnSaveItemOperationLocal);
             SaverProxy serverSaver = new SaverProxy(_saverServer, _OnSaveItemOperationServer);
             _saver = new CombinedSaver(localSaver, serverSaver);
+            _localSaver = localSaver;
+            _serverSaver = serverSaver;
 
             _didTryLoad = true;
             IsLoaded = true;
@@ -86,6 +115,8 @@ namespace ParkingMania.Services.SaveGame
         private ISaver _saver = null;
         private ISaver _saverLocal = null;
         private ISaver _saverServer = null;
+        private ISaver _localSaver;
+        private ISaver _serverSaver;
         private static ILogger _logger = LoggerFactory.CreateLogger(typeof(SaveGameService));
 
         private enum SaveMode

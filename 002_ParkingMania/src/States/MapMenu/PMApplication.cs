@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ixrivan.Engine.Services;
+using Newtonsoft.Json.Linq;
+using ParkingMania.Services.Data;
+using ParkingMania.Services.GameContent;
+using ParkingMania.Services.SaveGame;
+
+namespace ParkingMania.States.MapMenu
+{
+    /// <summary>
+    /// The player's data. Init creates it and loads it from the save before the menus are built;
+    /// Save writes it at the game's save points and on exit.
+    /// </summary>
+    public static class PMApplication
+    {
+        /// <summary>
+        /// The binary save of the versions before the JSON one, beside the save file. It is read
+        /// only while there is no save file yet.
+        /// </summary>
+        public const string LEGACY_FILENAME = "ParkingMania.dat";
+
+        public static GamePreferences Preferences { get; private set; }
+
+        public static StoreData StoreData { get; private set; }
+
+        public static LevelsData LevelsData { get; private set; }
+
+        public static GameStatsData CarSpendingStats { get; private set; }
+
+        public static void Init()
+        {
+            var service = SaveGameService.Instance;
+            service.Init();
+
+            Preferences = new GamePreferences();
+            StoreData = new StoreData();
+            StoreData.Init();
+            LevelsData = new LevelsData();
+            LevelsData.AddMultipleLevels(GCSContentLoader.Load<List<JObject>>("LevelPacks.json").Select(p => new LevelData((int)p["Num"])).ToList());
+            CarSpendingStats = new GameStatsData();
+            _saveables = new List<ISaveable> { Preferences, StoreData, LevelsData, CarSpendingStats };
+
+            service.Load(_saveables);
+            if (service.IsNewSave)
+                _LoadLegacySave(Path.Combine(service.Folder, LEGACY_FILENAME));
+        }
+
+        public static void Save(string reason)
+        {
+            if (SaveGameService.Instance.IsLoaded)
+                SaveGameService.Instance.Save(_saveables, reason);
+        }
+
+        private static void _LoadLegacySave(string fileName)
+        {
+            if (!File.Exists(fileName))
+                return;
+            try
+            {
+                using (var stream = File.OpenRead(fileName))
+                    ParkingManiaBinarySaveReader.ReadMainData(stream, LevelsData.AllLevels.Count());
+            }
+            catch (Exception e)
+            {
+                _logger.Error("cannot read {0}: {1}", fileName, e.Message);
+                return;
+            }
+            var data = ParkingManiaBinarySaveReader.SaveData;
+            var levels = new List<LevelData>();
+            for (int i = 0; i < data.MaxLevelsNum; i++)
+                levels.Add(new LevelData(i + 1, (int)data.levelStars[i], data.levelMedal[i], data.levelPassed[i]));
+            LevelsData.AddMultipleLevels(levels);
+            CarSpendingStats.CoinsCollected = (int)data.coinsCount;
+            CarSpendingStats.TrailersParked = (int)data.parkedTrailersCount;
+            CarSpendingStats.StaticCarCollisions = (int)data.carsCollideCount;
+            StoreData.GoldenCarBought = data.hasGoldenCar;
+            StoreData.RemoveAdsBought = data.isAdsStopped;
+        }
+
+        private static List<ISaveable> _saveables = new List<ISaveable>();
+        private static ILogger _logger = LoggerFactory.CreateLogger(typeof(PMApplication));
+    }
+}

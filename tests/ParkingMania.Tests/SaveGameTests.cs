@@ -1,0 +1,260 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using ParkingMania;
+using ParkingMania.Services.Crypt;
+using ParkingMania.Services.Data;
+using ParkingMania.Services.SaveGame;
+using ParkingMania.States.MapMenu;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// The save through SaveGameService and PMApplication, as the start code runs it, into a
+    /// folder of the test's own.
+    /// </summary>
+    public class SaveGameTests : IDisposable
+    {
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "pm-save-" + Guid.NewGuid().ToString("N"));
+        readonly string _userFolder = SaveGameService.Instance.Folder;
+
+        public SaveGameTests()
+        {
+            Directory.CreateDirectory(_folder);
+            SaveGameService.Instance.Folder = _folder;
+        }
+
+        public void Dispose()
+        {
+            SaveGameService.Instance.Folder = _userFolder;
+            Directory.Delete(_folder, true);
+        }
+
+        string SaveFile { get { return Path.Combine(_folder, SaveGameJsonSaver.FILENAME); } }
+
+        [Fact]
+        public void EverySaveableComesBackFromTheSaveFile()
+        {
+            PMApplication.Init();
+            Assert.True(SaveGameService.Instance.IsNewSave);
+            var prefs = PMApplication.Preferences;
+            prefs.MusicEnabled = false;
+            prefs.IsFirstLaunch = false;
+            prefs.ControlType = ControlsType.Accelerometer;
+            prefs.ThrottleType = ThrottleType.Drag;
+            prefs.Locale = Ixrivan.Engine.Services.Localization.Locale.fr;
+            PMApplication.StoreData.GoldenCarBought = true;
+            PMApplication.StoreData.CoinsMultiplier = 2;
+            PMApplication.StoreData.LivesBought = 1;
+            PMApplication.LevelsData.AddOneLevel(new LevelData(3, 4, true, true));
+            PMApplication.LevelsData.AddOneLevel(new LevelData(60, 2, false, true));
+            PMApplication.CarSpendingStats.TotalDistanceDriven = 1234.5678;
+            PMApplication.CarSpendingStats.LevelsPlayed = 7;
+            PMApplication.CarSpendingStats.MatchmakingString = "mm";
+            PMApplication.Save("test");
+
+            PMApplication.Init();
+
+            Assert.False(SaveGameService.Instance.IsNewSave);
+            prefs = PMApplication.Preferences;
+            Assert.False(prefs.MusicEnabled);
+            Assert.False(prefs.IsFirstLaunch);
+            Assert.True(prefs.IsFirstTimeLottery);
+            Assert.Equal(ControlsType.Accelerometer, prefs.ControlType);
+            Assert.Equal(ThrottleType.Drag, prefs.ThrottleType);
+            Assert.Equal(Ixrivan.Engine.Services.Localization.Locale.fr, prefs.Locale);
+            Assert.True(PMApplication.StoreData.GoldenCarBought);
+            Assert.False(PMApplication.StoreData.RemoveAdsBought);
+            Assert.Equal(2, PMApplication.StoreData.CoinsMultiplier);
+            Assert.Equal(PMApplication.StoreData.NextLifeCost, Services.GameConfigParam.GetInt("LIFE_2_COST").internalVal);
+            var level = PMApplication.LevelsData[3];
+            Assert.Equal(4, level.Stars);
+            Assert.True(level.IsMedal);
+            Assert.True(level.IsCompleted);
+            Assert.Equal(60, PMApplication.LevelsData.HighestCompletedLevelNumber);
+            Assert.Equal(2, PMApplication.LevelsData.CompletedLevelsNumber);
+            Assert.Equal(1234.5678, PMApplication.CarSpendingStats.TotalDistanceDriven);
+            Assert.Equal(7, PMApplication.CarSpendingStats.LevelsPlayed);
+            Assert.Equal("mm", PMApplication.CarSpendingStats.MatchmakingString);
+        }
+
+        [Fact]
+        public void TheXorStreamHidesTheTextAndReadsItBackInAnyChunks()
+        {
+            byte[] plain = Encoding.UTF8.GetBytes("{\"data\":{\"MusicEnabled\":false,\"Stars\":5}}");
+            var file = new MemoryStream();
+            var crypt = new CryptStream(file, CryptMode.Crypt, SaveGameJsonSaver.XOR_KEY);
+            crypt.Write(plain.ToArray(), 0, 5);
+            crypt.Write(plain.ToArray(), 5, plain.Length - 5);
+            byte[] written = file.ToArray();
+            Assert.Equal(plain.Length, written.Length);
+            Assert.DoesNotContain("MusicEnabled", Encoding.UTF8.GetString(written));
+
+            file.Position = 0;
+            var read = new byte[plain.Length];
+            var decrypt = new CryptStream(file, CryptMode.Decrypt, SaveGameJsonSaver.XOR_KEY);
+            int n = decrypt.Read(read, 0, 3);
+            while (n < read.Length)
+                n += decrypt.Read(read, n, Math.Min(7, read.Length - n));
+            Assert.Equal(plain, read);
+
+            PMApplication.Init();
+            PMApplication.Save("test");
+            string onDisk = Encoding.UTF8.GetString(File.ReadAllBytes(SaveFile));
+            Assert.DoesNotContain("MusicEnabled", onDisk);
+            Assert.DoesNotContain("TotalDistanceDriven", onDisk);
+        }
+
+        [Fact]
+        public void ThePlainJsonSwitchesWriteAndReadDataJson()
+        {
+            PMApplication.Init();
+            var saver = (SaveGameJsonSaver)SaveGameSavers.Default;
+            Assert.False(saver.IsSavingPlainJson);
+            PMApplication.Save("test");
+            string jsonFile = Path.Combine(_folder, SaveGameJsonSaver.JSON_FILENAME);
+            Assert.False(File.Exists(jsonFile));
+
+            saver.IsSavingPlainJson = true;
+            PMApplication.Preferences.SoundsEnabled = false;
+            PMApplication.Save("test");
+            var json = JObject.Parse(File.ReadAllText(jsonFile));
+            Assert.False((bool)json["data"]["SoundsEnabled"]);
+
+            json["data"]["SoundsEnabled"] = true;
+            File.WriteAllText(jsonFile, json.ToString());
+            var loader = new SaveGameJsonLoader250(SaveFile) { IsLoadingPlainJson = true };
+            Assert.True(loader.LoadFromStorage());
+            var prefs = new GamePreferences();
+            prefs.OnLoad(loader);
+            Assert.True(prefs.SoundsEnabled);
+
+            var cryptedLoader = new SaveGameJsonLoader250(SaveFile);
+            Assert.True(cryptedLoader.LoadFromStorage());
+            prefs.OnLoad(cryptedLoader);
+            Assert.False(prefs.SoundsEnabled);
+        }
+
+        [Fact]
+        public void AMissingOrDamagedSaveGivesTheDefaults()
+        {
+            PMApplication.Init();
+            Assert.True(SaveGameService.Instance.IsNewSave);
+            Assert.True(PMApplication.Preferences.MusicEnabled);
+            Assert.Equal(ControlsType.RotatingWheel, PMApplication.Preferences.ControlType);
+
+            PMApplication.Preferences.MusicEnabled = false;
+            PMApplication.Save("test");
+            byte[] bytes = File.ReadAllBytes(SaveFile);
+            File.WriteAllBytes(SaveFile, bytes.Take(bytes.Length / 2).ToArray());
+
+            PMApplication.Init();
+            Assert.True(SaveGameService.Instance.IsNewSave);
+            Assert.True(PMApplication.Preferences.MusicEnabled);
+            Assert.False(PMApplication.LevelsData[1].IsCompleted);
+        }
+
+        /// <summary>
+        /// Writes the binary layout of the tag: per level the stars, the money from vm03 on, the
+        /// passed and medal flags; then the stats, beep, purchases (a third pack flag only in v197)
+        /// and ads (a rare interval from vm04 on).
+        /// </summary>
+        [Theory]
+        [InlineData("vm01", 1)]
+        [InlineData("vm02", 2)]
+        [InlineData("vm03", 3)]
+        [InlineData("vm04", 4)]
+        [InlineData("v1_9", 5)]
+        [InlineData("v195", 6)]
+        [InlineData("v197", 7)]
+        public void ALegacyBinarySaveOfEachVersionIsRead(string tag, int reader)
+        {
+            int levelsNum = 45;
+            using (var writer = new BinaryWriter(File.Create(Path.Combine(_folder, PMApplication.LEGACY_FILENAME))))
+            {
+                writer.Write(tag);
+                for (int i = 0; i < levelsNum; i++)
+                {
+                    writer.Write((uint)(i < 10 ? 3 : 0));
+                    if (reader >= 3)
+                        writer.Write((uint)7);
+                    writer.Write(i < 10);
+                    writer.Write(i == 4);
+                }
+                writer.Write((uint)321);
+                writer.Write((uint)5);
+                writer.Write((uint)9);
+                writer.Write(true);
+                writer.Write(true);
+                writer.Write((uint)2);
+                writer.Write(true);
+                writer.Write(false);
+                if (reader == 7)
+                    writer.Write(true);
+                writer.Write(true);
+                writer.Write(3);
+                writer.Write((uint)100);
+                if (reader >= 4)
+                    writer.Write(10);
+            }
+
+            PMApplication.Init();
+
+            Assert.Equal(10, PMApplication.LevelsData.CompletedLevelsNumber);
+            Assert.Equal(3, PMApplication.LevelsData[5].Stars);
+            Assert.True(PMApplication.LevelsData[5].IsMedal);
+            Assert.False(PMApplication.LevelsData[4].IsMedal);
+            Assert.Equal(0, PMApplication.LevelsData[11].Stars);
+            Assert.Equal(321, PMApplication.CarSpendingStats.CoinsCollected);
+            Assert.Equal(5, PMApplication.CarSpendingStats.TrailersParked);
+            Assert.Equal(9, PMApplication.CarSpendingStats.StaticCarCollisions);
+            Assert.True(PMApplication.StoreData.GoldenCarBought);
+            Assert.True(PMApplication.StoreData.RemoveAdsBought);
+
+            PMApplication.Save("test");
+            File.Delete(Path.Combine(_folder, PMApplication.LEGACY_FILENAME));
+            PMApplication.Init();
+            Assert.Equal(10, PMApplication.LevelsData.CompletedLevelsNumber);
+        }
+
+        /// <summary>
+        /// Two runs of the program's own entry point: a preference changed in the first is there in
+        /// the second, saved when the game exits.
+        /// </summary>
+        [Fact]
+        public void APreferenceChangedInOneRunIsThereInTheNext()
+        {
+            RunGame(() => PMApplication.Preferences.VibrationEnabled = false);
+            bool vibration = true;
+            RunGame(() => vibration = PMApplication.Preferences.VibrationEnabled);
+            Assert.False(vibration);
+        }
+
+        static void RunGame(Action whileRunning)
+        {
+            var previous = ParkingManiaGame.Instance;
+            var closer = Task.Run(async () =>
+            {
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while (DateTime.UtcNow < deadline)
+                {
+                    var game = ParkingManiaGame.Instance;
+                    if (game != null && game != previous && game.GameTime != null)
+                    {
+                        whileRunning();
+                        game.Exit();
+                        return true;
+                    }
+                    await Task.Delay(50);
+                }
+                return false;
+            });
+            typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+            Assert.True(closer.Result);
+        }
+    }
+}
