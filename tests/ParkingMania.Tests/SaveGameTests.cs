@@ -8,21 +8,22 @@ using Xunit;
 using ParkingMania;
 using ParkingMania.Services.Crypt;
 using ParkingMania.Services.Data;
+using ParkingMania.Services.GameContent;
 using ParkingMania.Services.SaveGame;
+using ParkingMania.Services.Store;
 using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Tests
 {
     /// <summary>
-    /// The save through SaveGameService and PMApplication, as the start code runs it, into a
-    /// folder of the test's own.
+    /// Points the save at a folder of the test's own while it runs.
     /// </summary>
-    public class SaveGameTests : IDisposable
+    public abstract class TempSaveFolderTest : IDisposable
     {
-        readonly string _folder = Path.Combine(Path.GetTempPath(), "pm-save-" + Guid.NewGuid().ToString("N"));
+        protected readonly string _folder = Path.Combine(Path.GetTempPath(), "pm-save-" + Guid.NewGuid().ToString("N"));
         readonly string _userFolder = SaveGameService.Instance.Folder;
 
-        public SaveGameTests()
+        protected TempSaveFolderTest()
         {
             Directory.CreateDirectory(_folder);
             SaveGameService.Instance.Folder = _folder;
@@ -34,7 +35,42 @@ namespace ParkingMania.Tests
             Directory.Delete(_folder, true);
         }
 
-        string SaveFile { get { return Path.Combine(_folder, SaveGameJsonSaver.FILENAME); } }
+        protected string SaveFile { get { return Path.Combine(_folder, SaveGameJsonSaver.FILENAME); } }
+
+        /// <summary>
+        /// Runs the program's own entry point until the game has updated once, runs the action
+        /// and closes the game.
+        /// </summary>
+        protected static void RunGame(Action whileRunning)
+        {
+            var previous = ParkingManiaGame.Instance;
+            var closer = Task.Run(async () =>
+            {
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while (DateTime.UtcNow < deadline)
+                {
+                    var game = ParkingManiaGame.Instance;
+                    if (game != null && game != previous && game.GameTime != null)
+                    {
+                        whileRunning();
+                        game.Exit();
+                        return true;
+                    }
+                    await Task.Delay(50);
+                }
+                return false;
+            });
+            typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+            Assert.True(closer.Result);
+        }
+    }
+
+    /// <summary>
+    /// The save through SaveGameService and PMApplication, as the start code runs it, into a
+    /// folder of the test's own.
+    /// </summary>
+    public class SaveGameTests : TempSaveFolderTest
+    {
 
         [Fact]
         public void EverySaveableComesBackFromTheSaveFile()
@@ -55,6 +91,24 @@ namespace ParkingMania.Tests
             PMApplication.CarSpendingStats.TotalDistanceDriven = 1234.5678;
             PMApplication.CarSpendingStats.LevelsPlayed = 7;
             PMApplication.CarSpendingStats.MatchmakingString = "mm";
+            PMApplication.StoreData.Coins = 2500;
+            Assert.True(GCS.CarService.BuyCar(GCS.CarService.GetCarById("jeep")));
+            GCS.CarService.SetCurrentCarById("jeep");
+            GCS.AchievementService.UnlockAchievementById("hard_level");
+            GCS.AchievementService.IncreaseRewardAchCount(RewardType.Ticket, 3);
+            GCS.LevelOfThDayService.Finish();
+            int levelOfTheDay = GCS.LevelOfThDayService.CurrentLevelOfTheDay;
+            GCS.SignInRewardsService.GiveReward(GCS.SignInRewardsService.CurrentReward);
+            var coins = new DailyTasksVisitorCoinsCollected();
+            coins.Setup(1);
+            GCS.DailyTasksService.Visit(coins);
+            var tasks = GCS.DailyTasksService.Tasks.Select(t => t.Type + "/" + t.NumToComplete + "/" + t.Progress + "/" + t.Reward.Type + t.Reward.Amount).ToList();
+            GCS.StickerBookService.BigStickers[3].Stickers[1].IsOpened = true;
+            GCS.CarService.BoosterService.AddBoosters(BoosterType.Truck, 2);
+            GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack2);
+            GCS.ObjectiveService.AddProgress(ObjectiveType.CupWins, 2);
+            int tickets = PMApplication.StoreData.Tickets;
+            int bank = PMApplication.StoreData.Coins;
             PMApplication.Save("test");
 
             PMApplication.Init();
@@ -80,6 +134,27 @@ namespace ParkingMania.Tests
             Assert.Equal(1234.5678, PMApplication.CarSpendingStats.TotalDistanceDriven);
             Assert.Equal(7, PMApplication.CarSpendingStats.LevelsPlayed);
             Assert.Equal("mm", PMApplication.CarSpendingStats.MatchmakingString);
+            Assert.Equal(bank, PMApplication.StoreData.Coins);
+            Assert.Equal(tickets, PMApplication.StoreData.Tickets);
+            Assert.Equal(PMApplication.StoreData.Coins, 500 + PMApplication.CarSpendingStats.TotalRewardCoinsCollected);
+            Assert.False(GCS.CarService.GetCarById("jeep").Locked);
+            Assert.True(GCS.CarService.GetCarById("sport").Locked);
+            Assert.Equal("jeep", GCS.CarService.CurrentCar.Id);
+            Assert.True(GCS.AchievementService.Achievements.Single(a => a.Id == "hard_level").IsUnlocked);
+            Assert.Equal(1, GCS.AchievementService.AchievementsUnlockedNum);
+            Assert.Equal(3, GCS.AchievementService.GetRewardCount(RewardType.Ticket));
+            Assert.True(GCS.LevelOfThDayService.IsFinished);
+            Assert.Equal(1, GCS.LevelOfThDayService.LevelsFinishedNum);
+            Assert.Equal(levelOfTheDay, GCS.LevelOfThDayService.CurrentLevelOfTheDay);
+            Assert.Equal(1, GCS.SignInRewardsService.GivenRewardsNum);
+            Assert.True(GCS.SignInRewardsService.IsTodayRewardGiven);
+            Assert.Equal(tasks, GCS.DailyTasksService.Tasks.Select(t => t.Type + "/" + t.NumToComplete + "/" + t.Progress + "/" + t.Reward.Type + t.Reward.Amount).ToList());
+            Assert.Equal(1, GCS.StickerBookService.BigStickers.SelectMany(b => b.Stickers).Count(p => p.IsOpened));
+            Assert.True(GCS.StickerBookService.BigStickers[3].Stickers[1].IsOpened);
+            Assert.Equal(2, GCS.CarService.BoosterService.GetCount(BoosterType.Truck));
+            Assert.Equal((int)LevelPackAvailableType.Available, GCS.LevelPackService.GetPackByNum(36).AvailableType);
+            Assert.Equal((int)LevelPackAvailableType.Locked, GCS.LevelPackService.GetPackByNum(31).AvailableType);
+            Assert.Equal(2, GCS.ObjectiveService.GetProgress(ObjectiveType.CupWins));
         }
 
         [Fact]
@@ -214,6 +289,9 @@ namespace ParkingMania.Tests
             Assert.Equal(9, PMApplication.CarSpendingStats.StaticCarCollisions);
             Assert.True(PMApplication.StoreData.GoldenCarBought);
             Assert.True(PMApplication.StoreData.RemoveAdsBought);
+            Assert.Equal((int)LevelPackAvailableType.Available, GCS.LevelPackService.GetPackByNum(31).AvailableType);
+            Assert.Equal((int)LevelPackAvailableType.Locked, GCS.LevelPackService.GetPackByNum(36).AvailableType);
+            Assert.Equal(reader == 7, GCS.LevelPackService.GetPackByNum(41).AvailableType == (int)LevelPackAvailableType.Available);
 
             PMApplication.Save("test");
             File.Delete(Path.Combine(_folder, PMApplication.LEGACY_FILENAME));
@@ -232,29 +310,6 @@ namespace ParkingMania.Tests
             bool vibration = true;
             RunGame(() => vibration = PMApplication.Preferences.VibrationEnabled);
             Assert.False(vibration);
-        }
-
-        static void RunGame(Action whileRunning)
-        {
-            var previous = ParkingManiaGame.Instance;
-            var closer = Task.Run(async () =>
-            {
-                var deadline = DateTime.UtcNow.AddSeconds(60);
-                while (DateTime.UtcNow < deadline)
-                {
-                    var game = ParkingManiaGame.Instance;
-                    if (game != null && game != previous && game.GameTime != null)
-                    {
-                        whileRunning();
-                        game.Exit();
-                        return true;
-                    }
-                    await Task.Delay(50);
-                }
-                return false;
-            });
-            typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
-            Assert.True(closer.Result);
         }
     }
 }

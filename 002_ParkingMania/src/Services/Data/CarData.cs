@@ -28,5 +28,15 @@ namespace ParkingMania.Services.Data
         public bool IsTrailer;
         public CarSubType SubType;
         public CarColor CarColor;
+
+        /// <summary>
+        /// The kind of trailer a car pulls, 0 for none; a plane trailer is one kind.
+        /// </summary>
+        public int TrailerType;
+
+        /// <summary>
+        /// The level a car placed in a level belongs to.
+        /// </summary>
+        public int LevelNum;
     }
 }

@@ -1,5 +1,6 @@
 using ParkingMania.Services.SaveGame;
 using ParkingMania.Model;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Services.Data
 {
@@ -55,6 +56,24 @@ namespace ParkingMania.Services.Data
 
         public int SessionsNum { set { _sessionsNum = value; } }
 
+        /// <summary>
+        /// What the rewards have given.
+        /// </summary>
+        public int TotalRewardCoinsCollected;
+        public int TotalRewardTicketsCollected;
+        public int TotalRewardMagGlassCollected;
+        public int TotalRewardBoostersCollected;
+        public int TotalRewardCarsCollected;
+        public int TotalRewardGoldenHelmetFound;
+
+        /// <summary>
+        /// Saves the game, at once.
+        /// </summary>
+        public void Save()
+        {
+            PMApplication.Save("stats");
+        }
+
         public void OnSave(ISaver saverLocal, ISaver saverServer)
         {
             saverLocal.Save("TotalDistanceDriven", TotalDistanceDriven);
@@ -94,6 +113,13 @@ namespace ParkingMania.Services.Data
             saverLocal.Save("MultiplayerMatchesFinished", MultiplayerMatchesFinished);
             saverLocal.Save("MultiplayerMatchesWon", MultiplayerMatchesWon);
             saverLocal.Save("MultiplayerMatchesLose", MultiplayerMatchesLose);
+
+            saverLocal.Save("TotalRewardCoinsCollected", TotalRewardCoinsCollected);
+            saverLocal.Save("TotalRewardTicketsCollected", TotalRewardTicketsCollected);
+            saverLocal.Save("TotalRewardMagGlassCollected", TotalRewardMagGlassCollected);
+            saverLocal.Save("TotalRewardBoostersCollected", TotalRewardBoostersCollected);
+            saverLocal.Save("TotalRewardCarsCollected", TotalRewardCarsCollected);
+            saverLocal.Save("TotalRewardGoldenHelmetFound", TotalRewardGoldenHelmetFound);
 
             // Empty or null is not written, and loading a missing key then uses the loader's
             // default.
@@ -145,6 +171,13 @@ namespace ParkingMania.Services.Data
             MultiplayerMatchesWon = loader.Load<int>("MultiplayerMatchesWon");
             MultiplayerMatchesLose = loader.Load<int>("MultiplayerMatchesLose");
             MatchmakingString = loader.Load<string>("MatchmakingString");
+
+            TotalRewardCoinsCollected = loader.Load<int>("TotalRewardCoinsCollected");
+            TotalRewardTicketsCollected = loader.Load<int>("TotalRewardTicketsCollected");
+            TotalRewardMagGlassCollected = loader.Load<int>("TotalRewardMagGlassCollected");
+            TotalRewardBoostersCollected = loader.Load<int>("TotalRewardBoostersCollected");
+            TotalRewardCarsCollected = loader.Load<int>("TotalRewardCarsCollected");
+            TotalRewardGoldenHelmetFound = loader.Load<int>("TotalRewardGoldenHelmetFound");
         }
     }
 }

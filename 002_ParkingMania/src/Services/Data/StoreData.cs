@@ -23,6 +23,14 @@ namespace ParkingMania.Services.Data
 
         public int CoinsMultiplier;
 
+        /// <summary>
+        /// The player's bank: coins, tickets, magnifying glasses and lives to spend.
+        /// </summary>
+        public int Coins;
+        public int Tickets;
+        public int MagGlasses;
+        public int Lives;
+
         private List<ProductId> _coinpackInAppsIds;
 
         private int _livesBought = 0;
@@ -75,6 +83,10 @@ namespace ParkingMania.Services.Data
             saverLocal.Save("MagnifyingGlassBought", MagnifyingGlassBought);
             saverLocal.Save("CoinsMultiplier", CoinsMultiplier);
             saverLocal.Save("LivesBought", _livesBought);
+            saverLocal.Save("Coins", Coins);
+            saverLocal.Save("Tickets", Tickets);
+            saverLocal.Save("MagGlasses", MagGlasses);
+            saverLocal.Save("Lives", Lives);
         }
 
         public void OnLoad(ILoader loader)
@@ -85,6 +97,10 @@ namespace ParkingMania.Services.Data
             MagnifyingGlassBought = loader.Load("MagnifyingGlassBought", false);
             CoinsMultiplier = loader.Load("CoinsMultiplier", CoinsMultiplier);
             _livesBought = loader.Load("LivesBought", 0);
+            Coins = loader.Load("Coins", Coins);
+            Tickets = loader.Load("Tickets", Tickets);
+            MagGlasses = loader.Load("MagGlasses", MagGlasses);
+            Lives = loader.Load("Lives", Lives);
         }
 
         /// <summary>

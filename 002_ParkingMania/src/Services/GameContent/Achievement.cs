@@ -5,8 +5,7 @@ using ParkingMania.Services.SaveGame;
 namespace ParkingMania.Services.GameContent
 {
     /// <summary>
-    /// Save and load are empty, so IsUnlocked is not persisted by this class. Most properties can
-    /// be set but not read.
+    /// Unlocked once its count reaches NumberToAchiev; IsUnlocked is saved.
     /// </summary>
     public class Achievement : ISaveable {
         string _id;
@@ -20,21 +19,20 @@ namespace ParkingMania.Services.GameContent
         string _name;
         bool _isUnlocked;
 
-        /// <summary>
-        /// The constructor ignores its arguments, so the fields keep their defaults until the
-        /// setters are called.
-        /// </summary>
         public Achievement(
             string id,
             AchievementType type,
             int numberToAchiev,
             AchievementService serv ) {
+            _id = id;
+            _type = type;
+            _numberToAchiev = numberToAchiev;
         }
         
-        public string Id { set { _id = value; } }
-        public int NumberToAchiev { set { _numberToAchiev = value; } }
-        public AchievementType Type { set { _type = value; } }
-        public string LeaderboardId { set { _leaderboardId = value; } }
+        public string Id { set { _id = value; } get { return _id; } }
+        public int NumberToAchiev { set { _numberToAchiev = value; } get { return _numberToAchiev; } }
+        public AchievementType Type { set { _type = value; } get { return _type; } }
+        public string LeaderboardId { set { _leaderboardId = value; } get { return _leaderboardId; } }
         public string ImageName { set { _imageName = value; } }
         public string Title { set { _title = value; } }
         public string HowTo { set { _howTo = value; } }
@@ -42,11 +40,17 @@ namespace ParkingMania.Services.GameContent
         public string Name { set { _name = value; } }
         public bool IsUnlocked { set { _isUnlocked = value; } get { return _isUnlocked; } }
 
+        /// <summary>
+        /// Given when the achievement unlocks.
+        /// </summary>
+        public Reward Reward { get; set; }
 
         public void OnLoad(ILoader loader) {
+            _isUnlocked = loader.Load("Achievement" + _id, false);
         }
 
         public void OnSave(ISaver saverLocal, ISaver saverServer) {
+            saverLocal.Save("Achievement" + _id, _isUnlocked);
         }
     }
 }

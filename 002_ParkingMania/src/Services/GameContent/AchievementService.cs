@@ -8,14 +8,17 @@ using ParkingMania.Services.SaveGame;
 namespace ParkingMania.Services.GameContent
 {
     /// <summary>
-    /// _achieves is never assigned here, so the count properties and Achievements would fail or
-    /// return null until it is.
+    /// The achievements of Content/Data/Achievements.json. CheckAchievement unlocks those whose
+    /// count is reached and gives their rewards; the rewards given are counted by type.
     /// </summary>
     public sealed class AchievementService : ISaveable, IDisposable
     {
         List<Achievement> _achieves;
 
+        readonly Dictionary<RewardType, int> _rewardCounts = new Dictionary<RewardType, int>();
+
         public AchievementService(){
+            _achieves = AchievementFactory.CreateAchievements(this);
         }
 
         public event Action<Achievement> AchievementUnlocked;
@@ -28,24 +31,57 @@ namespace ParkingMania.Services.GameContent
 
 
         public void Dispose() {
+            AchievementUnlocked = null;
         }
 
         public void OnLoad(ILoader loader) {
+            _achieves.ForEach(a => a.OnLoad(loader));
+            foreach (RewardType type in Enum.GetValues(typeof(RewardType)))
+                _rewardCounts[type] = loader.Load("RewardCount" + type, 0);
         }
 
         public void OnSave(ISaver saverLocal, ISaver saverServer) {
+            _achieves.ForEach(a => a.OnSave(saverLocal, saverServer));
+            foreach (var count in _rewardCounts)
+                saverLocal.Save("RewardCount" + count.Key, count.Value);
+        }
+
+        public int GetRewardCount(RewardType type) {
+            int count;
+            _rewardCounts.TryGetValue(type, out count);
+            return count;
+        }
+
+        /// <summary>
+        /// Counts a reward given; the coins of all rewards count toward MoneyEarned.
+        /// </summary>
+        public void IncreaseRewardAchCount(RewardType type, int amount) {
+            _rewardCounts[type] = GetRewardCount(type) + amount;
+            if (type == RewardType.Money)
+                CheckAchievement(AchievementType.MoneyEarned, _rewardCounts[type]);
         }
 
         public void CheckAchievement(AchievementType type, int achievedNumber) {
+            _achieves.FindAll(a => a.Type == type && !a.IsUnlocked && achievedNumber >= a.NumberToAchiev).ForEach(_Unlock);
         }
 
         public void UnlockAchievementById(string id) {
+            _achieves.FindAll(a => a.Id == id && !a.IsUnlocked).ForEach(_Unlock);
         }
 
         public void UnlockAchievementByLeaderboardId(string id) {
+            _achieves.FindAll(a => a.LeaderboardId == id && !a.IsUnlocked).ForEach(_Unlock);
         }
 
         public void LockAllAchievements() {
+            _achieves.ForEach(a => a.IsUnlocked = false);
+        }
+
+        void _Unlock(Achievement achievement) {
+            achievement.IsUnlocked = true;
+            AchievementUnlocked?.Invoke(achievement);
+            if (achievement.Reward != null)
+                achievement.Reward.Give();
         }
     }
 }

@@ -24,12 +24,19 @@ namespace ParkingMania.Services.GameContent
         }
 
         public bool IsOpened {
-            // TrueForAll returns true for an empty list. AddSticker is empty, so a new BigSticker
-            // reports that it is opened.
+            // TrueForAll returns true for an empty list, so a big sticker without pieces reports
+            // that it is opened.
             get { return Stickers.TrueForAll(s => s.IsOpened == true); }
         }
 
+        public StickerType Type { get; set; }
+
+        public string ImageName { get; set; }
+
         public void AddSticker(Sticker s) {
+            Stickers.Add(s);
+            Stickers.Sort();
+            s.BigSticker = this;
         }
     }
 }

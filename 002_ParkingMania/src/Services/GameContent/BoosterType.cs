@@ -11,6 +11,8 @@ namespace ParkingMania.Services.GameContent
 		Sport,
 		Truck,
 		Utility,
+		Special,
+		Health,
 		Any
 	}
 }

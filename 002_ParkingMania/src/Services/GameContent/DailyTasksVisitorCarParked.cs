@@ -58,7 +58,7 @@ namespace ParkingMania.Services.GameContent
         /// </summary>
         public override void Visit(DailyTaskParkColor task)
         {
-            if (_carData.CarModel.Colors.CurrentColor != task.Color)
+            if (_carData.CarColor != task.Color)
                 return;
             task.UpdateProgress(_carData.LevelNum, 1);
             RaiseTaskProgressed(task);

@@ -1,7 +1,7 @@
-using ParkingMania.Services.Save;
-using ParkingMania.Helpers;
+using System;
+using System.Collections.Generic;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.Leaderboards;
+using ParkingMania.Services.SaveGame;
 
 namespace ParkingMania.Services.GameContent
 {
@@ -10,7 +10,7 @@ namespace ParkingMania.Services.GameContent
     /// are private, so only GCS itself can assign those services. AchievementService can be
     /// assigned from anywhere in the assembly.
     /// </summary>
-    public class GCS
+    public partial class GCS
     {
         public static AchievementService AchievementService
         {
@@ -57,10 +57,53 @@ namespace ParkingMania.Services.GameContent
             get;
             private set;
         }
-        public static MultiplayerRewards MPRewards
+        /// <summary>
+        /// Reads the content and creates every service; the start code then loads their saved
+        /// state and calls OnLoaded.
+        /// </summary>
+        public static void Init()
         {
-            get;
-            private set;
+            GCSContentLoader.Load();
+            ObjectiveService = new ObjectiveService();
+            CarService = new CarService();
+            GCSContentLoader.LoadRewards();
+            AchievementService = new AchievementService();
+            LevelPackService = new LevelPackService();
+            RankService = new RankService();
+            LevelOfThDayService = new LevelOfTheDayService();
+            StickerBookService = new StickerBookService();
+            SignInRewardsService = new SignInRewardsService();
+            SignInRewardsService.Init();
+            DailyTasksService = new DailyTasksService();
+            _InitMultiplayer();
+        }
+
+        /// <summary>
+        /// Creates MPRewards, in MultiplayerRewards.cs.
+        /// </summary>
+        static partial void _InitMultiplayer();
+
+        /// <summary>
+        /// The services that save, in the order they load.
+        /// </summary>
+        public static IEnumerable<ISaveable> Saveables
+        {
+            get
+            {
+                return new ISaveable[] { ObjectiveService, AchievementService, CarService, LevelPackService,
+                    LevelOfThDayService, StickerBookService, SignInRewardsService, DailyTasksService };
+            }
+        }
+
+        /// <summary>
+        /// After the load: objectives done unlock their cars, the rank catches up with the stars,
+        /// and a new day brings new daily tasks.
+        /// </summary>
+        public static void OnLoaded(DateTime now)
+        {
+            ObjectiveService.CheckObjectives();
+            RankService.CheckRank();
+            DailyTasksService.CheckNewDay(now);
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using ParkingMania.Services.SaveGame;
-using ParkingMania.Services.Save.Int;
 using Fuse;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Services.GameContent
 {
@@ -37,6 +37,40 @@ namespace ParkingMania.Services.GameContent
                                 .Difficulty
                             * GameConfigParam.GetInt("LOTD_FINISH_COINS_PERCENT").internalVal / 100;
             }
+        }
+
+        /// <summary>
+        /// The level of the day as the map shows it.
+        /// </summary>
+        public LevelPackLevelOfTheDay Pack
+        {
+            get { return new LevelPackLevelOfTheDay(GCS.LevelPackService.GetPackByNum(CurrentLevelOfTheDay + 1), Reward, IsFinished); }
+        }
+
+        /// <summary>
+        /// A new day brings a new level of the day, not finished yet.
+        /// </summary>
+        public void NewDay()
+        {
+            CurrentLevelOfTheDay = GetLevelNum();
+            IsFinished = false;
+        }
+
+        /// <summary>
+        /// The level of the day completed: pays its share of the pack's difficulty in coins, once
+        /// a day.
+        /// </summary>
+        public void Finish()
+        {
+            if (IsFinished)
+                return;
+            IsFinished = true;
+            LevelsFinishedNum++;
+            int reward = Reward;
+            PMApplication.CarSpendingStats.TotalLOTDBonus += reward;
+            new RewardMoney(reward).Give();
+            GCS.AchievementService.CheckAchievement(AchievementType.LevelOfTheDayCompleted, LevelsFinishedNum);
+            GCS.ObjectiveService.CheckObjectives();
         }
 
         #region ********************* ISaveable Implementation *********************

@@ -12,6 +12,20 @@ namespace ParkingMania.Services.GameContent
     /// A fixed, ordered list of three multiplayer rewards. GetReward indexes the list directly and
     /// throws outside 0 to RewardsNum - 1.
     /// </summary>
+    public partial class GCS
+    {
+        public static MultiplayerRewards MPRewards
+        {
+            get;
+            private set;
+        }
+
+        static partial void _InitMultiplayer()
+        {
+            MPRewards = new MultiplayerRewards();
+        }
+    }
+
     public class MultiplayerRewards
     {
         private List<MultiplayerReward> _rewards = new List<MultiplayerReward>();

@@ -1,4 +1,3 @@
-using ParkingMania.Services.Localization;
 using System;
 
 namespace ParkingMania.Services.GameContent

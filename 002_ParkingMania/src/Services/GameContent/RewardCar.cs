@@ -1,17 +1,11 @@
-using Ixrivan.Engine.Audio;
-using Ixrivan.Engine.Core;
-using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Render2D;
 using Fuse;
-using IOSPort;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.SaveGame;
 using ParkingMania.States.Game;
 using ParkingMania.States.MapMenu;
-using ParkingMania.Utils;
 using System;
-using xmnFuse;
 
 namespace ParkingMania.Services.GameContent
 {

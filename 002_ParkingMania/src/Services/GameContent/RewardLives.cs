@@ -1,6 +1,4 @@
-using Ixrivan.Engine.Core;
 using ParkingMania.States.MapMenu;
-using ParkingMania.Utils;
 using System;
 
 namespace ParkingMania.Services.GameContent
@@ -19,7 +17,7 @@ namespace ParkingMania.Services.GameContent
         {
             Amount = amount;
             PictureName = "lives.png";
-            Type = RewardType.Lives;
+            Type = RewardType.Life;
         }
 
         protected override Reward _CreateClone()
@@ -34,6 +32,7 @@ namespace ParkingMania.Services.GameContent
         {
             PMApplication.CarSpendingStats.TotalRewardGoldenHelmetFound += this.Amount;
             PMApplication.CarSpendingStats.Save();
+            GCS.ObjectiveService.GiveRewardTask(Type, Amount);
         }
     }
 }

@@ -1,6 +1,4 @@
-using Ixrivan.Engine.Core;
 using ParkingMania.States.MapMenu;
-using ParkingMania.Utils;
 using System;
 
 namespace ParkingMania.Services.GameContent
@@ -35,6 +33,7 @@ namespace ParkingMania.Services.GameContent
             GCS.AchievementService.IncreaseRewardAchCount(this.Type, this.Amount);
             PMApplication.CarSpendingStats.TotalRewardMagGlassCollected += this.Amount;
             PMApplication.CarSpendingStats.Save();
+            GCS.ObjectiveService.GiveRewardTask(Type, Amount);
         }
     }
 }

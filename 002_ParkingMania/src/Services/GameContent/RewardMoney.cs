@@ -1,6 +1,4 @@
-using Ixrivan.Engine.Core;
 using ParkingMania.States.MapMenu;
-using ParkingMania.Utils;
 using System;
 
 namespace ParkingMania.Services.GameContent

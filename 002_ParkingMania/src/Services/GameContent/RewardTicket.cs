@@ -1,8 +1,4 @@
-using Ixrivan.Engine.Core;
-using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Services.Particles;
 using ParkingMania.States.MapMenu;
-using ParkingMania.Utils;
 using System;
 
 namespace ParkingMania.Services.GameContent
@@ -37,6 +33,7 @@ namespace ParkingMania.Services.GameContent
             GCS.AchievementService.IncreaseRewardAchCount(this.Type, this.Amount);
             PMApplication.CarSpendingStats.TotalRewardTicketsCollected += this.Amount;
             PMApplication.CarSpendingStats.Save();
+            GCS.ObjectiveService.GiveRewardTask(Type, Amount);
         }
     }
 }

@@ -10,6 +10,9 @@ namespace ParkingMania.Services.GameContent
 		MagGlass,
 		Booster,
 		Life,
-		Car
+		Car,
+		GeneralBooster,
+		SpecialBooster,
+		BoosterEnergy
 	}
 }

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ParkingMania.Services.Save.Bool;
-using ParkingMania.Services.Save.Int;
 using ParkingMania.Services.SaveGame;
 using Fuse;
-using IOSPort;
-using ParkingMania.WindowsEvents.MapMenu;
 using ParkingMania.Services.Data;
 
 namespace ParkingMania.Services.GameContent
@@ -66,6 +62,16 @@ namespace ParkingMania.Services.GameContent
         {
         }
 
+        /// <summary>
+        /// One reward a day: set when the reward of the day is given, cleared by a new day.
+        /// </summary>
+        public bool IsTodayRewardGiven { get; private set; }
+
+        public void NewDay()
+        {
+            IsTodayRewardGiven = false;
+        }
+
         public void Init()
         {
             Rewards = new List<Reward>();
@@ -96,6 +102,7 @@ namespace ParkingMania.Services.GameContent
         {
             Rewards[_currentRewardIndex].IsGiven = true;
             _currentRewardIndex += 1;
+            IsTodayRewardGiven = true;
             r.Give();
 
             _WipeProgress();
@@ -118,11 +125,14 @@ namespace ParkingMania.Services.GameContent
         #region ********************* ISaveable Implementation *********************
 
         /// <summary>
-        /// Only the index is restored. The IsGiven flags are neither saved nor loaded here.
+        /// The rewards before the restored index are the ones given.
         /// </summary>
         public void OnLoad(ILoader loader)
         {
             _currentRewardIndex = loader.Load(SaveKeys.DailyRewardCurIndex, 0);
+            for (int i = 0; i < _currentRewardIndex; i++)
+                Rewards[i].IsGiven = true;
+            IsTodayRewardGiven = loader.Load("IsTodayRewardGiven", false);
         }
 
         /// <summary>
@@ -131,6 +141,7 @@ namespace ParkingMania.Services.GameContent
         public void OnSave(ISaver saverLocal, ISaver saverServer)
         {
             saverLocal.SynchronizeSave(SaveKeys.DailyRewardCurIndex, _currentRewardIndex);
+            saverLocal.Save("IsTodayRewardGiven", IsTodayRewardGiven);
         }
 
         #endregion

@@ -13,12 +13,12 @@ namespace ParkingMania.Services.GameContent
 
         public abstract void GiveAward();
 
-        /// <summary>
-        /// Both constructors ignore their arguments, so ImageName stays null and Number stays 0.
-        /// </summary>
         public Sticker(string imageName, StickerType type) {
+            _imageName = imageName;
+            _type = type;
         }
-        public Sticker(string imgName, int number, StickerType type) {
+        public Sticker(string imgName, int number, StickerType type) : this(imgName, type) {
+            _number = number;
         }
        
         public string ImageName { get { return _imageName; } private set { _imageName = value; } }
@@ -29,6 +29,13 @@ namespace ParkingMania.Services.GameContent
         /// </summary>
         public virtual bool IsOpened { set { _isOpened = value; } get { return _isOpened; } }
         public StickerType Type { get { return _type; } private set { _type = value; } }
-        public BigSticker BigSticker { set { _bigSticker = value; } }
+        public BigSticker BigSticker { set { _bigSticker = value; } get { return _bigSticker; } }
+
+        /// <summary>
+        /// Orders the pieces of a big sticker by number.
+        /// </summary>
+        public int CompareTo(object obj) {
+            return _number.CompareTo(((Sticker)obj)._number);
+        }
     }
 }

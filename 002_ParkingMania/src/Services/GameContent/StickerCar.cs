@@ -4,10 +4,14 @@ namespace ParkingMania.Services.GameContent
 {
     public partial class StickerCar : Sticker
     {
+        public StickerCar(string imgName, int number, StickerType type) : base(imgName, number, type) {
+        }
+
         /// <summary>
-        /// No effect yet. The body is empty.
+        /// Sticks the piece into the book.
         /// </summary>
         public override void GiveAward(){
+            IsOpened = true;
         }
     }
 }

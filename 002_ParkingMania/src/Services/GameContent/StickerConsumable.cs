@@ -4,10 +4,18 @@ namespace ParkingMania.Services.GameContent
     {
         Reward _reward;
 
+        public StickerConsumable(string imageName, Reward reward) : base(imageName, StickerType.Consumable) {
+            _reward = reward;
+        }
+
+        public Reward Reward { get { return _reward; } }
+
         /// <summary>
-        /// No award is given. _reward is never used.
+        /// Gives the sticker's reward.
         /// </summary>
         public override void GiveAward() {
+            IsOpened = true;
+            _reward.Give();
         }
    }
 }

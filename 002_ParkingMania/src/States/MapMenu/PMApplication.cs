@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.SaveGame;
+using ParkingMania.Services.Store;
 
 namespace ParkingMania.States.MapMenu
 {
@@ -39,13 +40,16 @@ namespace ParkingMania.States.MapMenu
             StoreData = new StoreData();
             StoreData.Init();
             LevelsData = new LevelsData();
-            LevelsData.AddMultipleLevels(GCSContentLoader.Load<List<JObject>>("LevelPacks.json").Select(p => new LevelData((int)p["Num"])).ToList());
             CarSpendingStats = new GameStatsData();
+            GCS.Init();
+            LevelsData.AddMultipleLevels(GCSContentLoader.LevelPacks.Select(p => new LevelData((int)p["Num"])).ToList());
             _saveables = new List<ISaveable> { Preferences, StoreData, LevelsData, CarSpendingStats };
+            _saveables.AddRange(GCS.Saveables);
 
             service.Load(_saveables);
             if (service.IsNewSave)
                 _LoadLegacySave(Path.Combine(service.Folder, LEGACY_FILENAME));
+            GCS.OnLoaded(DateTime.Now);
         }
 
         public static void Save(string reason)
@@ -78,6 +82,12 @@ namespace ParkingMania.States.MapMenu
             CarSpendingStats.StaticCarCollisions = (int)data.carsCollideCount;
             StoreData.GoldenCarBought = data.hasGoldenCar;
             StoreData.RemoveAdsBought = data.isAdsStopped;
+            if (data.hasLevelPack1)
+                GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack1);
+            if (data.hasLevelPack2)
+                GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack2);
+            if (data.hasLevelPack3)
+                GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack3);
         }
 
         private static List<ISaveable> _saveables = new List<ISaveable>();

@@ -1,0 +1,11 @@
+namespace ParkingMania.Model.LevelModels
+{
+	/// <summary>
+	/// How a level's car handles.
+	/// </summary>
+	public enum LevelModelHandling
+	{
+		Normal,
+		EasyLCD
+	}
+}
