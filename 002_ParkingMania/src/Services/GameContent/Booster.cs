@@ -16,7 +16,6 @@ namespace ParkingMania.Services.GameContent
             BoosterImageName = GCS.StickerBookService.GetBoosterInfo(type).Image;
         }
 
-        public BoosterType Type { get { return _type; } }
         public List<Sticker> Stickers { private set; get; }
         public string BoosterImageName { get; }
 

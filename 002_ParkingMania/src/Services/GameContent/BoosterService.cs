@@ -11,8 +11,6 @@ namespace ParkingMania.Services.GameContent
     {
         private readonly Dictionary<BoosterType, int> _boosters = new Dictionary<BoosterType, int>();
 
-        public event Action BoostersChanged;
-
         public int GetCount(BoosterType type)
         {
             int count;
@@ -23,7 +21,6 @@ namespace ParkingMania.Services.GameContent
         public void AddBoosters(BoosterType type, int amount)
         {
             _boosters[type] = GetCount(type) + amount;
-            BoostersChanged?.Invoke();
         }
 
         /// <summary>

@@ -27,7 +27,6 @@ namespace ParkingMania.Services.GameContent
 
         public List<DailyTask> Tasks { get; private set; }
 
-        public event Action TasksGenerated;
         public event Action<DailyTask> TaskCompleted;
 
         /// <summary>
@@ -59,7 +58,6 @@ namespace ParkingMania.Services.GameContent
                 task.Setup(template, _random);
                 Tasks.Add(task);
             }
-            TasksGenerated?.Invoke();
         }
 
         /// <summary>

@@ -53,7 +53,6 @@ namespace ParkingMania.Services.GameContent
         public int ConsumableChance { get; private set; }
 
         public event Action<int> NotEnoughTickets;
-        public event Action<Booster> BoosterOpened;
         public event Action<BigSticker> BigStickerCompleted;
 
         public BoosterInfo GetBoosterInfo(BoosterType type)
@@ -110,7 +109,6 @@ namespace ParkingMania.Services.GameContent
             var visitor = new DailyTasksVisitorInMenu();
             visitor.Setup(type);
             GCS.DailyTasksService.Visit(visitor);
-            BoosterOpened?.Invoke(booster);
             foreach (var bigSticker in BigStickers.Where(b => b.IsOpened).Except(completed).ToList())
                 BigStickerCompleted?.Invoke(bigSticker);
             GCS.AchievementService.CheckAchievement(AchievementType.BigStickersCollected, CompletedBigStickersNum);

@@ -8,8 +8,6 @@ namespace ParkingMania.Services.GameContent
             _reward = reward;
         }
 
-        public Reward Reward { get { return _reward; } }
-
         /// <summary>
         /// Gives the sticker's reward.
         /// </summary>
