@@ -2,6 +2,9 @@
 // desktop the "main thread" is the thread that ran UIApplication.Main, which is the game's thread.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
@@ -20,10 +23,155 @@ namespace Foundation
     public class NSObject : IDisposable
     {
         public virtual void Dispose() { }
+
+        public void InvokeOnMainThread(Action action) { Game.Instance.InvokeOnMainThread(action); }
+    }
+
+    public class NSString : NSObject
+    {
+        readonly string _value;
+
+        public NSString(string value) { _value = value; }
+
+        public static implicit operator NSString(string value) { return value == null ? null : new NSString(value); }
+
+        public static implicit operator string(NSString value) { return value?._value; }
+
+        public override string ToString() { return _value; }
+
+        public override bool Equals(object obj) { return obj is NSString other && other._value == _value; }
+
+        public override int GetHashCode() { return _value == null ? 0 : _value.GetHashCode(); }
+    }
+
+    public class NSNumber : NSObject
+    {
+        public NSNumber(int value) { FloatValue = value; }
+
+        protected NSNumber(float value) { FloatValue = value; }
+
+        public float FloatValue { get; }
+
+        public override string ToString() { return FloatValue.ToString(CultureInfo.InvariantCulture); }
+    }
+
+    public class NSDecimalNumber : NSNumber
+    {
+        public NSDecimalNumber(string value) : base(float.Parse(value, CultureInfo.InvariantCulture)) { }
     }
 
     public class NSDictionary : NSObject
     {
+        readonly List<NSObject> _keys = new List<NSObject>();
+        readonly List<NSObject> _values = new List<NSObject>();
+
+        public static NSDictionary FromObjectAndKey(NSObject obj, NSObject key)
+        {
+            var dictionary = new NSDictionary();
+            dictionary._keys.Add(key);
+            dictionary._values.Add(obj);
+            return dictionary;
+        }
+
+        public NSObject[] Keys { get { return _keys.ToArray(); } }
+
+        public NSObject[] Values { get { return _values.ToArray(); } }
+    }
+
+    public class NSSet : NSObject
+    {
+        internal string[] Strings { get; private set; }
+
+        public static NSSet MakeNSObjectSet<T>(IEnumerable<string> values) where T : NSObject
+        {
+            return new NSSet { Strings = values.Distinct().ToArray() };
+        }
+    }
+
+    public class NSError : NSObject
+    {
+        public NSError(string localizedDescription) { LocalizedDescription = localizedDescription; }
+
+        public string LocalizedDescription { get; }
+
+        public override string ToString() { return LocalizedDescription; }
+    }
+
+    public class NSUrl : NSObject
+    {
+        public NSUrl(string urlString) { AbsoluteString = urlString; }
+
+        public string AbsoluteString { get; }
+
+        public override string ToString() { return AbsoluteString; }
+    }
+
+    public class NSDate : NSObject
+    {
+        public DateTime Value { get; private set; }
+
+        public static explicit operator NSDate(DateTime value) { return new NSDate { Value = value.ToUniversalTime() }; }
+
+        public static explicit operator DateTime(NSDate value) { return value.Value; }
+    }
+
+    public class NSTimeZone : NSObject
+    {
+        public static NSTimeZone LocalTimeZone { get { return new NSTimeZone(); } }
+    }
+
+    public class NSLocale : NSObject
+    {
+        public NSLocale(string countryCode, string currencyCode, string currencySymbol)
+        {
+            CountryCode = countryCode;
+            CurrencyCode = currencyCode;
+            CurrencySymbol = currencySymbol;
+        }
+
+        public string CountryCode { get; }
+
+        public string CurrencyCode { get; }
+
+        public string CurrencySymbol { get; }
+    }
+
+    public class NSNotification : NSObject
+    {
+        public NSNotification(NSString name) { Name = name; }
+
+        public NSString Name { get; }
+    }
+
+    /// <summary>
+    /// Observers by notification name. Nothing on the desktop posts the application's
+    /// notifications (it never goes to the background).
+    /// </summary>
+    public class NSNotificationCenter : NSObject
+    {
+        readonly List<Observer> _observers = new List<Observer>();
+
+        public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
+
+        public NSObject AddObserver(NSString name, Action<NSNotification> handler)
+        {
+            var observer = new Observer { Name = name, Handler = handler };
+            lock (_observers)
+                _observers.Add(observer);
+            return observer;
+        }
+
+        public void RemoveObserver(NSObject observer)
+        {
+            lock (_observers)
+                _observers.Remove(observer as Observer);
+        }
+
+        class Observer : NSObject
+        {
+            public NSString Name;
+            public Action<NSNotification> Handler;
+        }
     }
 
     /// <summary>
@@ -49,14 +197,28 @@ namespace Foundation
                     action();
                     return;
                 }
-                _pending.Enqueue(action);
-                lock (_pending)
+                _Post(game, action);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action at the game's next update, as the host delivers its callbacks later on
+        /// the main thread.
+        /// </summary>
+        internal static void Post(Action action)
+        {
+            _Post(Game.Instance, action);
+        }
+
+        static void _Post(Game game, Action action)
+        {
+            _pending.Enqueue(action);
+            lock (_pending)
+            {
+                if (_dispatchingGame != game)
                 {
-                    if (_dispatchingGame != game)
-                    {
-                        _dispatchingGame = game;
-                        game.Components.Add(new Dispatcher(game));
-                    }
+                    _dispatchingGame = game;
+                    game.Components.Add(new Dispatcher(game));
                 }
             }
         }

@@ -15,6 +15,13 @@ namespace UIKit
 
         public UIApplicationDelegate Delegate { get; private set; }
 
+        /// <summary>
+        /// UIKit's check of calls from other threads; nothing on the desktop checks them.
+        /// </summary>
+        public static bool CheckForIllegalCrossThreadCalls { get; set; }
+
+        public static NSString DidEnterBackgroundNotification { get; } = new NSString("UIApplicationDidEnterBackgroundNotification");
+
         public static void Main(string[] args, string principalClassName, string delegateClassName)
         {
             MainThread.Thread = Thread.CurrentThread;

@@ -81,6 +81,7 @@ namespace ParkingMania
         {
             _logger = LoggerFactory.CreateLogger(typeof(ParkingManiaGame));
             TaskScheduler.UnobservedTaskException += _OnTaskSchedulerUnobservedTaskException;
+            ParkingMania.Platform.PlatformServices.Create();
             base.Initialize();
         }
 

@@ -29,6 +29,43 @@ namespace ParkingMania.Services
 	   
         public FuseIOS()
         {            
+            _logger = LoggerFactory.CreateLogger(typeof(FuseIOS));
+            Instance = this;
+        }
+
+        /// <summary>
+        /// The Fuse service; the iOS store registers its products and purchases with it.
+        /// </summary>
+        public static FuseIOS Instance { get; private set; }
+
+        /// <summary>
+        /// Fuse works once its session has started.
+        /// </summary>
+        public bool IsSupported
+        {
+            get { return ServicesAvailability.IsFuseAvailable && IsSessionStarted; }
+        }
+
+        string _adZone;
+
+        void InvokeOnMainThread(Action action)
+        {
+            Microsoft.Xna.Framework.Game.Instance.InvokeOnMainThread(action);
+        }
+
+        void _OnGameConfigurationReceived()
+        {
+            _logger.LogInfo("[FuseIOS] Game configuration received: " + string.Join(", ", GameConfiguration.Keys));
+        }
+
+        void _OnRewardedVideoCompleted()
+        {
+            RaiseRewardedVideoWatched(_adZone);
+        }
+
+        void _OnIOSPurchaseVerified(bool isVerified, string transactionID, string originalTransactionID)
+        {
+            _iosPurchaseVerificationCallback(isVerified, transactionID, originalTransactionID);
         }
 
         public override void Init()
@@ -54,8 +91,14 @@ namespace ParkingMania.Services
             InvokeOnMainThread(() => _fuseWrapper.DisplayNotifications());
         }
 
+        public override bool IsAdAvailableForZone(string zone)
+        {
+            return _fuseWrapper.IsAdAvailableForZone(zone);
+        }
+
         public override void DisplayAdForZone(string zone)
         {
+            _adZone = zone;
             InvokeOnMainThread(() => _fuseWrapper.DisplayAdForZone(zone));
         }
 
@@ -149,6 +192,7 @@ namespace ParkingMania.Services
 
             public override void FuseAdWillClose(XmnFuseWrapper wrapper)
             {
+                _fuse.RaiseAdWillClose();
             }
 
             public override void FuseGameConfigurationReceived(XmnFuseWrapper wrapper)

@@ -6,6 +6,7 @@ namespace ParkingMania.Services.Store
 	/// </summary>
 	public enum ProductId
 	{
+		Undefined = -1,
 		All,
 		AdsRemoval,
 		GoldenCar,

@@ -11,6 +11,9 @@ namespace ParkingMania.Services.Store
 		PaymentNotAllowed,
 		ProductNotAvailable,
 		Unknown,
+		VerificationFailed,
+		NotPossible,
+		NotAuthorized,
 		None
 	}
 }

@@ -19,12 +19,13 @@ namespace ParkingMania.Services.Store
 
         bool _isFuseIAPVerificationAvailable;
         List<SKPaymentTransaction> _transactionsToVerify;
+        Dictionary<string, Product> _productsDict = new Dictionary<string, Product>();
 
         static ILogger _logger;
 
         public StoreIOS()
         {                        
-            _logger = CommonServices.Instance.Logger;
+            _logger = LoggerFactory.CreateLogger(typeof(StoreIOS));
             _transactionsToVerify = new List<SKPaymentTransaction>();
         }
 
@@ -42,8 +43,10 @@ namespace ParkingMania.Services.Store
 
         void _TryEnableFuseIAPVerification()
         {
-            if (FuseLib.Instance.IsSupported)
+            if (FuseIOS.Instance.IsSupported)
             {
+                if (!_isFuseIAPVerificationAvailable)
+                    FuseIOS.Instance.IOSPurchaseVerified += _OnIOSPurchaseVerified;
                 _isFuseIAPVerificationAvailable = true;
             }
         }
@@ -116,7 +119,7 @@ namespace ParkingMania.Services.Store
             });
 
             _PrintTransactionError(error);
-            PaymentFailed(transaction.Payment.ProductIdentifier);
+            PaymentFailed(transaction.Payment.ProductIdentifier, error);
 
             Game.Instance.InvokeOnMainThread(() =>
             {
@@ -164,6 +167,74 @@ namespace ParkingMania.Services.Store
 
         public override void CancelRequestPrices()
         {
+        }
+
+        public override bool CanMakePayments()
+        {
+            return SKPaymentQueue.CanMakePayments;
+        }
+
+        public override bool CanRestorePurchases()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Forgets the products of an earlier request and stops observing its payments, as the
+        /// request about to start observes them again.
+        /// </summary>
+        void _ResetProducts()
+        {
+            _productsDict.Clear();
+            if (_obs != null)
+            {
+                SKPaymentQueue.DefaultQueue.RemoveTransactionObserver(_obs);
+                _obs.Dispose();
+            }
+        }
+
+        void _SetIOSProductForID(string id, SKProduct skProduct)
+        {
+            _productsDict[id].SetProductData(skProduct);
+        }
+
+        /// <summary>
+        /// Reports the price of each product the App Store knows.
+        /// </summary>
+        void PricesResponseReceived()
+        {
+            foreach (var product in _productsDict.Values.Where(p => p.ProductData != null).ToList())
+            {
+                RaiseProductInfoReceived(product.ID, product.FormattedPrice);
+            }
+        }
+
+        /// <summary>
+        /// transactionState, the transaction of a consumable as JSON, goes to the log as its
+        /// receipt.
+        /// </summary>
+        void PaymentSucceeded(string productId, string transactionState)
+        {
+            if (transactionState != null)
+                _logger.LogInfo("[StoreIOS] Consumable purchased: " + transactionState);
+            RaiseItemPurchased(productId);
+            RaisePaymentFinished(productId);
+        }
+
+        void PaymentFailed(string productId, StoreError error)
+        {
+            RaiseTransactionFailed(error);
+            RaisePaymentFinished(productId);
+        }
+
+        void RestoreCompleted()
+        {
+            RaiseRestorePurchasesFinished();
+        }
+
+        void RestoreFailed()
+        {
+            RaiseRestorePurchasesFinished();
         }
         
         public override void RequestPayment(string productId)
@@ -216,7 +287,7 @@ namespace ParkingMania.Services.Store
                     var isFuseIAPVerificationAvailable = _store._isFuseIAPVerificationAvailable;
                     if (isFuseIAPVerificationAvailable)
                     {
-                        FuseLib.Instance.RegisterIOSInAppPurchase(transaction);                        
+                        FuseIOS.Instance.RegisterIOSInAppPurchase(transaction);                        
                         _store._transactionsToVerify.Add(transaction);
                     }
 
@@ -289,7 +360,7 @@ namespace ParkingMania.Services.Store
 
                 _store.PricesResponseReceived();
 
-                FuseLib.Instance.RegisterIOSInAppPurchaseList(response);
+                FuseIOS.Instance.RegisterIOSInAppPurchaseList(response);
                 
                 foreach (var skProduct in products)
                 {

@@ -1,0 +1,96 @@
+// Stand-in for the XmnFuse binding of the Fuse ads and analytics SDK: only the members the game
+// calls. There is no Fuse server on the desktop: the analytics go to the debug output, no ad is
+// ever available (an ad asked for closes at once), and no remote game configuration arrives.
+using System.Collections.Generic;
+using System.Diagnostics;
+using Foundation;
+using StoreKit;
+
+namespace XmnFuse
+{
+    public class XmnFuseWrapperDelegate : NSObject
+    {
+        public virtual void FuseAdWillClose(XmnFuseWrapper wrapper) { }
+
+        public virtual void FuseGameConfigurationReceived(XmnFuseWrapper wrapper) { }
+
+        public virtual void RewardedVideoCompleted(XmnFuseWrapper wrapper) { }
+
+        public virtual void FusePurchaseVerified(XmnFuseWrapper wrapper, bool isVerified, string transactionID, string originalTransactionID) { }
+    }
+
+    public class XmnFuseWrapper : NSObject
+    {
+        XmnFuseWrapperDelegate _delegate;
+        bool _isSessionStarted;
+
+        public void Init(XmnFuseWrapperDelegate wrapperDelegate)
+        {
+            _delegate = wrapperDelegate;
+        }
+
+        public void StartSession(string apiKey, bool registerForPush)
+        {
+            _isSessionStarted = true;
+        }
+
+        public bool IsSessionStarted()
+        {
+            return _isSessionStarted;
+        }
+
+        public IDictionary<string, string> GameConfiguration { get; } = new Dictionary<string, string>();
+
+        public void DisplayNotifications()
+        {
+            _Track("display notifications: none");
+        }
+
+        public bool IsAdAvailableForZone(string zone)
+        {
+            return false;
+        }
+
+        public void DisplayAdForZone(string zone)
+        {
+            _Track("no ad for zone " + zone);
+            MainThread.Post(() => _delegate.FuseAdWillClose(this));
+        }
+
+        public void RegisterIOSInAppPurchaseList(string productIDs, string titles, string descriptions, string localPrices,
+            string currencyCodes, string currencySymbols, string countryCodes)
+        {
+            _Track("products " + productIDs + " at " + localPrices);
+        }
+
+        /// <summary>
+        /// Verifies a purchase the App Store has completed.
+        /// </summary>
+        public void RegisterIOSInAppPurchase(SKPaymentTransaction transaction)
+        {
+            _Track("purchase " + transaction.Payment.ProductIdentifier + " " + transaction.TransactionState);
+            if (transaction.TransactionState == SKPaymentTransactionState.Purchased)
+                MainThread.Post(() => _delegate.FusePurchaseVerified(this, true, transaction.TransactionIdentifier, transaction.TransactionIdentifier));
+        }
+
+        public void RegisterEvent(string name, string paramName, string paramValue, Dictionary<string, int> variables)
+        {
+            _Track("event " + name + " " + paramName + "=" + paramValue);
+        }
+
+        public void RegisterLevel(int level)
+        {
+            _Track("level " + level);
+        }
+
+        public void RegisterCurrency(int type, int balance)
+        {
+            _Track("currency " + type + " = " + balance);
+        }
+
+        static void _Track(string message)
+        {
+            Debug.WriteLine("[Fuse] " + message);
+        }
+    }
+}

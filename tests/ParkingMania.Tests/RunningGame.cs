@@ -1,0 +1,61 @@
+using System;
+using System.Threading.Tasks;
+using Foundation;
+using Microsoft.Xna.Framework;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// Starts the program through its entry point and acts on the running game from its own
+    /// thread, as the menus do.
+    /// </summary>
+    public static class RunningGame
+    {
+        /// <summary>
+        /// Runs start once the game has updated, then lets the game run until done holds (at most
+        /// 20 s) and closes it. An exception thrown by start or done is thrown here.
+        /// </summary>
+        public static void Run(Action start, Func<bool> done)
+        {
+            var previous = ParkingManiaGame.Instance;
+            Exception error = null;
+            var isDone = false;
+            var driver = Task.Run(async () =>
+            {
+                ParkingManiaGame game = null;
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while ((game = ParkingManiaGame.Instance) == previous || game == null || game.GameTime == null)
+                {
+                    if (DateTime.UtcNow > deadline)
+                        throw new TimeoutException("The game did not start.");
+                    await Task.Delay(20);
+                }
+                game.InvokeOnMainThread(() => _Catch(start, ref error));
+                deadline = DateTime.UtcNow.AddSeconds(20);
+                while (!isDone && error == null && DateTime.UtcNow < deadline)
+                {
+                    await Task.Delay(20);
+                    game.InvokeOnMainThread(() => _Catch(() => isDone = done(), ref error));
+                }
+                game.InvokeOnMainThread(game.Exit);
+            });
+
+            typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+            driver.Wait();
+            if (error != null)
+                throw new AggregateException(error);
+        }
+
+        static void _Catch(Action action, ref Exception error)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+        }
+    }
+}
