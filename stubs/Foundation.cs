@@ -203,11 +203,13 @@ namespace Foundation
 
         /// <summary>
         /// Runs the action at the game's next update, as the host delivers its callbacks later on
-        /// the main thread.
+        /// the main thread; with no game running it is dropped.
         /// </summary>
         internal static void Post(Action action)
         {
-            _Post(Game.Instance, action);
+            var game = Game.Instance;
+            if (game != null)
+                _Post(game, action);
         }
 
         static void _Post(Game game, Action action)

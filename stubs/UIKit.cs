@@ -1,10 +1,14 @@
 // Stand-in for Xamarin.iOS's UIKit: only the members the game calls. UIApplication.Main plays the
 // host's part on the desktop: it creates the registered application delegate and calls its
-// FinishedLaunching, which runs the game until its window closes.
+// FinishedLaunching, which runs the game until its window closes. As the user it grants the
+// notifications the game asks for, and it delivers a local notification to the application
+// delegate when it fires while the game runs.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using Foundation;
 
 namespace UIKit
@@ -21,6 +25,58 @@ namespace UIKit
         public static bool CheckForIllegalCrossThreadCalls { get; set; }
 
         public static NSString DidEnterBackgroundNotification { get; } = new NSString("UIApplicationDidEnterBackgroundNotification");
+
+        readonly List<UILocalNotification> _scheduled = new List<UILocalNotification>();
+
+        public UIUserNotificationSettings CurrentUserNotificationSettings { get; private set; } = UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.None, null);
+
+        public void RegisterUserNotificationSettings(UIUserNotificationSettings settings)
+        {
+            CurrentUserNotificationSettings = settings;
+            MainThread.Post(() => Delegate.DidRegisterUserNotificationSettings(this, settings));
+        }
+
+        public int ApplicationIconBadgeNumber { get; set; }
+
+        public UILocalNotification[] ScheduledLocalNotifications
+        {
+            get { lock (_scheduled) return _scheduled.ToArray(); }
+        }
+
+        public void ScheduleLocalNotification(UILocalNotification notification)
+        {
+            lock (_scheduled)
+                _scheduled.Add(notification);
+            var delay = (DateTime)notification.FireDate - DateTime.UtcNow;
+            if (delay.TotalMilliseconds < int.MaxValue)
+                Task.Delay(delay < TimeSpan.Zero ? TimeSpan.Zero : delay).ContinueWith(_ => MainThread.Post(() => _Fire(notification)));
+        }
+
+        public void CancelAllLocalNotifications()
+        {
+            lock (_scheduled)
+                _scheduled.Clear();
+        }
+
+        void _Fire(UILocalNotification notification)
+        {
+            lock (_scheduled)
+            {
+                if (!_scheduled.Remove(notification))
+                    return;
+            }
+            ApplicationIconBadgeNumber = notification.ApplicationIconBadgeNumber;
+            Delegate.ReceivedLocalNotification(this, notification);
+        }
+
+        /// <summary>
+        /// The desktop opens no other application: the URL is written to the error output.
+        /// </summary>
+        public bool OpenUrl(NSUrl url)
+        {
+            Console.Error.WriteLine("[open url] " + url);
+            return true;
+        }
 
         public static void Main(string[] args, string principalClassName, string delegateClassName)
         {
@@ -58,10 +114,42 @@ namespace UIKit
 
     public class UILocalNotification : NSObject
     {
+        public static string DefaultSoundName { get { return "UILocalNotificationDefaultSoundName"; } }
+
+        public NSDate FireDate { get; set; }
+
+        public NSTimeZone TimeZone { get; set; }
+
+        public string AlertAction { get; set; }
+
+        public string AlertBody { get; set; }
+
+        public bool HasAction { get; set; }
+
+        public int ApplicationIconBadgeNumber { get; set; }
+
+        public string SoundName { get; set; }
+
+        public NSDictionary UserInfo { get; set; }
+    }
+
+    [Flags]
+    public enum UIUserNotificationType
+    {
+        None = 0,
+        Badge = 1,
+        Sound = 2,
+        Alert = 4
     }
 
     public class UIUserNotificationSettings : NSObject
     {
+        public UIUserNotificationType Types { get; private set; }
+
+        public static UIUserNotificationSettings GetSettingsForTypes(UIUserNotificationType types, NSSet categories)
+        {
+            return new UIUserNotificationSettings { Types = types };
+        }
     }
 
     public class UIButtonEventArgs : EventArgs

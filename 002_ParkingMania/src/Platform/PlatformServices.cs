@@ -5,7 +5,7 @@ namespace ParkingMania.Platform
 {
     /// <summary>
     /// Static access point for the platform services of the iOS build: the game creates them
-    /// once at its start.
+    /// once at its start. Alerts and URLs go through PlatformCommandsService.Instance.
     /// </summary>
     public static class PlatformServices
     {
@@ -16,11 +16,19 @@ namespace ParkingMania.Platform
         /// </summary>
         public static IStore Store { get; private set; }
 
+        public static ILocalNotifications LocalNotifications { get; private set; }
+
+        public static IVibrator Vibrator { get; private set; }
+
         public static void Create()
         {
+            PlatformCommandsService.Instance.Init(new IOSCommands());
             Fuse = new FuseIOS();
             Fuse.Init();
             Store = InAppFactory.CreateStore();
+            LocalNotifications = new LocalNotificationsIOS();
+            LocalNotifications.Init();
+            Vibrator = new VibratorIOS();
         }
     }
 }

@@ -45,5 +45,16 @@ namespace ParkingMania.Services
             var e1 = new ShowAlertEventArgs(cancel);
             OnFinishShowAlert(e1);
         }
+
+        /// <summary>
+        /// Hands the answer to the alert on to PlatformCommandsService.
+        /// </summary>
+        void OnFinishShowAlert(ShowAlertEventArgs e)
+        {
+            if (e.IsCancelled)
+                PlatformCommandsService.Instance.RaiseAlertCancelClicked();
+            else
+                PlatformCommandsService.Instance.RaiseAlertOKClicked();
+        }
     }
 }

@@ -56,6 +56,34 @@ namespace ParkingMania.Services
             _isInited = false;
         }
 
+        /// <summary>
+        /// NotAuthorized until the user allowed some notification; asking again shows nothing to
+        /// the user after that.
+        /// </summary>
+        LocalNotificationStatus _Status
+        {
+            get
+            {
+                var types = UIApplication.SharedApplication.CurrentUserNotificationSettings.Types;
+                return types == UIUserNotificationType.None ? LocalNotificationStatus.NotAuthorized : LocalNotificationStatus.IsSupported;
+            }
+        }
+
+        public override bool HasPermission()
+        {
+            return (UIApplication.SharedApplication.CurrentUserNotificationSettings.Types & AllNotifTypes) == AllNotifTypes;
+        }
+
+        void RequestCompleted(LocalNotificationStatus status)
+        {
+            RaisePermissionChanged(status == LocalNotificationStatus.IsSupported);
+        }
+
+        void Notified(string eventData)
+        {
+            RaiseLocalNotificationReceived(eventData);
+        }
+
         public override void RequestPermission()
         {
             //IsSupported, NotAuthorized, AutomaticSyncDisabled

@@ -74,6 +74,14 @@ namespace ParkingMania.Services
             }
         }
 
+        /// <summary>
+        /// The platform's commands, which OpenUrl and ShowAlert call.
+        /// </summary>
+        public void Init(IPlatformCommands commands)
+        {
+            _commands = commands;
+        }
+
         public void OpenUrl(string url)
         {
             _commands.OpenUrl(url);
@@ -89,9 +97,8 @@ namespace ParkingMania.Services
                 ? new string[] { positiveButtonCaption, negativeButtonCaption }
                 : new string[] { positiveButtonCaption };
             
-            // Passes this service along with the alert and always uses the "SPECIAL_LEVEL_OFFER"
-            // tag, whatever the message.
-            _commands.ShowAlert(new IOSPort.AlertMessage(msg, buttons, 0, this, "SPECIAL_LEVEL_OFFER"));        
+            // The answer comes back through RaiseAlertOKClicked or RaiseAlertCancelClicked.
+            _commands.ShowAlert(msg, isNeedNegativeButton, positiveButtonCaption, negativeButtonCaption);
 
         }
 
