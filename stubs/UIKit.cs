@@ -28,6 +28,11 @@ namespace UIKit
 
         readonly List<UILocalNotification> _scheduled = new List<UILocalNotification>();
 
+        /// <summary>
+        /// The window showing the game.
+        /// </summary>
+        public UIWindow KeyWindow { get; } = new UIWindow { RootViewController = new UIViewController() };
+
         public UIUserNotificationSettings CurrentUserNotificationSettings { get; private set; } = UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.None, null);
 
         public void RegisterUserNotificationSettings(UIUserNotificationSettings settings)
@@ -110,6 +115,78 @@ namespace UIKit
     public class UIWindow : NSObject
     {
         public bool Hidden { get; set; }
+
+        public UIViewController RootViewController { get; set; }
+    }
+
+    public class UIViewController : NSObject
+    {
+        public void PresentViewController(UIViewController viewController, bool animated, Action completionHandler)
+        {
+            viewController.PresentingViewController = this;
+            viewController.OnPresented();
+            completionHandler?.Invoke();
+        }
+
+        public void DismissViewController(bool animated, Action completionHandler)
+        {
+            PresentingViewController = null;
+            completionHandler?.Invoke();
+        }
+
+        public UIViewController PresentingViewController { get; private set; }
+
+        /// <summary>
+        /// What the controller does once it is on screen; on the desktop nobody looks at it.
+        /// </summary>
+        internal virtual void OnPresented() { }
+    }
+
+    public static class UIActivityType
+    {
+        public static NSString AirDrop { get; } = new NSString("com.apple.UIKit.activity.AirDrop");
+    }
+
+    public delegate void UIActivityViewControllerCompletion(NSString activityType, bool completed);
+
+    /// <summary>
+    /// The share sheet. The desktop has nothing to share to: the items are written to the error
+    /// output and the sheet closes with nothing shared.
+    /// </summary>
+    public class UIActivityViewController : UIViewController
+    {
+        readonly NSObject[] _activityItems;
+
+        public UIActivityViewController(NSObject[] activityItems, NSObject[] applicationActivities)
+        {
+            _activityItems = activityItems;
+        }
+
+        public UIActivityViewControllerCompletion CompletionHandler { get; set; }
+
+        public NSString[] ExcludedActivityTypes { get; set; }
+
+        internal override void OnPresented()
+        {
+            Console.Error.WriteLine("[share] " + string.Join(" ", _activityItems.Select(i => i.ToString())));
+            MainThread.Post(() =>
+            {
+                DismissViewController(true, null);
+                CompletionHandler?.Invoke(null, false);
+            });
+        }
+    }
+
+    public class UIImage : NSObject
+    {
+        public string Path { get; private set; }
+
+        public static UIImage FromFile(string path)
+        {
+            return System.IO.File.Exists(path) ? new UIImage { Path = path } : null;
+        }
+
+        public override string ToString() { return Path; }
     }
 
     public class UILocalNotification : NSObject

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Foundation;
 using ParkingMania.Platform;
 using ParkingMania.Services;
@@ -57,6 +58,16 @@ namespace ParkingMania.Tests
             Assert.False(hadPermission);
             Assert.Equal(new[] { true }, answers);
             Assert.True(PlatformServices.LocalNotifications.HasPermission());
+        }
+
+        [Fact]
+        public void SharingWithAScreenshotEndsWhenTheShareSheetCloses()
+        {
+            Task sharing = null;
+            RunningGame.Run(() => sharing = PlatformServices.Sharer.ShareAsync("12 levels parked", "https://parkingmania.example/", true),
+                () => sharing.IsCompleted);
+
+            Assert.True(sharing.IsCompletedSuccessfully);
         }
 
         [Fact]

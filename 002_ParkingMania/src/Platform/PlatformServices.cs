@@ -20,6 +20,18 @@ namespace ParkingMania.Platform
 
         public static IVibrator Vibrator { get; private set; }
 
+        public static ISharer Sharer { get; private set; }
+
+        /// <summary>
+        /// Init with the compliance mode before ShowUI.
+        /// </summary>
+        public static ITerms Terms { get; private set; }
+
+        /// <summary>
+        /// Init with a theme before Show.
+        /// </summary>
+        public static IPopTheOffer PopTheOffer { get; private set; }
+
         public static void Create()
         {
             PlatformCommandsService.Instance.Init(new IOSCommands());
@@ -29,6 +41,10 @@ namespace ParkingMania.Platform
             LocalNotifications = new LocalNotificationsIOS();
             LocalNotifications.Init();
             Vibrator = new VibratorIOS();
+            Sharer = new SharerIOS();
+            Sharer.Init();
+            Terms = new TermsIOS();
+            PopTheOffer = new PopTheOfferIOS();
         }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using Foundation;
+using Microsoft.Xna.Framework;
 using XmnOffersTerms;
 
 
@@ -8,6 +11,11 @@ namespace ParkingMania.Services
         private XmnOffersWrapper _offersWrapper;
 
         public PopTheOfferIOS() { }
+
+        void InvokeOnMainThread(Action action)
+        {
+            Game.Instance.InvokeOnMainThread(action);
+        }
 
         public override void Init(string theme)
         {

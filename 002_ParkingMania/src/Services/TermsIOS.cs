@@ -1,3 +1,6 @@
+using System;
+using Foundation;
+using Microsoft.Xna.Framework;
 using XmnOffersTerms;
 
 
@@ -10,6 +13,21 @@ namespace ParkingMania.Services
 
         public TermsIOS()
         {
+        }
+
+        void InvokeOnMainThread(Action action)
+        {
+            Game.Instance.InvokeOnMainThread(action);
+        }
+
+        void CompliteWithSuccess()
+        {
+            RaiseCriteriaMet();
+        }
+
+        void CompliteWithError()
+        {
+            RaisePendingDialogDisplay();
         }
 
         public override void Init(bool preCoppa, ITerms.ComplianceLevel level)
