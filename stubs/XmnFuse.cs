@@ -1,6 +1,7 @@
 // Stand-in for the XmnFuse binding of the Fuse ads and analytics SDK: only the members the game
 // calls. There is no Fuse server on the desktop: the analytics go to the debug output, no ad is
-// ever available (an ad asked for closes at once), and no remote game configuration arrives.
+// ever available (an ad asked for closes at once), and no remote game configuration arrives (it is
+// FuseGameConfiguration's).
 using System.Collections.Generic;
 using System.Diagnostics;
 using Foundation;
@@ -39,7 +40,10 @@ namespace XmnFuse
             return _isSessionStarted;
         }
 
-        public IDictionary<string, string> GameConfiguration { get; } = new Dictionary<string, string>();
+        /// <summary>
+        /// The SDK's remote game configuration, which no server fills on the desktop.
+        /// </summary>
+        public IDictionary<string, string> GameConfiguration { get { return Fuse.FuseGameConfiguration.Values; } }
 
         public void DisplayNotifications()
         {

@@ -82,6 +82,7 @@ namespace ParkingMania
             _logger = LoggerFactory.CreateLogger(typeof(ParkingManiaGame));
             TaskScheduler.UnobservedTaskException += _OnTaskSchedulerUnobservedTaskException;
             ParkingMania.Platform.PlatformServices.Create();
+            ParkingMania.States.MapMenu.PMApplication.Init();
             base.Initialize();
         }
 
@@ -159,6 +160,7 @@ namespace ParkingMania
         protected override void OnExiting(object sender, ExitingEventArgs args)
         {
             _isExiting = true;
+            ParkingMania.States.MapMenu.PMApplication.Save("exit");
             base.OnExiting(sender, args);
         }
 
