@@ -60,6 +60,21 @@ namespace Foundation
         public NSDecimalNumber(string value) : base(float.Parse(value, CultureInfo.InvariantCulture)) { }
     }
 
+    public class NSData : NSObject
+    {
+        readonly byte[] _bytes;
+
+        public NSData(byte[] bytes) { _bytes = bytes; }
+
+        public System.IO.Stream AsStream() { return new System.IO.MemoryStream(_bytes, false); }
+
+        public bool Save(string path, bool atomically)
+        {
+            System.IO.File.WriteAllBytes(path, _bytes);
+            return true;
+        }
+    }
+
     public class NSDictionary : NSObject
     {
         readonly List<NSObject> _keys = new List<NSObject>();

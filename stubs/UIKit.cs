@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using CoreGraphics;
 using Foundation;
 
 namespace UIKit
@@ -177,16 +178,31 @@ namespace UIKit
         }
     }
 
+    /// <summary>
+    /// A PNG image.
+    /// </summary>
     public class UIImage : NSObject
     {
-        public string Path { get; private set; }
+        string _name;
+
+        public CGImage CGImage { get; private set; }
 
         public static UIImage FromFile(string path)
         {
-            return System.IO.File.Exists(path) ? new UIImage { Path = path } : null;
+            return System.IO.File.Exists(path) ? new UIImage { _name = path, CGImage = new CGImage(System.IO.File.ReadAllBytes(path)) } : null;
         }
 
-        public override string ToString() { return Path; }
+        public static UIImage FromImage(CGImage image)
+        {
+            return new UIImage { _name = "image", CGImage = image };
+        }
+
+        public NSData AsPNG()
+        {
+            return new NSData(CGImage.Png);
+        }
+
+        public override string ToString() { return _name; }
     }
 
     public class UILocalNotification : NSObject
@@ -264,5 +280,15 @@ namespace UIKit
             Console.Error.WriteLine("[alert] " + _title + ": " + _message + " [" + string.Join("|", _buttons) + "]");
             Clicked(this, new UIButtonEventArgs(0));
         }
+    }
+}
+
+namespace CoreGraphics
+{
+    public class CGImage : NSObject
+    {
+        internal CGImage(byte[] png) { Png = png; }
+
+        internal byte[] Png { get; }
     }
 }

@@ -1,11 +1,15 @@
 using ParkingMania.Services;
+using ParkingMania.Services.Friends;
+using ParkingMania.Services.Leaderboards;
 using ParkingMania.Services.Store;
+using ParkingMania.SocialNetwork.Platforms;
 
 namespace ParkingMania.Platform
 {
     /// <summary>
     /// Static access point for the platform services of the iOS build: the game creates them
-    /// once at its start. Alerts and URLs go through PlatformCommandsService.Instance.
+    /// once at its start. Alerts and URLs go through PlatformCommandsService.Instance, Google Play
+    /// Games through GoogleManager.
     /// </summary>
     public static class PlatformServices
     {
@@ -32,6 +36,11 @@ namespace ParkingMania.Platform
         /// </summary>
         public static IPopTheOffer PopTheOffer { get; private set; }
 
+        /// <summary>
+        /// Game Center: nobody is signed in until AuthenticateWithUI.
+        /// </summary>
+        public static ILeaderboard GameCenter { get; private set; }
+
         public static void Create()
         {
             PlatformCommandsService.Instance.Init(new IOSCommands());
@@ -45,6 +54,8 @@ namespace ParkingMania.Platform
             Sharer.Init();
             Terms = new TermsIOS();
             PopTheOffer = new PopTheOfferIOS();
+            GameCenter = LeaderboardFactory.Create(FriendType.GameCenter);
+            GoogleManager.Init(LeaderboardFactory.Create(FriendType.GoogleGames));
         }
     }
 }

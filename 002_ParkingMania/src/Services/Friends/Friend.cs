@@ -28,6 +28,10 @@ namespace ParkingMania.Services.Friends
         public int Medals { set; protected get; }
         public int CupsWin { set; protected get; }
 
+        public long BestCompletedTime { set; protected get; }
+        public long BestFailedProgress { set; protected get; }
+        public long TotalScore { set; protected get; }
+
         public abstract Task<string> GetUserNameAsync(CancellationToken ct) ;
         public abstract Task DownloadPictureAsync(Action<AtlasImage> action, CancellationToken ct, bool skipCache = false);
 
@@ -47,6 +51,12 @@ namespace ParkingMania.Services.Friends
         /// nothing.
         /// </summary>
         protected virtual void DisposeManaged() {
+        }
+
+        protected virtual void Dispose(bool disposing) {
+            if (disposing) {
+                DisposeManaged();
+            }
         }
 
         #endregion

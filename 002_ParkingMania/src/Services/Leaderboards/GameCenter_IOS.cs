@@ -36,7 +36,7 @@ namespace ParkingMania.Services.Leaderboards
         {
             _gcDelegate = new GameCenterDelegate();
             _syncFriends = new List<ParkingMania.Services.Friends.FriendGameCenter>();
-            _logger = CommonServices.Instance.Logger;
+            _logger = LoggerFactory.CreateLogger(typeof(GameCenter));
         }
 
         #region Dispose
@@ -49,6 +49,59 @@ namespace ParkingMania.Services.Leaderboards
 
         public override void AuthenticateWithoutUI()
         {
+            _isWaitingForAuthHandlerCall = true;
+            GKLocalPlayer.LocalPlayer.AuthenticateHandler = AuthenticateHandler;
+        }
+
+        /// <summary>
+        /// Ends once the player is signed in, or once the sign-in screen is shown.
+        /// </summary>
+        public override async Task AuthenticateWithUI()
+        {
+            _tcsAuthenticateWithUI = new TaskCompletionSource<Object>();
+            AuthenticateWithoutUI();
+            await _tcsAuthenticateWithUI.Task;
+            _tcsAuthenticateWithUI = null;
+        }
+
+        void InvokeOnMainThread(Action action)
+        {
+            Microsoft.Xna.Framework.Game.Instance.InvokeOnMainThread(action);
+        }
+
+        /// <summary>
+        /// Game Center names its leaderboards after their type.
+        /// </summary>
+        static string TypeToLbID(LeaderboardType type)
+        {
+            return type.ToString();
+        }
+
+        TaskCompletionSource<bool> _tcsFriendsLoaded;
+
+        /// <summary>
+        /// Loads the achievements and the friends with their scores; ends when the friends are
+        /// in, with false when they could not be loaded.
+        /// </summary>
+        Task<bool> SynchronizeAsync()
+        {
+            _tcsFriendsLoaded = new TaskCompletionSource<bool>();
+            SynchronizeAchievements();
+            RequestFriendList();
+            return _tcsFriendsLoaded.Task;
+        }
+
+        async void NetworkFriendsLoaded(List<FriendGameCenter> friends)
+        {
+            await _LoadScoresOfFriendsAsync();
+            RaiseFriendListReceived(friends);
+            _tcsFriendsLoaded?.TrySetResult(true);
+        }
+
+        void NetworkLoadFriendsFail()
+        {
+            _logger.LogWarning("[GameCenter] Could not load the friends");
+            _tcsFriendsLoaded?.TrySetResult(false);
         }
 
         /// <summary>
@@ -84,6 +137,7 @@ namespace ParkingMania.Services.Leaderboards
                     }
 
                     _taskLoadFriends = SynchronizeAsync();
+                    RaiseAuthenticationChanged(new LBError(LBErrorType.None));
                 }
                 else
                 {
@@ -96,12 +150,14 @@ namespace ParkingMania.Services.Leaderboards
                     {
                         _tcsAuthenticateWithUI.SetResult(null);
                     }
+                    RaiseAuthenticationChanged(new LBError(error == null ? LBErrorType.NotAuthenticated : LBErrorType.Unknown));
                 }
             });
         }
 
         public override void BeginUserInitiatedSignIn()
         {
+            AuthenticateWithUI();
         }
 
         /// <summary>
@@ -323,6 +379,7 @@ namespace ParkingMania.Services.Leaderboards
 
         public override void SynchronizeAchievements()
         {
+            GKAchievement.LoadAchievements(SynchronizeAchievementsHandler);
         }        
 
         private void SynchronizeAchievementsHandler(GKAchievement[] achs, NSError error)
@@ -330,8 +387,9 @@ namespace ParkingMania.Services.Leaderboards
             if (achs == null)
                 return;
 
-            ApplicationBaseLib.Instance.MainTask(() =>
+            InvokeOnMainThread(() =>
             {
+                var loadedIds = new List<string>();
                 foreach (var ach in achs)
                 {
                     if (ach == null || ach.Hidden || ach.PercentComplete < 100)
@@ -342,10 +400,10 @@ namespace ParkingMania.Services.Leaderboards
 #endif
 
                     var aChId = ach.Identifier;
-                    var aChType = AchievementsLib.AIDToType(aChId);
-                    AchievementsLib.OnSynchronizedAchievement(aChType);
+                    loadedIds.Add(aChId);
                 }
-            }, 0);
+                RaiseAchievementsLoaded(loadedIds);
+            });
             
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using Foundation;
 using GameKit;
 using UIKit;
 using System.IO;
@@ -9,6 +10,7 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services;
+using Ixrivan.Engine.Tools;
 
 
 namespace ParkingMania.Services.Leaderboards
@@ -68,7 +70,7 @@ namespace ParkingMania.Services.Leaderboards
         {           
             _pictures = new Dictionary<string, AtlasImage>();
             _requests = new List<Request>();
-            _logger = CommonServices.Instance.Logger;
+            _logger = LoggerFactory.CreateLogger(typeof(GcPicCache));
         }
 
         async void _ProcessNextRequest()
@@ -84,7 +86,7 @@ namespace ParkingMania.Services.Leaderboards
             var player = _currentRequest.Player;
 
             var key = "gcId_" + player.PlayerID;
-            var pathPic = DirectoryUtil.AppLocalData + key + ".png";
+            var pathPic = System.IO.Path.Combine(FileStorage.PersonalUserCatalogPath, key + ".png");
 
             if (File.Exists(pathPic))
             {
@@ -187,6 +189,7 @@ namespace ParkingMania.Services.Leaderboards
                 }                    
                 _requests.Clear();
                 _requests.Add(_currentRequest);
+                _ProcessNextRequest();
             }
             else
             {
@@ -197,6 +200,33 @@ namespace ParkingMania.Services.Leaderboards
                 }
                 _requests.Clear();
                 _requests.Add(_currentRequest);
+                _ProcessNextRequest();
+            }
+        }
+
+        /// <summary>
+        /// The player's photo from memory, from the file kept of it, or from Game Center; null
+        /// when there is none. Requests are served one at a time.
+        /// </summary>
+        public async Task<AtlasImage> GetPicture(GKPlayer player, CancellationToken ct, bool skipCache = false)
+        {
+            AtlasImage picture;
+            if (!skipCache && _pictures.TryGetValue("gcId_" + player.PlayerID, out picture))
+                return picture;
+
+            var request = new Request(player, ct, skipCache);
+            _requests.Add(request);
+            if (_currentRequest == null)
+                _ProcessNextRequest();
+            try
+            {
+                return await request.Task;
+            }
+            finally
+            {
+                _requests.Remove(request);
+                if (_currentRequest == request)
+                    _ProcessNextRequest();
             }
         }
 

@@ -1,6 +1,5 @@
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.SaveGame;
-using ParkingMania.Services.Save.Bool;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,5 +1,3 @@
-using ParkingMania.Services.Save.Bool;
-
 namespace ParkingMania.Services.Leaderboards
 {
     /// <summary>

@@ -1,20 +1,22 @@
 using ParkingMania.Platform;
-using ParkingMania.Services.Localization;
+using ParkingMania.Services.Friends;
 using System;
 
 namespace ParkingMania.Services.Leaderboards
 {
-    /// <summary>
-    /// The board kind each id set belongs to.
-    /// </summary>
-    enum LeaderboardType
-    {
-        Rank,
-        BestScore
-    }
-
     static class LeaderboardFactory
     {
+        /// <summary>
+        /// The leaderboards of a social network on this platform: Game Center on iOS; the others
+        /// are not on iOS and get the stub.
+        /// </summary>
+        public static ILeaderboard Create(FriendType network)
+        {
+            if (network == FriendType.GameCenter && Ixrivan.Engine.Platform.IsIOS)
+                return new GameCenter();
+            return new StubLeaderboard();
+        }
+
         /// <summary>
         /// Leaderboard ids for one board type on iOS, with one string per app build.
         /// </summary>

@@ -9,6 +9,11 @@ namespace ParkingMania.Services.Leaderboards
 		StarsEarned,
 		LevelsPassed,
 		MedalsEarned,
+		Rank,
+		BestScore,
+		TimeComplete,
+		FailureProgress,
+		TotalScore,
 		CupsWin
 	}
 }

@@ -1,4 +1,3 @@
-using ParkingMania.Services.Save.Int;
 using System.Threading.Tasks;
 
 namespace ParkingMania.Services.Leaderboards

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using ParkingMania.Platform;
+using ParkingMania.Services.Friends;
+using ParkingMania.Services.Leaderboards;
+using Xunit;
+
+namespace ParkingMania.Tests
+{
+    public class SocialTests
+    {
+        [Fact]
+        public void GameCenterSignInSignsInTheLocalPlayerWithNoFriends()
+        {
+            var wasSignedIn = true;
+            var errors = new List<LBErrorType>();
+            List<Friend> friends = null;
+            RunningGame.Run(() =>
+            {
+                wasSignedIn = PlatformServices.GameCenter.IsAuthenticated;
+                PlatformServices.GameCenter.AuthenticationChanged += e => errors.Add(e.ErrorType);
+                PlatformServices.GameCenter.FriendListReceived += f => friends = f.ToList();
+                PlatformServices.GameCenter.AuthenticateWithUI();
+            }, () => friends != null);
+
+            Assert.False(wasSignedIn);
+            Assert.True(PlatformServices.GameCenter.IsAuthenticated);
+            Assert.Equal(new[] { LBErrorType.None }, errors);
+            Assert.Empty(friends);
+        }
+
+        [Fact]
+        public void AchievementReportedOnlyWhenSignedInComesBackSynchronized()
+        {
+            var loaded = new List<List<string>>();
+            RunningGame.Run(() =>
+            {
+                var gameCenter = PlatformServices.GameCenter;
+                gameCenter.AchievementsLoaded += ids => loaded.Add(ids.ToList());
+                gameCenter.SubmitAchievement("ach_before_sign_in");
+                gameCenter.AuthenticationChanged += e =>
+                {
+                    gameCenter.SubmitAchievement("ach_signed_in");
+                    gameCenter.SynchronizeAchievements();
+                };
+                gameCenter.AuthenticateWithUI();
+            }, () => loaded.Any(ids => ids.Contains("ach_signed_in")));
+
+            Assert.DoesNotContain(loaded, ids => ids.Contains("ach_before_sign_in"));
+        }
+    }
+}
