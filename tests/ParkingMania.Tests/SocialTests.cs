@@ -3,6 +3,7 @@ using System.Linq;
 using ParkingMania.Platform;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.Leaderboards;
+using ParkingMania.SocialNetwork.Platforms;
 using Xunit;
 
 namespace ParkingMania.Tests
@@ -47,6 +48,29 @@ namespace ParkingMania.Tests
             }, () => loaded.Any(ids => ids.Contains("ach_signed_in")));
 
             Assert.DoesNotContain(loaded, ids => ids.Contains("ach_before_sign_in"));
+        }
+
+        [Fact]
+        public void FacebookLoginAndLogoutChangeTheAuthentication()
+        {
+            var states = new List<bool>();
+            var wasLoggedIn = true;
+            RunningGame.Run(() =>
+            {
+                wasLoggedIn = FbManager.Facebook.IsActiveSessionOpen;
+                FbManager.AuthenticationChanged += () =>
+                {
+                    states.Add(FbManager.Facebook.IsActiveSessionOpen);
+                    if (FbManager.Facebook.IsActiveSessionOpen)
+                        FbManager.Facebook.CloseActiveSessionAndClearTokenInformation();
+                };
+                FbManager.Facebook.OpenActiveSession(false, "public_profile", "");
+                FbManager.Facebook.OpenActiveSession(true, "public_profile", "");
+            }, () => states.Count >= 2);
+
+            Assert.False(wasLoggedIn);
+            Assert.Equal(new[] { true, false }, states);
+            Assert.Null(FbManager.Facebook.AccessToken);
         }
     }
 }

@@ -1,4 +1,5 @@
 using ParkingMania.Services;
+using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.Leaderboards;
 using ParkingMania.Services.Store;
@@ -8,8 +9,8 @@ namespace ParkingMania.Platform
 {
     /// <summary>
     /// Static access point for the platform services of the iOS build: the game creates them
-    /// once at its start. Alerts and URLs go through PlatformCommandsService.Instance, Google Play
-    /// Games through GoogleManager.
+    /// once at its start. Alerts and URLs go through PlatformCommandsService.Instance, Facebook
+    /// through FbManager, Google Play Games through GoogleManager.
     /// </summary>
     public static class PlatformServices
     {
@@ -56,6 +57,10 @@ namespace ParkingMania.Platform
             PopTheOffer = new PopTheOfferIOS();
             GameCenter = LeaderboardFactory.Create(FriendType.GameCenter);
             GoogleManager.Init(LeaderboardFactory.Create(FriendType.GoogleGames));
+            var facebook = new FacebookIOS();
+            // The game's Facebook app id is not among its files; the desktop's Facebook needs none.
+            facebook.Init(null);
+            FbManager.Init(facebook);
         }
     }
 }

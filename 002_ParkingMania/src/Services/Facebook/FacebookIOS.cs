@@ -1,5 +1,6 @@
 using System;
 
+using Foundation;
 using UIKit;
 using XmnFacebookSDK;
 using Newtonsoft.Json.Linq;
@@ -20,6 +21,21 @@ namespace ParkingMania.Services.Facebook
         public override void Init(string appID)
         {
             _fbWrapper.Init(appID, _fbWrapperDelegate);
+        }
+
+        public override bool OpenActiveSession(bool allowLoginUI, string readPermissions, string publishPermissions)
+        {
+            return _fbWrapper.OpenActiveSession(allowLoginUI, readPermissions, publishPermissions);
+        }
+
+        public override bool HasPermission(string permission)
+        {
+            return _fbWrapper.HasPermission(permission);
+        }
+
+        public override bool HandleApplicationOpenURL(UIApplication application, NSUrl url, string sourceApplication, NSObject annotation)
+        {
+            return _fbWrapper.HandleOpenURL(url, sourceApplication);
         }
 
         public override void ReauthorizeWithPermissions(string readPermissions, string publishPermissions)
@@ -52,6 +68,11 @@ namespace ParkingMania.Services.Facebook
             get { return _fbWrapper.GetAccessToken(); }
         }
         
+        void OnSessionOpenned()
+        {
+            RaiseSessionStateChanged();
+        }
+
         private void _RaiseSessionOpenned(object a, EventArgs b)
         {
             OnSessionOpenned();
