@@ -2,9 +2,7 @@ using System;
 
 using Microsoft.Xna.Framework;
 
-using ParkingMania.Score;
 using ParkingMania.Utils;
-using ParkingMania.Debug;
 
 namespace ParkingMania.Utils {
     public static class Rand {
