@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using Foundation;
 using Microsoft.Xna.Framework;
+using ParkingMania.Services.SaveGame;
 
 namespace ParkingMania.Tests
 {
@@ -13,9 +15,25 @@ namespace ParkingMania.Tests
     {
         /// <summary>
         /// Runs start once the game has updated, then lets the game run until done holds (at most
-        /// 20 s) and closes it. An exception thrown by start or done is thrown here.
+        /// 20 s) and closes it. An exception thrown by start or done is thrown here. The game
+        /// saves into a folder of its own, deleted afterwards.
         /// </summary>
         public static void Run(Action start, Func<bool> done)
+        {
+            var userFolder = SaveGameService.Instance.Folder;
+            SaveGameService.Instance.Folder = Directory.CreateTempSubdirectory("ParkingMania.Tests").FullName;
+            try
+            {
+                _Run(start, done);
+            }
+            finally
+            {
+                Directory.Delete(SaveGameService.Instance.Folder, true);
+                SaveGameService.Instance.Folder = userFolder;
+            }
+        }
+
+        static void _Run(Action start, Func<bool> done)
         {
             var previous = ParkingManiaGame.Instance;
             Exception error = null;

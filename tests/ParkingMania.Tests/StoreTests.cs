@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ParkingMania.Platform;
 using ParkingMania.Services.Store;
+using ParkingMania.States.MapMenu;
 using StoreKit;
 using Xunit;
 
@@ -41,23 +42,44 @@ namespace ParkingMania.Tests
             Assert.Equal(new[] { StoreError.NotAuthorized }, errors);
             Assert.Equal(new[] { "GoldenCar" }, finished);
             Assert.Empty(purchased);
+            Assert.False(PMApplication.StoreData.GoldenCarBought);
         }
 
         [Fact]
-        public void PaidPurchaseIsReceivedAsItsProduct()
+        public void PaidPurchaseUnlocksItsProduct()
         {
             var purchased = new List<ProductId>();
             var errors = new List<StoreError>();
+            var hadGoldenCar = true;
             RunningGame.Run(() =>
             {
+                hadGoldenCar = PMApplication.StoreData.GoldenCarBought;
                 PlatformServices.Store.TransactionFailed += errors.Add;
+                Store.Instance.PurchaseReceived += purchased.Add;
+                AppStoreStandIn.PayNextPayment(ProductId.GoldenCar.ToString());
+                PlatformServices.Store.RequestPayment(ProductId.GoldenCar.ToString());
+            }, () => purchased.Count > 0);
+
+            Assert.False(hadGoldenCar);
+            Assert.Equal(new[] { ProductId.GoldenCar }, purchased);
+            Assert.True(PMApplication.StoreData.GoldenCarBought);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void PaidConsumableIsReceivedWithoutUnlocking()
+        {
+            var purchased = new List<ProductId>();
+            RunningGame.Run(() =>
+            {
                 Store.Instance.PurchaseReceived += purchased.Add;
                 AppStoreStandIn.PayNextPayment(ProductId.CoinPack2.ToString());
                 PlatformServices.Store.RequestPayment(ProductId.CoinPack2.ToString());
             }, () => purchased.Count > 0);
 
             Assert.Equal(new[] { ProductId.CoinPack2 }, purchased);
-            Assert.Empty(errors);
+            Assert.False(PMApplication.StoreData.GoldenCarBought);
+            Assert.False(PMApplication.StoreData.RemoveAdsBought);
         }
 
         [Fact]

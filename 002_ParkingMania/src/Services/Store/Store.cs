@@ -1,10 +1,12 @@
 using System;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Services.Store
 {
     /// <summary>
     /// The store as the menus see it: the platform's IStore, with its string product ids turned
-    /// into ProductId and its prices into ProductInfo.
+    /// into ProductId and its prices into ProductInfo. What is bought for good is kept in
+    /// PMApplication.StoreData.
     /// </summary>
     public class Store
     {
@@ -50,8 +52,37 @@ namespace ParkingMania.Services.Store
         void _OnItemPurchased(string productId)
         {
             ProductId id;
-            if (Enum.TryParse(productId, out id))
-                PurchaseReceived(id);
+            if (!Enum.TryParse(productId, out id))
+                return;
+            _Unlock(id);
+            PurchaseReceived(id);
+        }
+
+        /// <summary>
+        /// Keeps in the save what the player now owns for good.
+        /// </summary>
+        static void _Unlock(ProductId id)
+        {
+            var data = PMApplication.StoreData;
+            switch (id)
+            {
+                case ProductId.AdsRemoval:
+                    data.RemoveAdsBought = true;
+                    break;
+                case ProductId.GoldenCar:
+                    data.GoldenCarBought = true;
+                    break;
+                case ProductId.DoubleCoins:
+                    data.DoubleCoinsBought = true;
+                    data.CoinsMultiplier = 2;
+                    break;
+                case ProductId.MagnifyingGlass:
+                    data.MagnifyingGlassBought = true;
+                    break;
+                default:
+                    return;
+            }
+            PMApplication.Save("purchase");
         }
     }
 }
