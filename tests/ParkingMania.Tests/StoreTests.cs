@@ -23,6 +23,7 @@ namespace ParkingMania.Tests
             Assert.Equal(AppStoreStandIn.Prices.Keys.OrderBy(k => k), infos.Select(i => i.ShopProductId).OrderBy(k => k));
             var golden = infos.Single(i => i.ProductId == ProductId.GoldenCar);
             Assert.Equal("$" + AppStoreStandIn.Prices["GoldenCar"], golden.FormattedPriceString);
+            Assert.Equal(float.Parse(AppStoreStandIn.Prices["GoldenCar"], System.Globalization.CultureInfo.InvariantCulture), golden.Price);
         }
 
         [Fact]

@@ -94,8 +94,11 @@ namespace ParkingMania.Services.Leaderboards
         async void NetworkFriendsLoaded(List<FriendGameCenter> friends)
         {
             await _LoadScoresOfFriendsAsync();
-            RaiseFriendListReceived(friends);
-            _tcsFriendsLoaded?.TrySetResult(true);
+            InvokeOnMainThread(() =>
+            {
+                RaiseFriendListReceived(friends);
+                _tcsFriendsLoaded?.TrySetResult(true);
+            });
         }
 
         void NetworkLoadFriendsFail()
@@ -157,7 +160,7 @@ namespace ParkingMania.Services.Leaderboards
 
         public override void BeginUserInitiatedSignIn()
         {
-            AuthenticateWithUI();
+            _ = AuthenticateWithUI();
         }
 
         /// <summary>

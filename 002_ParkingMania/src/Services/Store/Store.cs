@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Services.Store
@@ -42,11 +44,17 @@ namespace ParkingMania.Services.Store
             _store.RestorePurchases();
         }
 
+        /// <summary>
+        /// Price is the number in the formatted price.
+        /// </summary>
         void _OnProductInfoReceived(string productId, string formattedPrice)
         {
             ProductId id;
-            if (Enum.TryParse(productId, out id))
-                ProductInfoReceived(new ProductInfo { ProductId = id, ShopProductId = productId, FormattedPriceString = formattedPrice });
+            if (!Enum.TryParse(productId, out id))
+                return;
+            float price;
+            float.TryParse(new string(formattedPrice.Where(c => char.IsDigit(c) || c == '.').ToArray()), NumberStyles.Float, CultureInfo.InvariantCulture, out price);
+            ProductInfoReceived(new ProductInfo { ProductId = id, ShopProductId = productId, Price = price, FormattedPriceString = formattedPrice });
         }
 
         void _OnItemPurchased(string productId)
