@@ -1,8 +1,9 @@
-// Stand-in for Xamarin.iOS's UIKit: only the members the game calls. UIApplication.Main plays the
-// host's part on the desktop: it creates the registered application delegate and calls its
-// FinishedLaunching, which runs the game until its window closes. As the user it grants the
-// notifications the game asks for, and it delivers a local notification to the application
-// delegate when it fires while the game runs.
+// Stand-in for Xamarin.iOS's UIKit (and the CGImage of CoreGraphics): only the members the game
+// calls. UIApplication.Main plays the host's part on the desktop: it creates the registered
+// application delegate and calls its FinishedLaunching, which runs the game until its window
+// closes. As the user it grants the notifications the game asks for, and it delivers a local
+// notification to the application delegate when it fires while the game runs. Screens presented
+// over the game (share sheet, alerts) are written to the error output and closed at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
