@@ -197,6 +197,8 @@ namespace StoreKit
 
         public void AddPayment(SKPayment payment)
         {
+            if (payment == null)
+                throw new ArgumentNullException(nameof(payment));
             var transaction = new SKPaymentTransaction(payment);
             _unfinished.Add(transaction);
             MainThread.Post(() =>

@@ -17,7 +17,9 @@ namespace ParkingMania.Platform
         public static IFuse Fuse { get; private set; }
 
         /// <summary>
-        /// The platform's store; the menus use it through Store.Instance.
+        /// The platform's store: payments (CanMakePayments, RequestPayment with the ProductId's
+        /// name) and how they end (TransactionFailed, PaymentFinished). Prices and purchases come
+        /// as ProductId through Store.Instance.
         /// </summary>
         public static IStore Store { get; private set; }
 
