@@ -1,0 +1,68 @@
+using ParkingMania.Services;
+using ParkingMania.Services.Facebook;
+using ParkingMania.Services.Friends;
+using ParkingMania.Services.Leaderboards;
+using ParkingMania.Services.Store;
+using ParkingMania.SocialNetwork.Platforms;
+
+namespace ParkingMania.Platform
+{
+    /// <summary>
+    /// Static access point for the platform services of the iOS build: the game creates them
+    /// once at its start. Alerts and URLs go through PlatformCommandsService.Instance, Facebook
+    /// through FbManager, Google Play Games through GoogleManager.
+    /// </summary>
+    public static class PlatformServices
+    {
+        public static IFuse Fuse { get; private set; }
+
+        /// <summary>
+        /// The platform's store: payments (CanMakePayments, RequestPayment with the ProductId's
+        /// name) and how they end (TransactionFailed, PaymentFinished). Prices and purchases come
+        /// as ProductId through Store.Instance.
+        /// </summary>
+        public static IStore Store { get; private set; }
+
+        public static ILocalNotifications LocalNotifications { get; private set; }
+
+        public static IVibrator Vibrator { get; private set; }
+
+        public static ISharer Sharer { get; private set; }
+
+        /// <summary>
+        /// Init with the compliance mode before ShowUI.
+        /// </summary>
+        public static ITerms Terms { get; private set; }
+
+        /// <summary>
+        /// Init with a theme before Show.
+        /// </summary>
+        public static IPopTheOffer PopTheOffer { get; private set; }
+
+        /// <summary>
+        /// Game Center: nobody is signed in until AuthenticateWithUI.
+        /// </summary>
+        public static ILeaderboard GameCenter { get; private set; }
+
+        public static void Create()
+        {
+            PlatformCommandsService.Instance.Init(new IOSCommands());
+            Fuse = new FuseIOS();
+            Fuse.Init();
+            Store = InAppFactory.CreateStore();
+            LocalNotifications = new LocalNotificationsIOS();
+            LocalNotifications.Init();
+            Vibrator = new VibratorIOS();
+            Sharer = new SharerIOS();
+            Sharer.Init();
+            Terms = new TermsIOS();
+            PopTheOffer = new PopTheOfferIOS();
+            GameCenter = LeaderboardFactory.Create(FriendType.GameCenter);
+            GoogleManager.Init(LeaderboardFactory.Create(FriendType.GoogleGames));
+            var facebook = new FacebookIOS();
+            // The game's Facebook app id is not among its files; the desktop's Facebook needs none.
+            facebook.Init(null);
+            FbManager.Init(facebook);
+        }
+    }
+}

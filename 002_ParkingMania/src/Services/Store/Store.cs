@@ -1,0 +1,96 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using ParkingMania.States.MapMenu;
+
+namespace ParkingMania.Services.Store
+{
+    /// <summary>
+    /// The store as the menus see it: the platform's IStore, with its string product ids turned
+    /// into ProductId and its prices into ProductInfo. What is bought for good is kept in
+    /// PMApplication.StoreData.
+    /// </summary>
+    public class Store
+    {
+        readonly IStore _store;
+
+        public Store(IStore store)
+        {
+            _store = store;
+            _store.ProductInfoReceived += _OnProductInfoReceived;
+            _store.ItemPurchased += _OnItemPurchased;
+            Instance = this;
+        }
+
+        public static Store Instance { get; private set; }
+
+        public event Action<ProductInfo> ProductInfoReceived = delegate { };
+
+        public event Action<ProductId> PurchaseReceived = delegate { };
+
+        /// <summary>
+        /// The prices come through ProductInfoReceived.
+        /// </summary>
+        public void RequestPrices()
+        {
+            _store.RequestPrices(InAppFactory.ShopProductIds, InAppFactory.ConsumableTypes);
+        }
+
+        /// <summary>
+        /// Each restored product comes through PurchaseReceived.
+        /// </summary>
+        public void RestorePurchases()
+        {
+            _store.RestorePurchases();
+        }
+
+        /// <summary>
+        /// Price is the number in the formatted price.
+        /// </summary>
+        void _OnProductInfoReceived(string productId, string formattedPrice)
+        {
+            ProductId id;
+            if (!Enum.TryParse(productId, out id))
+                return;
+            float price;
+            float.TryParse(new string(formattedPrice.Where(c => char.IsDigit(c) || c == '.').ToArray()), NumberStyles.Float, CultureInfo.InvariantCulture, out price);
+            ProductInfoReceived(new ProductInfo { ProductId = id, ShopProductId = productId, Price = price, FormattedPriceString = formattedPrice });
+        }
+
+        void _OnItemPurchased(string productId)
+        {
+            ProductId id;
+            if (!Enum.TryParse(productId, out id))
+                return;
+            _Unlock(id);
+            PurchaseReceived(id);
+        }
+
+        /// <summary>
+        /// Keeps in the save what the player now owns for good.
+        /// </summary>
+        static void _Unlock(ProductId id)
+        {
+            var data = PMApplication.StoreData;
+            switch (id)
+            {
+                case ProductId.AdsRemoval:
+                    data.RemoveAdsBought = true;
+                    break;
+                case ProductId.GoldenCar:
+                    data.GoldenCarBought = true;
+                    break;
+                case ProductId.DoubleCoins:
+                    data.DoubleCoinsBought = true;
+                    data.CoinsMultiplier = 2;
+                    break;
+                case ProductId.MagnifyingGlass:
+                    data.MagnifyingGlassBought = true;
+                    break;
+                default:
+                    return;
+            }
+            PMApplication.Save("purchase");
+        }
+    }
+}
