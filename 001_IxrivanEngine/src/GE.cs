@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Managers;
@@ -62,10 +63,65 @@ namespace Ixrivan.Engine
         public static void Initialize(Game game)
         {
             Game = game;
+
+            // Resources are read from Content through the managers, each building on the ones
+            // before it.
+            TextureManager = new TextureManager(game.GraphicsDevice);
+            AtlasManager = new AtlasManager(TextureManager);
+            ImageManager = new ImageManager(AtlasManager, TextureManager);
+            BitmapFontManager = new BitmapFontManager(TextureManager);
+            FontManager = new FontManager(BitmapFontManager);
+
+            LocalizationService = new LocalizationService();
+            DebugService = new DebugService();
+            BunchService = new BunchService();
+            RenderService = new RenderService2D();
+            AnimationStorage = new AnimationStorage(game);
+            // The UI system updates the animation manager after its windows.
+            AnimationManager = new AnimationManager(game);
+
+            // The game updates its components each frame in the order they are added: input
+            // first, then timed work, the controller and the UI.
+            InputService = new InputService(game);
+            SchedulerService = new SchedulerService(game);
+            TriggerService = new TriggerService(game);
+            ControllerService = new ControllerService(game);
+            UiSystem = new UiSystem(game);
+            UiXmlLoader = new UiXmlLoader(UiSystem);
+            foreach (var component in new IGameComponent[] { InputService, SchedulerService, TriggerService, ControllerService, UiSystem, AnimationStorage })
+                game.Components.Add(component);
         }
 
+        /// <summary>
+        /// Takes the services out of the game and disposes them; the GE members read null again.
+        /// </summary>
         public static void Dispose()
         {
+            if (Game != null)
+            {
+                foreach (var component in new IGameComponent[] { InputService, SchedulerService, TriggerService, ControllerService, UiSystem, AnimationStorage })
+                    Game.Components.Remove(component);
+            }
+            foreach (var service in new IDisposable[] { UiSystem, ControllerService, TriggerService, SchedulerService, InputService, AnimationManager, AnimationStorage })
+                service?.Dispose();
+
+            RenderService = null;
+            UiSystem = null;
+            ControllerService = null;
+            TextureManager = null;
+            ImageManager = null;
+            AtlasManager = null;
+            FontManager = null;
+            BitmapFontManager = null;
+            UiXmlLoader = null;
+            AnimationStorage = null;
+            AnimationManager = null;
+            InputService = null;
+            TriggerService = null;
+            SchedulerService = null;
+            LocalizationService = null;
+            DebugService = null;
+            BunchService = null;
         }
     }
 }

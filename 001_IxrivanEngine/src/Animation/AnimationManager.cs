@@ -2,19 +2,31 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Element.Sprite;
-using Ixrivan.Engine.Gui.Widget;
-using Ixrivan.Engine.Utilities;
 using Microsoft.Xna.Framework;
 using System.Diagnostics;
 using Microsoft.Xna.Framework.Graphics;
 using Ixrivan.Engine.Gui;
-using Ixrivan.Engine.Gui.Element.Sprite.Cartoon;
 
 namespace Ixrivan.Engine.Animation
 {
     public partial class AnimationManager : GameComponent
     {
+        /// <summary>
+        /// Name of the animation slot a sprite plays its animation in unless it names another.
+        /// </summary>
+        public const string DEFAULT_ANIMATION_NAME = "default";
+
+        /// <summary>
+        /// The manager last created; windows play their actions through it.
+        /// </summary>
+        public static AnimationManager Instance { get; private set; }
+
+        public AnimationManager(Game game)
+            : base(game)
+        {
+            Instance = this;
+        }
+
         #region Public Methods
         /// <summary>
         /// Process the specified player.
@@ -92,6 +104,39 @@ namespace Ixrivan.Engine.Animation
             ReturnListToPool(_activePlayers.ToList());
         }
         #endregion Public Auxiliary Methods
+
+        /// <summary>
+        /// Stops the player: it is not updated again.
+        /// </summary>
+        public void Stop(AnimationPlayerBase player)
+        {
+            _playersToAdd.Remove(player);
+            _activePlayers.Remove(player);
+        }
+
+        #region List Pool
+        /// <summary>
+        /// An empty list, reused from the pool when one is there.
+        /// </summary>
+        private static List<T> _GetListFromPool<T>()
+        {
+            return ListPool<T>.Lists.Count > 0 ? ListPool<T>.Lists.Pop() : new List<T>();
+        }
+
+        /// <summary>
+        /// Clears the list and keeps it for a later _GetListFromPool.
+        /// </summary>
+        private static void ReturnListToPool<T>(List<T> list)
+        {
+            list.Clear();
+            ListPool<T>.Lists.Push(list);
+        }
+
+        private static class ListPool<T>
+        {
+            public static readonly Stack<List<T>> Lists = new Stack<List<T>>();
+        }
+        #endregion
 
         #region Private Fields
         private readonly List<AnimationPlayerBase> _activePlayers = new List<AnimationPlayerBase>(128);

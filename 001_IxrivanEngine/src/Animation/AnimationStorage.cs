@@ -1,11 +1,6 @@
+using System.Collections.Generic;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Element.NineSprites;
-using Ixrivan.Engine.Gui.Element.Sprite;
-using Ixrivan.Engine.Gui.Animation;
-using Ixrivan.Engine.Gui.Element.Text;
-using Ixrivan.Engine.Gui.Widget;
-using Ixrivan.Engine.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -13,6 +8,35 @@ namespace Ixrivan.Engine.Animation
 {
     public partial class AnimationStorage : GameComponent
     {
+        private readonly Dictionary<string, object> _animations = new Dictionary<string, object>();
+
+        public AnimationStorage(Game game)
+            : base(game)
+        {
+        }
+
+        /// <summary>
+        /// Keeps the animation under the name, in place of one stored there before.
+        /// </summary>
+        public void Add<T>(string name, AnimationBase<T> animation)
+        {
+            _animations[name] = animation;
+        }
+
+        /// <summary>
+        /// The animation of that name, or null when there is none of that value type.
+        /// </summary>
+        public AnimationBase<T> Get<T>(string name)
+        {
+            object animation;
+            return _animations.TryGetValue(name, out animation) ? animation as AnimationBase<T> : null;
+        }
+
+        public void Clear()
+        {
+            _animations.Clear();
+        }
+
         #region Destructors
         /// <summary>
         /// Clear runs only on the finalizer path (disposing false), not on an explicit Dispose.

@@ -22,6 +22,24 @@ namespace Ixrivan.Engine.Animation
             Time = time;
         }
 
+        public static KeyTime FromPercent(int percent)
+        {
+            return new KeyTime(percent);
+        }
+
+        public static KeyTime FromTimeSpan(TimeSpan time)
+        {
+            return new KeyTime(time);
+        }
+
+        /// <summary>
+        /// The time of the key within an animation of the given duration.
+        /// </summary>
+        public TimeSpan ToTime(TimeSpan duration)
+        {
+            return Type == KeyTimeType.Percent ? TimeSpan.FromTicks(duration.Ticks * Percent / 100) : Time;
+        }
+
         public KeyTimeType Type { get; private set; }
 
         public int Percent { get; private set; }

@@ -60,6 +60,26 @@ namespace BmFontSerializer
         /// </summary>
         [XmlAttribute("chnl")]
         public int Channel { get; set; }
+
+        /// <summary>
+        /// Draw scale of the glyph, 1 as the file gives it; it is not part of the file.
+        /// </summary>
+        [XmlIgnore]
+        public float ScaleX { get; set; } = 1f;
+
+        [XmlIgnore]
+        public float ScaleY { get; set; } = 1f;
+
+        /// <summary>
+        /// A copy of the glyph drawn at the given scale.
+        /// </summary>
+        public FontChar Scaled(float scale)
+        {
+            var copy = (FontChar)MemberwiseClone();
+            copy.ScaleX = ScaleX * scale;
+            copy.ScaleY = ScaleY * scale;
+            return copy;
+        }
     }
 
     /// <summary>
@@ -78,7 +98,56 @@ namespace BmFontSerializer
         public int Amount { get; set; }
     }
 
+    /// <summary>
+    /// The &lt;info&gt; element: the face the font was made from.
+    /// </summary>
+    [Serializable]
+    public class FontInfo
+    {
+        [XmlAttribute("face")]
+        public string Face { get; set; }
+
+        [XmlAttribute("size")]
+        public int Size { get; set; }
+    }
+
+    /// <summary>
+    /// The &lt;common&gt; element: line metrics and the page size.
+    /// </summary>
+    [Serializable]
+    public class FontCommon
+    {
+        [XmlAttribute("lineHeight")]
+        public int LineHeight { get; set; }
+
+        [XmlAttribute("base")]
+        public int Base { get; set; }
+
+        [XmlAttribute("scaleW")]
+        public int ScaleW { get; set; }
+
+        [XmlAttribute("scaleH")]
+        public int ScaleH { get; set; }
+
+        [XmlAttribute("pages")]
+        public int Pages { get; set; }
+    }
+
+    /// <summary>
+    /// Reads a BMFont description in its XML form.
+    /// </summary>
     public class FontLoader
     {
+        private static readonly XmlSerializer s_serializer = new XmlSerializer(typeof(FontFile));
+
+        /// <summary>
+        /// fileName is kept in FontFile.FileName; the page files are named relative to it.
+        /// </summary>
+        public static FontFile Load(Stream stream, string fileName)
+        {
+            var fontFile = (FontFile)s_serializer.Deserialize(stream);
+            fontFile.FileName = fileName;
+            return fontFile;
+        }
     }
 }

@@ -34,6 +34,12 @@ namespace BmFontSerializer
 		public List<FontKerning> Kernings { get; set; }
 
 		/// <summary>
+		/// The file the description was read from; it is not part of the file.
+		/// </summary>
+		[XmlIgnore]
+		public string FileName { get; set; }
+
+		/// <summary>
 		/// Private, so XmlSerializer neither reads nor writes it.
 		/// </summary>
 		Dictionary<int, int> _kernings = new Dictionary<int, int>();

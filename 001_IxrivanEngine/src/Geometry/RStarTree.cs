@@ -19,7 +19,7 @@ namespace Ixrivan.Engine.Geometry
         /// <summary>
         /// Internal node of the R*-tree.
         /// </summary>
-        private class Node : ITreeNode
+        private partial class Node : ITreeNode
         {
             /// <summary>
             /// Finds the target through ChooseLeaf. When that target already has pending
@@ -177,7 +177,7 @@ namespace Ixrivan.Engine.Geometry
         /// <summary>
         /// Leaf node of the R*-tree
         /// </summary>
-        private class LeafNode : ITreeNode
+        private partial class LeafNode : ITreeNode
         {
             /// <summary>
             /// Appends without checking capacity; the object must be a T or the cast throws.
@@ -204,16 +204,15 @@ namespace Ixrivan.Engine.Geometry
                 var stack = new MoveStack<T>();
 
                 // Stops once the count reaches minEntries, so a leaf never shrinks below
-                // minEntries. After a removal i still advances, so the element that slid into slot
-                // i is not examined.
+                // minEntries. After a removal i steps back, so the element that slid into slot i is
+                // examined too.
                 for (var i = 0; i < _dataItems.Count && _dataItems.Count > minEntries; i++) {
                     if (objects.Contains(_dataItems[i])) {
                         if (_dataItems.Count - 1 >= minEntries) {
-                            if (_dataItems.Take(minEntries).Concat(_dataItems.Skip(minEntries + 1)).Any()) {
-                                Debug.WriteLine("moving data point to moveobjects from leaf");
-                                stack.Push(_dataItems[i]);
-                                _dataItems.Remove(_dataItems[i]);
-                            }
+                            Debug.WriteLine("moving data point to moveobjects from leaf");
+                            stack.Push(_dataItems[i]);
+                            _dataItems.Remove(_dataItems[i]);
+                            i--;
                         }
                     }
                 }

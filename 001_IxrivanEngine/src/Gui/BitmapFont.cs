@@ -13,6 +13,8 @@ namespace Ixrivan.Engine.Gui
 
         public BitmapFont(FontFile fontFile, Texture2D fontTexture)
 	    {
+            _fontFile = fontFile;
+            _fontTexture = fontTexture;
         }
 
         /// <summary>

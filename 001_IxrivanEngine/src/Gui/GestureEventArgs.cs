@@ -13,10 +13,12 @@ namespace Ixrivan.Engine.Gui
 
         internal GestureEventArgs(Gesture gesture, Window source)
         {
+            _gesture = gesture;
+            _source = source;
         }
 
-        public Gesture Gesture { get { return null; } }
-        public Window Source { get { return null; } }
+        public Gesture Gesture { get { return _gesture; } }
+        public Window Source { get { return _source; } }
 
         public bool Handled { get; set; }
     }

@@ -1,7 +1,5 @@
-using Ixrivan.Engine.Gui.Element.NineSprites;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Element.Text;
 
 namespace Ixrivan.Engine.Gui
 {

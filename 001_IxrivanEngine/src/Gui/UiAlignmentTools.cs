@@ -1,5 +1,4 @@
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -30,6 +30,11 @@ namespace Ixrivan.Engine.Gui
 
         private List<IGuiMenuBase> _nestedGuiMenus;
 
+        /// <summary>
+        /// While a hardware keyboard is connected, the UI system leaves touches undispatched.
+        /// </summary>
+        internal bool IsHardwareKeyboardConnected { private set; get; }
+
         internal UiNavigationSystem(UiSystem uiSystem)
         {
         }

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Ixrivan.Engine.Gui.Animation;
+using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Element.Debug;
-using Ixrivan.Engine.Gui.Widget;
-using Ixrivan.Engine.Gui.Widget.Toast;
+using Ixrivan.Engine.Geometry;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Render2D.Scenes;
-using Ixrivan.Engine.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Ixrivan.Engine.Services.Input;
@@ -49,8 +46,8 @@ namespace Ixrivan.Engine.Gui
         #region Constructor
 
         /// <summary>
-        /// Builds the GUI render scene with its own camera at z = -1 and registers it.
-        /// GE.RenderService must already be set when this runs.
+        /// Builds the GUI render scene with its own camera, drawn above the other scenes, and
+        /// registers it. GE.RenderService must already be set when this runs.
         /// </summary>
         public override void Initialize()
         {
@@ -60,11 +57,11 @@ namespace Ixrivan.Engine.Gui
             // Update.
             _isFirstUpdateCall = true;
 
-            RenderScene = new BasicRenderScene2D();
-            RenderScene.UseCustomCamera();
-            RenderScene.Name = "GuiScene";
-            RenderScene.Camera.Location = new Vector3F(0, 0, -1.0f);
-            RenderRootNode = new RenderNode2D();
+            RenderScene = new BasicRenderScene2D("GuiScene", GraphicsDevice);
+            RenderScene.Order = GUI_SCENE_ORDER;
+            _UpdateCamera();
+            RenderRootNode = new RenderNode2D(new BoundingBox2D(0, 0, PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight));
+            RenderScene.RTree.Insert(RenderRootNode);
             GE.RenderService.AddScene(RenderScene);
         }
 
@@ -93,8 +90,8 @@ namespace Ixrivan.Engine.Gui
             // revived, and modals and gesture captures are cleared.
             set
             {
-                Window rootWindow = value.RootParent;
-                Window currentRootWindow = CurrentRoot != null ? CurrentRoot.RootParent : null;
+                Window rootWindow = value.Root;
+                Window currentRootWindow = CurrentRoot != null ? CurrentRoot.Root : null;
                 if (rootWindow == currentRootWindow) {
                     DebugService.TraceInfo("Remains ui " + value + " as current.");
                     return;
@@ -110,8 +107,6 @@ namespace Ixrivan.Engine.Gui
                 _currentRoot = value;
 
                 rootWindow.Revive(TotalGameTime);
-
-                _modals.Clear();
 
                 _RemoveAllGestureCaptures();
             }
@@ -152,10 +147,7 @@ namespace Ixrivan.Engine.Gui
             // a caller must not keep a reference after sending a Released state.
             Touch touch = TouchPool.Acquire();
 
-            touch.Id = id;
-            touch.State = state;
-            touch.Startpoint = location;
-            touch.Location = location;
+            touch.Init(id, state, location);
 
             // Fixed id used to follow one touch in the UI test menu.
             const int DebugTouchId = 594955312; // Any of found touch ids. Will track them easily in ui test menu.
@@ -178,8 +170,8 @@ namespace Ixrivan.Engine.Gui
 
             if (touch.TouchHandler != null) {
                 Window parentToCheckTouches = null;
-                if (touch.CaptureHandler != null) {
-                    parentToCheckTouches = touch.CaptureHandler;
+                if (touch.CaptureSource != null) {
+                    parentToCheckTouches = touch.CaptureSource;
                 } else if (_allGesturesCapture != null) {
                     parentToCheckTouches = _allGesturesCapture;
                 } else if (_modals.Count > 0) {
@@ -195,7 +187,7 @@ namespace Ixrivan.Engine.Gui
             if (touch.State == TouchState.Released) {
                 TouchPool.Release(touch);
             } else {
-                globalKnownTouches[touch.Id] = touch;
+                globalKnownTouches[touch.ID] = touch;
             }
         }
 
@@ -210,8 +202,12 @@ namespace Ixrivan.Engine.Gui
         {
         }
 
+        /// <summary>
+        /// Takes a modal window of the current root off the screen.
+        /// </summary>
         public void HideModal(Window window)
         {
+            CurrentRoot.RemoveModalWindow(window);
         }
 
         #endregion Public Methods
@@ -244,6 +240,7 @@ namespace Ixrivan.Engine.Gui
         public override void Update(GameTime gameTime)
         {
             TotalGameTime += gameTime.ElapsedGameTime;
+            _UpdateCamera();
 
             if (_isFirstUpdateCall) {
                 CurrentRoot.Update(TotalGameTime);
@@ -251,61 +248,37 @@ namespace Ixrivan.Engine.Gui
                 _isFirstUpdateCall = false;
             }
 
-            // The depth tree is rebuilt before the root updates: modals are added in list order,
-            // then the current root last.
+            // The render tree is rebuilt before the root updates; the root's update assigns the
+            // depths of its windows, its modal windows on top.
             this.BuildWindowDepths();
             this.CurrentRoot.Update(this.TotalGameTime);
 
-            // Per-frame transform and culling state is reset to its initial values, and each stack
-            // is seeded with one entry.
-            this._layoutUpdateUsedThisFrame = false;
-            this._currentTransform = this._initialTransform;
-            this._currentLocalCulling = this._initialLocalCulling;
-
-            var transformStack = new LightStack<GeometryTransform>();
-            transformStack.Push(this._currentTransform);
-            var localCullingStack = new LightStack<Rectangle>();
-            localCullingStack.Push(this._currentLocalCulling);
-
-            var metrics = new TimingMetrics();
-            bool actuallyUpdated = CurrentRoot.WasVisibleLastFrame;
-            this._updateState = new UpdateState(Vector2.Zero, Vector2.One, 0, gameTime, true, 254, true, Color.White, this._currentTransform, 0, null,
-                transformStack, localCullingStack, this.RenderRootNode, metrics, 0, actuallyUpdated, false);
-            this.CurrentRoot.Update(ref this._updateState);
             // Animations advance after the UI tree update, so their effects show from the next UI
             // update.
             AnimationManager.Instance.Update(gameTime);
             base.Update(gameTime);
         }
 
+        /// <summary>
+        /// The GUI scene is drawn by GE.RenderService with the other scenes.
+        /// </summary>
         public override void Draw(GameTime gameTime)
         {
             base.Draw(gameTime);
-
-            // WasVisibleLastFrame is read again at draw time; its value may have changed during
-            // Update.
-            bool actuallyUpdated = CurrentRoot.WasVisibleLastFrame;
-            this._drawingState = new DrawingState(this.RenderRootNode, actuallyUpdated, gameTime);
-            CurrentRoot.DrawForRenderer(ref this._drawingState);
         }
 
         private void BuildWindowDepths()
         {
-            // The render tree is cleared every frame before modals are attached.
-            this.RenderRootNode.Remove(true);
-            for (var i = 0; i < this._modals.Count; ++i) {
-                RootWindow parent = this._modals[i].RootParent;
-
-                // Modal roots are expected at depth 0; DepthOffset is forced to 0 below.
-                Debug.Assert(parent.Depth == 0, "We should not change the depth here. " +
-                    "We know that the root has depth zero and we think RootWindow will never use depth != 0." +
-                    "Somewhere we multiply child depth to root depth. We should never got here because of Debug.Asserts.");
-
-                parent.DepthOffset = 0;
-                this.RenderRootNode.AddChild(parent.RenderRootNode);
-                parent.Update(this.TotalGameTime);
+            // The render tree holds the current root's tree alone; the root keeps its modal
+            // windows as its topmost children.
+            foreach (var node in this.RenderRootNode.Children.ToArray()) {
+                if (node != this.CurrentRoot.RenderNode) {
+                    node.Parent = null;
+                }
             }
-            this.RenderRootNode.AddChild(this.CurrentRoot.RenderRootNode);
+            if (this.CurrentRoot.RenderNode.Parent != this.RenderRootNode) {
+                this.CurrentRoot.RenderNode.Parent = this.RenderRootNode;
+            }
         }
 
         #endregion Overrides

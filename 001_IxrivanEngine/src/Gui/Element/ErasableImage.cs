@@ -35,8 +35,7 @@ namespace Ixrivan.Engine.Gui.Element
 				return;
 			}
 			IsHandlingInput = true;
-			Touch += _OnTouchEvent;
-			Dismiss += _OnTouchEvent;
+			TouchEvent += _OnTouchEvent;
 		}
 
 		private void _OnTouchEvent(Window sender, Touch touch)

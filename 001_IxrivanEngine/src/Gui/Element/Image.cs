@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using Ixrivan.Engine.Geometry;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Microsoft.Xna.Framework;
@@ -17,7 +18,7 @@ namespace Ixrivan.Engine.Gui.Element
 		public Image(string atlasImage, string name = "")
 			: base(name)
 		{
-			Picture = ResourceManager.GetImage(atlasImage);
+			Picture = GE.ImageManager[atlasImage];
 		}
 
 		public Color DisabledColor { get; set; }
@@ -30,9 +31,9 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			set
 			{
-				DisplaySize = value;
+				Size = value;
 				IsFixedSize = true;
-				_sprite.DisplaySize = DisplaySize;
+				_sprite.LocalBounds = new BoundingBox2D(0, 0, Size.X, Size.Y);
 			}
 		}
 
@@ -41,7 +42,7 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_isFixedSize = value;
-				_sprite.DisplayType = _isFixedSize ? SpriteDisplayType.DisplaySize : SpriteDisplayType.OriginalSize;
+				_sprite.LocalBounds = _isFixedSize ? new BoundingBox2D(0, 0, Size.X, Size.Y) : new BoundingBox2D(0, 0, _picture.Width, _picture.Height);
 			}
 		}
 
@@ -49,12 +50,12 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_picture != null)
 			{
-				_sprite = new FrameSprite(_picture.Texture, _picture.Rectangle, new Vector2(0.5f, 0.5f));
+				_sprite = new FrameSprite(_picture);
 				_sprite.Color = Color;
-				AddSprite(_sprite);
+				AddRenderNode(_sprite);
 				// When the sprite is flipped on both axes, width and height swap. A 40x20 region
 				// gives a DisplaySize of 20x40.
-				DisplaySize = _sprite.IsFlippedXY ? new Vector2(_sprite.Height, _sprite.Width) : new Vector2(_sprite.Width, _sprite.Height);
+				Size = _sprite.IsFlippedXY ? new Vector2(_sprite.Height, _sprite.Width) : new Vector2(_sprite.Width, _sprite.Height);
 			}
 		}
 
@@ -73,34 +74,37 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_picture = value;
+				if (_sprite != null)
+				{
+					RemoveRenderNode(_sprite);
+				}
 				if (_picture == null)
 				{
 					_sprite = null;
 				}
 				else
 				{
-					_sprite = new FrameSprite(_picture.Texture, _picture.Rectangle, new Vector2(0.5f, 0.5f));
+					_sprite = new FrameSprite(_picture);
 					_sprite.Color = Color;
-					AddSprite(_sprite);
+					AddRenderNode(_sprite);
 					// A fixed-size image keeps its current DisplaySize and applies it again to the
 					// new sprite.
 					if (_isFixedSize)
 					{
-						FixedSize = DisplaySize;
+						FixedSize = Size;
 					}
 					else
 					{
 						if (_sprite.IsFlippedXY)
 						{
-							DisplaySize = new Vector2(_sprite.Height, _sprite.Width);
+							Size = new Vector2(_sprite.Height, _sprite.Width);
 						}
 						else
 						{
-							DisplaySize = new Vector2(_sprite.Width, _sprite.Height);
+							Size = new Vector2(_sprite.Width, _sprite.Height);
 						}
 					}
 				}
-				OnPicturePositionChangedInternal();
 			}
 		}
 

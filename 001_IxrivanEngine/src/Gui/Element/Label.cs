@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Ixrivan.Engine.Services.Render2D.Interfaces;
+using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Microsoft.Xna.Framework;
 
@@ -58,7 +58,7 @@ namespace Ixrivan.Engine.Gui.Element
 					return;
 				}
 
-				_textSprite.FontName = _fontName;
+				_textSprite.Font = _fontName;
 				_textSprite.LocaleText = _text;
 				SetTextColor();
 				UpdateSprite();
@@ -71,7 +71,7 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				_textAlignH = value;
 				// Needs non-empty Text first, because the sprite is null until then.
-				_textSprite.HorizontalAlignment = _textAlignH;
+				_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_textAlignV = value;
-				_textSprite.VerticalAlignment = _textAlignV;
+				_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			_textAlignH = textAlignH;
 			_textAlignV = textAlignV;
-			_textSprite.SetAlignment(_textAlignH, _textAlignV);
+			_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
 		}
 
 		public bool IsMultiline
@@ -104,7 +104,6 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			// Needs non-empty Text first, because the sprite is null until then.
 			_textSprite.IsScrollingEnabled = true;
-			Touch += _OnTouch;
 		}
 
 		public int LineSpacing
@@ -143,9 +142,8 @@ namespace Ixrivan.Engine.Gui.Element
 				base.Scale = value;
 				if (_textSprite != null)
 				{
-					// Sprite scale is the aspect ratio divided by the window scale. For example,
-					// AspectRatio 1.5 with Scale 2 gives 0.75.
-					_textSprite.ApplyScale(GrafManager.AspectRatio / value);
+					// The glyphs are drawn at the window's scale.
+					_textSprite.ApplyScale(value);
 				}
 			}
 		}
@@ -157,26 +155,25 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				if (_textSprite != null)
 				{
-					RemoveSprite(_textSprite);
+					RemoveRenderNode(_textSprite);
 					_textSprite = null;
 				}
-				DisplaySize = new Vector2(20, 20);
+				Size = new Vector2(20, 20);
 			}
 			else
 			{
 				if (_textSprite == null)
 				{
-					_textSprite = new BitmapFontTextSprite("", "", Vector2.Zero, Vector2.One, new Color(0, 0, 0, 0));
-					AddSprite(_textSprite);
+					_textSprite = new BitmapFontTextSprite();
+					AddRenderNode(_textSprite);
 				}
-				_textSprite.LineSpace = 0;
+				_textSprite.LineSpacing = 0;
 				_textSprite.ExtraLineOffset = 0;
-				_textSprite.HorizontalAlignment = _textAlignH;
-				_textSprite.VerticalAlignment = _textAlignV;
-				_textSprite.FontName = _fontName;
+				_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
+				_textSprite.Font = _fontName;
 				// Wrap width comes from the size before this update. DisplaySize is then replaced
 				// by the text size at the end.
-				_textSprite.MaxSymbolWidth = DisplaySize.X;
+				_textSprite.MaxSymbolWidth = Size.X;
 				_textSprite.LocaleText = _text;
 				SetTextColor();
 				if (_isMultiline)
@@ -194,18 +191,7 @@ namespace Ixrivan.Engine.Gui.Element
 					_textSprite.IsScrollingEnabled = false;
 					_textSprite.OnlyTokens = null;
 				}
-				if (HorizontalFill)
-				{
-					IsFlippedX = _textSprite.IsFlippedX;
-				}
-				if (VerticalFill)
-				{
-					IsFlippedY = _textSprite.IsFlippedY;
-				}
-
-				_textSprite.ApplyScale(GrafManager.AspectRatio);
-
-				DisplaySize = new Vector2(_textSprite.Width, _textSprite.Height);
+				Size = new Vector2(_textSprite.Width, _textSprite.Height);
 			}
 		}
 
@@ -256,8 +242,8 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				// Example: width 200, pivot X 0.5 and current MaxSymbolWidth 80 give max 100 and
 				// min 20, so 100 is used.
-				float max = DisplaySize.X - _pivotPoint.X * DisplaySize.X;
-				float min = DisplaySize.X - _pivotPoint.X * DisplaySize.X - _textSprite.MaxSymbolWidth;
+				float max = Size.X - AnchorPoint.X * Size.X;
+				float min = Size.X - AnchorPoint.X * Size.X - _textSprite.MaxSymbolWidth;
 				_textSprite.MaxSymbolWidth = Math.Max(max, min);
 			}
 		}
@@ -270,7 +256,7 @@ namespace Ixrivan.Engine.Gui.Element
 			}
 
 			// Text color follows isEnabled, not the window Color.
-			if (isEnabled)
+			if (IsEnabled)
 			{
 				_textSprite.Color = _normalTextColor;
 			}

@@ -31,7 +31,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (Parent != null)
 			{
-				var radioButtons = Parent._children.Where(n => n is RadioButton && n != this).Select(n => n as RadioButton);
+				var radioButtons = Parent.Children.Where(n => n is RadioButton && n != this).Select(n => n as RadioButton);
 				foreach (var rb in radioButtons)
 				{
 					rb.IsChecked = false;

@@ -4,9 +4,7 @@ using System.Diagnostics;
 using Ixrivan.Engine.Gui.Element.Interfaces;
 using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Render2D;
-using Ixrivan.Engine.Services.Render2D.Interfaces;
 using Ixrivan.Engine.Services.Render2D.Nodes;
-using Ixrivan.Engine.Utility;
 using Microsoft.Xna.Framework;
 
 namespace Ixrivan.Engine.Gui.Element
@@ -94,8 +92,8 @@ namespace Ixrivan.Engine.Gui.Element
 		public void SetScrollCursorWindowSize(float width, float height)
 		{
 			var cursor = new UiRectangle("testcursor");
-			var color = new ColorSprite(Vector2.Zero, new Vector2(width, height), Color.Black, 1f);
-			cursor.AddSprite(color);
+			var color = new ColorSprite(Color.Black) { Size = new Vector2(width, height) };
+			cursor.AddRenderNode(color);
 			SetScrollCursor(cursor);
 		}
 
@@ -153,7 +151,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 				for (int i = 0; i < _scrollingNodesList.Count; ++i)
 				{
-					float tempDist = Math.Abs(_scrollingNodes.PositionPoint.X - _scrollingNodesList[i].PositionPoint.X);
+					float tempDist = Math.Abs(_scrollingNodes.Position.X - _scrollingNodesList[i].Position.X);
 					if (tempDist < dist)
 					{
 						dist = tempDist;
@@ -171,7 +169,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 				for (int i = 0; i < _scrollingNodesList.Count; ++i)
 				{
-					float tempDist = Math.Abs(_scrollingNodes.PositionPoint.Y - _scrollingNodesList[i].PositionPoint.Y);
+					float tempDist = Math.Abs(_scrollingNodes.Position.Y - _scrollingNodesList[i].Position.Y);
 					if (tempDist < dist)
 					{
 						dist = tempDist;
@@ -209,11 +207,11 @@ namespace Ixrivan.Engine.Gui.Element
 				{
 					// Example: visible width 300, cursor 20 and anchor 0.5 give (300 - 310 * 0.5)
 					// / 300, about 0.483. Anchor 0 gives 1.
-					_scrollCursorWindow.AnchorPoint = new Vector2((VisibleScollWindowSize.X - ((VisibleScollWindowSize.X + _scrollCursorWindow.DisplaySize.X - 10f) * _scrollingNodes.AnchorPoint.X)) / VisibleScollWindowSize.X, 0.5f);
+					_scrollCursorWindow.AnchorPoint = new Vector2((VisibleScollWindowSize.X - ((VisibleScollWindowSize.X + _scrollCursorWindow.Size.X - 10f) * _scrollingNodes.AnchorPoint.X)) / VisibleScollWindowSize.X, 0.5f);
 				}
 				else
 				{
-					_scrollCursorWindow.AnchorPoint = new Vector2(0.5f, (VisibleScollWindowSize.Y - ((VisibleScollWindowSize.Y + _scrollCursorWindow.DisplaySize.Y - 10f) * _scrollingNodes.AnchorPoint.Y)) / VisibleScollWindowSize.Y);
+					_scrollCursorWindow.AnchorPoint = new Vector2(0.5f, (VisibleScollWindowSize.Y - ((VisibleScollWindowSize.Y + _scrollCursorWindow.Size.Y - 10f) * _scrollingNodes.AnchorPoint.Y)) / VisibleScollWindowSize.Y);
 				}
 			}
 		}
@@ -264,7 +262,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_scrollingNodesList.Count > 0)
 			{
-				float tempWidth = _scrollingNodesList[0].DisplaySize.X;
+				float tempWidth = _scrollingNodesList[0].Size.X;
 				_scrollingNodesList[0].AnchorPoint = new Vector2(0f, 0.5f);
 
 				for (int i = 1; i < _scrollingNodesList.Count; ++i)
@@ -280,7 +278,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_scrollingNodesList.Count > 0)
 			{
-				float tempHeight = _scrollingNodesList[0].DisplaySize.Y;
+				float tempHeight = _scrollingNodesList[0].Size.Y;
 				_scrollingNodesList[0].AnchorPoint = new Vector2(0.5f, 0f);
 
 				for (int i = 1; i < _scrollingNodesList.Count; ++i)
@@ -295,7 +293,7 @@ namespace Ixrivan.Engine.Gui.Element
 			_selectedCursor = true;
 		}
 
-		public void Update(GameTime gameTime)
+		public override void Update(TimeSpan gameTime)
 		{
 			base.Update(gameTime);
 
@@ -351,15 +349,15 @@ namespace Ixrivan.Engine.Gui.Element
 
 		void _ScrollingNodesPreviewTouchEvent(Window window, Touch touch)
 		{
-			switch (touch.StateTouch)
+			switch (touch.State)
 			{
-				case Touch.Phase.Began:
+				case TouchState.Pressed:
 					_ScrollingNodesPreviewPressed(window, touch);
 					break;
-				case Touch.Phase.Moved:
+				case TouchState.Moved:
 					_ScrollingNodesPreviewMoved(window, touch);
 					break;
-				case Touch.Phase.End:
+				case TouchState.Released:
 					ScrollingNodesPreviewReleased(window, touch);
 					break;
 			}
@@ -368,7 +366,7 @@ namespace Ixrivan.Engine.Gui.Element
 		void _ScrollingNodesPreviewPressed(Window window, Touch touch)
 		{
 			_touchID = touch.ID;
-			_previousPosition = touch.IntPosition;
+			_previousPosition = touch.Position;
 		}
 
 		void _ScrollingNodesPreviewMoved(Window window, Touch touch)
@@ -384,15 +382,15 @@ namespace Ixrivan.Engine.Gui.Element
 			Vector2 deltaPos = Vector2.Zero;
 			if (_type == ScrollWindowType.Horizontal)
 			{
-				deltaPos.X = touch.IntPosition.X - tempPos.X;
-				_previousPosition = touch.IntPosition;
-				_HorizontalMoveScrollingNodes(tempPos, touch.IntPosition);
+				deltaPos.X = touch.Position.X - tempPos.X;
+				_previousPosition = touch.Position;
+				_HorizontalMoveScrollingNodes(tempPos, touch.Position);
 			}
 			else
 			{
-				deltaPos.Y = touch.IntPosition.Y - tempPos.Y;
-				_previousPosition = touch.IntPosition;
-				_VerticalMoveScrollingNodes(tempPos, touch.IntPosition);
+				deltaPos.Y = touch.Position.Y - tempPos.Y;
+				_previousPosition = touch.Position;
+				_VerticalMoveScrollingNodes(tempPos, touch.Position);
 			}
 
 			if (deltaPos.X != 0 || deltaPos.Y != 0)

@@ -1,5 +1,3 @@
-using Ixrivan.Engine.Gui.Element.Sprite;
-using Ixrivan.Engine.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -22,8 +22,9 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			_normalColor = normalColor;
 			_pressedColor = pressedColor;
-			Image = ResourceManager.GetImage(image);
+			Image = GE.ImageManager[image];
 			CreateImageRenderEntity(size, offset);
+			Size = size;
 		}
 
 		public SlicedButton(string image, Color normalColor, Color pressedColor, Vector2 size, int offset, string text, string font, string name = "") : this(image, normalColor, pressedColor, size, offset, name)
@@ -60,7 +61,7 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_horizontalAlignment = value;
-				_textSprite.SetAlignment(_horizontalAlignment, _verticalAlignment);
+				_textSprite.SetTextAlignment(_horizontalAlignment, _verticalAlignment);
 			}
 		}
 
@@ -72,7 +73,7 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_verticalAlignment = value;
-				_textSprite.SetAlignment(_horizontalAlignment, _verticalAlignment);
+				_textSprite.SetTextAlignment(_horizontalAlignment, _verticalAlignment);
 			}
 		}
 
@@ -86,7 +87,7 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				if (_textSprite != null)
 				{
-					_textSprite.FontName = value;
+					_textSprite.Font = value;
 					AdjustSize();
 				}
 			}
@@ -204,23 +205,23 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_textSprite != null)
 			{
-				_textSprite.Color = isEnabled ? _normalTextColor : _disabledTextColor;
+				_textSprite.Color = IsEnabled ? _normalTextColor : _disabledTextColor;
 			}
 		}
 
 		/// <summary>
-		/// Each axis takes the larger of text size and the image's original size. Text 150x30 over
-		/// a 100x40 image gives 150x40.
+		/// Each axis takes the larger of text size and the button's size. Text 150x30 on a 100x40
+		/// button gives 150x40.
 		/// </summary>
 		protected void AdjustSize()
 		{
 			if (_buttonSprite != null && _textSprite != null)
 			{
-				float x = (_textSprite.Width > _buttonSprite._originalSize.X) ? _textSprite.Width : _buttonSprite._originalSize.X;
-				float y = (_textSprite.Height > _buttonSprite._originalSize.Y) ? _textSprite.Height : _buttonSprite._originalSize.Y;
+				float x = (_textSprite.Width > Size.X) ? _textSprite.Width : Size.X;
+				float y = (_textSprite.Height > Size.Y) ? _textSprite.Height : Size.Y;
 
-				DisplaySize = new Vector2(x, y);
-				_buttonSprite.DisplaySize = DisplaySize;
+				Size = new Vector2(x, y);
+				_buttonSprite.Size = Size;
 			}
 		}
 
@@ -232,7 +233,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_buttonSprite != null)
 			{
-				if (isEnabled)
+				if (IsEnabled)
 				{
 					if (isTouched)
 					{
@@ -250,7 +251,7 @@ namespace Ixrivan.Engine.Gui.Element
 			}
 			if (_buttonSprite != null)
 			{
-				AddSprite(_buttonSprite);
+				AddRenderNode(_buttonSprite);
 			}
 		}
 
@@ -259,8 +260,8 @@ namespace Ixrivan.Engine.Gui.Element
 			if (_image != null)
 			{
 				_buttonSprite = new SlicedSprite(_image, Vector2.Zero, 0);
-				_buttonSprite.DisplaySize = DisplaySize;
-				AddSprite(_buttonSprite);
+				_buttonSprite.Size = Size;
+				AddRenderNode(_buttonSprite);
 			}
 		}
 
@@ -269,20 +270,20 @@ namespace Ixrivan.Engine.Gui.Element
 			if (_image != null)
 			{
 				_buttonSprite = new SlicedSprite(_image, Vector2.Zero, offset);
-				_buttonSprite.DisplaySize = size;
-				AddSprite(_buttonSprite);
+				_buttonSprite.Size = size;
+				AddRenderNode(_buttonSprite);
 			}
 		}
 
 		void CreateTextSprite()
 		{
 			_textSprite = new BitmapFontTextSprite();
-			_textSprite.FontName = GuiManager.DEFAULT_FONT;
-			_textSprite.SetAlignment(_horizontalAlignment, _verticalAlignment);
-			_textSprite.Color = isEnabled ? _normalTextColor : _disabledTextColor;
+			_textSprite.Font = GuiManager.DEFAULT_FONT;
+			_textSprite.SetTextAlignment(_horizontalAlignment, _verticalAlignment);
+			_textSprite.Color = IsEnabled ? _normalTextColor : _disabledTextColor;
 			// Wrap width stays 800 until the window size changes.
 			_textSprite.MaxSymbolWidth = 800;
-			AddSprite(_textSprite);
+			AddRenderNode(_textSprite);
 		}
 
 		protected override void CloneParamsTo(Window clone)
@@ -296,7 +297,7 @@ namespace Ixrivan.Engine.Gui.Element
 				// Text is set first so the clone has a text sprite before Font and the alignment
 				// setters run.
 				cloneButton.Text = _textSprite.Text;
-				cloneButton.Font = _textSprite.FontName;
+				cloneButton.Font = _textSprite.Font;
 				cloneButton.TextSize = new Vector2(_textSprite.MaxSymbolWidth, _textSprite.ExtraLineOffset);
 				cloneButton.HorizontalAlignment = _horizontalAlignment;
 				cloneButton.VerticalAlignment = _verticalAlignment;
@@ -306,7 +307,7 @@ namespace Ixrivan.Engine.Gui.Element
 			}
 
 			// The clone gets a new sliced sprite at this window's size with zero offset.
-			cloneButton.CreateImageRenderEntity(DisplaySize, 0);
+			cloneButton.CreateImageRenderEntity(Size, 0);
 			base.CloneParamsTo(clone);
 		}
 
@@ -325,8 +326,8 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				// Wrap width follows the window width. The window height, truncated to an integer,
 				// becomes the extra line offset.
-				_textSprite.MaxSymbolWidth = DisplaySize.X;
-				_textSprite.ExtraLineOffset = (int)DisplaySize.Y;
+				_textSprite.MaxSymbolWidth = Size.X;
+				_textSprite.ExtraLineOffset = (int)Size.Y;
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			// Instances built without arguments start centred on both axes.
 			_horizontalAlignment = HorizontalAlignment.Center;
-			_verticalAlignment = VerticalAlignment.Middle;
+			_verticalAlignment = VerticalAlignment.Center;
 		}
 
 		public SlicedCheckButton(string image, Color normalColor, Color pressedColor, Vector2 size, int offset, string name = "") : base(name)
@@ -23,8 +23,9 @@ namespace Ixrivan.Engine.Gui.Element
 			_pressedColor = pressedColor;
 			// The image is stored before CreateImageRenderEntity, which does nothing while _image
 			// is null.
-			Image = ResourceManager.GetImage(image);
+			Image = GE.ImageManager[image];
 			CreateImageRenderEntity(size, offset);
+			Size = size;
 		}
 
 		public AtlasImage Image
@@ -88,7 +89,7 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
@@ -120,15 +121,15 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0);
 						break;
 				}
-				_buttonSprite.DisplaySize = DisplaySize;
-				AddSprite(_buttonSprite);
+				_buttonSprite.Size = Size;
+				AddRenderNode(_buttonSprite);
 			}
 		}
 
@@ -154,31 +155,31 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0);
 						break;
 				}
-				_buttonSprite.DisplaySize = size;
-				AddSprite(_buttonSprite);
+				_buttonSprite.Size = size;
+				AddRenderNode(_buttonSprite);
 			}
 		}
 
 		/// <summary>
-		/// Each axis takes the larger of current and original sprite size. A sprite at 80x30 from a
-		/// 100x40 image gives 100x40.
+		/// Each axis takes the larger of the sprite's and the button's size. A 100x40 image on an
+		/// 80x30 button gives 100x40.
 		/// </summary>
 		private void AdjustSize()
 		{
 			if (_buttonSprite != null)
 			{
-				float x = (_buttonSprite.Width > _buttonSprite._originalSize.X) ? _buttonSprite.Width : _buttonSprite._originalSize.X;
-				float y = (_buttonSprite.Height > _buttonSprite._originalSize.Y) ? _buttonSprite.Height : _buttonSprite._originalSize.Y;
+				float x = (_buttonSprite.Width > Size.X) ? _buttonSprite.Width : Size.X;
+				float y = (_buttonSprite.Height > Size.Y) ? _buttonSprite.Height : Size.Y;
 
-				DisplaySize = new Vector2(x, y);
-				_buttonSprite.DisplaySize = DisplaySize;
+				Size = new Vector2(x, y);
+				_buttonSprite.Size = Size;
 			}
 		}
 
@@ -189,7 +190,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_buttonSprite != null)
 			{
-				if (isEnabled)
+				if (IsEnabled)
 				{
 					if (isTouched)
 					{
@@ -205,7 +206,7 @@ namespace Ixrivan.Engine.Gui.Element
 					_buttonSprite.Color = _disabledColor;
 				}
 
-				AddSprite(_buttonSprite);
+				AddRenderNode(_buttonSprite);
 			}
 		}
 
@@ -222,7 +223,7 @@ namespace Ixrivan.Engine.Gui.Element
 			cloneButton._horizontalAlignment = _horizontalAlignment;
 			cloneButton._verticalAlignment = _verticalAlignment;
 			// The clone gets a new sprite at this window's size with zero offset.
-			cloneButton.CreateImageRenderEntity(DisplaySize, 0);
+			cloneButton.CreateImageRenderEntity(Size, 0);
 			base.CloneParamsTo(clone);
 		}
 
@@ -242,7 +243,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_buttonSprite != null)
 			{
-				_buttonSprite.DisplaySize = DisplaySize;
+				_buttonSprite.Size = Size;
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 		public SlicedImage(string atlasImage, Vector2 size, int offset, Color color, string name = "") : base(name)
 		{
-			_picture = ResourceManager.GetImage(atlasImage);
+			_picture = GE.ImageManager[atlasImage];
 			// Color is set before the sprite exists, so CreateImage has to copy it into the new
 			// sprite.
 			Color = color;
@@ -27,9 +27,9 @@ namespace Ixrivan.Engine.Gui.Element
 			if (_picture != null)
 			{
 				_sprite = new SlicedSprite(_picture, Vector2.Zero, 0);
-				_sprite.DisplaySize = DisplaySize;
+				_sprite.Size = Size;
 				_sprite.Color = Color;
-				AddSprite(_sprite);
+				AddRenderNode(_sprite);
 			}
 		}
 
@@ -38,9 +38,9 @@ namespace Ixrivan.Engine.Gui.Element
 			if (_picture != null)
 			{
 				_sprite = new SlicedSprite(_picture, Vector2.Zero, offset);
-				_sprite.DisplaySize = size;
+				_sprite.Size = size;
 				_sprite.Color = Color;
-				AddSprite(_sprite);
+				AddRenderNode(_sprite);
 			}
 		}
 
@@ -59,6 +59,10 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_picture = value;
+				if (_sprite != null)
+				{
+					RemoveRenderNode(_sprite);
+				}
 				if (_picture == null)
 				{
 					_sprite = null;
@@ -66,10 +70,9 @@ namespace Ixrivan.Engine.Gui.Element
 				else
 				{
 					_sprite = new SlicedSprite(_picture, Vector2.Zero, 0);
-					_sprite.DisplaySize = DisplaySize;
-					AddSprite(_sprite);
+					_sprite.Size = Size;
+					AddRenderNode(_sprite);
 				}
-				OnPicturePositionChangedInternal();
 			}
 		}
 
@@ -100,7 +103,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			if (_sprite != null)
 			{
-				_sprite.DisplaySize = DisplaySize;
+				_sprite.Size = Size;
 			}
 		}
 

@@ -23,6 +23,7 @@ namespace Ixrivan.Engine.Gui.Element
 		protected override void OnCheckedChanged()
 		{
 			// CheckedChanged is raised only on the transition to checked.
+			_UpdateCheckedSprite();
 			if (IsChecked)
 			{
 				UncheckSiblings();
@@ -35,7 +36,7 @@ namespace Ixrivan.Engine.Gui.Element
 			if (Parent != null)
 			{
 				// Plain RadioButton siblings are left alone, and they do not uncheck this one.
-				var radioButtons = Parent._children.Where(n => n is SlicedRadioButton && n != this).Select(n => n as SlicedRadioButton);
+				var radioButtons = Parent.Children.Where(n => n is SlicedRadioButton && n != this).Select(n => n as SlicedRadioButton);
 
 				foreach (var rb in radioButtons)
 				{
@@ -45,6 +46,38 @@ namespace Ixrivan.Engine.Gui.Element
 		}
 
 		SlicedSprite _checkedSprite;
+		Color _checkedColor = Color.White;
+
+		/// <summary>
+		/// Tint of the sprite drawn over the button while it is checked.
+		/// </summary>
+		public Color CheckedColor
+		{
+			set
+			{
+				_checkedColor = value;
+				_UpdateCheckedSprite();
+			}
+		}
+
+		/// <summary>
+		/// The checked sprite shows only while the button is checked, at the button's size.
+		/// </summary>
+		void _UpdateCheckedSprite()
+		{
+			if (_checkedSprite != null)
+			{
+				_checkedSprite.Color = _checkedColor;
+				_checkedSprite.Size = Size;
+				_checkedSprite.IsVisible = IsChecked;
+			}
+		}
+
+		protected override void OnButtonStateChanged()
+		{
+			base.OnButtonStateChanged();
+			_UpdateCheckedSprite();
+		}
 
 		/// <summary>
 		/// Uses the Image and alignment properties because the base fields are private.
@@ -71,15 +104,15 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0);
 						break;
 				}
-				_buttonSprite.DisplaySize = DisplaySize;
-				AddSprite(_buttonSprite);
+				_buttonSprite.Size = Size;
+				AddRenderNode(_buttonSprite);
 
 				// Built from the same image with the same anchor as the button sprite.
 				_checkedSprite = new SlicedSprite(Image, Vector2.Zero, 0);
@@ -100,14 +133,14 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_checkedSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_checkedSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
 						_checkedSprite.AnchorPoint = new Vector2(0.5f, 0);
 						break;
 				}
-				AddSprite(_checkedSprite);
+				AddRenderNode(_checkedSprite);
 			}
 		}
 
@@ -137,15 +170,15 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
 						_buttonSprite.AnchorPoint = new Vector2(0.5f, 0);
 						break;
 				}
-				_buttonSprite.DisplaySize = size;
-				AddSprite(_buttonSprite);
+				_buttonSprite.Size = size;
+				AddRenderNode(_buttonSprite);
 
 				// Takes the same offset as the button sprite. The requested size is given only to
 				// the button sprite.
@@ -167,14 +200,14 @@ namespace Ixrivan.Engine.Gui.Element
 					case VerticalAlignment.Bottom:
 						_checkedSprite.AnchorPoint = new Vector2(0.5f, 1);
 						break;
-					case VerticalAlignment.Middle:
+					case VerticalAlignment.Center:
 						_checkedSprite.AnchorPoint = new Vector2(0.5f, 0.5f);
 						break;
 					case VerticalAlignment.Top:
 						_checkedSprite.AnchorPoint = new Vector2(0.5f, 0);
 						break;
 				}
-				AddSprite(_checkedSprite);
+				AddRenderNode(_checkedSprite);
 			}
 		}
 	}

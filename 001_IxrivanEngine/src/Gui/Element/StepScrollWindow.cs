@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Ixrivan.Engine.Services.Input;
-using Ixrivan.Engine.Services.Render2D.Interfaces;
+using Ixrivan.Engine.Services.Render2D.Nodes;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.Windows.Client.Services.Render2D;
+using Ixrivan.Engine.Animation;
 
 namespace Ixrivan.Engine.Gui.Element
 {
@@ -36,7 +36,7 @@ namespace Ixrivan.Engine.Gui.Element
 				// Reapplies node scale and resets the inner window width to 0, keeping its height,
 				// before laying out again.
 				_scrollingNodesList.ForEach(node => node.ApplyScale());
-				_scrollingNodes.DisplaySize = new Vector2(0, DisplaySize.Y);
+				_scrollingNodes.Size = new Vector2(0, Size.Y);
 				_offset = value;
 				UpdateWindow();
 				UpdateScrollCursorsWindow();
@@ -68,7 +68,7 @@ namespace Ixrivan.Engine.Gui.Element
 			_scrollingNodes.AddChild(scrollNode);
 			if (_scrollingNodesList.Count == 1)
 			{
-				_firstElementWidth = _scrollingNodesList[0].DisplaySize.X;
+				_firstElementWidth = _scrollingNodesList[0].Size.X;
 			}
 
 			AddScrollCursor();
@@ -81,12 +81,12 @@ namespace Ixrivan.Engine.Gui.Element
 		/// </summary>
 		void AddScrollCursor()
 		{
-			var picture = ResourceManager.GetImage("dot");
+			var picture = GE.ImageManager["dot"];
 			var scrollCursor = new Window();
 
 			var rectangle = new UiRectangle();
-			var sprite = new ColorSprite(Vector2.Zero, new Vector2(picture.Rectangle.Width, picture.Rectangle.Height), Color.Black, 0);
-			rectangle.AddSprite(sprite);
+			var sprite = new ColorSprite(Color.Black) { Size = new Vector2(picture.Rectangle.Width, picture.Rectangle.Height) };
+			rectangle.AddRenderNode(sprite);
 
 			scrollCursor.AddChild(rectangle);
 			_scrollCursors.Add(scrollCursor);
@@ -94,8 +94,8 @@ namespace Ixrivan.Engine.Gui.Element
 
 		public void SetTouchScrollArea(float width, float height)
 		{
-			DisplaySize = new Vector2(width, height);
-			_scrollingNodes.DisplaySize = new Vector2(0, height);
+			Size = new Vector2(width, height);
+			_scrollingNodes.Size = new Vector2(0, height);
 			UpdateScrollCursorsWindow();
 			UpdateScrollCursors();
 			_scrollCursorsWnd.AnchorPoint = new Vector2(0.5f, 0f);
@@ -123,7 +123,7 @@ namespace Ixrivan.Engine.Gui.Element
 				{
 					foreach (Window v in _scrollCursors)
 					{
-						_scrollCursorsWnd.RemoveChild(v).Delete();
+						_scrollCursorsWnd.RemoveChild(v);
 					}
 
 					AddScrollCursor();
@@ -131,7 +131,7 @@ namespace Ixrivan.Engine.Gui.Element
 					_numPages = _scrollingNodesList.Count;
 				}
 
-				ResourceManager.GetImage(_currentCursorImageName);
+				_ = GE.ImageManager[_currentCursorImageName];
 
 				return;
 			}
@@ -157,8 +157,8 @@ namespace Ixrivan.Engine.Gui.Element
 
 			// Row width is n cursor widths plus n - 1 gaps. Four 16-wide cursors with offset 8
 			// give 88.
-			float width = _scrollCursors.Count * _scrollCursors[0].DisplaySize.X + (_scrollCursors.Count - 1) * _scrollCursorsOffset;
-			_scrollCursorsWnd.DisplaySize = new Vector2(width, 32);
+			float width = _scrollCursors.Count * _scrollCursors[0].Size.X + (_scrollCursors.Count - 1) * _scrollCursorsOffset;
+			_scrollCursorsWnd.Size = new Vector2(width, 32);
 
 			foreach (Window c in _scrollCursors)
 			{
@@ -176,7 +176,7 @@ namespace Ixrivan.Engine.Gui.Element
 				_scrollingNodesList[i].AnchorPoint = new Vector2(0, 0);
 				// Node i starts at (width + offset) * i. Width 320 with offset 20 gives 0, 340,
 				// 680.
-				_scrollingNodesList[i].Position = new Vector2((DisplaySize.X + _offset) * i, 0);
+				_scrollingNodesList[i].Position = new Vector2((Size.X + _offset) * i, 0);
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace Ixrivan.Engine.Gui.Element
 				return;
 			}
 
-			_currentPage = -(int)(Mathf.Sign(_scrollingNodesList[0].PositionPoint.X));
+			_currentPage = -(int)(System.Math.Sign(_scrollingNodesList[0].Position.X));
 			// Pages outside 0 to _numPages - 1 stop here.
 			if (_currentPage >= _numPages || _currentPage < 0)
 			{
@@ -219,7 +219,7 @@ namespace Ixrivan.Engine.Gui.Element
 			// Node contents take input only while scrolling is off.
 			window.IsHandlingInput = !enable;
 
-			foreach (Window w in window._children)
+			foreach (Window w in window.Children)
 			{
 				SetEnabledButtons(w, enable);
 			}
@@ -227,15 +227,15 @@ namespace Ixrivan.Engine.Gui.Element
 
 		void ScrollingAreaTouchEvent(Window window, Touch touch)
 		{
-			switch (touch.StateTouch)
+			switch (touch.State)
 			{
-				case Touch.Phase.Began:
+				case TouchState.Pressed:
 					TouchBegan(window, touch);
 					break;
-				case Touch.Phase.Moved:
+				case TouchState.Moved:
 					TouchMoved(window, touch);
 					break;
-				case Touch.Phase.End:
+				case TouchState.Released:
 					TouchEnded(window, touch);
 					break;
 			}
@@ -244,7 +244,7 @@ namespace Ixrivan.Engine.Gui.Element
 		void TouchBegan(Window window, Touch touch)
 		{
 			// Indexes node 0, so at least one node must exist before touches arrive.
-			_firstElementWidth = _scrollingNodesList[0].DisplaySize.X;
+			_firstElementWidth = _scrollingNodesList[0].Size.X;
 			_isTouched = true;
 		}
 
@@ -255,31 +255,31 @@ namespace Ixrivan.Engine.Gui.Element
 		void TouchEnded(Window window, Touch touch)
 		{
 			_isTouched = false;
-			_firstElementWidth = _scrollingNodesList[0].DisplaySize.X;
+			_firstElementWidth = _scrollingNodesList[0].Size.X;
 			// The threshold is 20% of the first node's width. A 320-wide node gives 64.
 			float _firstElementProcent = _firstElementWidth * 0.2f;
 
 			// An inner window moved right past the threshold is left where it is.
-			if (_scrollingNodes.PositionPoint.X > _firstElementProcent)
+			if (_scrollingNodes.Position.X > _firstElementProcent)
 			{
 				return;
 			}
 
-			if (Mathf.IsZero(_scrollingNodes.PositionPoint.X))
+			if (_scrollingNodes.Position.X == 0)
 			{
-				MoveLeft(_scrollingNodes.PositionPoint.X, _firstElementWidth);
+				MoveLeft(_scrollingNodes.Position.X, _firstElementWidth);
 			}
 			else
 			{
 				// If the first node is within the threshold of 0, the panel moves back one page
 				// right. Otherwise it moves one page left.
-				if (System.Math.Abs(_scrollingNodesList[0].PositionPoint.X) < _firstElementProcent)
+				if (System.Math.Abs(_scrollingNodesList[0].Position.X) < _firstElementProcent)
 				{
-					MoveRight(_scrollingNodes.PositionPoint.X, _firstElementWidth);
+					MoveRight(_scrollingNodes.Position.X, _firstElementWidth);
 				}
 				else
 				{
-					MoveLeft(_scrollingNodes.PositionPoint.X, _firstElementWidth);
+					MoveLeft(_scrollingNodes.Position.X, _firstElementWidth);
 				}
 			}
 		}
@@ -290,10 +290,10 @@ namespace Ixrivan.Engine.Gui.Element
 			// Refreshes the page cursors on every animation step.
 			action.Progress += x =>
 			{
-				_firstElementWidth = _scrollingNodesList[0].DisplaySize.X;
+				_firstElementWidth = _scrollingNodesList[0].Size.X;
 				UpdateScrollCursors();
 			};
-			Services.MediaServices.StartCoroutine(action);
+			_scrollingNodes.RunAnimationAction(action);
 		}
 
 		void MoveRight(float startPos, float width)
@@ -301,10 +301,10 @@ namespace Ixrivan.Engine.Gui.Element
 			var action = new MoveToEasing(_scrollingNodes, new Vector2(startPos + width, 0), 1, ScrollingFinished);
 			action.Progress += x =>
 			{
-				_firstElementWidth = _scrollingNodesList[0].DisplaySize.X;
+				_firstElementWidth = _scrollingNodesList[0].Size.X;
 				UpdateScrollCursors();
 			};
-			Services.MediaServices.StartCoroutine(action);
+			_scrollingNodes.RunAnimationAction(action);
 		}
 
 		void AnimationEnded()

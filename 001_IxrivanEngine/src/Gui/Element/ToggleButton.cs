@@ -22,8 +22,8 @@ namespace Ixrivan.Engine.Gui.Element
 		void Init()
 		{
 			Log.Info("Toggle init");
-			this.IsPressable = true;
-			Click += OnClick;
+			this.IsHandlingInput = true;
+			Clicked += OnClick;
 		}
 
 		protected virtual void OnCheckedChanged()
@@ -66,7 +66,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 		public event Action<ToggleButton> Unchecked = delegate { };
 
-		private void OnClick(ButtonBase button)
+		private void OnClick(Window button)
 		{
 			Log.Info("ToggleButton");
 			this.IsChecked = !this.IsChecked;

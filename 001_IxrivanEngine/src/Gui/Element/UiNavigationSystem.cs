@@ -1,7 +1,5 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.Gui.Controls;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Utilities;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 

@@ -1,4 +1,5 @@
 using Ixrivan.Engine.Services.Render2D.Nodes;
+using Microsoft.Xna.Framework;
 
 namespace Ixrivan.Engine.Gui.Element
 {
@@ -27,11 +28,11 @@ namespace Ixrivan.Engine.Gui.Element
 				// be null, because its size is read.
 				if (_sprite != null)
 				{
-					RemoveSprite(_sprite);
+					RemoveRenderNode(_sprite);
 				}
 				_sprite = value;
-				DisplaySize = _sprite.DisplaySize;
-				AddSprite(_sprite);
+				Size = new Vector2(_sprite.Width, _sprite.Height);
+				AddRenderNode(_sprite);
 			}
 		}
 
@@ -40,8 +41,8 @@ namespace Ixrivan.Engine.Gui.Element
 			_sprite = new ColorSprite();
 			if (_sprite != null)
 			{
-				DisplaySize = _sprite.DisplaySize;
-				AddSprite(_sprite);
+				Size = new Vector2(_sprite.Width, _sprite.Height);
+				AddRenderNode(_sprite);
 			}
 		}
 
@@ -77,7 +78,9 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				return;
 			}
-			_sprite.DisplaySize = DisplaySize;
+			// The sprite's box is centred on its position, so it is moved to the window's corner.
+			_sprite.Size = Size;
+			_sprite.Position = Vector2.Zero;
 		}
 
 		protected override void OnIsVisibleChanged()
@@ -90,11 +93,11 @@ namespace Ixrivan.Engine.Gui.Element
 			if (_isVisible == false)
 			{
 				Log.Info("RemoveSprite");
-				RemoveSprite(_sprite);
+				RemoveRenderNode(_sprite);
 			}
 			else
 			{
-				AddSprite(_sprite);
+				AddRenderNode(_sprite);
 			}
 		}
 

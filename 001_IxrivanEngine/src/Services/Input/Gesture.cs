@@ -10,10 +10,10 @@ namespace Ixrivan.Engine.Services.Input
         /// Type has a public setter, unlike CaptureSource.
         /// </summary>
         public GestureType Type { set; get; }
-        public Vector2 Position { set { } }
-        public Vector2 Position2 { set { } }
-        public Vector2 Delta { set { } }
-        public Vector2 Delta2 { set { } }
+        public Vector2 Position { set; get; }
+        public Vector2 Position2 { set; get; }
+        public Vector2 Delta { set; get; }
+        public Vector2 Delta2 { set; get; }
         /// <summary>
         /// The setter is private, so CaptureSource changes only through Capture.
         /// </summary>
@@ -21,6 +21,7 @@ namespace Ixrivan.Engine.Services.Input
 
         public void Capture(Window window)
         {
+            CaptureSource = window;
         }
     }
 }

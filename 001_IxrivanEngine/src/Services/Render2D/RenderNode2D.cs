@@ -58,8 +58,8 @@ namespace Ixrivan.Engine.Services.Render2D
 
         private WeakReference _tag;
 
-        private HorizontalAlignment _hAlign = HorizontalAlignment.CENTER;
-        private VerticalAlignment _vAlign = VerticalAlignment.CENTER;
+        private HorizontalAlignment _hAlign = HorizontalAlignment.Center;
+        private VerticalAlignment _vAlign = VerticalAlignment.Center;
 
         private bool _isVisible = true;
 
@@ -137,8 +137,9 @@ namespace Ixrivan.Engine.Services.Render2D
 
         public Vector2 Position
         {
-            // Keeps the current size and moves Min. Only this node is marked dirty. Parents and
-            // children are not notified, so children keep their cached world bounds.
+            // Keeps the current size and moves Min. The node and its subtree are marked dirty;
+            // parents are not notified.
+            get { return _localBoundingBox.MinPoint; }
             set { _localBoundingBox.Set(new Vector4(value.X, value.Y, _localBoundingBox.Width, _localBoundingBox.Height)); _positionChanged = true; _InvalidateWorldMatrix(false, false); }
         }
 
@@ -269,16 +270,15 @@ namespace Ixrivan.Engine.Services.Render2D
 
                     if ((_transformInheritance & TransformInheritance.SCALE) != 0)
                     {
-                        // Scale inheritance multiplies the local Max by the parent's size. For
-                        // example, local MaxX 0.5 with a parent width 200 gives 100. This is not
-                        // offset by the translation.
-                        _worldBoundingBox.MaxX = _localBoundingBox.MaxX * _parent.WorldBounds.Width;
-                        _worldBoundingBox.MaxY = _localBoundingBox.MaxY * _parent.WorldBounds.Height;
+                        // Sizes are kept in the bounds, so a scaled parent does not resize its
+                        // children: the world box keeps the local size at the world position.
+                        _worldBoundingBox.MaxX = _worldBoundingBox.MinX + _localBoundingBox.Width;
+                        _worldBoundingBox.MaxY = _worldBoundingBox.MinY + _localBoundingBox.Height;
                     }
                     else
                     {
-                        _worldBoundingBox.MaxX = _localBoundingBox.MaxX;
-                        _worldBoundingBox.MaxY = _localBoundingBox.MaxY;
+                        _worldBoundingBox.MaxX = _worldBoundingBox.MinX + _localBoundingBox.Width;
+                        _worldBoundingBox.MaxY = _worldBoundingBox.MinY + _localBoundingBox.Height;
                     }
                 }
                 else
@@ -344,6 +344,9 @@ namespace Ixrivan.Engine.Services.Render2D
                 _worldBoundsDirty = true;
                 if (notifyParents && _parent != null)
                     _parent._InvalidateWorldBounds(true);
+                // World boxes build on the parent's, so the subtree is dirty too.
+                foreach (var child in _children)
+                    child._InvalidateWorldBounds(false);
             }
         }
 

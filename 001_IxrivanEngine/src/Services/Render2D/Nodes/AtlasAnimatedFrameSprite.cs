@@ -24,24 +24,50 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
         public AtlasAnimatedFrameSprite()
         {
+            _frames = new List<AtlasImage>();
+            _color = Color.White;
+            _alpha = 1f;
         }
 
-        public int AnimationFrame { set { } }
-        public int FrameCount { get { return 0; } }
-        public AtlasImage CurrentFrame { get { return null; } }
+        /// <summary>
+        /// The frames in their order; the list may be changed in place.
+        /// </summary>
+        public IList<AtlasImage> Frames { get { return _frames; } }
 
-        public bool FlipHorizontally { set { } }
-        public bool FlipVertically { set { } }
+        public int AnimationFrame
+        {
+            set
+            {
+                _animationFrame = _frames.Count == 0 ? 0 : (value % _frames.Count + _frames.Count) % _frames.Count;
+                UpdateBounding();
+            }
+        }
+        public int FrameCount { get { return _frames.Count; } }
+        public AtlasImage CurrentFrame { get { return _frames.Count == 0 ? null : _frames[_animationFrame]; } }
 
-        public float Alpha { set { } }
-        public Color Color { set { } }
+        public bool FlipHorizontally { set { _spriteEffects = value ? SpriteEffects.FlipHorizontally : SpriteEffects.None; } }
+        public bool FlipVertically { set { _spriteEffects = value ? SpriteEffects.FlipVertically : SpriteEffects.None; } }
 
+        public float Alpha { set { _alpha = value; } }
+        public Color Color { set { _color = value; } }
+
+        /// <summary>
+        /// The bounds take the pixel size of the frame shown.
+        /// </summary>
         protected override void UpdateBounding()
         {
+            var frame = CurrentFrame;
+            if (frame != null)
+                UpdateBoundingBase(frame.Rectangle.Width, frame.Rectangle.Height);
         }
 
         protected internal override void Render(RenderContext renderContext)
         {
+            var frame = CurrentFrame;
+            if (frame == null)
+                return;
+            var scale = new Vector2(WorldBounds.Width / frame.Rectangle.Width, WorldBounds.Height / frame.Rectangle.Height);
+            renderContext.SpriteBatch.Draw(frame.Texture, WorldBounds.MinPoint, frame.Rectangle, _color * _alpha, WorldRotation, Vector2.Zero, scale, _spriteEffects, 0f);
         }
     }
 }

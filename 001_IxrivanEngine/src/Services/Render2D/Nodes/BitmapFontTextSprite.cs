@@ -4,9 +4,11 @@ using System.Linq;
 using Ixrivan.Engine.Geometry;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Tools;
+using Ixrivan.Engine.Services.Localization;
 using BmFontSerializer;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 
 namespace Ixrivan.Engine.Services.Render2D.Nodes
 {
@@ -17,6 +19,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
     /// </summary>
     public class BitmapFontTextSprite : RenderNode2D
     {
+        static readonly ILogger Logger = LoggerFactory.CreateLogger(typeof(BitmapFontTextSprite));
+
         Color _color = Color.White;
         float _alpha = 1.0f;
 
@@ -26,10 +30,14 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         FontFile _fontFile;
         Texture2D _fontTexture;
         Dictionary<char, FontChar> _characterMap;
-        HorizontalAlignment _textAlignH = HorizontalAlignment.LEFT;
-        VerticalAlignment _textAlignV = VerticalAlignment.TOP;
+        HorizontalAlignment _textAlignH = HorizontalAlignment.Left;
+        VerticalAlignment _textAlignV = VerticalAlignment.Top;
 
         int _lineSpacing;
+        int _extraLineOffset;
+        float _maxSymbolWidth;
+        float _scale = 1f;
+        string[] _lineBreakTokens;
 
         bool _isMultiline;
         bool _isVerticalScrollingEnabled;
@@ -49,11 +57,75 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             UpdateBounding();
         }
 
-        public string Font { set { _fontName = value; UpdateFont(); } }
+        public string Font { get { return _fontName; } set { _fontName = value; UpdateFont(); } }
         /// <summary>
-        /// Setting the text does not resize the bounds. Only the constructor calls UpdateBounding.
+        /// Setting the text resizes the bounds to it, as setting the font does.
         /// </summary>
-        public string Text { set { _text = value; ValidateChars(_text); }}
+        public string Text { get { return _text; } set { _text = _ReplaceLineBreakTokens(value); ValidateChars(_text); UpdateBounding(); } }
+
+        /// <summary>
+        /// Sets the text of a localisation key, in the current locale.
+        /// </summary>
+        public string LocaleText { set { Text = LocalizationService.GetText(value); } }
+
+        /// <summary>
+        /// Tokens of the text that break the line, such as the two characters \n. Setting them
+        /// turns the sprite multiline, wrapping at MaxSymbolWidth; null makes it single-line.
+        /// </summary>
+        public string[] OnlyTokens
+        {
+            set
+            {
+                _lineBreakTokens = value;
+                _isMultiline = value != null;
+                Text = _text;
+            }
+        }
+
+        /// <summary>
+        /// The width multiline text wraps at and takes; 0 keeps the region given to SetMultiline.
+        /// </summary>
+        public float MaxSymbolWidth
+        {
+            get { return _maxSymbolWidth; }
+            set { _maxSymbolWidth = value; UpdateBounding(); }
+        }
+
+        /// <summary>
+        /// Extra pixels between the rows of multiline text.
+        /// </summary>
+        public int ExtraLineOffset
+        {
+            get { return _extraLineOffset; }
+            set { _extraLineOffset = value; UpdateBounding(); }
+        }
+
+        /// <summary>
+        /// Lets a drag with the mouse scroll multiline text taller than its region.
+        /// </summary>
+        public bool IsScrollingEnabled
+        {
+            get { return _isVerticalScrollingEnabled; }
+            set { _isVerticalScrollingEnabled = value; }
+        }
+
+        /// <summary>
+        /// Draws the glyphs at this scale of the font's size.
+        /// </summary>
+        public void ApplyScale(float scale)
+        {
+            _scale = scale;
+            UpdateFont();
+        }
+
+        string _ReplaceLineBreakTokens(string text)
+        {
+            if (text == null || _lineBreakTokens == null)
+                return text;
+            foreach (var token in _lineBreakTokens)
+                text = text.Replace(token, "\n");
+            return text;
+        }
 
         /// <summary>
         /// Only compiled into DEBUG builds. Calls are removed from release builds, so nothing here
@@ -75,7 +147,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             }
         }
 
-        public int LineSpacing { set { _lineSpacing = value; } }
+        public int LineSpacing { get { return _lineSpacing; } set { _lineSpacing = value; } }
         public bool IsMultiline { get { return _isMultiline; } }
         public Vector2 TextRegion
         {
@@ -115,11 +187,12 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         /// </summary>
         void UpdateFont()
         {
-            var description = GameAssets.GetData<BitmapFontDescription>(_fontName);
+            var description = GE.BitmapFontManager[_fontName];
             _fontFile = description.FontFile;
-            _fontTexture = GameAssets.Get<Texture2D>(_fontFile.FileName);
+            _fontTexture = description.FontTexture;
             // ToDictionary throws if the font lists the same char code twice.
-            _characterMap = _fontFile.CharDict.ToDictionary((x) => (char)x.Char, (y) => y);
+            _characterMap = _fontFile.Chars.ToDictionary((x) => (char)x.ID, (y) => y.Scaled(_scale));
+            UpdateBounding();
         }
 
         public float Alpha
@@ -148,9 +221,55 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                         width += fc.XAdvance * fc.ScaleX;
                 }
             }
-            var w = _isMultiline ? Width : width;
-            var h = _isMultiline ? Height : height;
+            var w = _isMultiline ? (_maxSymbolWidth > 0 ? _maxSymbolWidth : Width) : width;
+            var h = _isMultiline ? (_maxSymbolWidth > 0 && _characterMap != null ? _MeasureMultilineHeight(w) : Height) : height;
             UpdateBoundingBase(w, h);
+        }
+
+        /// <summary>
+        /// Height of the text wrapped at limitW as RenderMultiline wraps it: at spaces, and at
+        /// newlines, a word wider than the row staying on it.
+        /// </summary>
+        float _MeasureMultilineHeight(float limitW)
+        {
+            float lineHeight = _fontFile.Common.LineHeight + _extraLineOffset;
+            float rowY = 0;
+            float rowSpaceX = 0;
+            for (var i = 0; _text != null && i < _text.Length; i++)
+            {
+                var c = _text[i];
+                if (c == '\n')
+                {
+                    rowY += lineHeight + _lineSpacing;
+                    rowSpaceX = 0;
+                    continue;
+                }
+                if (c == ' ')
+                {
+                    var wordWidth = 0f;
+                    var wordEnd = i;
+                    do
+                    {
+                        if (_characterMap.TryGetValue(_text[wordEnd], out var wc))
+                            wordWidth += wc.XAdvance * wc.ScaleX;
+                        wordEnd++;
+                    }
+                    while (wordEnd < _text.Length && _text[wordEnd] > ' ');
+                    if (rowSpaceX > 0 && rowSpaceX + wordWidth > limitW)
+                    {
+                        rowY += lineHeight + _lineSpacing;
+                        rowSpaceX = 0;
+                        continue;
+                    }
+                }
+                if (_characterMap.TryGetValue(c, out var fc))
+                {
+                    var nc = i < _text.Length - 1 ? _text[i + 1] : default;
+                    var kerning = _fontFile.Kernings.FirstOrDefault((x) => x.First == c && x.Second == nc);
+                    rowSpaceX += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX;
+                }
+            }
+            return rowY + lineHeight;
         }
 
         /// <summary>
@@ -197,10 +316,10 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                     // The last character pairs with '\0', which matches no kerning pair. Kerning
                     // is a linear search per character.
                     var nc = i < _text.Length - 1 ? _text[i + 1] : default;
-                    var kerning = _fontFile.KerningDict.FirstOrDefault((x) => x.First == c && x.Second == nc);
+                    var kerning = _fontFile.Kernings.FirstOrDefault((x) => x.First == c && x.Second == nc);
 
-                    // The height is the last glyph's height, not the tallest.
-                    size.Y = fc.Height * fc.ScaleY;
+                    // The height is the line's height, so glyphs keep their place on it.
+                    size.Y = _fontFile.Common.LineHeight * fc.ScaleY;
                     // The last glyph adds no kerning. For example, with "AV", A adds (XAdvance +
                     // kern) * ScaleX and V adds XAdvance * ScaleX.
                     if (i < _text.Length - 1) size.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX;
@@ -218,27 +337,27 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             var pos = Vector2.Zero;
             switch (_textAlignH)
             {
-                case HorizontalAlignment.LEFT:
+                case HorizontalAlignment.Left:
                     // LEFT and TOP use the box edge. CENTER centres the measured size. RIGHT and
                     // BOTTOM put the text's far edge on the box edge.
                     pos.X = -parentSize.X / 2;
                     break;
-                case HorizontalAlignment.CENTER:
+                case HorizontalAlignment.Center:
                     pos.X = -size.X / 2;
                     break;
-                case HorizontalAlignment.RIGHT:
+                case HorizontalAlignment.Right:
                     pos.X = parentSize.X / 2 - size.X;
                     break;
             }
             switch (_textAlignV)
             {
-                case VerticalAlignment.TOP:
+                case VerticalAlignment.Top:
                     pos.Y = -parentSize.Y / 2;
                     break;
-                case VerticalAlignment.CENTER:
+                case VerticalAlignment.Center:
                     pos.Y = -size.Y / 2;
                     break;
-                case VerticalAlignment.BOTTOM:
+                case VerticalAlignment.Bottom:
                     pos.Y = parentSize.Y / 2 - size.Y;
                     break;
             }
@@ -255,7 +374,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                 if (_characterMap.TryGetValue(c, out var fc))
                 {
                     var nc = i < _text.Length - 1 ? _text[i + 1] : default;
-                    var kerning = _fontFile.KerningDict.FirstOrDefault((x) => x.First == c && x.Second == nc);
+                    var kerning = _fontFile.Kernings.FirstOrDefault((x) => x.First == c && x.Second == nc);
 
                     if (i != 0)
                     {
@@ -289,7 +408,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             var bounds = WorldBounds;
             float limitW = bounds.Width;
             float limitH = bounds.Height;
-            float lineHeight = _fontFile.Common.LineHeight;
+            float lineHeight = _fontFile.Common.LineHeight + _extraLineOffset;
             var rowStart = new Vector2(bounds.MinX, bounds.MinY);
             var rowPosition = rowStart;
             float rowSpaceX = 0;
@@ -342,7 +461,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                 if (_characterMap.TryGetValue(c, out var fc))
                 {
                     var nc = i < _text.Length - 1 ? _text[i + 1] : default;
-                    var kerning = _fontFile.KerningDict.FirstOrDefault((x) => x.First == c && x.Second == nc);
+                    var kerning = _fontFile.Kernings.FirstOrDefault((x) => x.First == c && x.Second == nc);
 
                     RenderChar(renderContext, fc, rowPosition);
 
@@ -359,27 +478,30 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             var textHeight = rowPosition.Y + lineHeight - rowStart.Y;
 
             // Scrolling is checked while drawing. A drag starts only when the text is taller than
-            // the region, and each frame the node's Y moves by the change in the cursor's screen
-            // Y.
+            // the region, and each frame the node's Y moves by the change in the cursor's Y in
+            // the camera's world units.
             if (_isVerticalScrollingEnabled)
             {
-                if (Input.IsPressed(Input.VirtualActionType.CursorTrigger))
+                var mouse = Mouse.GetState();
+                var camera = renderContext.CameraFrustum;
+                var mouseY = (int)(camera.MinY + mouse.Y * camera.Height / renderContext.GraphicsDevice.PresentationParameters.BackBufferHeight);
+                if (mouse.LeftButton == ButtonState.Pressed && !_isScrolling)
                 {
                     if (textHeight > limitH)
                     {
                         _isScrolling = true;
-                        _scrollingPosY = Input.mouseScreenPos.Y;
+                        _scrollingPosY = mouseY;
                     }
                 }
-                else if (Input.IsReleased(Input.VirtualActionType.CursorTrigger))
+                else if (mouse.LeftButton == ButtonState.Released)
                 {
                     _isScrolling = false;
                 }
 
                 if (_isScrolling)
                 {
-                    var posY = Input.mouseScreenPos.Y - _scrollingPosY;
-                    _scrollingPosY = Input.mouseScreenPos.Y;
+                    var posY = mouseY - _scrollingPosY;
+                    _scrollingPosY = mouseY;
 
                     if (posY != 0)
                         Y = LocalBounds.MinY + posY;

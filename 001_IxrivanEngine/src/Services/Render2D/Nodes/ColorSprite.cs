@@ -38,6 +38,19 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         public Vector2 Size { set { LocalBounds = new BoundingBox2D(-value.X * 0.5f, -value.Y * 0.5f, value.X * 0.5f, value.Y * 0.5f); } }
 
         /// <summary>
+        /// A sprite of the same colour, alpha and box.
+        /// </summary>
+        public ColorSprite Clone()
+        {
+            var bounds = LocalBounds;
+            return new ColorSprite(_color, _lineThickness)
+            {
+                _alpha = _alpha,
+                LocalBounds = new BoundingBox2D(bounds.MinX, bounds.MinY, bounds.MaxX, bounds.MaxY),
+            };
+        }
+
+        /// <summary>
         /// Uses the pixel texture's own size as the default bounds. Set Size to give the box a real
         /// size.
         /// </summary>

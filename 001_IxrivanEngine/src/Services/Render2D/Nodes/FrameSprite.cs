@@ -32,13 +32,13 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             {
                 _atlasImage = value;
                 // Throws on null. The bounds take the frame's pixel size.
-                UpdateBoundingBase(_atlasImage.FrameRect.Width, _atlasImage.FrameRect.Height);
+                UpdateBoundingBase(_atlasImage.Rectangle.Width, _atlasImage.Rectangle.Height);
             }
         }
 
         public Texture2D Texture
         {
-            get { return _atlasImage.Atlas; }
+            get { return _atlasImage.Texture; }
         }
 
         /// <summary>
@@ -51,11 +51,16 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         public Color Color { set { _color = value; } }
 
         /// <summary>
+        /// True while the sprite is flipped on both axes.
+        /// </summary>
+        public bool IsFlippedXY { get { return _spriteEffects == (SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically); } }
+
+        /// <summary>
         /// Throws if no image has been set.
         /// </summary>
         protected override void UpdateBounding()
         {
-            UpdateBoundingBase(_atlasImage.FrameRect.Width, _atlasImage.FrameRect.Height);
+            UpdateBoundingBase(_atlasImage.Rectangle.Width, _atlasImage.Rectangle.Height);
         }
 
         protected internal override void Render(RenderContext renderContext)
@@ -65,8 +70,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
             // The frame is stretched to the world bounds. Rotation is applied around the top-left
             // corner, because the origin is zero.
-            var scale = new Vector2(WorldBounds.Width / _atlasImage.FrameRect.Width, WorldBounds.Height / _atlasImage.FrameRect.Height);
-            renderContext.SpriteBatch.Draw(_atlasImage.Atlas, new Vector2(WorldBounds.MinX, WorldBounds.MinY), _atlasImage.FrameRect, _color * _alpha, WorldRotation, Vector2.Zero, scale, _spriteEffects, 0f);
+            var scale = new Vector2(WorldBounds.Width / _atlasImage.Rectangle.Width, WorldBounds.Height / _atlasImage.Rectangle.Height);
+            renderContext.SpriteBatch.Draw(_atlasImage.Texture, new Vector2(WorldBounds.MinX, WorldBounds.MinY), _atlasImage.Rectangle, _color * _alpha, WorldRotation, Vector2.Zero, scale, _spriteEffects, 0f);
         }
     }
 }

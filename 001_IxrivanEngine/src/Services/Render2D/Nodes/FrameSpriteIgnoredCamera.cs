@@ -24,11 +24,11 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             // size.
             var scaleX = presentationParameters.BackBufferWidth / cameraWorldBounds.Width;
             var scaleY = presentationParameters.BackBufferHeight / cameraWorldBounds.Height;
-            // The scale also includes 2 / screen size from WORLD.
-            var projectionScaleX = 2f / WORLD.ScreenWidth * scaleX;
-            var projectionScaleY = 2f / WORLD.ScreenHeight * scaleY;
+            // The scale also includes 2 / screen size from PlatformPreferences.
+            var projectionScaleX = 2f / PlatformPreferences.ScreenWidth * scaleX;
+            var projectionScaleY = 2f / PlatformPreferences.ScreenHeight * scaleY;
 
-            renderContext.SpriteBatch.Draw(_atlasImage.Atlas, new Vector2(WorldBounds.MinX, WorldBounds.MinY), _atlasImage.FrameRect, _color * _alpha, 0f, Vector2.Zero, new Vector2(projectionScaleX, projectionScaleY), SpriteEffects.FlipVertically, 0f);
+            renderContext.SpriteBatch.Draw(_atlasImage.Texture, new Vector2(WorldBounds.MinX, WorldBounds.MinY), _atlasImage.Rectangle, _color * _alpha, 0f, Vector2.Zero, new Vector2(projectionScaleX, projectionScaleY), SpriteEffects.FlipVertically, 0f);
         }
     }
 }

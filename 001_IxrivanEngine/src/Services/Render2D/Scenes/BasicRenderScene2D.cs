@@ -53,6 +53,8 @@ namespace Ixrivan.Engine.Services.Render2D.Scenes
 
         public void Dispose()
         {
+            _spriteBatch.Dispose();
+            _renderEffect.Dispose();
         }
 
         #region Scene properties
@@ -185,8 +187,8 @@ namespace Ixrivan.Engine.Services.Render2D.Scenes
             _renderContext.CameraFrustum = Camera.WorldBounds;
 
             // Nodes that draw with the device directly, such as the mesh nodes, run inside this
-            // SpriteBatch Begin/End.
-            _spriteBatch.Begin();
+            // SpriteBatch Begin/End. The camera's box fills the back buffer.
+            _spriteBatch.Begin(transformMatrix: _GetCameraTransform());
 
             if (IsSlideshow)
                 _RenderSlideShow(_nodesToRender);
@@ -194,6 +196,20 @@ namespace Ixrivan.Engine.Services.Render2D.Scenes
                 _RenderNodes(_nodesToRender);
 
             _spriteBatch.End();
+        }
+
+        /// <summary>
+        /// Maps the camera's world box onto the back buffer; a camera without a size leaves world
+        /// units as pixels.
+        /// </summary>
+        private Matrix _GetCameraTransform()
+        {
+            var camera = Camera.WorldBounds;
+            if (camera.Width <= 0 || camera.Height <= 0)
+                return Matrix.Identity;
+            var presentation = _graphicsDevice.PresentationParameters;
+            return Matrix.CreateTranslation(-camera.MinX, -camera.MinY, 0f)
+                * Matrix.CreateScale(presentation.BackBufferWidth / camera.Width, presentation.BackBufferHeight / camera.Height, 1f);
         }
 
         private void _RenderNodes(List<RenderNode2D> sortedNodes)
