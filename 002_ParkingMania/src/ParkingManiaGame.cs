@@ -12,7 +12,9 @@ using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
+using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Services;
 using UIKit;
@@ -63,11 +65,27 @@ namespace ParkingMania
         protected override void Dispose(bool disposing)
         {
             TaskScheduler.UnobservedTaskException -= _OnTaskSchedulerUnobservedTaskException;
+            if (disposing && GE.Game == this)
+                GE.Dispose();
             base.Dispose(disposing);
         }
                 
+        /// <summary>
+        /// The screen is the back buffer; the menus, laid out at twice the smallest non-scaling
+        /// layout, are scaled to fit it.
+        /// </summary>
         public void RecalcAndApplyPlatformPreferences()
         {
+            var presentation = GraphicsDevice.PresentationParameters;
+            PlatformPreferences.ScreenWidth = presentation.BackBufferWidth;
+            PlatformPreferences.ScreenHeight = presentation.BackBufferHeight;
+            PlatformPreferences.ScreenScale = (float)presentation.BackBufferWidth / GameBaseWidth;
+            PlatformPreferences.RealDeviceWidth = presentation.BackBufferWidth;
+            PlatformPreferences.RealDeviceHeight = presentation.BackBufferHeight;
+            PlatformPreferences.RealDeviceDpi = GameBaseDpi;
+            PlatformPreferences.MenuWidth = MinNonScaleWidth * 2;
+            PlatformPreferences.MenuHeight = MinNonScaleHeight * 2;
+            PlatformPreferences.MenuScale = Math.Min((float)PlatformPreferences.ScreenWidth / PlatformPreferences.MenuWidth, (float)PlatformPreferences.ScreenHeight / PlatformPreferences.MenuHeight);
         }                
                 
 
@@ -81,14 +99,63 @@ namespace ParkingMania
         {
             _logger = LoggerFactory.CreateLogger(typeof(ParkingManiaGame));
             TaskScheduler.UnobservedTaskException += _OnTaskSchedulerUnobservedTaskException;
+            GE.Initialize(this);
+            RecalcAndApplyPlatformPreferences();
             base.Initialize();
+            ReloadMenuController();
         }
 
         ILogger _logger;        
 
+        /// <summary>
+        /// Shows the start window: the title and a button that answers clicks.
+        /// </summary>
         public void ReloadMenuController()
         {
+            var root = new RootWindow("start");
+            root.Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
 
+            var title = new Label(MenuPresets.Font28, "Parking Mania");
+            title.NormalTextColor = Color.White;
+            root.AddChild(title);
+            title.SetPosition(0, 300, WindowHAlign.Center, WindowVAlign.Top);
+
+            var button = new SlicedButton("ui/menu_sliced_element.png", MenuPresets.GreenButtonNormalColor, MenuPresets.GreenButtonPressedColor, new Vector2(480, 140), 24, "Ok", MenuPresets.Font25);
+            button.HorizontalAlignment = HorizontalAlignment.Center;
+            button.VerticalAlignment = VerticalAlignment.Center;
+            button.NormalTextColor = Color.White;
+            root.AddChild(button);
+            button.SetPosition(0, 200, WindowHAlign.Center, WindowVAlign.Center);
+            var clicks = 0;
+            button.Clicked += (window) => title.Text = "Parking Mania: " + ++clicks;
+
+            GE.UiSystem.CurrentRoot = root;
+        }
+
+        /// <summary>
+        /// Id of the touch the mouse's left button makes.
+        /// </summary>
+        private const int MOUSE_TOUCH_ID = 1;
+        private bool _isMousePressed;
+        private Vector2 _mouseLocation;
+
+        /// <summary>
+        /// The mouse is the touch: the left button's press, moves while held and release go to
+        /// the UI system at the point of the menus under the pointer.
+        /// </summary>
+        private void _InjectMouseTouch()
+        {
+            var mouse = Mouse.GetState();
+            var isPressed = mouse.LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed;
+            var location = GE.UiSystem.ScreenToGui(new Vector2(mouse.X, mouse.Y));
+            if (isPressed && !_isMousePressed)
+                GE.UiSystem.InjectTouch(MOUSE_TOUCH_ID, TouchState.Pressed, location);
+            else if (isPressed && location != _mouseLocation)
+                GE.UiSystem.InjectTouch(MOUSE_TOUCH_ID, TouchState.Moved, location);
+            else if (!isPressed && _isMousePressed)
+                GE.UiSystem.InjectTouch(MOUSE_TOUCH_ID, TouchState.Released, location);
+            _isMousePressed = isPressed;
+            _mouseLocation = location;
         }
 
         bool _isInUpdate;
@@ -102,6 +169,7 @@ namespace ParkingMania
         protected override void Update(GameTime gameTime)
         {
             GameTime = gameTime;
+            _InjectMouseTouch();
             base.Update(gameTime);
         }
 
@@ -152,6 +220,8 @@ namespace ParkingMania
             GameTime = gameTime;
             GraphicsDevice.Clear(MenuPresets.LoadingBkgColor);
             base.Draw(gameTime);
+            // The scenes are drawn over the components' drawing, the GUI last.
+            GE.RenderService.Render();
         }        
 
 

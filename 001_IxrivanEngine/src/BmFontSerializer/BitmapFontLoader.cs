@@ -62,12 +62,13 @@ namespace BmFontSerializer
         public int Channel { get; set; }
 
         /// <summary>
-        /// Draw scale of the glyph, 1 as the file gives it; it is not part of the file.
+        /// Draw scale of the glyph against its size on the page; 1 when the file gives none, so
+        /// fonts of several sizes can share one page.
         /// </summary>
-        [XmlIgnore]
+        [XmlAttribute("scaleX")]
         public float ScaleX { get; set; } = 1f;
 
-        [XmlIgnore]
+        [XmlAttribute("scaleY")]
         public float ScaleY { get; set; } = 1f;
 
         /// <summary>
@@ -112,7 +113,8 @@ namespace BmFontSerializer
     }
 
     /// <summary>
-    /// The &lt;common&gt; element: line metrics and the page size.
+    /// The &lt;common&gt; element: line metrics, drawn size (the glyph scale applied), and the page
+    /// size.
     /// </summary>
     [Serializable]
     public class FontCommon

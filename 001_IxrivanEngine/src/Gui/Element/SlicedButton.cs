@@ -25,6 +25,7 @@ namespace Ixrivan.Engine.Gui.Element
 			Image = GE.ImageManager[image];
 			CreateImageRenderEntity(size, offset);
 			Size = size;
+			OnButtonStateChanged();
 		}
 
 		public SlicedButton(string image, Color normalColor, Color pressedColor, Vector2 size, int offset, string text, string font, string name = "") : this(image, normalColor, pressedColor, size, offset, name)

@@ -26,6 +26,7 @@ namespace Ixrivan.Engine.Gui.Element
 			Image = GE.ImageManager[image];
 			CreateImageRenderEntity(size, offset);
 			Size = size;
+			OnButtonStateChanged();
 		}
 
 		public AtlasImage Image

@@ -319,7 +319,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                     var kerning = _fontFile.Kernings.FirstOrDefault((x) => x.First == c && x.Second == nc);
 
                     // The height is the line's height, so glyphs keep their place on it.
-                    size.Y = _fontFile.Common.LineHeight * fc.ScaleY;
+                    size.Y = _fontFile.Common.LineHeight;
                     // The last glyph adds no kerning. For example, with "AV", A adds (XAdvance +
                     // kern) * ScaleX and V adds XAdvance * ScaleX.
                     if (i < _text.Length - 1) size.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX;

@@ -1,0 +1,50 @@
+using System;
+using Ixrivan.Engine;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// The real game, started for one frame, so GE's services run on its graphics device.
+    /// </summary>
+    public sealed class TestGame : IDisposable
+    {
+        public TestGame()
+        {
+            Game = new ParkingManiaGame();
+            Game.RunOneFrame();
+        }
+
+        public ParkingManiaGame Game { get; private set; }
+
+        /// <summary>
+        /// Draws the game's scenes into a target of the back buffer's size and returns its pixels.
+        /// </summary>
+        public Color[] RenderScenes()
+        {
+            var device = Game.GraphicsDevice;
+            var presentation = device.PresentationParameters;
+            using (var target = new RenderTarget2D(device, presentation.BackBufferWidth, presentation.BackBufferHeight))
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.Black);
+                GE.RenderService.Render();
+                device.SetRenderTarget(null);
+                var pixels = new Color[target.Width * target.Height];
+                target.GetData(pixels);
+                return pixels;
+            }
+        }
+
+        public Color PixelAt(Color[] pixels, Vector2 screenPoint)
+        {
+            return pixels[(int)screenPoint.Y * Game.GraphicsDevice.PresentationParameters.BackBufferWidth + (int)screenPoint.X];
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+}
