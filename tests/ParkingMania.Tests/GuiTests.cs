@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ParkingMania.Tests
 {
-    public class GuiTests : IDisposable
+    public class GuiTests
     {
         private readonly TestGame _testGame = new TestGame();
         private readonly RootWindow _root = new RootWindow("test");
@@ -18,11 +18,6 @@ namespace ParkingMania.Tests
         {
             _root.Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
             GE.UiSystem.CurrentRoot = _root;
-        }
-
-        public void Dispose()
-        {
-            _testGame.Dispose();
         }
 
         private SlicedButton _AddButton(Window parent, float x, float y)

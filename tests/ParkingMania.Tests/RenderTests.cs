@@ -9,14 +9,9 @@ using Xunit;
 
 namespace ParkingMania.Tests
 {
-    public class RenderTests : IDisposable
+    public class RenderTests
     {
         private readonly TestGame _testGame = new TestGame();
-
-        public void Dispose()
-        {
-            _testGame.Dispose();
-        }
 
         /// <summary>
         /// A 30x30 image whose 10 pixel corners are red, edges green and centre blue.

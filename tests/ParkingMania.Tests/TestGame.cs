@@ -6,9 +6,11 @@ using Microsoft.Xna.Framework.Graphics;
 namespace ParkingMania.Tests
 {
     /// <summary>
-    /// The real game, started for one frame, so GE's services run on its graphics device.
+    /// The real game, started for one frame, so GE's services run on its graphics device. It is
+    /// left undisposed: disposing a DesktopGL game quits SDL and leaves its GL context to be
+    /// deleted by the next game's run loop, which then crashes the process.
     /// </summary>
-    public sealed class TestGame : IDisposable
+    public sealed class TestGame
     {
         public TestGame()
         {
@@ -40,11 +42,6 @@ namespace ParkingMania.Tests
         public Color PixelAt(Color[] pixels, Vector2 screenPoint)
         {
             return pixels[(int)screenPoint.Y * Game.GraphicsDevice.PresentationParameters.BackBufferWidth + (int)screenPoint.X];
-        }
-
-        public void Dispose()
-        {
-            Game.Dispose();
         }
     }
 }
