@@ -156,10 +156,14 @@ namespace Ixrivan.Engine.Services.Render2D
         }
 
         /// <summary>
-        /// Empty. It has no effect.
+        /// Places the node so that its aligned edge or centre is at x, y: Left puts its left edge
+        /// there, Center its centre, Right its right edge, and likewise Top, Center, Bottom.
         /// </summary>
         public void SetPosition(float x, float y, HorizontalAlignment hAlign, VerticalAlignment vAlign)
         {
+            var share = new Vector2(hAlign == HorizontalAlignment.Left ? 0f : hAlign == HorizontalAlignment.Center ? 0.5f : 1f,
+                vAlign == VerticalAlignment.Top ? 0f : vAlign == VerticalAlignment.Center ? 0.5f : 1f);
+            Position = new Vector2(x - Width * share.X, y - Height * share.Y);
         }
 
         public float Rotation
