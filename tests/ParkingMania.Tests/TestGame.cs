@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Foundation;
+using Ixrivan.Engine;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using ParkingMania.Services.SaveGame;
+using ParkingMania_iOS;
+using UIKit;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// The real game, started for one frame, so GE's services run on its graphics device. The
+    /// host's part is set up as UIApplication.Main does it (the application, its AppDelegate, the
+    /// main thread), without running the game's loop; the save goes to a folder of its own. It is
+    /// left undisposed: disposing a DesktopGL game quits SDL and leaves its GL context to be
+    /// deleted by the next game's run loop, which then crashes the process.
+    /// </summary>
+    public sealed class TestGame
+    {
+        public TestGame()
+        {
+            var application = (UIApplication)Activator.CreateInstance(typeof(UIApplication), true);
+            typeof(UIApplication).GetProperty("Delegate").SetValue(application, new AppDelegate());
+            typeof(UIApplication).GetProperty("SharedApplication").SetValue(null, application);
+            typeof(MainThread).GetProperty("Thread").SetValue(null, Thread.CurrentThread);
+            SaveGameService.Instance.Folder = Directory.CreateTempSubdirectory("ParkingMania.Tests").FullName;
+            Game = new ParkingManiaGame();
+            Game.RunOneFrame();
+        }
+
+        public ParkingManiaGame Game { get; private set; }
+
+        /// <summary>
+        /// Draws the game's scenes into a target of the back buffer's size and returns its pixels.
+        /// </summary>
+        public Color[] RenderScenes()
+        {
+            var device = Game.GraphicsDevice;
+            var presentation = device.PresentationParameters;
+            using (var target = new RenderTarget2D(device, presentation.BackBufferWidth, presentation.BackBufferHeight))
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.Black);
+                GE.RenderService.Render();
+                device.SetRenderTarget(null);
+                var pixels = new Color[target.Width * target.Height];
+                target.GetData(pixels);
+                return pixels;
+            }
+        }
+
+        public Color PixelAt(Color[] pixels, Vector2 screenPoint)
+        {
+            return pixels[(int)screenPoint.Y * Game.GraphicsDevice.PresentationParameters.BackBufferWidth + (int)screenPoint.X];
+        }
+    }
+}
