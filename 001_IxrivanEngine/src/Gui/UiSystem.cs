@@ -63,6 +63,7 @@ namespace Ixrivan.Engine.Gui
             RenderRootNode = new RenderNode2D(new BoundingBox2D(0, 0, PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight));
             RenderScene.RTree.Insert(RenderRootNode);
             GE.RenderService.AddScene(RenderScene);
+            NavigationSystem.Initialize();
         }
 
         /// <summary>
@@ -73,6 +74,7 @@ namespace Ixrivan.Engine.Gui
         {
             base.Dispose(disposing);
             GE.RenderService.RemoveScene(RenderScene);
+            NavigationSystem.Dispose();
         }
 
         #endregion Constructor
@@ -252,6 +254,7 @@ namespace Ixrivan.Engine.Gui
             // depths of its windows, its modal windows on top.
             this.BuildWindowDepths();
             this.CurrentRoot.Update(this.TotalGameTime);
+            NavigationSystem.Update(gameTime);
 
             // Animations advance after the UI tree update, so their effects show from the next UI
             // update.

@@ -316,16 +316,21 @@ namespace Ixrivan.Engine.Gui
             parent._InvalidateChildrenDepth();
         }
 
+        /// <summary>
+        /// Show and Hide tell the UI system's key navigation, which follows the shown menus.
+        /// </summary>
         public virtual void Show()
         {
             IsVisible = true;
             Shown(this);
+            GE.UiSystem?.NavigationSystem.OnWindowShown(this);
         }
 
         public virtual void Hide()
         {
             IsVisible = false;
             Hidden(this);
+            GE.UiSystem?.NavigationSystem.OnWindowHidden(this);
         }
 
         public void PlaceInCenterOfParent()
