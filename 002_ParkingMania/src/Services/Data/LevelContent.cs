@@ -42,16 +42,21 @@ namespace ParkingMania.Services.Data
         public List<LevelEntity> Lights { get { return _lights; } }
 
         /// <summary>
-        /// Clear only empties the lists registered here. Nothing shown ever adds to this list.
+        /// Clear only empties the lists registered here.
         /// </summary>
         private readonly List<System.Collections.IList> _lists = new List<System.Collections.IList>();
+
+        public LevelContent()
+        {
+            _lists.AddRange(new System.Collections.IList[] { _entities, _triggers, _polygons, _objectives, _paths, _lights });
+        }
 
         private LevelLayers _levelLayers;
         public LevelLayers LevelLayers { set { _levelLayers = value; } }
 
         public void AddTriggers(IEnumerable<TriggerEntity> triggers)
         {
-           
+            _triggers.AddRange(triggers);
         }
 
         public void Clear()

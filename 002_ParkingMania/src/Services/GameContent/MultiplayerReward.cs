@@ -1,9 +1,6 @@
-using Ixrivan.Engine.Core;
-using Ixrivan.Engine.Gui.Control;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.GameLoop;
-using ParkingMania.Services.Localization;
+using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Services.SaveGame;
 using System;
 
@@ -28,19 +25,13 @@ namespace ParkingMania.Services.GameContent
         }
 
         /// <summary>
-        /// Builds a new centered Image on every read, so each caller gets its own instance.
+        /// Builds a new Image on every read, so each caller gets its own instance.
         /// </summary>
         public Image RewardImage
         {
             get
             {
-                var image = new Image();
-                image.Position = new System.Drawing.Size(0, 0);
-                image.ReferencingHorizontalAlignment = Ixrivan.Engine.Gui.HorizontalAlignment.Center;
-                image.ReferencingVerticalAlignment = Ixrivan.Engine.Gui.VerticalAlignment.Center;
-                image.Orientation = Ixrivan.Engine.Gui.HorizontalAlignment.Center;
-                image.VerticalOrientation = Ixrivan.Engine.Gui.VerticalAlignment.Center;
-                image.ImageName = _imageName;
+                var image = new Image(_imageName);
                 return image;
             }
         }

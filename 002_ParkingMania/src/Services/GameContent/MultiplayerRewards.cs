@@ -1,9 +1,7 @@
-using Ixrivan.Engine.Core;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
 using Fuse;
 using ParkingMania.Services.SaveGame;
-using ParkingMania.States.Menu;
 using System.Collections.Generic;
 
 namespace ParkingMania.Services.GameContent
