@@ -49,9 +49,6 @@ namespace ParkingMania.Tests
                 layers.AddStatic(_Square(Color.Lime, 100), LevelLayer.Foreground, false);
                 layers.AddDynamic(_Square(Color.Yellow, 100), LevelLayer.Foreground);
 
-                // A frame first, as the game draws every frame: a node's world depth is only
-                // worked out with its world box, which the first frame's sort does not read first.
-                _Render(scene);
                 var pixels = _Render(scene);
                 Assert.Equal(Color.Red, pixels[30 * width + 30]);
                 Assert.Equal(Color.Yellow, pixels[30 * width + 120]);

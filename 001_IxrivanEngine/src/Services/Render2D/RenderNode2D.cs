@@ -216,8 +216,8 @@ namespace Ixrivan.Engine.Services.Render2D
             _scaleChanged = false;
         }
 
-        public float WorldRotation { get { return _worldRotation; } }
-        public float WorldDepth { get { return _worldDepth; } }
+        public float WorldRotation { get { if (_worldBoundsDirty) RecalcWorldParameters(); return _worldRotation; } }
+        public float WorldDepth { get { if (_worldBoundsDirty) RecalcWorldParameters(); return _worldDepth; } }
         protected bool IsWorldMatrixNew { get { return _isWorldMatrixNew; } }
 
         /// <summary>
