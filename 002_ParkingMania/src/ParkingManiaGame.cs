@@ -110,28 +110,11 @@ namespace ParkingMania
         ILogger _logger;        
 
         /// <summary>
-        /// Shows the start window: the title and a button that answers clicks.
+        /// Shows the main menu: a new menu controller becomes the current controller.
         /// </summary>
         public void ReloadMenuController()
         {
-            var root = new RootWindow("start");
-            root.Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
-
-            var title = new Label(MenuPresets.Font28, "Parking Mania");
-            title.NormalTextColor = Color.White;
-            root.AddChild(title);
-            title.SetPosition(0, 300, WindowHAlign.Center, WindowVAlign.Top);
-
-            var button = new SlicedButton("ui/menu_sliced_element.png", MenuPresets.GreenButtonNormalColor, MenuPresets.GreenButtonPressedColor, new Vector2(480, 140), 24, "Ok", MenuPresets.Font25);
-            button.HorizontalAlignment = HorizontalAlignment.Center;
-            button.VerticalAlignment = VerticalAlignment.Center;
-            button.NormalTextColor = Color.White;
-            root.AddChild(button);
-            button.SetPosition(0, 200, WindowHAlign.Center, WindowVAlign.Center);
-            var clicks = 0;
-            button.Clicked += (window) => title.Text = "Parking Mania: " + ++clicks;
-
-            GE.UiSystem.CurrentRoot = root;
+            GE.ControllerService.Current = new ParkingMania.States.SingleGameController();
         }
 
         /// <summary>

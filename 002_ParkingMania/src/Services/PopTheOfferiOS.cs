@@ -25,11 +25,13 @@ namespace ParkingMania.Services
 
         public override void Show()
         {
+            IsVisible = true;
             InvokeOnMainThread(() => _offersWrapper.ShowOffers());
         }
 
         public override void Hide()
         {
+            IsVisible = false;
             InvokeOnMainThread(() => _offersWrapper.HideOffers());
         }
 

@@ -217,7 +217,7 @@ namespace Ixrivan.Engine.Services.Render2D
         }
 
         public float WorldRotation { get { return _worldRotation; } }
-        public float WorldDepth { get { return _worldDepth; } }
+        public float WorldDepth { get { if (_worldBoundsDirty) RecalcWorldParameters(); return _worldDepth; } }
         protected bool IsWorldMatrixNew { get { return _isWorldMatrixNew; } }
 
         /// <summary>

@@ -2,11 +2,8 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
-using ParkingMania.Platforms.IoC;
-using ParkingMania.Services.Social;
 using Microsoft.Xna.Framework.Graphics;
 using ParkingMania.Services.GameContent;
-using Ixrivan.Engine.Utilities;
 
 namespace ParkingMania.Menu.MenuWindows
 {

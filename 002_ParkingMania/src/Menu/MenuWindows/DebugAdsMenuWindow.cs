@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
-using ParkingMania.Services.Ad;
-using ParkingMania.Platforms.IoC;
 using Ixrivan.Engine.Gui.Element;
 
 namespace ParkingMania.Menu.MenuWindows

@@ -1,8 +1,6 @@
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework.Graphics;
-using ParkingMania.Platforms.IoC;
-using ParkingMania.Services.Social;
 using Ixrivan.Engine.Gui.Element;
 using System;
 

@@ -6,6 +6,7 @@ using Ixrivan.Engine.Services.Schedule;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Facebook;
+using ParkingMania.SocialNetwork.Platforms;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -17,8 +18,40 @@ namespace ParkingMania.Menu.MenuWindows
         /// flag allows logout.
         /// </summary>
         public FbLoginButton(bool isLogoutButtonEnabled, ButtonShape shape)
-            : base(0, 0)
         {
+            FONT = shape == ButtonShape.Square ? MenuPresets.Font18 : MenuPresets.Font25;
+            Size = shape == ButtonShape.Square ? SQUARE_SIZE : (shape == ButtonShape.RectangleShort ? RECTANGLE_SHORT_SIZE : RECTANGLE_LONG_SIZE);
+            _loginButton = _CreateButton("fb_login");
+            _loginButton.Clicked += _OnLoginButtonClicked;
+            if (isLogoutButtonEnabled)
+            {
+                _logoutButton = _CreateButton("fb_logout");
+                _logoutButton.Clicked += _OnLogoutButtonClicked;
+            }
+            _dotsLabel = new Label(FONT, string.Empty);
+            _dotsLabel.NormalTextColor = Color.White;
+            AddChild(_dotsLabel);
+            _dotsLabel.Hide();
+            FbManager.AuthenticationChanged += _OnFbSessionStateChanged;
+            _OnFbSessionStateChanged();
+        }
+
+        private static readonly Vector2 SQUARE_SIZE = new Vector2(220, 220);
+        private static readonly Vector2 RECTANGLE_SHORT_SIZE = new Vector2(360, 140);
+        private static readonly Vector2 RECTANGLE_LONG_SIZE = new Vector2(600, 140);
+        private static readonly TimeSpan DOTS_INTERVAL = TimeSpan.FromSeconds(0.3);
+        private const int MAX_DOTS_NUM = 3;
+        private const string READ_PERMISSIONS = "public_profile,user_friends";
+
+        private SlicedButton _CreateButton(string text)
+        {
+            var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.FacebookButtonNormalColor, MenuPresets.FacebookButtonPressedColor,
+                                          Size, MenuPresets.SlicedButtonOffset, text, FONT);
+            button.HorizontalAlignment = HorizontalAlignment.Center;
+            button.VerticalAlignment = VerticalAlignment.Center;
+            button.NormalTextColor = Color.White;
+            AddChild(button);
+            return button;
         }
 
         #region IDisposable
@@ -26,50 +59,107 @@ namespace ParkingMania.Menu.MenuWindows
         //========================================================================
         public void Dispose()
         {
+            FbManager.AuthenticationChanged -= _OnFbSessionStateChanged;
+            _HideDotsLabel();
         }
         //========================================================================
 
         #endregion
 
         //========================================================================
+        /// <summary>
+        /// The logout button is null when it is not enabled.
+        /// </summary>
         private void ShowWindow(Window window)
         {
+            if (window != null)
+                window.Show();
         }
         //========================================================================
         private void HideWindow(Window window)
         {
+            if (window != null)
+                window.Hide();
         }
         //========================================================================
         private void _OnFbLoginCompleted()
         {
+            _isWaitingForLoginCompletion = false;
+            _HideDotsLabel();
+            _OnFbSessionStateChanged();
         }
         //========================================================================
+        /// <summary>
+        /// Shows the login button while no session is open, the logout button while one is; the
+        /// dots stand in their place while a login is waited for.
+        /// </summary>
         private void _OnFbSessionStateChanged()
         {
+            var facebook = FbManager.Facebook;
+            if (_isWaitingForLoginCompletion && !facebook.IsActiveSessionOpening)
+            {
+                _OnFbLoginCompleted();
+                return;
+            }
+            var isOpen = facebook.IsActiveSessionOpen;
+            if (!_isWaitingForLoginCompletion && !isOpen)
+                ShowWindow(_loginButton);
+            else
+                HideWindow(_loginButton);
+            if (!_isWaitingForLoginCompletion && isOpen)
+                ShowWindow(_logoutButton);
+            else
+                HideWindow(_logoutButton);
         }
         //========================================================================
         private void _ShowDotsLabel()
         {
+            _dotsNum = 0;
+            _UpdateDotsLabel();
+            _dotsLabel.Show();
+            _timer = GE.SchedulerService.AddLooped(DOTS_INTERVAL, 0, _UpdateDotsLabel);
         }
         //========================================================================
         private void _HideDotsLabel()
         {
+            if (_timer != null)
+            {
+                _timer.Unschedule();
+                _timer = null;
+            }
+            _dotsLabel.Hide();
         }
         //========================================================================
         private void _OnLoginButtonClicked(Window window)
         {
+            _fbLoginWindow = new FbLoginWindow();
+            _fbLoginWindow.OnLoginButtonClicked += _FbLoginWindow_OnLoginButtonClicked;
+            LayoutManager.Instance.AddWindow(_fbLoginWindow);
         }
         //========================================================================
         private void _FbLoginWindow_OnLoginButtonClicked()
         {
+            _fbLoginWindow.OnLoginButtonClicked -= _FbLoginWindow_OnLoginButtonClicked;
+            _fbLoginWindow.Close();
+            _fbLoginWindow = null;
+            _isWaitingForLoginCompletion = true;
+            HideWindow(_loginButton);
+            _ShowDotsLabel();
+            FbManager.Facebook.OpenActiveSession(true, READ_PERMISSIONS, string.Empty);
+            if (!FbManager.Facebook.IsActiveSessionOpening)
+                _OnFbLoginCompleted();
         }
         //========================================================================
         private void _OnLogoutButtonClicked(Window window)
         {
+            FbManager.Facebook.CloseActiveSessionAndClearTokenInformation();
         }
         //========================================================================
         private void _UpdateDotsLabel()
         {
+            _dotsLabel.Text = new string('.', _dotsNum);
+            _dotsLabel.PlaceInCenterOfParent();
+            _dotsNum = (_dotsNum + 1) % (MAX_DOTS_NUM + 1);
         }
         //========================================================================
 

@@ -17,9 +17,16 @@ namespace ParkingMania.Menu.MenuWindows
         {
             // All three images are created up front; showing a state means switching their
             // visibility, not loading images.
-            _syncImg = AddImage().SetImage("cloud_img_sync");
-            _syncFailImg = AddImage().SetImage("cloud_img_x");
-            _syncSuccessImg = AddImage().SetImage("cloud_img_check");
+            _syncImg = _AddImage("cloud_img_sync");
+            _syncFailImg = _AddImage("cloud_img_x");
+            _syncSuccessImg = _AddImage("cloud_img_check");
+        }
+
+        private Image _AddImage(string imageName)
+        {
+            var image = new Image(imageName);
+            AddChild(image);
+            return image;
         }
 
         #region IDisposable
@@ -82,8 +89,8 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         private AnimationPlayerBase _currentAnim;
         /// <summary>
-        /// Starts at Nothing so the first real state is treated as a change.
+        /// Starts at Idle so the first real state is treated as a change.
         /// </summary>
-        private FbSyncState _lastState = FbSyncState.Nothing;
+        private FbSyncState _lastState = FbSyncState.Idle;
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Atlases;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Social.GooglePlay;
 using Ixrivan.Engine.Services.Schedule;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
@@ -18,7 +16,6 @@ namespace ParkingMania.Menu.MenuWindows
         /// The same structure as the other login button, built for Google Play sign-in.
         /// </summary>
         public GooglePlusLoginButton(bool isLogoutButtonEnabled, ButtonShape shape)
-            : base(0, 0)
         {
         }
 

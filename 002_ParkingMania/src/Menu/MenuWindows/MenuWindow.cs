@@ -48,6 +48,15 @@ namespace ParkingMania.Menu.MenuWindows
         {
         }
 
+        /// <summary>
+        /// Back leaves the menu: the menu controller shows the one before it.
+        /// </summary>
+        public virtual bool OnBackKeyPressed()
+        {
+            RaiseBackMenuButtonClicked();
+            return true;
+        }
+
         #endregion
 
         #region Protected

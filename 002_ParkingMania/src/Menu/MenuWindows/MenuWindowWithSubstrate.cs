@@ -1,19 +1,12 @@
 using Ixrivan.Engine.Animation;
-using Ixrivan.Engine.Fonts;
+using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Localization;
-using ParkingMania.Controls;
-using ParkingMania.Game;
 using ParkingMania.Gui;
-using ParkingMania.Services.MonkeyAnalytics;
-using ParkingMania.Services.AdsNetwork;
-using ParkingMania.Services.AdsNetwork.Yandex;
 using ParkingMania.States.Game;
 using Microsoft.Xna.Framework;
-using ParkingMania.Services.BackgroundTasks;
 using ParkingMania.Utils;
-using ParkingMania.Services.GameContent.CrossPromo;
 namespace ParkingMania.Menu.MenuWindows
 {
     /// <summary>
@@ -22,6 +15,57 @@ namespace ParkingMania.Menu.MenuWindows
     /// </summary>
     public abstract class MenuWindowWithSubstrate : MenuWindow
     {
+        private const float UP_STRIPE_HEIGHT = 180;
+        private const float BACK_BUTTON_WIDTH = 320;
+
+        /// <summary>
+        /// The menu covers the menu space.
+        /// </summary>
+        protected MenuWindowWithSubstrate()
+            : base(null)
+        {
+            Name = GetType().Name;
+            Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
+        }
+
+        /// <summary>
+        /// Builds the substrate: the up stripe on top holds the back button and the title, the
+        /// working area fills the rest. Subclasses build their content into it after this.
+        /// </summary>
+        public override bool OnLoad()
+        {
+            _upStripe = new SlicedImage(MenuPresets.SlicedButtonName, new Vector2(Width, UP_STRIPE_HEIGHT), MenuPresets.SlicedButtonOffset, MenuPresets.FacebookPanelConnectBackColor);
+            _upStripe.Size = new Vector2(Width, UP_STRIPE_HEIGHT);
+            AddChild(_upStripe);
+
+            var backButton = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.BackButtonNormalColor, MenuPresets.BackButtonPressedColor,
+                                              new Vector2(BACK_BUTTON_WIDTH, UP_STRIPE_HEIGHT - 2 * MenuPresets.SlicedButtonOffset), MenuPresets.SlicedButtonOffset, "back", MenuPresets.Font25);
+            backButton.HorizontalAlignment = HorizontalAlignment.Center;
+            backButton.VerticalAlignment = VerticalAlignment.Center;
+            backButton.NormalTextColor = Color.White;
+            backButton.Clicked += _BackButtonClicked;
+            _upStripe.AddChild(backButton);
+            backButton.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Left, WindowVAlign.Center);
+
+            _label = new Label(MenuPresets.Font28, string.Empty);
+            _label.NormalTextColor = Color.White;
+            _upStripe.AddChild(_label);
+
+            _workingArea = new SlicedImage(MenuPresets.SlicedButtonName, new Vector2(Width, Height - UP_STRIPE_HEIGHT), MenuPresets.SlicedButtonOffset, MenuPresets.MenuBkgColor);
+            _workingArea.Size = new Vector2(Width, Height - UP_STRIPE_HEIGHT);
+            AddChild(_workingArea);
+            _workingArea.SetPosition(0, 0, WindowHAlign.Left, WindowVAlign.Bottom);
+            return true;
+        }
+
+        /// <summary>
+        /// Takes down what OnLoad built.
+        /// </summary>
+        public override void OnUnload()
+        {
+            ClearChildren();
+        }
+
         protected Window _workingArea;
         protected Window _upStripe;
 
@@ -31,14 +75,14 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         protected string Title
         {
-            set { _label.Text = value; }
+            set { _label.Text = value; _label.PlaceInCenterOfParent(); }
         }
 
         private Label _label;
 
         private void _BackButtonClicked(Window sender)
         {
-             
+            RaiseBackMenuButtonClicked();
         }
     }
 }

@@ -17,14 +17,14 @@ namespace ParkingMania.Menu.MenuWindows
             _white = new Image("white");
             Width = _white.Width;
             Height = _white.Height;
-            AddElement(_white);
+            AddChild(_white);
             // _fadeIn goes to 0 and _fadeOut back to 0.14; _fadeOut's callback starts the next
             // _Blink, looping the pulse.
             _fadeIn = new FadeTo(0.14f, 0);
             _fadeOut = new FadeTo(0.31f, 0.14f, (e) => _Blink());
 
             // Starts at alpha 0.14, matching _fadeOut's target, so the first blink does not jump.
-            InstantAction(() => _white.Tint = new Color(1f, 1f, 1f, 0.14f));
+            _white.Alpha = 0.14f;
         }
 
         public Image _white;

@@ -1,13 +1,9 @@
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
-using Ixrivan.Engine.Services.Log;
-using Ixrivan.Engine.Utils;
+using Ixrivan.Engine.Services.Localization;
+using ParkingMania.Platform;
 using Microsoft.Xna.Framework;
-using ParkingMania.Animation;
-using ParkingMania.Controls;
-using ParkingMania.Game.OptionsOffer;
 using ParkingMania.Gui;
-using ParkingMania.Services.MonkeyAnalytics;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -16,6 +12,13 @@ namespace ParkingMania.Menu.MenuWindows
     /// </summary>
     public class QuitGameWindow : YesNoMenuWindowWithCaution
     {
+        public QuitGameWindow()
+            : base(LocalizationService.GetText("quit_caution"), "QuitGameWindow")
+        {
+            Shown += _OnShown;
+            Hidden += _OnHidden;
+        }
+
         /// <summary>
         /// Remembers whether the offer was visible before this dialog appeared, so hiding the
         /// dialog can restore it.
@@ -24,10 +27,15 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _OnShown(Window window)
         {
+            _popTheOfferWasVisible = PlatformServices.PopTheOffer.IsVisible;
+            if (_popTheOfferWasVisible)
+                PlatformServices.PopTheOffer.Hide();
         }
 
         private void _OnHidden(Window window)
         {
+            if (_popTheOfferWasVisible)
+                PlatformServices.PopTheOffer.Show();
         }
     }
 }

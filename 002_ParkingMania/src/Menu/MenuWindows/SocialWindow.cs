@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.SocialNetwork;
-using Ixrivan.Engine.Utils;
-using ParkingMania.Controls;
-using ParkingMania.Game;
 using ParkingMania.Gui;
-using ParkingMania.Services.Settings;
 using ParkingMania.SocialNetwork.Platforms;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Ixrivan.Engine.FB;
-using ParkingMania.Services.MonkeyAnalytics;
-using ParkingMania.Services.BackgroundTasks;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -27,8 +21,61 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public event Action<SocialWindow> WindowClosed = delegate {};
         
+        private static readonly Vector2 PLATE_SIZE = new Vector2(1200, 800);
+        private static readonly Vector2 CLOSE_BUTTON_SIZE = new Vector2(420, 150);
+        private const float BKG_ALPHA = 0.6f;
+
+        /// <summary>
+        /// The panel covers the menu space: a plate with the title and the close button, over
+        /// a darkened menu.
+        /// </summary>
         public SocialWindow()
+            : base("SocialWindow")
         {
+            Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
+            IsHandlingInput = true;
+            var bkg = new UiRectangle("bkg");
+            bkg.Color = Color.Black;
+            bkg.Alpha = BKG_ALPHA;
+            bkg.Size = Size;
+            AddChild(bkg);
+
+            _plate = new SlicedImage(MenuPresets.SlicedButtonName, PLATE_SIZE, MenuPresets.SlicedButtonOffset, MenuPresets.FacebookPanelConnectBackColor);
+            _plate.Size = PLATE_SIZE;
+            AddChild(_plate);
+            _plate.PlaceInCenterOfParent();
+
+            var title = new Label(MenuPresets.Font28, "social");
+            title.NormalTextColor = Color.White;
+            _plate.AddChild(title);
+            title.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
+
+            _closeButton = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.BackButtonNormalColor, MenuPresets.BackButtonPressedColor,
+                                            CLOSE_BUTTON_SIZE, MenuPresets.SlicedButtonOffset, "back", MenuPresets.Font28);
+            _closeButton.HorizontalAlignment = HorizontalAlignment.Center;
+            _closeButton.VerticalAlignment = VerticalAlignment.Center;
+            _closeButton.NormalTextColor = Color.White;
+            _closeButton.Clicked += _ => _Close();
+            _plate.AddChild(_closeButton);
+            _closeButton.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Bottom);
+        }
+
+        /// <summary>
+        /// Takes the panel off the screen and raises WindowClosed.
+        /// </summary>
+        private void _Close()
+        {
+            if (Parent == null)
+                return;
+            Hide();
+            GE.UiSystem.HideModal(this);
+            WindowClosed(this);
+        }
+
+        public bool OnBackKeyPressed()
+        {
+            _Close();
+            return true;
         }
 
         public static bool IsAvailable
@@ -46,6 +93,10 @@ namespace ParkingMania.Menu.MenuWindows
 
         public void Dispose()
         {
+            if (_fbLoginButton != null)
+                _fbLoginButton.Dispose();
+            if (_googlePlusLoginButton != null)
+                _googlePlusLoginButton.Dispose();
         }
 
         Window[][] IGuiMenu.GuiMenuItems
