@@ -2,14 +2,9 @@ using System;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Services.Logger;
-using Ixrivan.Engine.Services.Audio;
-using Ixrivan.Engine.Util;
 using ParkingMania.Services;
 using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
-using ParkingMania.Services.UploadLevel;
-using ParkingMania.Services.Tutorial;
 
 namespace ParkingMania.Menu.GameMpWindows
 {

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Platforms.IoC;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -8,7 +8,7 @@ namespace ParkingMania.Menu.MenuWindows
     /// The debug menu (DebugDefines.DEBUG_MENU_ENABLED): a column of buttons, each opening one
     /// debug window over it, and the back button that closes it.
     /// </summary>
-    public class DebugMenuWindow : ClosableModalWindow
+    public class DebugMenuWindow : ClosableModalWindow, IBackKeyHandler
     {
         private static readonly Vector2 BUTTON_SIZE = new Vector2(600, 140);
         private const float BKG_ALPHA = 0.8f;

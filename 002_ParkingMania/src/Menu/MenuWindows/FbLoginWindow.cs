@@ -9,7 +9,7 @@ namespace ParkingMania.Menu.MenuWindows
     /// Asks the player to log in to Facebook: its login button raises OnLoginButtonClicked, its
     /// back button closes it.
     /// </summary>
-    public class FbLoginWindow : ClosableModalWindow
+    public class FbLoginWindow : ClosableModalWindow, IBackKeyHandler
     {
         private static readonly Vector2 PLATE_SIZE = new Vector2(1100, 620);
         private static readonly Vector2 BUTTON_SIZE = new Vector2(420, 150);

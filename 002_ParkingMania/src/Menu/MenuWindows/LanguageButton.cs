@@ -1,7 +1,6 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Localization;
-using Ixrivan.Engine.Services.Logger;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -1,7 +1,4 @@
-using Ixrivan.Engine.Fonts;
-using Ixrivan.Engine.Gui.Style;
 using Ixrivan.Engine.Gui;
-using ParkingMania.Controls;
 using Microsoft.Xna.Framework.Graphics;
 using ParkingMania.Gui;
 using ParkingMania.Utils;

@@ -1,7 +1,6 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Services.Audio;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -1,5 +1,4 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.Atlases;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;

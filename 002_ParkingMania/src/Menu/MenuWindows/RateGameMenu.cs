@@ -1,9 +1,6 @@
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Platforms.Profile;
 using Microsoft.Xna.Framework;
-using ParkingMania.WP.Resources;
-using ParkingMania.Platforms.IoC;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace ParkingMania.Menu.MenuWindows

@@ -1,14 +1,7 @@
-using Ixrivan.Engine.Fonts;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Style;
-using Ixrivan.Engine.Thread;
-using ParkingMania.Controls;
 using ParkingMania.Gui;
-using ParkingMania.Game;
 using ParkingMania.Services.GameContent;
-using ParkingMania.FB.Cars;
-using ParkingMania.Services.MonkeyAnalytics;
 
 namespace ParkingMania.Menu.MenuWindows
 {

@@ -1,22 +1,9 @@
 using System;
-using Ixrivan.Engine.Utils;
-using ParkingMania.FB.StickerFrames;
 using ParkingMania.Gui;
-using ParkingMania.Animation;
-using Ixrivan.Engine.Fonts;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.Style;
-using Ixrivan.Engine.Services.Log;
-using ParkingMania.Controls;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using ParkingMania.Services.Sounds;
-using ParkingMania.Services.AdsNetwork.Yandex;
-using ParkingMania.FB.Stickers;
-using ParkingMania.Services.Tutorial;
-using ParkingMania.Services.Settings.GameSettings;
-using ParkingMania.Services.Settings;
 using Ixrivan.Engine.Services.Localization;
 namespace ParkingMania.Menu.MenuWindows
 {
