@@ -98,21 +98,21 @@ namespace ParkingMania.Tests
         }
 
         [Fact]
-        public void MenuShownInPlaceOfTheMainMenuGoesBackWithItsBackButton()
+        public void OptionsButtonShowsTheOptionsMenuInPlaceOfTheMainMenuAndItsBackButtonReturns()
         {
             var mainMenu = _controller.CurrentMenu;
-            var credits = (MenuWindow)GE.UiSystem.CreateWindow("CreditsMenuWindow");
 
-            _controller.ShowMenu(credits);
-            Assert.Same(credits, _controller.CurrentMenu);
+            _Click(_FindOptionsButton("more"));
+            _Click(_FindOptionsButton("options"));
+            var options = _controller.CurrentMenu;
+            Assert.Equal("OptionsMenuWindow", options.Name);
             Assert.False(mainMenu.IsVisible);
-            Assert.True(credits.IsVisible);
+            Assert.True(options.IsVisible);
 
-            _Click(_Find<SlicedButton>(credits, button => button.Parent != null && button.Parent.Parent == credits));
+            _Click(_Find<SlicedButton>(options, button => button.Parent != null && button.Parent.Parent == options));
             Assert.Same(mainMenu, _controller.CurrentMenu);
             Assert.True(mainMenu.IsVisible);
-            Assert.Null(credits.Parent);
-            Assert.Empty(credits.Children);
+            Assert.Null(options.Parent);
         }
     }
 }

@@ -309,6 +309,7 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _OptionsButtonClicked(ButtonBase button)
         {
+            RaiseNextMenuButtonClicked(new OptionsMenuWindow());
         }
 
         private void _OnSocialWindowClosed(SocialWindow window)

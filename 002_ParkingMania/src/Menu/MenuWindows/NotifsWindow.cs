@@ -1,15 +1,10 @@
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
-using ParkingMania.Animation;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.Services.Notifications;
-using Ixrivan.Engine.Services.Log;
-using ParkingMania.Game.OptionsOffer;
-using ParkingMania.Services.MonkeyAnalytics;
 using Microsoft.Xna.Framework.Input;
 using Ixrivan.Engine.Services;
-using ParkingMania.Controls;
-using ParkingMania.Services.LocalNotifications;
+using Ixrivan.Engine.Services.Localization;
+using ParkingMania.Platform;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -18,12 +13,18 @@ namespace ParkingMania.Menu.MenuWindows
     /// </summary>
     public class NotifsWindow : YesNoMenuWindowWithCaution
     {
-
+        public NotifsWindow()
+            : base(LocalizationService.GetText("notifs_caution"), "NotifsWindow")
+        {
+            YesClicked += _OnYesClicked;
+            Shown += _OnShown;
+            Hidden += _OnHidden;
+        }
 
         private void _OnYesClicked(YesNoMenuWindowWithCaution window)
         {
             // The event records whether notifications are permitted at the moment Yes is clicked.
-            _Analytics.SendEvent(new LocalNotificationsOptionMenuClicked(Service<LocalNotificationsService>.Instance.IsGranted));
+            PlatformServices.Fuse.RegisterEvent("LocalNotificationsOptionMenuClicked", "IsGranted", PlatformServices.LocalNotifications.HasPermission().ToString(), null);
         }
 
 
@@ -35,10 +36,15 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _OnShown(Window window)
         {
+            _popTheOfferWasVisible = PlatformServices.PopTheOffer.IsVisible;
+            if (_popTheOfferWasVisible)
+                PlatformServices.PopTheOffer.Hide();
         }
 
         private void _OnHidden(Window window)
         {
+            if (_popTheOfferWasVisible)
+                PlatformServices.PopTheOffer.Show();
         }
     }
 }

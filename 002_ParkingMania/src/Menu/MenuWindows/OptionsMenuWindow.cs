@@ -1,28 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Ixrivan.Engine.Animation;
-using Ixrivan.Engine.Extensions;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Localization;
-using Ixrivan.Engine.Services.Log;
-using Ixrivan.Engine.Services.Notifications;
-using Ixrivan.Engine.Utils;
 using Microsoft.Xna.Framework;
-using ParkingMania.Controls;
-using ParkingMania.Game;
-using ParkingMania.Game.OptionsOffer;
 using ParkingMania.Gui;
-using ParkingMania.Services.AdsNetwork.Yandex;
-using ParkingMania.Services.BackgroundTasks;
-using ParkingMania.Services.Settings;
-using ParkingMania.Services.Settings.GameSettings;
-using ParkingMania.Services.MonkeyAnalytics;
-using ParkingMania.Services.Sounds;
-using ParkingMania.Services.Weather;
-using ParkingMania.States.Menu;
 using LocaleService = Ixrivan.Engine.Services.Localization.LocalizationService;
-using ParkingMania.Services.LocalNotifications;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -36,6 +20,13 @@ namespace ParkingMania.Menu.MenuWindows
 
         public void Dispose()
         {
+        }
+
+        public override bool OnLoad()
+        {
+            base.OnLoad();
+            Title = "options";
+            return true;
         }
 
         public override void OnUnload() { }
