@@ -72,7 +72,6 @@ namespace ParkingMania.Menu.MenuWindows
 
         public override void OnUnload()
         {
-        	
             if (_fbLoginButton != null)
                 _fbLoginButton.Dispose();
         }
