@@ -103,6 +103,7 @@ namespace ParkingMania
             RecalcAndApplyPlatformPreferences();
             ParkingMania.Platform.PlatformServices.Create();
             ParkingMania.States.MapMenu.PMApplication.Init();
+            GE.LocalizationService.Locale = ParkingMania.States.MapMenu.PMApplication.Preferences.Locale;
             base.Initialize();
             ReloadMenuController();
         }

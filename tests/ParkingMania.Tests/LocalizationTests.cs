@@ -9,13 +9,12 @@ namespace ParkingMania.Tests
         public void TextOfAKeyFollowsTheCurrentLocale()
         {
             var service = new LocalizationService();
-            var changes = 0;
-            service.LocaleChanged += () => changes++;
+            var version = LocalizationService.Version;
             Assert.Equal("Back", LocalizationService.GetText("back"));
 
             service.Locale = Locale.fr;
 
-            Assert.Equal(1, changes);
+            Assert.Equal(version + 1, LocalizationService.Version);
             Assert.Equal("Retour", LocalizationService.GetText("back"));
         }
 

@@ -8,7 +8,8 @@ namespace Ixrivan.Engine.Services.Localization
 {
     /// <summary>
     /// Texts of the current locale, read from the JSON file of that locale under
-    /// Content/Localization (a key-to-text object). A key the file lacks is returned as it is.
+    /// Content/Localization (a key-to-text object). A key the file lacks is returned as it is. The
+    /// static GetText reads the service whose locale was set last.
     /// </summary>
     public class LocalizationService
     {
@@ -20,14 +21,13 @@ namespace Ixrivan.Engine.Services.Localization
 
         public LocalizationService()
         {
-            s_current = this;
             Locale = Locale.en;
         }
 
         /// <summary>
-        /// Raised after the texts of a newly set locale are loaded.
+        /// Counts the locales set so far, so a text shown by key can tell it is out of date.
         /// </summary>
-        public event Action LocaleChanged = delegate { };
+        public static int Version { get; private set; }
 
         /// <summary>
         /// auto and a locale without its own file fall back to English.
@@ -37,9 +37,10 @@ namespace Ixrivan.Engine.Services.Localization
             get { return _locale; }
             set
             {
+                s_current = this;
                 _locale = value;
                 _texts = _Load(value) ?? _Load(Locale.en) ?? new Dictionary<string, string>();
-                LocaleChanged();
+                Version++;
             }
         }
 

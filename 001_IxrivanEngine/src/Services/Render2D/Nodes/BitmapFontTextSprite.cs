@@ -61,12 +61,31 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         /// <summary>
         /// Setting the text resizes the bounds to it, as setting the font does.
         /// </summary>
-        public string Text { get { return _text; } set { _text = _ReplaceLineBreakTokens(value); ValidateChars(_text); UpdateBounding(); } }
+        public string Text { get { return _text; } set { _localeKey = null; _SetText(value); } }
 
         /// <summary>
-        /// Sets the text of a localisation key, in the current locale.
+        /// Sets the text of a localisation key, in the current locale; it is read again when the
+        /// locale changes.
         /// </summary>
-        public string LocaleText { set { Text = LocalizationService.GetText(value); } }
+        public string LocaleText
+        {
+            set
+            {
+                _SetText(LocalizationService.GetText(value));
+                _localeKey = value;
+                _localeVersion = LocalizationService.Version;
+            }
+        }
+
+        string _localeKey;
+        int _localeVersion;
+
+        void _SetText(string value)
+        {
+            _text = _ReplaceLineBreakTokens(value);
+            ValidateChars(_text);
+            UpdateBounding();
+        }
 
         /// <summary>
         /// Tokens of the text that break the line, such as the two characters \n. Setting them
@@ -78,7 +97,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             {
                 _lineBreakTokens = value;
                 _isMultiline = value != null;
-                Text = _text;
+                _SetText(_text);
             }
         }
 
@@ -285,6 +304,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
         protected internal override void Render(RenderContext renderContext)
         {
+            if (_localeKey != null && _localeVersion != LocalizationService.Version)
+                LocaleText = _localeKey;
             _Render(renderContext);
         }
 
