@@ -201,10 +201,12 @@ namespace ParkingMania.Tests
 
             var parked = new DailyTasksVisitorCarParked();
             var color = TaskOf<DailyTaskParkColor>();
-            parked.Setup(new CarData { CarColor = color.Color == CarColor.Red ? CarColor.Blue : CarColor.Red });
+            // A car of no sub type a task of the day asks for, so only the color task moves.
+            var otherSubType = service.Tasks.OfType<DailyTaskParkSubType>().Any(t => t.SubType == CarSubType.Bus) ? CarSubType.Truck : CarSubType.Bus;
+            parked.Setup(new CarData { CarColor = color.Color == CarColor.Red ? CarColor.Blue : CarColor.Red, SubType = otherSubType });
             service.Visit(parked);
             Assert.Equal(0, color.Progress);
-            parked.Setup(new CarData { CarColor = color.Color });
+            parked.Setup(new CarData { CarColor = color.Color, SubType = otherSubType });
             service.Visit(parked);
             Assert.Equal(1, color.Progress);
 
