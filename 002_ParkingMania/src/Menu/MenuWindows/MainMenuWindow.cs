@@ -222,8 +222,22 @@ namespace ParkingMania.Menu.MenuWindows
             }
             if (column.Count > 0)
                 _optionsGooglePlusColumns.Add(column);
+            _optionsGooglePlusColumns.Add(new List<Window>
+            {
+                _CreateMenuButton("ui/icon_sign_in_rewards.png", "sign_in_rewards", () => new SignInRewardsMenuWindow()),
+            });
 
             _RepositionOptionsButtons(_optionsGooglePlusWindow, _optionsGooglePlusColumns, _optionsGooglePlusButton.Position);
+        }
+
+        /// <summary>
+        /// A button of the options that shows its menu in place of the main menu.
+        /// </summary>
+        private SlicedButtonWithImage _CreateMenuButton(string image, string text, Func<MenuWindow> createMenu)
+        {
+            var button = _CreateOptionsButton(_optionsGooglePlusWindow, image, text);
+            button.Clicked += _ => RaiseNextMenuButtonClicked(createMenu());
+            return button;
         }
 
         private static SlicedButtonWithImage _CreateOptionsButton(Window wnd, string image, string text)

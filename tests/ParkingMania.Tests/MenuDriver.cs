@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Services.Input;
+using Microsoft.Xna.Framework;
+using ParkingMania.Menu.MenuWindows;
+using ParkingMania.States;
+using Xunit;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// Drives the running menus of a test game with touches, as the player does.
+    /// </summary>
+    public class MenuDriver
+    {
+        public readonly TestGame TestGame = new TestGame();
+        public readonly SingleGameController Controller = (SingleGameController)GE.ControllerService.Current;
+        private int _touchId;
+
+        public static T Find<T>(Window window, Func<T, bool> predicate = null) where T : Window
+        {
+            var found = window as T;
+            if (found != null && found.IsVisible && (predicate == null || predicate(found)))
+                return found;
+            return window.Children.Select(child => Find(child, predicate)).FirstOrDefault(child => child != null);
+        }
+
+        public static T Find<T>(Func<T, bool> predicate = null) where T : Window
+        {
+            return Find(GE.UiSystem.CurrentRoot, predicate);
+        }
+
+        /// <summary>
+        /// The shown button with an image of the text (a text key).
+        /// </summary>
+        public static ButtonBase FindButton(string text)
+        {
+            return Find<SlicedButtonWithImage>(button => button.Label != null && button.Label.Text == text);
+        }
+
+        /// <summary>
+        /// Opens the main menu's options and presses the button of the text there.
+        /// </summary>
+        public void OpenFromOptions(string text)
+        {
+            Click(FindButton("more"));
+            Click(FindButton(text));
+        }
+
+        /// <summary>
+        /// A touch pressed and released at the window's centre, then frames enough for the
+        /// menus' animations to end.
+        /// </summary>
+        public void Click(Window window)
+        {
+            Assert.NotNull(window);
+            var bounds = window.RenderNode.WorldBounds;
+            var centre = new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2);
+            _touchId++;
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, centre);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, centre);
+            RunFrames(20);
+        }
+
+        public void RunFrames(int frames)
+        {
+            for (var i = 0; i < frames; i++)
+                TestGame.Game.RunOneFrame();
+        }
+    }
+}
