@@ -1,5 +1,9 @@
+using System;
+using System.Linq;
+using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States.MapMenu;
 using Xunit;
@@ -11,7 +15,7 @@ namespace ParkingMania.Tests
     /// </summary>
     public class RewardMenusTests
     {
-        private readonly MenuDriver _menus = new MenuDriver();
+        private readonly MenuTouches _menus = new MenuTouches();
 
         [Fact]
         public void SignInRewardOfTheDayIsGivenOnceAndShown()
@@ -23,17 +27,70 @@ namespace ParkingMania.Tests
             Assert.Equal(RewardType.Money, today.Type);
             var coins = PMApplication.StoreData.Coins;
 
-            _menus.Click(MenuDriver.Find<RewardButton>(menu, button => button.Reward == today));
+            _menus.Click(MenuTouches.Find<RewardButton>(menu, button => button.Reward == today));
             Assert.Equal(coins + today.Amount, PMApplication.StoreData.Coins);
-            var given = MenuDriver.Find<RewardGivenWindow>();
-            _menus.Click(MenuDriver.Find<SlicedButton>(given));
+            var given = MenuTouches.Find<RewardGivenWindow>();
+            _menus.Click(MenuTouches.Find<SlicedButton>(given));
             Assert.Null(given.Parent);
 
             var tomorrow = service.CurrentReward;
             Assert.NotSame(today, tomorrow);
-            _menus.Click(MenuDriver.Find<RewardButton>(menu, button => button.Reward == tomorrow));
+            _menus.Click(MenuTouches.Find<RewardButton>(menu, button => button.Reward == tomorrow));
             Assert.False(tomorrow.IsGiven);
-            Assert.Null(MenuDriver.Find<RewardGivenWindow>());
+            Assert.Null(MenuTouches.Find<RewardGivenWindow>());
+        }
+
+        /// <summary>
+        /// Draws new tasks until one of the type, that the condition takes, is among them.
+        /// </summary>
+        private static T _TaskOf<T>(Func<T, bool> condition = null) where T : DailyTask
+        {
+            for (int i = 0; i < 1000; i++)
+            {
+                var task = GCS.DailyTasksService.Tasks.OfType<T>().FirstOrDefault(t => condition == null || condition(t));
+                if (task != null)
+                    return task;
+                GCS.DailyTasksService.Generate();
+            }
+            throw new InvalidOperationException("no " + typeof(T).Name);
+        }
+
+        [Fact]
+        public void DailyTaskDoneInPlayGivesItsRewardAndItsRowShowsIt()
+        {
+            var task = _TaskOf<DailyTaskCollectCoins>();
+            var coins = PMApplication.StoreData.Coins;
+            var collected = new DailyTasksVisitorCoinsCollected();
+            collected.Setup(task.NumToComplete);
+            GCS.DailyTasksService.Visit(collected);
+            Assert.Equal(coins + task.Reward.Amount, PMApplication.StoreData.Coins);
+
+            _menus.OpenFromOptions("daily_tasks");
+            var menu = Assert.IsType<DailyTasksMenuWindow>(_menus.Controller.CurrentMenu);
+            var rows = MenuTouches.FindAll<Window>(menu, row => row.Name == "DailyTask");
+            Assert.Equal(GCS.DailyTasksService.Tasks.Count, rows.Count);
+            _menus.Click(rows[GCS.DailyTasksService.Tasks.IndexOf(task)].Children.OfType<SlicedButton>().Single());
+            var given = MenuTouches.Find<RewardGivenWindow>();
+            Assert.Equal("x" + task.Reward.Amount, MenuTouches.Find<RewardImage>(given).Children.OfType<Label>().Single().Text);
+            Assert.Equal(coins + task.Reward.Amount, PMApplication.StoreData.Coins);
+        }
+
+        [Fact]
+        public void OpenDailyTaskOfALevelStartsItThroughTheMainMenu()
+        {
+            for (int i = 1; i <= 40; i++)
+                PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, false, true));
+            PMApplication.Preferences.SavedRankType = RankType.RankType06MasterParker;
+            var task = _TaskOf<DailyTaskCompleteLevel>(t => t.LevelNum >= 30);
+            var mainMenu = Assert.IsType<MainMenuWindow>(_menus.Controller.CurrentMenu);
+            var started = 0;
+            mainMenu.StartGame += levelNum => started = levelNum;
+
+            _menus.OpenFromOptions("daily_tasks");
+            var menu = _menus.Controller.CurrentMenu;
+            var row = MenuTouches.FindAll<Window>(menu, w => w.Name == "DailyTask")[GCS.DailyTasksService.Tasks.IndexOf(task)];
+            _menus.Click(row.Children.OfType<SlicedButton>().Single());
+            Assert.Equal(task.LevelNum, started);
         }
     }
 }

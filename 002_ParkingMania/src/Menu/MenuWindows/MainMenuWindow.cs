@@ -224,6 +224,7 @@ namespace ParkingMania.Menu.MenuWindows
                 _optionsGooglePlusColumns.Add(column);
             _optionsGooglePlusColumns.Add(new List<Window>
             {
+                _CreateMenuButton("ui/icon_daily_tasks.png", "daily_tasks", _CreateDailyTasksMenu),
                 _CreateMenuButton("ui/icon_sign_in_rewards.png", "sign_in_rewards", () => new SignInRewardsMenuWindow()),
             });
 
@@ -238,6 +239,16 @@ namespace ParkingMania.Menu.MenuWindows
             var button = _CreateOptionsButton(_optionsGooglePlusWindow, image, text);
             button.Clicked += _ => RaiseNextMenuButtonClicked(createMenu());
             return button;
+        }
+
+        /// <summary>
+        /// A task's level starts as the play button's does.
+        /// </summary>
+        private MenuWindow _CreateDailyTasksMenu()
+        {
+            var menu = new DailyTasksMenuWindow();
+            menu.StartSingleplayerGame += levelNum => StartGame(levelNum);
+            return menu;
         }
 
         private static SlicedButtonWithImage _CreateOptionsButton(Window wnd, string image, string text)

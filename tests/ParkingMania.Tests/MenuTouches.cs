@@ -14,7 +14,7 @@ namespace ParkingMania.Tests
     /// <summary>
     /// Drives the running menus of a test game with touches, as the player does.
     /// </summary>
-    public class MenuDriver
+    public class MenuTouches
     {
         public readonly TestGame TestGame = new TestGame();
         public readonly SingleGameController Controller = (SingleGameController)GE.ControllerService.Current;
@@ -26,6 +26,20 @@ namespace ParkingMania.Tests
             if (found != null && found.IsVisible && (predicate == null || predicate(found)))
                 return found;
             return window.Children.Select(child => Find(child, predicate)).FirstOrDefault(child => child != null);
+        }
+
+        /// <summary>
+        /// The shown windows of the type under the window, in the order of their parents' children.
+        /// </summary>
+        public static System.Collections.Generic.List<T> FindAll<T>(Window window, Func<T, bool> predicate = null) where T : Window
+        {
+            var found = new System.Collections.Generic.List<T>();
+            var own = window as T;
+            if (own != null && own.IsVisible && (predicate == null || predicate(own)))
+                found.Add(own);
+            foreach (var child in window.Children)
+                found.AddRange(FindAll(child, predicate));
+            return found;
         }
 
         public static T Find<T>(Func<T, bool> predicate = null) where T : Window
