@@ -92,5 +92,29 @@ namespace ParkingMania.Tests
             _menus.Click(row.Children.OfType<SlicedButton>().Single());
             Assert.Equal(task.LevelNum, started);
         }
+
+        [Fact]
+        public void RankReachedInPlayShowsItsWindowBackOnTheMainMenu()
+        {
+            for (int i = 1; i <= 10; i++)
+                PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, false, true));
+            var reached = GCS.RankService.Ranks[2];
+            Assert.True(reached.Stars <= 30 && GCS.RankService.Ranks[3].Stars > 30);
+            var mainMenu = _menus.Controller.CurrentMenu;
+
+            _menus.OpenFromOptions("daily_tasks");
+            Assert.Null(MenuTouches.Find<InfoImage>());
+            _menus.Controller.CurrentMenu.OnBackKeyPressed();
+            _menus.RunFrames(100);
+            Assert.Same(mainMenu, _menus.Controller.CurrentMenu);
+            var window = MenuTouches.Find<InfoImage>();
+            Assert.Equal("RankAdvancedWindow", window.GetType().Name);
+            Assert.Contains(MenuTouches.FindAll<Label>(window), label => label.Text == reached.Name);
+            Assert.Equal(reached.Type, PMApplication.Preferences.SavedRankType);
+            Assert.Contains(MenuTouches.FindAll<Label>(MenuTouches.Find<Window>(w => w.GetType().Name == "RankImage")), label => label.Text == reached.Name);
+
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(window)[0]);
+            Assert.Null(MenuTouches.Find<InfoImage>());
+        }
     }
 }

@@ -56,6 +56,10 @@ namespace ParkingMania.Menu.MenuWindows
             _CreateOptionsGooglePlusMenu(_workingArea);
             _CreateSpecialOfferMenu();
             _CreateQuitWindow();
+            _rankImage = new RankImage();
+            _workingArea.AddChild(_rankImage);
+            _rankImage.SetPosition(0, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Center, WindowVAlign.Top);
+            GCS.RankService.RankAdvanced += _OnRankAdvanced;
 
             FbManager.AuthenticationChanged += _OnAuthenticationChanged;
             GoogleManager.AuthenticationChanged += _OnAuthenticationChanged;
@@ -92,12 +96,29 @@ namespace ParkingMania.Menu.MenuWindows
             // handler left on either static event keeps this window reachable after Dispose.
             FbManager.AuthenticationChanged -= _OnAuthenticationChanged;
             GoogleManager.AuthenticationChanged -= _OnAuthenticationChanged;
+            GCS.RankService.RankAdvanced -= _OnRankAdvanced;
         }
 		
 
+        /// <summary>
+        /// The rank catches up with the stars won since the menu was last shown.
+        /// </summary>
         public override void OnEnter()
         {
-        	
+            GCS.RankService.CheckRank();
+        }
+
+        private readonly InfoWindowsQueue _infoQueue = new InfoWindowsQueue();
+
+        private RankImage _rankImage;
+
+        /// <summary>
+        /// The rank reached is told in its window and shown by the rank image.
+        /// </summary>
+        private void _OnRankAdvanced(Rank rank)
+        {
+            _infoQueue.Add(new RankAdvancedWindow(rank));
+            _rankImage.Refresh();
         }
 
         public override void OnLeave()

@@ -4,11 +4,11 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using ParkingMania.Platforms.IoC;
-using ParkingMania.Platforms.Profile;
+using ParkingMania.Platform;
 using ParkingMania.Services.GameContent;
 using System;
 using System.Text;
+using Ixrivan.Engine.Services.Localization;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -21,9 +21,56 @@ namespace ParkingMania.Menu.MenuWindows
     {
       public RankPlate(Rank rank)
       {
-        Graphic = ConstructRankImage(rank);
-        HasAlpha = 1;
+        Picture = ConstructRankImage(rank);
+        Alpha = 1;
       }
+    }
+
+    private static readonly Vector2 RANK_PLATE_SIZE = new Vector2(200, 200);
+    private static readonly Vector2 SHARE_BUTTON_SIZE = new Vector2(300, 120);
+
+    /// <summary>
+    /// The old rank's plate gives way to the new one's, the new rank's name under them; the
+    /// share button shares it.
+    /// </summary>
+    public RankAdvancedWindow(Rank newRank)
+    {
+      _newRank = newRank;
+      var ranks = GCS.RankService.Ranks;
+      var title = new Label(MenuPresets.Font28, "rank_advanced");
+      title.NormalTextColor = Color.White;
+      AddChild(title);
+      title.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
+      _oldPlate = new RankPlate(ranks[Math.Max(0, ranks.IndexOf(newRank) - 1)]);
+      _newPlate = new RankPlate(newRank);
+      foreach (var plate in new[] { _oldPlate, _newPlate })
+      {
+        plate.FixedSize = RANK_PLATE_SIZE;
+        AddChild(plate);
+        plate.SetPosition(0, title.Bottom + MenuPresets.ButtonsTitleOffset / 2, WindowHAlign.Center, WindowVAlign.Top);
+      }
+      _newPlate.Alpha = 0;
+      var name = new Label(MenuPresets.Font28, newRank.Name);
+      name.NormalTextColor = MenuPresets.BankImageColor;
+      AddChild(name);
+      name.SetPosition(0, _newPlate.Bottom + MenuPresets.ButtonsTitleOffset / 2, WindowHAlign.Center, WindowVAlign.Top);
+      var shareButton = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.FacebookButtonNormalColor, MenuPresets.FacebookButtonPressedColor,
+                                         SHARE_BUTTON_SIZE, MenuPresets.SlicedButtonOffset, "rank_share", MenuPresets.Font25);
+      shareButton.HorizontalAlignment = HorizontalAlignment.Center;
+      shareButton.VerticalAlignment = VerticalAlignment.Center;
+      shareButton.NormalTextColor = Color.White;
+      shareButton.Clicked += _ => _OnShareButtonClicked();
+      AddChild(shareButton);
+      shareButton.SetPosition(MenuPresets.ButtonsTitleOffset, MenuPresets.ButtonsTitleOffset, WindowHAlign.Right, WindowVAlign.Bottom);
+      Shown += _OnShown;
+    }
+
+    /// <summary>
+    /// The picture of a rank.
+    /// </summary>
+    internal static AtlasImage ConstructRankImage(Rank rank)
+    {
+      return GE.ImageManager[string.Format("ranks/rank{0:00}.png", (int)rank.Type)];
     }
 
     private Rank _newRank;
@@ -37,11 +84,17 @@ namespace ParkingMania.Menu.MenuWindows
 
     private void _OnShown(Window window)
     {
+      Shown -= _OnShown;
+      GE.SchedulerService.Add(TimeSpan.FromMilliseconds(_delayAnimTimeMS), _StartRankAnim);
     }
 
     private void _StartRankAnim()
     {
       _RankAnim(0);
+      var anim = new MoveBy((int)RANK_ANIM_TIME);
+      anim.UnCallback = ms => _RankAnim(ms / RANK_ANIM_TIME);
+      anim.Callback = _RankAnimFinished;
+      RunAnimationAction(anim);
     }
 
     /// <summary>
@@ -49,10 +102,13 @@ namespace ParkingMania.Menu.MenuWindows
     /// </summary>
     private void _RankAnim(float val)
     {
+      _oldPlate.Alpha = 1 - val;
+      _newPlate.Alpha = val;
     }
 
     private void _RankAnimFinished()
     {
+      _oldPlate.Hide();
     }
 
     /// <summary>
@@ -61,11 +117,10 @@ namespace ParkingMania.Menu.MenuWindows
     /// </summary>
     private async void _OnShareButtonClicked()
     {
-      // The second argument is the fallback text used when no localised string exists, so it must
-      // keep the "%s" placeholder.
-      string txt = IoCManager.Resolver.GetService<ILocalisationManager>().GetString("RankShareText", "%s is my rank in Parking Mania - check this out!");
+      // The localised text keeps the "%s" placeholder.
+      string txt = LocalizationService.GetText("RankShareText");
       txt = txt.Replace("%s", _newRank.Name.Replace("&nbsp; ", string.Empty));
-      await IoCManager.Resolver.GetService<IFacebookManager>().Share(txt, ResourceManager.GetTexture("Rank_share"));
+      await PlatformServices.Sharer.ShareAsync(txt, null, true);
     }
   }
 }
