@@ -26,8 +26,8 @@ namespace ParkingMania.Menu.MenuWindows
         private const float BKG_ALPHA = 0.6f;
 
         /// <summary>
-        /// The panel covers the menu space: a plate with the title and the close button, over
-        /// a darkened menu.
+        /// The panel covers the menu space: a plate with the title, the log in and out buttons of
+        /// the networks there are and the close button, over a darkened menu.
         /// </summary>
         public SocialWindow()
             : base("SocialWindow")
@@ -49,6 +49,25 @@ namespace ParkingMania.Menu.MenuWindows
             title.NormalTextColor = Color.White;
             _plate.AddChild(title);
             title.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
+
+            _buttons = new List<Window>();
+            if (FbManager.IsAvailable)
+            {
+                _fbLoginButton = new FbLoginButton(true, FbLoginButton.ButtonShape.RectangleLong);
+                _buttons.Add(_fbLoginButton);
+            }
+            if (GoogleManager.IsAvailable)
+            {
+                _googlePlusLoginButton = new GooglePlusLoginButton(true, GooglePlusLoginButton.ButtonShape.RectangleLong);
+                _buttons.Add(_googlePlusLoginButton);
+            }
+            var y = title.Bottom + MenuPresets.ButtonsTitleOffset;
+            foreach (var button in _buttons)
+            {
+                _plate.AddChild(button);
+                button.SetPosition(0, y, WindowHAlign.Center, WindowVAlign.Top);
+                y = button.Bottom + MenuPresets.ButtonsTitleOffset;
+            }
 
             _closeButton = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.BackButtonNormalColor, MenuPresets.BackButtonPressedColor,
                                             CLOSE_BUTTON_SIZE, MenuPresets.SlicedButtonOffset, "back", MenuPresets.Font28);

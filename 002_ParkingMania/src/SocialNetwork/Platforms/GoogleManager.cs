@@ -23,6 +23,23 @@ namespace ParkingMania.SocialNetwork.Platforms
             _leaderboard.AuthenticationChanged += _ => AuthenticationChanged();
         }
 
+        public static bool IsAuthenticated { get { return _leaderboard.IsAuthenticated; } }
+
+        public static bool InLoginFlow { get { return _leaderboard.InLoginFlow; } }
+
+        /// <summary>
+        /// Starts the sign-in the player asked for; AuthenticationChanged tells its end.
+        /// </summary>
+        public static void SignIn()
+        {
+            _leaderboard.BeginUserInitiatedSignIn();
+        }
+
+        public static void SignOut()
+        {
+            _leaderboard.SignOut();
+        }
+
         /// <summary>
         /// Signs in first where needed.
         /// </summary>
