@@ -79,6 +79,24 @@ namespace ParkingMania.Tests
             RunFrames(20);
         }
 
+        /// <summary>
+        /// A touch pressed at from, moved to to and released there.
+        /// </summary>
+        public void Drag(Vector2 from, Vector2 to)
+        {
+            _touchId++;
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, from);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, to);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, to);
+            RunFrames(20);
+        }
+
+        public static Vector2 Centre(Window window)
+        {
+            var bounds = window.RenderNode.WorldBounds;
+            return new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2);
+        }
+
         public void RunFrames(int frames)
         {
             for (var i = 0; i < frames; i++)

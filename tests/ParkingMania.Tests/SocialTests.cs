@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ParkingMania.Platform;
@@ -55,18 +56,21 @@ namespace ParkingMania.Tests
         {
             var states = new List<bool>();
             var wasLoggedIn = true;
+            // The handler leaves the static event with the test, so later tests' sessions stay.
+            Action logOut = () =>
+            {
+                states.Add(FbManager.Facebook.IsActiveSessionOpen);
+                if (FbManager.Facebook.IsActiveSessionOpen)
+                    FbManager.Facebook.CloseActiveSessionAndClearTokenInformation();
+            };
             RunningGame.Run(() =>
             {
                 wasLoggedIn = FbManager.Facebook.IsActiveSessionOpen;
-                FbManager.AuthenticationChanged += () =>
-                {
-                    states.Add(FbManager.Facebook.IsActiveSessionOpen);
-                    if (FbManager.Facebook.IsActiveSessionOpen)
-                        FbManager.Facebook.CloseActiveSessionAndClearTokenInformation();
-                };
+                FbManager.AuthenticationChanged += logOut;
                 FbManager.Facebook.OpenActiveSession(false, "public_profile", "");
                 FbManager.Facebook.OpenActiveSession(true, "public_profile", "");
             }, () => states.Count >= 2);
+            FbManager.AuthenticationChanged -= logOut;
 
             Assert.False(wasLoggedIn);
             Assert.Equal(new[] { true, false }, states);

@@ -89,8 +89,13 @@ namespace ParkingMania.Menu.MenuWindows
       _RefreshScroll();
     }
 
+    /// <summary>
+    /// The booster tasks open the sticker shop.
+    /// </summary>
     private void _OnMenuOpen(string menuName)
     {
+      if (menuName == "Boosters")
+        RaiseNextMenuButtonClicked(new StickerShopMenuWindow());
     }
 
     private void _OnStartLevel(int levelNum)

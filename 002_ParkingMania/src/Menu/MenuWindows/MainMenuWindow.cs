@@ -247,6 +247,7 @@ namespace ParkingMania.Menu.MenuWindows
             {
                 _CreateMenuButton("ui/icon_daily_tasks.png", "daily_tasks", _CreateDailyTasksMenu),
                 _CreateMenuButton("ui/icon_sign_in_rewards.png", "sign_in_rewards", () => new SignInRewardsMenuWindow()),
+                _CreateMenuButton("ui/icon_stickers.png", "stickers", () => new StickerBookMenuWindow()),
             });
 
             _RepositionOptionsButtons(_optionsGooglePlusWindow, _optionsGooglePlusColumns, _optionsGooglePlusButton.Position);

@@ -1,71 +1,62 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Ixrivan.Engine.Data;
-using Ixrivan.Engine.Services.GfxDevice;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Data;
-using ParkingMania.Services.Graphics;
 using ParkingMania.Model;
-using Ixrivan.Engine.Utilities;
-using Ixrivan.Engine.Logic.BoosterEngine;
 
 namespace ParkingMania.Menu.MenuWindows
 {
 	/// <summary>
-	/// Background tile for one sticker: full virtual width, a fifth of the virtual height less one
+	/// Background tile for one sticker: half the menu's width, a fifth of its height less one
 	/// StickerShopButtonOffset.
 	/// </summary>
 	public class StickerImage : Image
 	{
 		Image _corner;
 
-		public StickerImage(Sticker s) : base("boosters/small_background.png", 
-		                                      new Rectangle(0, 
-		                                                    0, 
-		                                                    IoC.Resolve<IGraphicsDevice>().VirtualWidth, 
-		                                                    IoC.Resolve<IGraphicsDevice>().VirtualHeight / 5 
-		                                                    - (int)MenuPresets.StickerShopButtonOffset))
+		public StickerImage(Sticker s) : base("boosters/small_background.png")
 		{
+			FixedSize = new Vector2(PlatformPreferences.MenuWidth / 2, PlatformPreferences.MenuHeight / 5 - MenuPresets.StickerShopButtonOffset);
 			Color = MenuPresets.StickerBackgroundColor;
+			Sticker = s;
 
-			Texture2D icon = IoC.Resolve<IAtlasCatalog>().GetTexture(s.BoosterIcon);
+			Image itemImage = new Image("boosters/" + s.ImageName);
 			// The icon fits in the left third of the tile, inset by the offset on each side; e.g.
 			// width 600 and offset 10 give 600/3 - 20 = 180.
-			Size bounds = new Size(Width / 3 - (int)MenuPresets.StickerShopButtonOffset * 2, Height - (int)MenuPresets.StickerShopButtonOffset * 2);
+			Vector2 bounds = new Vector2(Width / 3 - (int)MenuPresets.StickerShopButtonOffset * 2, Height - (int)MenuPresets.StickerShopButtonOffset * 2);
 			// Best-fit scale keeps the icon inside bounds; the icon is centred vertically with
 			// this scale.
-			Vector2 scale = LocationParams.ComputeBestFitScaleFactor(new Size(icon.Width, icon.Height), new Size(bounds.Width, bounds.Height));
-
-			Image itemImage = new Image("boosters/" + s.BoosterIcon, 
-			                            new Rectangle((int)MenuPresets.InGameBottomButtonsOffset, 
-			                                          (int)(Height/2 - icon.Height * scale.Y/2), 
-			                                          (int)(icon.Width * scale.X), 
-			                                          (int)(icon.Height * scale.Y)));
+			float scale = System.Math.Min(bounds.X / itemImage.Width, bounds.Y / itemImage.Height);
+			itemImage.FixedSize = itemImage.Size * scale;
 			AddChild(itemImage);
+			itemImage.SetPosition(MenuPresets.InGameBottomButtonsOffset, 0, WindowHAlign.Left, WindowVAlign.Center);
 
-			if (PlayerProfile.Instance.IsStickerNewlyUnlocked(s))
+			if (s.Type != StickerType.Consumable)
 			{
 				// The red corner sits at three quarters of the icon bounds, so it tracks the icon
 				// area rather than the whole tile.
-				_corner = new AtlasImage("boosters/red_corner.png", new Rectangle(bounds.Width * 3 / 4, 0, bounds.Width / 4, Width / 4));
+				_corner = new Image("boosters/red_corner.png");
+				_corner.FixedSize = new Vector2(bounds.X / 4, bounds.X / 4);
+				_corner.Position = new Vector2(bounds.X * 3 / 4, 0);
 				
-				string strBange = Localizer.Instance.GetString("new");
-				Font scale_font = IoC.Resolve<IGraphicsDevice>().Fonts.Get(MenuPresets.Font18);
-				Vector2 txtsize = scale_font.MeasureString(strBange);
-				// The label is 1.22 times the text height halved, and centred on the corner's
-				// mid-height.
-				Label _bangeText = new Label(MenuPresets.Font18,
-				                             new Rectangle(0, (int)(_corner.Height/2- txtsize.Y * 1.22f/ 2), _corner.Width, (int)((txtsize.Y * 1.22f)/2)),
-				                             strBange, Color.White);
-				_bangeText.TextAlignment = Label.Align.Center;
+				Label _bangeText = new Label(MenuPresets.Font18, "new");
+				_bangeText.NormalTextColor = Color.White;
 				// Tilts the text to match the diagonal corner.
-				_bangeText.Angle = 335;
+				_bangeText.RotationInDegrees = 335;
 				_corner.AddChild(_bangeText);
+				_bangeText.PlaceInCenterOfParent();
 
 				AddChild(_corner);
 			}
 		}
+
+		/// <summary>
+		/// The sticker the tile shows.
+		/// </summary>
+		public Sticker Sticker { get; private set; }
 
 		/// <summary>
 		/// Can be called more than once; after the first call _corner is null and later calls do

@@ -3,14 +3,13 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
-using ParkingMania.Logic;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Store;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
 using ParkingMania.Model;
 using System.Collections.Generic;
-using Ixrivan.Engine.Logic.BoosterEngine;
+using ParkingMania.Platform;
 using System.Linq;
 using ParkingMania.States.Game;
 
@@ -29,6 +28,26 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		List<BuyBoosterImage> _scrollItems = new List<BuyBoosterImage>();
 		
+		private const int COLUMNS_NUM = 4;
+		
+		/// <summary>
+		/// The boosters to buy or open under the tickets the player has.
+		/// </summary>
+		public override bool OnLoad()
+		{
+			base.OnLoad();
+			Title = "sticker_shop";
+			_ticketButton = new TicketButton();
+			_upStripe.AddChild(_ticketButton);
+			_ticketButton.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+			_buyBoosterHandler = new BuyBoosterHandler(true, _ticketButton.Position);
+			_buyBoosterHandler.BoosterBought += _OnBoosterBought;
+			_CreateScroll();
+			Shown += _OnShown;
+			Hidden += _OnHidden;
+			return true;
+		}
+		
 		/// <summary>
 		/// Each item is unsubscribed before the handler is disposed, so no item raises into a
 		/// disposed handler.
@@ -38,9 +57,10 @@ namespace ParkingMania.Menu.MenuWindows
 			base.OnUnload ();
 			
 			foreach(BuyBoosterImage item in _scrollItems)
-				item.Unsubscribe();
+				item.Dispose();
 			
 			_buyBoosterHandler.Dispose();
+			_ticketButton.Dispose();
 		}
 		
 		/// <summary>
@@ -51,8 +71,8 @@ namespace ParkingMania.Menu.MenuWindows
 			if(_ticketButton == null)
 				return;
 			
-			if(_ticketButton.Visible)
-				_ticketButton.Update(gameTime);
+			if(_ticketButton.IsVisible)
+				_ticketButton.Update(gameTime.TotalGameTime);
 		}
 		
 		/// <summary>
@@ -60,10 +80,12 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnShown (Window window)
 		{
+			_buyBoosterHandler.Subscribe();
+			_RefreshScroll();
 			if(_ticketButton == null)
 				return;
 			
-			TouchDispatcher.SkipEventForElement (_ticketButton);
+			_ticketButton.IsHandlingInput = false;
 		}
 		
 		/// <summary>
@@ -71,67 +93,37 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnHidden (Window window)
 		{
-			TouchDispatcher.UnskipEventForElement (_ticketButton);
+			_buyBoosterHandler.Unsubscribe();
+			_ticketButton.IsHandlingInput = true;
 		}
 		
+		/// <summary>
+		/// A tile for each booster type but Any, in rows of COLUMNS_NUM over the working area.
+		/// </summary>
 		void _CreateScroll()
 		{
-			_scroll = new ScrollWindow(new Rectangle(0,
-			                                         0,
-			                                         Substrate.Width,
-			                                         (int)(Substrate.Height - Substrate.Image.Size.Height * 0.04f) ));
-			
-			
-			PlayerProfile profile = PlayerProfile.Instance;
-			Sticker[][] shopstickers = profile.ShopStickers;
-			Sticker[][] stickers = profile.Stickers;
-			for(int i = 0; i < shopstickers.Length; i++)
+			var items = new Window("Boosters");
+			foreach (BoosterType type in Enum.GetValues(typeof(BoosterType)))
 			{
-				// Last() throws on an empty group, so every group must hold at least one sticker.
-				_scrollItems.Add(new BuyBoosterImage(shopstickers[i].Last()));
+				if (type != BoosterType.Any)
+					_scrollItems.Add(new BuyBoosterImage(type));
 			}
 			
-			for(int i = 0, size = stickers.Length; i < size; i++)
-			{
-				_scrollItems.Add(new BuyBoosterImage(stickers[i].Last()));
-			}
-			
-			// Rearranges the list in place across three columns; for j and i equal nothing is
-			// copied. Items are assigned, not swapped, so one item can appear twice.
-			int k = 0;
-			for(int j = 0; j < 3; j++)
-			{
-				k = j;
-				for(int i = 0; i < _scrollItems.Count/3; i++)
-				{
-					if(j != i)
-						_scrollItems[k] = _scrollItems[j+ (i * 3)];
-					k = j + (i + 1) * 3;
-				}
-			}
-			
-			// Caps the list at three items per sticker slot; with StickersToStick 2 at most 6
-			// items remain.
-			while(_scrollItems.Count > (3 * profile.StickersToStick) )
-				_scrollItems.RemoveAt(_scrollItems.Count - 1);
-
-			EventDispatcher eventInfo = new EventDispatcher ();
-			eventInfo.AddStringParameter (GAEvent.PARAM_FROM, Win.Uid);
-			GA.Instance.PostLogEvent (GAEvent.EVENT_LEAVE, eventInfo);
-
-			bool showNew = false;
-			// Always false here, so the handler is set up without the new mark.
-			_buyBoosterHandler.Setup(showNew);
+			var cell = BuyBoosterImage.SIZE + new Vector2(MenuPresets.HorizontalScrollOffset, MenuPresets.HorizontalScrollOffset);
+			for(int i = 0; i < _scrollItems.Count; i++)
+				_scrollItems[i].Position = new Vector2(i % COLUMNS_NUM * cell.X, i / COLUMNS_NUM * cell.Y);
+			items.Size = new Vector2(COLUMNS_NUM * cell.X, (_scrollItems.Count + COLUMNS_NUM - 1) / COLUMNS_NUM * cell.Y);
 			
 			foreach(BuyBoosterImage item in _scrollItems)
 			{
-				_buyBoosterHandler.Subscribe(item);
-				_scroll.AddItem(item);
+				item.BuyButtonClicked += _OnBuyBoosterClicked;
+				items.AddChild(item);
 			}
 			
 			// Marks new items after every item is subscribed and added.
 			_RefreshScroll();
-			Win.AddChild(_scroll);
+			_workingArea.AddChild(items);
+			items.PlaceInCenterOfParent();
 		}
 		
 		void _OnBoosterBought(BoosterType type)
@@ -139,51 +131,21 @@ namespace ParkingMania.Menu.MenuWindows
 			_RefreshScroll();
 		}
 		
-		void _OnTicketButtonClicked(Window window)
-		{
-			// Five or more tickets open the ticket set window; fewer offer an ad for tickets.
-			if(PlayerProfile.Instance.AvailableTickets >= 5)
-				IoC.Resolve<IWindowsQueue>().ShowModalWindowImmediately<TicketsSetClosableModalWindow>();
-			else
-				IoC.Resolve<IWindowsQueue>().ShowModalWindowImmediately<WatchAdForTicketsModalWindow>();
-		}
-		
 		void _RefreshScroll()
 		{
 			foreach(BuyBoosterImage image in _scrollItems)
-				image.UpdateAsNewIfNeeded();
+				image.Update();
 		}
 		
 		void _OnBuyBoosterClicked (BoosterType type)
 		{
-			EventDispatcher eventInfo = new EventDispatcher ();
-			eventInfo.AddStringParameter (GAEvent.PARAM_FROM, Uid);
-			eventInfo.AddStringParameter ("BoosterName", type.ToString ());
-			GA.Instance.PostLogEvent (GAEvent.PurchaseBooster, eventInfo);
-
-			PlayerProfile profile = PlayerProfile.Instance;
-			// A sticker not yet owned is looked up by type in the shop groups and bought only when
-			// none is available; an owned sticker is always bought.
-			Sticker s = profile.GetStickerByType(type);
-			if(s == null)
-			{
-				// The booster type's numeric value indexes ShopStickers, so enum order must match
-				// group order.
-				s = profile.ShopStickers[(int)type].Last();
-				if(s.AvailableCount == 0)
-					profile.PurchaseSticker(s);
-			}
-			else
-			{
-				profile.PurchaseSticker(s);
-			}
+			PlatformServices.Fuse.RegisterEvent("PurchaseBooster", "BoosterName", type.ToString(), null);
+			_buyBoosterHandler.Handle(type);
 		}
 		
 		public void Dispose ()
 		{
-			// Re-enters the current menu scene.
-			MenuScene prev = IoC.Resolve<IMenu>().CurrentMenu;
-			IoC.Resolve<IMenu>().EnterMenu(prev);
+			_buyBoosterHandler.BoosterBought -= _OnBoosterBought;
 		}
 		
 		public override Window[][] GuiMenuItems 
@@ -192,8 +154,8 @@ namespace ParkingMania.Menu.MenuWindows
 			{
 				return new Window[][]
 				{
-					new Window[]{ _scroll },
-					new Window[]{ _ticketButton, Substrate.BackButton },
+					_scrollItems.Take(COLUMNS_NUM).ToArray(),
+					_scrollItems.Skip(COLUMNS_NUM).ToArray(),
 				};
 			}
 		}
@@ -202,7 +164,7 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			get
 			{
-				return MenuItem;
+				return _scrollItems[0];
 			}
 		}
 	}

@@ -1,0 +1,116 @@
+using System.Linq;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
+using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Services.GameContent;
+using ParkingMania.States.MapMenu;
+using Xunit;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// The sticker book and its shop as the main menu's options open them.
+    /// </summary>
+    public class StickerMenuTests
+    {
+        private readonly MenuTouches _menus = new MenuTouches();
+
+        private static int _ClosedPiecesShown(Window window)
+        {
+            return MenuTouches.FindAll<UiRectangle>(window, rect => rect.Name == "ClosedSticker").Count;
+        }
+
+        /// <summary>
+        /// From the book to the shop, where the booster's buy button is pressed and the purchase
+        /// confirmed.
+        /// </summary>
+        private MenuWindow _BuyInTheShop(BoosterType type)
+        {
+            _menus.OpenFromOptions("stickers");
+            var book = Assert.IsType<StickerBookMenuWindow>(_menus.Controller.CurrentMenu);
+            _menus.Click(MenuTouches.Find<SlicedButton>(book, button => button.Name == "StickerShop"));
+            Assert.IsType<StickerShopMenuWindow>(_menus.Controller.CurrentMenu);
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(_menus.Controller.CurrentMenu, button => button.Name == "Buy")[(int)type]);
+            var dialog = MenuTouches.Find<Window>(window => window.Name == "Buy Booster Dialog");
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(dialog)[0]);
+            Assert.Null(dialog.Parent);
+            return book;
+        }
+
+        /// <summary>
+        /// Taps the stub, waits for the booster to open, drags each piece onto its big sticker
+        /// and taps the window closed.
+        /// </summary>
+        private void _OpenTheBooster(OpenBoosterWindow window)
+        {
+            _menus.RunFrames(20);
+            _menus.Click(MenuTouches.Find<ClosableModalWindow>(stub => stub.Name == "ClickStub"));
+            for (int i = 0; i < 100 && !window.IsFinished; i++)
+            {
+                _menus.RunFrames(10);
+                var bigSticker = MenuTouches.Find<BigStickerImage>(window);
+                var top = MenuTouches.Find<StickerImage>(window, image => image.Alpha == 1);
+                if (bigSticker != null && top != null)
+                    _menus.Drag(MenuTouches.Centre(top), MenuTouches.Centre(bigSticker));
+            }
+            Assert.True(window.IsFinished);
+            _menus.Click(window);
+            Assert.Null(window.Parent);
+        }
+
+        [Fact]
+        public void BoosterBoughtWithTicketsOpensAndItsStickersLandInTheBook()
+        {
+            PMApplication.StoreData.Tickets = 7;
+            var closed = GCS.StickerBookService.BigStickers.Sum(b => b.Stickers.Count(s => !s.IsOpened));
+            var book = _BuyInTheShop(BoosterType.General);
+            var window = MenuTouches.Find<OpenBoosterWindow>();
+            Assert.Equal(3, window.StickersLeft);
+            var ticketsWon = MenuTouches.FindAll<StickerImage>(window).Count(image => image.Sticker.ImageName == "sticker_ticket.png");
+            Assert.Equal(2 + ticketsWon, PMApplication.StoreData.Tickets);
+
+            _OpenTheBooster(window);
+            Assert.Equal(0, window.StickersLeft);
+            _menus.Controller.CurrentMenu.OnBackKeyPressed();
+            _menus.RunFrames(5);
+            Assert.Same(book, _menus.Controller.CurrentMenu);
+            var stillClosed = GCS.StickerBookService.BigStickers.Sum(b => b.Stickers.Count(s => !s.IsOpened));
+            Assert.True(stillClosed < closed);
+            Assert.Equal(stillClosed, _ClosedPiecesShown(book));
+        }
+
+        [Fact]
+        public void LastPieceDraggedOntoItsBigStickerCompletesIt()
+        {
+            var bigSticker = GCS.StickerBookService.BigStickers.First(b => b.Type == StickerType.Offroad);
+            foreach (var piece in GCS.StickerBookService.BigStickers.Where(b => b.Type == StickerType.Offroad).SelectMany(b => b.Stickers))
+                piece.IsOpened = piece != bigSticker.Stickers[0];
+            var completed = 0;
+            GCS.StickerBookService.BigStickerCompleted += b => completed += b == bigSticker ? 1 : 0;
+            PMApplication.StoreData.Tickets = 7 * 5;
+            for (int i = 0; i < 5 && completed == 0; i++)
+            {
+                _BuyInTheShop(BoosterType.Offroad);
+                _OpenTheBooster(MenuTouches.Find<OpenBoosterWindow>());
+                _menus.Controller.CurrentMenu.OnBackKeyPressed();
+                _menus.Controller.CurrentMenu.OnBackKeyPressed();
+                _menus.RunFrames(5);
+            }
+            Assert.Equal(1, completed);
+            Assert.True(bigSticker.IsOpened);
+        }
+
+        [Fact]
+        public void TooFewTicketsForABoosterOpenTheNotEnoughTicketsWindow()
+        {
+            PMApplication.StoreData.Tickets = 3;
+            _BuyInTheShop(BoosterType.Special);
+            Assert.Equal(3, PMApplication.StoreData.Tickets);
+            Assert.Null(MenuTouches.Find<OpenBoosterWindow>());
+            var notEnough = MenuTouches.Find<NotEnoughTicketsWindow>();
+            Assert.Contains(MenuTouches.FindAll<Label>(notEnough), label => label.Text.Contains("7"));
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(notEnough)[0]);
+            Assert.Null(notEnough.Parent);
+        }
+    }
+}
