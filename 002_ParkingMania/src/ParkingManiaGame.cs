@@ -55,6 +55,8 @@ namespace ParkingMania
         public const int MinNonScaleWidth = 960;
         public const int MinNonScaleHeight = 640;
 
+        private const int REWARDS_NOTIFICATION_DELAY_S = 24 * 60 * 60;
+
         // constants used before 1024x768 LUI
         private const int GameBaseWidth = 1024;
         private const int GameBaseHeight = 768;
@@ -215,6 +217,9 @@ namespace ParkingMania
         {
             _isExiting = true;
             ParkingMania.States.MapMenu.PMApplication.Save("exit");
+            // A player who allows notifications is told a day later that new rewards wait.
+            if (ParkingMania.Platform.PlatformServices.LocalNotifications.HasPermission())
+                ParkingMania.Platform.PlatformServices.LocalNotifications.Schedule(LocalizationService.GetText("notif_rewards"), REWARDS_NOTIFICATION_DELAY_S, "rewards");
             base.OnExiting(sender, args);
         }
 

@@ -11,5 +11,16 @@ namespace ParkingMania.Menu.MenuWindows
         /// Zero, so options are laid out with no extra shift.
         /// </summary>
         private static readonly float _offset = 0.0f;
+
+        /// <summary>
+        /// A button of the options list: its text centred, dark on the options' colour.
+        /// </summary>
+        public OptionButton(string text, Vector2 size)
+            : base(MenuPresets.SlicedButtonName, MenuPresets.OptionsButtonNormalColor, MenuPresets.OptionsButtonPressedColor, size, MenuPresets.SlicedButtonOffset, text, MenuPresets.Font25)
+        {
+            HorizontalAlignment = HorizontalAlignment.Center;
+            VerticalAlignment = VerticalAlignment.Center;
+            NormalTextColor = MenuPresets.DarkFontColor;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace ParkingMania.Services.Data
     public class GamePreferences : ISaveable
     {
         private float _accelerometerPrecision = 1f;
-        public float AccelerometerPrecision { set { _accelerometerPrecision = value; } }
+        public float AccelerometerPrecision { get { return _accelerometerPrecision; } set { _accelerometerPrecision = value; } }
 
         public bool IsRotWheel1080Degrees;
 
