@@ -2,14 +2,19 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
+using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Platform;
+using ParkingMania.Services.Store;
 
 namespace ParkingMania.Menu.Blockers
 {
 
 	/// <summary>
 	/// Covers the main and game-over menus with a high-priority button during in-app purchases.
+	/// Block when a payment or a restore starts: the block goes when the store tells it has
+	/// ended, and a payment that failed says so.
 	/// </summary>
 	internal class InAppUIBlocker : IBlocker, IGuiMenu
 	{
@@ -23,37 +28,31 @@ namespace ParkingMania.Menu.Blockers
 		
 		public override void Block()
 		{
-			// The menus hide even when no dispatcher exists to build the blocker.
-			IoC.Resolve<IGui>().HideMenu(MenuScene.MainMenu);
-			IoC.Resolve<IGui>().HideMenu(MenuScene.GameOverMenu);
+			PlatformServices.Store.TransactionFailed += _OnTransactionFailed;
+			PlatformServices.Store.PaymentFinished += _OnPaymentFinished;
+			PlatformServices.Store.RestorePurchasesFinished += Unblock;
 			// Reuses the button once created.
 			if(_blockerWindow != null)
 			{
-				_blockerWindow.Show();
+				GE.UiSystem.CurrentRoot.AddModalWindow(_blockerWindow, true);
 				_isBlocked = true;
 				return;
 			}
 			
-			// Without a touch dispatcher no button is made and the state stays unblocked.
-			if(IoC.Resolve<ITouchDispatcher>() == null)
-				return;
-			
-			_blockerWindow = new Button(new Rectangle(24, 24, 64, 64));
-			// The very high priority lets this button take touches first.
-			_blockerWindow.TouchPriority = 10240000;
-			_blockerWindow.Clicked += _OnBlockerWindowClicked;
+			_blockerWindow = new InAppUIBlockerWindow();
+			_blockerWindow.Released += _OnBlockerWindowClicked;
+			GE.UiSystem.CurrentRoot.AddModalWindow(_blockerWindow, true);
 			
 			_isBlocked = true;
 		}
 		
 		/// <summary>
-		/// Returns to the main menu only if the button exists; the flag is cleared either way.
+		/// Takes the button away if it exists; the flag is cleared either way.
 		/// </summary>
 		public override void Unblock()
 		{
 			if(_blockerWindow != null)
 			{
-				IoC.Resolve<IGuiMenu>().BackToMainMenu();
 				_HideBlockerWindow();
 			}
 			
@@ -62,27 +61,43 @@ namespace ParkingMania.Menu.Blockers
 		
 		
 		/// <summary>
-		/// A tap returns to the main menu and raises BlockRemovedManually.
+		/// A tap takes the blocker away and raises BlockRemovedManually.
 		/// </summary>
 		void _OnBlockerWindowClicked(ButtonBase button)
 		{
 			_HideBlockerWindow();
-	
-			IoC.Resolve<IGuiMenu>().BackToMainMenu();
 			
 			base.RaiseBlockRemovedManually();
 		}
 		
 		void _HideBlockerWindow()
 		{
+			PlatformServices.Store.TransactionFailed -= _OnTransactionFailed;
+			PlatformServices.Store.PaymentFinished -= _OnPaymentFinished;
+			PlatformServices.Store.RestorePurchasesFinished -= Unblock;
 			// Hides only while blocked, so a second call does nothing.
 			if(!_isBlocked)
 				return;
 			
             _blockerWindow.Hide();
-				
+			GE.UiSystem.CurrentRoot.RemoveModalWindow(_blockerWindow);
 			
             _isBlocked = false;
+		}
+		
+		void _OnPaymentFinished(string productId)
+		{
+			Unblock();
+		}
+		
+		/// <summary>
+		/// The failure stays shown until it is tapped.
+		/// </summary>
+		void _OnTransactionFailed(StoreError error)
+		{
+			var message = new BlockerWindow(LocalizationService.GetText("purchase_failed"));
+			message.SetCloseOnTap();
+			LayoutManager.Instance.AddWindow(message);
 		}
 		
 		#region Implementation of IGuiMenu
@@ -102,6 +117,14 @@ namespace ParkingMania.Menu.Blockers
 		{
 			// Null, so no single item is selected by default.
 			get {return null;}
+		}
+		
+		/// <summary>
+		/// Back waits while the purchase is on.
+		/// </summary>
+		bool IBackKeyHandler.OnBackKeyPressed()
+		{
+			return _isBlocked;
 		}
 		#endregion
 	}

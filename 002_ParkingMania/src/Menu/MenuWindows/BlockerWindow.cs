@@ -1,15 +1,10 @@
 using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Background;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Model;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Render2D.Nodes;
-using Ixrivan.Engine.Services.Resource;
 using Ixrivan.Engine.Services.Schedule;
-using FarseerPhysics;
-using Microsoft.Devices;
 using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Menu.MenuWindows
@@ -23,6 +18,7 @@ namespace ParkingMania.Menu.MenuWindows
         private Button _button;
         private ColorSprite _backSprite;
         private Label _textLabel;
+        private SlicedImage _textPlate;
         private string _text;
         private bool _showDots;
         private ScheduleEntry _timer;
@@ -34,39 +30,31 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public BlockerWindow(string text, bool showDots = false)
             :
-                base(IdGenerator.Next("MenuWindow"), false, Window.WindowType.Screen)
+                base("BlockerWindow")
         {
+            Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
             var backColor = Color.Black;
             // The backdrop is black with alpha 173 of 255, about 68% opaque, and then gets a
             // further sprite alpha of 0.1.
             backColor.A = 173;
             _backSprite = new ColorSprite(backColor);
             _backSprite.Alpha = 0.1f;
-            _backSprite.FullDimensions = false;
-            _backSprite.Dimensions = new Vector2(
-                GC.SCREEN.X,
-                GC.SCREEN.Y);
-            // An empty sprite is the button's visual, and the dim backdrop hangs under it as a
-            // child.
-            var _backDummySprite = new StaticSprite(AtlasImage.Empty());
-            _backSprite.ParentNode = _backDummySprite;
+            _backSprite.Size = Size;
+            _backSprite.Position = Vector2.Zero;
+            AddRenderNode(_backSprite);
 
-            _button = new Button(_backDummySprite, true);
-            // 1000×1000 is a fixed hit area meant to cover the screen so that every tap reaches
-            // this window.
-            _button.Dimensions = new Vector2(1000, 1000);
+            // The button covers the window, so that every tap reaches this window.
+            _button = new Button(Size, Vector2.Zero, "BlockerButton");
             _button.Pressed += (button) => _OnClicked(this);
 
-            _textLabel = new Label(GameContent.MessageBoardFont2);
-            _textLabel.Color = Color.White;
-            _textLabel.Pivot = new Vector2(0.5f, 0.5f);
-            _textLabel.TextAlign = Label.TextAlignment.TopCenter;
-            // The screen centre is converted to world units because the label is placed in
-            // physics-world coordinates.
-            _textLabel.Position = new Vector2(GC.SCREEN.X/2*PhysicsConstants.ScreenWidth2World, GC.SCREEN.Y/2*PhysicsConstants.ScreenWidth2World);
+            // The text stands on a plate of its size.
+            _textPlate = new SlicedImage(MenuPresets.SlicedButtonName, Vector2.Zero, MenuPresets.SlicedButtonOffset, MenuPresets.InfoImageColor);
+            AddChild(_textPlate);
+            _textPlate.IsVisible = false;
+            _textLabel = new Label(MenuPresets.Font28, string.Empty);
+            _textLabel.NormalTextColor = Color.White;
             AddChild(_textLabel);
             AddChild(_button);
-            ParentNode = _backSprite;
             _text = text;
             _closeOnTap = false;
             _showDots = showDots;
@@ -78,10 +66,6 @@ namespace ParkingMania.Menu.MenuWindows
 
         public new void Dispose()
         {
-            // The timer is stopped after the base dispose, so a tick that comes later would still
-            // reach _Update.
-            base.Dispose();
-
             if (_timer != null)
                 _timer.Unschedule();
         }
@@ -130,8 +114,15 @@ namespace ParkingMania.Menu.MenuWindows
         {
             if (_closeOnTap == true)
                 this.Hide();
-            else
-                this.Focus();
+        }
+
+        /// <summary>
+        /// Back does what a tap does.
+        /// </summary>
+        public bool OnBackKeyPressed()
+        {
+            _OnClicked(this);
+            return true;
         }
 
 
@@ -141,18 +132,24 @@ namespace ParkingMania.Menu.MenuWindows
 
             // Each Show schedules a new 0.8 s repeating timer. Missed ticks are dropped instead of
             // bunching up after a stall.
-            _timer = ApplicationContext.Scheduler.ScheduleWithIntervalTimeSpan(
+            _timer = GE.SchedulerService.AddLooped(
                     TimeSpan.FromSeconds(0.8f),
-                    Repeat.ForeverDiscardMissed(),
-                    x => _Update());
+                    0,
+                    _Update);
         }
 
+        /// <summary>
+        /// A hidden overlay leaves the screen.
+        /// </summary>
         public override void Hide()
         {
             base.Hide();
 
             if (_timer != null)
                 _timer.Unschedule();
+            var root = Parent as RootWindow;
+            if (root != null)
+                root.RemoveModalWindow(this);
         }
 
         /// <summary>
@@ -173,6 +170,10 @@ namespace ParkingMania.Menu.MenuWindows
             }
 
             _textLabel.Text = _text + dot;
+            _textLabel.PlaceInCenterOfParent();
+            _textPlate.Size = _textLabel.Size + new Vector2(4 * MenuPresets.SlicedButtonOffset, 4 * MenuPresets.SlicedButtonOffset);
+            _textPlate.PlaceInCenterOfParent();
+            _textPlate.IsVisible = true;
         }
     }
 }

@@ -4,6 +4,7 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;
 using Microsoft.Xna.Framework;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -18,43 +19,71 @@ namespace ParkingMania.Menu.MenuWindows
             : base()
         {
             Car = car;
+            Size = SIZE;
 
-            _carImg = new Image(Car.AtlasElement.Image);
-            AddElement(_carImg);
-
+            // The select button is the tile; the car, its name and, while it is locked, its
+            // price and the buy button are on it.
             if (Car.Locked)
             {
                 // Only locked cars subscribe, so unlocking can turn this tile into a selectable
                 // one without rebuilding it.
                 Car.Unlocked += _OnCarUnlocked;
 
-                _buyBtn = new Button("car-" + car.AtlasElement.Image);
-                _buyBtn.Clicked += _OnBuyButtonClicked;
-                AddElement(_buyBtn);
-
                 // A locked car still gets a disabled select button, because the shine image and
                 // the unlock handler both expect _selectBtn to exist.
-                _selectBtn = new SlicedButton("car-");
-                _selectBtn.IsEnabled = false;
-                AddElement(_selectBtn);
+                _selectBtn = _CreateSelectButton();
+                AddChild(_selectBtn);
+
+                _buyBtn = new Button(BUY_IMAGE_NAME, null, "BuyCar");
+                _buyBtn.Clicked += _OnBuyButtonClicked;
+                AddChild(_buyBtn);
+                _buyBtn.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Bottom);
+                _priceLabel = new LocalPriceLabel(MenuPresets.Font25, "" + Car.Price);
+                _buyBtn.AddChild(_priceLabel);
+                _priceLabel.PlaceInCenterOfParent();
             }
             else
             {
-                _selectBtn = new SlicedButton("car-");
+                _selectBtn = _CreateSelectButton();
                 _selectBtn.Clicked += _OnSelectButtonClicked;
-                AddElement(_selectBtn);
+                AddChild(_selectBtn);
             }
 
 
             // The shine is parented to the select button so it moves and hides with it.
             _shadow = new Image("shine", "shine");
-            _selectBtn.AddElement(_shadow);
+            _selectBtn.AddChild(_shadow);
+            _shadow.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Bottom);
 
-            // Only the button that is showing gets the car picture as its normal image.
+            _carImg = new Image(ImageName(car));
+            _selectBtn.AddChild(_carImg);
+            _carImg.SetPosition(0, MenuPresets.SlicedButtonOffset, WindowHAlign.Center, WindowVAlign.Top);
+            var name = new Label(MenuPresets.Font25, "car_" + car.Id);
+            name.NormalTextColor = Color.White;
+            _selectBtn.AddChild(name);
+            name.SetPosition(0, _carImg.Bottom, WindowHAlign.Center, WindowVAlign.Top);
+            _carImg.DisabledColor = MenuPresets.LockedCarColor;
+            name.DisabledTextColor = Color.White;
             if (Car.Locked)
-                _buyBtn.SetNormalImage("car-" + Car.AtlasElement.Image);
-            else
-                _selectBtn.SetNormalImage("car-" + Car.AtlasElement.Image);
+                _selectBtn.IsEnabled = false;
+            GCS.CarService.CurrentCarChanged += Update;
+            Update();
+        }
+
+        public static readonly Vector2 SIZE = new Vector2(520, 400);
+        private const string BUY_IMAGE_NAME = "ui/car_buy.png";
+
+        /// <summary>
+        /// The picture of a car in the menus.
+        /// </summary>
+        public static string ImageName(Car car)
+        {
+            return "ui/car_" + car.Id + ".png";
+        }
+
+        private SlicedButton _CreateSelectButton()
+        {
+            return new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.CarButtonNormalColor, MenuPresets.CarButtonPressedColor, SIZE, MenuPresets.SlicedButtonOffset, "CarSelect");
         }
 
         public event Action<Window> BuyCarButtonClicked = delegate { };
@@ -73,6 +102,7 @@ namespace ParkingMania.Menu.MenuWindows
             // cars.
             Car.Unlocked -= _OnCarUnlocked;
             _selectBtn.Clicked -= _OnSelectButtonClicked;
+            GCS.CarService.CurrentCarChanged -= Update;
         }
         //========================================================================
 
@@ -81,6 +111,7 @@ namespace ParkingMania.Menu.MenuWindows
         //========================================================================
         private void _OnBuyButtonClicked(Window window)
         {
+            BuyCarButtonClicked(this);
         }
         //========================================================================
         private void _OnCarUnlocked(Car car)
@@ -89,23 +120,25 @@ namespace ParkingMania.Menu.MenuWindows
             // button existed without one.
             _selectBtn.Clicked += _OnSelectButtonClicked;
 
-            _selectBtn.SetNormalImage("car-" + Car.AtlasElement.Image);
-
             // Hides the buy button instead of removing it, so Dispose can still detach its
             // handler.
-            _buyBtn.Visible = false;
+            _buyBtn.IsVisible = false;
             _selectBtn.IsEnabled = true;
         }
         //========================================================================
         private void _OnSelectButtonClicked(Window window)
         {
             // Saves right after the change, so the choice survives a restart.
-            Engine.Instance.SaveService.SaveData.CurrentCar = Car;
-            Engine.Instance.SaveService.SaveData.Save(null, null);
+            GCS.CarService.CurrentCar = Car;
+            PMApplication.Save("car");
         }
         //========================================================================
+        /// <summary>
+        /// The shine marks the current car.
+        /// </summary>
         private void Update()
         {
+            _shadow.IsVisible = GCS.CarService.CurrentCar == Car;
         }
         //========================================================================
 
@@ -114,6 +147,7 @@ namespace ParkingMania.Menu.MenuWindows
 
         private Image _carImg;
         private Image _shadow;
+        private LocalPriceLabel _priceLabel;
 
     }
     //================================================================================

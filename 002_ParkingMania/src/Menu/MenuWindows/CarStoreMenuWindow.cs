@@ -1,15 +1,13 @@
+using System.Linq;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Menu.RoomManager;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
-using Ixrivan.Engine.Gui.Element.SelectButtons;
-using ParkingMania.Platforms.IoC;
-using ParkingMania.Services.Ad;
-using ParkingMania.Platforms.Profile.Lottery;
-using ParkingMania.Windows.GameWindows;
-using Ixrivan.Engine.Utilities;
+using ParkingMania.Menu.Blockers;
+using ParkingMania.Platform;
+using ParkingMania.Services.Store;
+using ParkingMania.States.MapMenu;
 using Ixrivan.Engine;
 
 namespace ParkingMania.Menu.MenuWindows
@@ -21,64 +19,125 @@ namespace ParkingMania.Menu.MenuWindows
   public class CarStoreMenuWindow : MenuWindowWithSubstrate
   {
     private ScrollWindow _scroll;
-    private TicketButton _ticketButton;
     private bool _isSomethingBought;
     private bool _exitShop;
     private bool _wasInBank;
     private List<CarButton> _carButtons;
-    private LotteryWindow _lottery;
+
+    private List<CarStoreImage> _storeImages = new List<CarStoreImage>();
+    private BankButton _bankBtn;
+    private InAppUIBlocker _blocker = new InAppUIBlocker();
+    private const int COLUMNS = 3;
+
+    /// <summary>
+    /// The cars, three to a row, and the coins of the player, whose button leads to the bank.
+    /// </summary>
+    public override bool OnLoad()
+    {
+      base.OnLoad();
+      Title = "cars";
+      _CreateScroll();
+      _bankBtn = new BankButton();
+      _bankBtn.Clicked += _BankButtonClicked;
+      _upStripe.AddChild(_bankBtn);
+      _bankBtn.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+      GCS.CarService.CurrentCarChanged += _OnCurrentCarChanged;
+      Shown += _Shown;
+      Hidden += _Hidden;
+      return true;
+    }
 
     public override void OnUnload()
     {
+      GCS.CarService.CurrentCarChanged -= _OnCurrentCarChanged;
+      foreach (var button in _carButtons)
+        button.Dispose();
+      foreach (var image in _storeImages)
+        image.Dispose();
+      base.OnUnload();
     }
 
+    /// <summary>
+    /// Back from the bank, the cars show what the coins now buy.
+    /// </summary>
     public override void OnEnter()
     {
+      _wasInBank = false;
+      _OnCurrentCarChanged();
     }
 
+    /// <summary>
+    /// A purchase going on no longer blocks the cars left.
+    /// </summary>
     public override void OnLeave()
     {
+      _blocker.Unblock();
     }
 
     public override void OnUpdate(GameTime gameTime)
     {
+      _bankBtn.Update(gameTime);
     }
 
+    /// <summary>
+    /// While the cars are shown, a car the coins do not buy offers coins, and a car bought in
+    /// the store unlocks.
+    /// </summary>
     private void _Shown(Window window)
     {
+      GCS.CarService.NotEnoughCoins += _OnNotEnoughCoins;
+      EasyBuy.EasyBuyAccepted += _OnEasyBuyAccepted;
+      Store.Instance.PurchaseReceived += _PurchaseReceived;
+      Store.Instance.RequestPrices();
     }
 
     private void _Hidden(Window window)
     {
-    }
-
-    private void _OnCurrentCarChanged()
-    {
+      GCS.CarService.NotEnoughCoins -= _OnNotEnoughCoins;
+      EasyBuy.EasyBuyAccepted -= _OnEasyBuyAccepted;
+      Store.Instance.PurchaseReceived -= _PurchaseReceived;
     }
 
     /// <summary>
-    /// Reads the lottery service each time; the value is not cached.
+    /// The car buttons follow the current car themselves.
     /// </summary>
-    private bool _IsLotteryVisible
+    private void _OnCurrentCarChanged()
     {
-      get
-      {
-        return Locator.GetService<ILotteryService>().IsLotteryAvailableInCarShop;
-      }
+      foreach (var image in _storeImages)
+        image._OnCurrentCarChanged();
     }
 
     #region listeners
 
-    private void _BackButtonClicked(Window window)
-    {
-    }
-
     private void _BankButtonClicked(Window window)
     {
+      _wasInBank = true;
+      RaiseNextMenuButtonClicked(new BankMenuWindow());
     }
 
+    /// <summary>
+    /// The cars bought with coins have their buttons in the order of their numbers, then come
+    /// the cars of the store.
+    /// </summary>
     private void _CreateScroll()
     {
+      _scroll = new ScrollWindow("CarsScroll");
+      _scroll.Size = new Vector2(COLUMNS * CarButton.SIZE.X + (COLUMNS - 1) * MenuPresets.HorizontalScrollOffset,
+                                 2 * CarButton.SIZE.Y + MenuPresets.HorizontalScrollOffset);
+      _workingArea.AddChild(_scroll);
+      _scroll.PlaceInCenterOfParent();
+      _carButtons = new List<CarButton>();
+      var hAligns = new[] { WindowHAlign.Left, WindowHAlign.Center, WindowHAlign.Right };
+      for (var carNum = 1; carNum <= GCS.CarService.CarsNum; carNum++)
+        _AddCarIfPossible(carNum, _scroll, 0, hAligns[_scroll.Children.Count() % COLUMNS]);
+      foreach (var car in GCS.CarService.Cars.Where(c => c.Type == CarType.InAppCar))
+      {
+        var image = new CarStoreImage(car);
+        _storeImages.Add(image);
+        _scroll.AddChild(image);
+        image.SetPosition(0, 0, hAligns[(_scroll.Children.Count() - 1) % COLUMNS], WindowVAlign.Top);
+        image.Y = (_scroll.Children.Count() - 1) / COLUMNS * (CarButton.SIZE.Y + MenuPresets.HorizontalScrollOffset);
+      }
     }
 
     /// <summary>
@@ -88,18 +147,60 @@ namespace ParkingMania.Menu.MenuWindows
     private void _AddCarIfPossible(int carNum, Window parent, float x, 
       WindowHAlign hAlign)
     {
+      var car = GCS.CarService.Cars.Find(c => c.CarNum == carNum && c.Type == CarType.LocalMoneyCar);
+      if (car == null)
+        return;
+      var button = new CarButton(car);
+      button.BuyCarButtonClicked += _OnBuyCarButtonClicked;
+      _carButtons.Add(button);
+      var y = parent.Children.Count() / COLUMNS * (CarButton.SIZE.Y + MenuPresets.HorizontalScrollOffset);
+      parent.AddChild(button);
+      button.SetPosition(x, y, hAlign, WindowVAlign.Top);
     }
 
+    /// <summary>
+    /// A car the coins buy is bought and chosen.
+    /// </summary>
     private void _OnBuyCarButtonClicked(Window window)
     {
+      var car = ((CarButton)window).Car;
+      if (!GCS.CarService.BuyCar(car))
+        return;
+      _isSomethingBought = true;
+      GCS.CarService.CurrentCar = car;
+      PMApplication.Save("car");
     }
 
-    private void _OnLotteryClosed(Window window)
+    /// <summary>
+    /// The player is offered the coin pack that buys the car.
+    /// </summary>
+    private void _OnNotEnoughCoins(int price)
     {
+      EasyBuy.RequestBuyClosestMoneyIap(PMApplication.StoreData.Coins, price);
     }
 
+    /// <summary>
+    /// The pack accepted, its payment is asked for with the cars blocked until it ends.
+    /// </summary>
+    private void _OnEasyBuyAccepted(bool isAccepted, ProductId iapToBuy)
+    {
+      if (!isAccepted)
+        return;
+      _blocker.Block();
+      PlatformServices.Store.RequestPayment(iapToBuy.ToString());
+    }
+
+    /// <summary>
+    /// A car of the store bought is chosen.
+    /// </summary>
     private void _PurchaseReceived(Services.Store.ProductId id)
     {
+      var car = GCS.CarService.Cars.Find(c => c.Type == CarType.InAppCar && c.StoreId == id);
+      if (car == null)
+        return;
+      _isSomethingBought = true;
+      GCS.CarService.SetCurrentCarById(car.Id);
+      PMApplication.Save("car");
     }
     #endregion //listeners
     

@@ -1,6 +1,6 @@
 using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Serializer;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.Store;
 
@@ -15,24 +15,40 @@ namespace ParkingMania.Menu.MenuWindows
         {
             get
             {
-                // Any id other than extra_cars_set1 gets the second image.
-                return (_id == ProductId.extra_cars_set1) ? "carpackImage1" : "carpackImage2";
+                // Any id other than the golden car's gets the second image.
+                return (_id == ProductId.GoldenCar) ? "carpackImage1" : "carpackImage2";
             }
+        }
+
+        /// <summary>
+        /// The tile of the cars sold in the store: the picture of the cars and their price.
+        /// </summary>
+        public ExtraCarsStoreImage(ProductId id)
+            : base(id)
+        {
+            _carsImage = new Image(_ImageName);
+            AddChild(_carsImage);
+            _carsImage.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Top);
+            _priceLabel = new LocalPriceLabel(MenuPresets.Font25, string.Empty);
+            AddChild(_priceLabel);
+            _priceLabel.SetPosition(0, _buyBtn.Height + 2 * MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Bottom);
         }
 
         protected override void _OnPurchaseReceivedInternal(ProductId id)
         {
+            _priceLabel.IsVisible = false;
         }
 
         protected override void _OnProductInfoReceivedInternal(ProductInfo info)
         {
-            // Applied for any product info, because the base does not filter by id.
-            _priceLabel.UpdatePrice(info.Price);
+            if (info.ProductId != _id)
+                return;
+            _priceLabel.UpdatePrice(info.FormattedPriceString);
 
-            if (_id == ProductId.extra_cars_set1)
+            if (_id == ProductId.GoldenCar)
             {
                 // Only set 1 re-centres the price; the other set keeps its own layout.
-                _priceLabel.LocalPositionX = 0f;
+                _priceLabel.SetX(0f, WindowHAlign.Center);
             }
         }
     }

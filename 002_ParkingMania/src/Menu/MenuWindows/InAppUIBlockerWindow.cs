@@ -1,15 +1,11 @@
+using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Background;
-using Ixrivan.Engine.Components;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
-using ParkingMania.Services.Crawler;
 using ParkingMania.Services.Data;
-using Ixrivan.Engine.Model;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Services.Render2D.Nodes;
-using Ixrivan.Engine.Services.Resource;
 using Ixrivan.Engine.Services.Schedule;
 using Microsoft.Xna.Framework;
 using ParkingMania.Model;
@@ -30,11 +26,22 @@ namespace ParkingMania.Menu.MenuWindows
 
         private List<string> _loadingSymbols;
         private const double ANIM_TIME_MS = 500;
+        private const float BKG_ALPHA = 0.6f;
         private double _timeSpanMs;
         private int _index;
 
+        /// <summary>
+        /// The blocker covers the menu space over a darkened menu and takes every touch.
+        /// </summary>
         public InAppUIBlockerWindow()
+            : base(new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight), Vector2.Zero, "InAppUIBlockerWindow")
         {
+            var bkg = new UiRectangle("bkg");
+            bkg.Color = Color.Black;
+            bkg.Alpha = BKG_ALPHA;
+            bkg.Size = Size;
+            bkg.IsHandlingInput = false;
+            AddChild(bkg);
             Shown += OnShow;
             Hidden += OnHide;
             // The two symbols alternate, so the label blinks between "_" and a blank.
@@ -43,19 +50,16 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void OnShow(Window window)
         {
-            _text = new Label(GameContent.MenuFont20pt);
-            _text.Text = GameContent.TextResource["Global/InAppLoading"];
-            _text.Color = new Color(110, 110, 110);
-            _text.ClipPolyLine = true;
-            _text.TextAlign = Label.TextAlignment.TopLeft;
+            _text = new Label(MenuPresets.Font28, "in_app_loading");
+            _text.NormalTextColor = new Color(110, 110, 110);
             AddChild(_text);
+            _text.PlaceInCenterOfParent();
 
-            _dots = new Label(GameContent.MenuFont20pt);
+            _dots = new Label(MenuPresets.Font28, null);
             _dots.Text = "";
-            _dots.Color = new Color(110, 110, 110);
-            _dots.ClipPolyLine = true;
-            _dots.TextAlign = Label.TextAlignment.TopLeft;
+            _dots.NormalTextColor = new Color(110, 110, 110);
             AddChild(_dots);
+            _dots.Position = new Vector2(_text.Right, _text.Y);
         }
 
         /// <summary>
@@ -65,7 +69,6 @@ namespace ParkingMania.Menu.MenuWindows
         private void OnHide(Window window)
         {
             RemoveChild(_dots);
-            DisposeNow();
             RemoveChild(_text);
             _text = null;
         }
@@ -83,6 +86,16 @@ namespace ParkingMania.Menu.MenuWindows
                 _timeSpanMs = 0;
                 _dots.Text = _loadingSymbols[(_index++) % _loadingSymbols.Count];
             }
+        }
+
+        /// <summary>
+        /// The cursor blinks while the blocker is shown, at the game's pace.
+        /// </summary>
+        public override void Update(TimeSpan totalGameTime)
+        {
+            base.Update(totalGameTime);
+            if (_text != null)
+                Update(ParkingManiaGame.Instance.GameTime);
         }
     }
 }

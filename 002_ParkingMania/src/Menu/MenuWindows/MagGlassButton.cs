@@ -1,45 +1,43 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.Atlases;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
     public class MagGlassButton : Button
     {
+        /// <summary>
+        /// The magnifier with the number of magnifiers the player has at its top right corner.
+        /// </summary>
         public MagGlassButton()
+            : base(SIZE, Vector2.Zero, "MagGlass")
         {
             // Shown at half scale, centred on the button.
             _square = new Image("inApp");
-            _square.LocalScaleX = 0.5f;
-            _square.LocalScaleY = 0.5f;
-            _square.LocalPositionX = 0;
-            _square.LocalPositionY = 0;
-            AddElement(_square);
+            _square.FixedSize = _square.Size * 0.5f;
+            AddChild(_square);
+            _square.PlaceInCenterOfParent();
 
-            // The literal starts with a Latin 'x' here; Refresh uses a different character that
-            // looks the same.
-            _text = new Label('x' + Engine.Instance.SaveService.SaveData.MultiplierX.ToString(), "default", "", Color.White);
+            _text = new Label(GuiManager.DEFAULT_FONT, 'x' + PMApplication.StoreData.MagGlasses.ToString());
+            _text.NormalTextColor = Color.White;
             // Puts the label at the image's top-right corner, half a width right and half a height
             // up.
-            _text.LocalPositionX = _square.Width / 2;
-            _text.LocalPositionY = -_square.Height / 2;
-            _text.LocalScaleX = 1.3f;
-            _text.LocalScaleY = 1.3f;
-            AddElement(_text);
+            _text.Scale = 1.3f;
+            AddChild(_text);
+            _text.Position = new Vector2(_square.X + _square.Width / 2, _square.Y - _square.Height / 2);
         }
 
         public void Refresh()
         {
-            // This character is not the Latin one used in the constructor, so text comparison or
-            // font glyphs may differ.
-            _text.Text = "х" + Engine.Instance.SaveService.SaveData.MultiplierX.ToString();
+            _text.Text = "x" + PMApplication.StoreData.MagGlasses.ToString();
         }
 
         private Label _text;
         private Image _square;
+        private static readonly Vector2 SIZE = new Vector2(160, 160);
     }
 }

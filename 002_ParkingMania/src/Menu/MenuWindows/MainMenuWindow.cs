@@ -294,6 +294,7 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _OnStoreButtonClicked(Window window)
         {
+            RaiseNextMenuButtonClicked(new StoreMenuWindow());
         }
 
         /// <summary>

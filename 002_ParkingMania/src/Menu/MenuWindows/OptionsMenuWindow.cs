@@ -26,9 +26,16 @@ namespace ParkingMania.Menu.MenuWindows
         private static readonly Vector2 HELP_BUTTON_SIZE = new Vector2(240, 140);
         private const float OPTIONS_OFFSET = 30;
 
+        /// <summary>
+        /// Closes what the options opened over themselves.
+        /// </summary>
         public void Dispose()
         {
             PlatformServices.LocalNotifications.PermissionChanged -= _OnLocalNotificationsPermissionChanged;
+            if (_notifsWindow != null)
+                GE.UiSystem.HideModal(_notifsWindow);
+            if (_helpWindow != null)
+                _helpWindow.Close();
         }
 
         public override bool OnLoad()
@@ -43,17 +50,7 @@ namespace ParkingMania.Menu.MenuWindows
             return true;
         }
 
-        /// <summary>
-        /// Closes what the options opened over themselves.
-        /// </summary>
-        public override void OnUnload()
-        {
-            if (_notifsWindow != null)
-                GE.UiSystem.HideModal(_notifsWindow);
-            if (_helpWindow != null)
-                _helpWindow.Close();
-            base.OnUnload();
-        }
+        public override void OnUnload() { }
 
         public override void OnUpdate(GameTime gameTime)
         {

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Serializer;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Store;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -17,6 +18,66 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public event Action<ProductId> BuyButtonClicked = delegate { };
 
+        public static readonly Vector2 SIZE = new Vector2(560, 420);
+        private static readonly Vector2 BUY_BUTTON_SIZE = new Vector2(300, 120);
+
+        /// <summary>
+        /// The tile of a product: its picture, name and description, and the buy button, which
+        /// shows the price once the store tells it; a product owned shows it is bought instead.
+        /// The tile of the restore button restores the purchases.
+        /// </summary>
+        public StoreImage(ProductId id)
+            : base(MenuPresets.SlicedButtonName, SIZE, MenuPresets.SlicedButtonOffset, MenuPresets.InfoImageColor)
+        {
+            _id = id;
+            Size = SIZE;
+            _idsForAllBought = new List<ProductId> { ProductId.All };
+
+            _image = new Image("ui/product_" + id + ".png");
+            AddChild(_image);
+            _image.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Top);
+
+            _title = new Label(MenuPresets.Font23, "product_" + id);
+            _title.NormalTextColor = MenuPresets.BankImageColor;
+            AddChild(_title);
+            _title.SetPosition(_image.Right + MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Top);
+
+            _description = new Label(MenuPresets.Font18, "product_" + id + "_text");
+            _description.Size = new Vector2(SIZE.X - 2 * MenuPresets.SlicedButtonOffset, 0);
+            _description.IsMultiline = true;
+            _description.NormalTextColor = Color.White;
+            AddChild(_description);
+            _description.SetPosition(MenuPresets.SlicedButtonOffset, _image.Bottom + MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Top);
+
+            _buyBtn = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.GreenButtonNormalColor, MenuPresets.GreenButtonPressedColor,
+                                       BUY_BUTTON_SIZE, MenuPresets.SlicedButtonOffset, id == ProductId.RestorePurcases ? "restore" : "buy", MenuPresets.Font25);
+            _buyBtn.HorizontalAlignment = HorizontalAlignment.Center;
+            _buyBtn.VerticalAlignment = VerticalAlignment.Center;
+            _buyBtn.NormalTextColor = Color.White;
+            _buyBtn.Clicked += _OnBuyButtonClicked;
+            AddChild(_buyBtn);
+            _buyBtn.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Bottom);
+
+            _boughtImage = new Image("ui/store_bought.png");
+            AddChild(_boughtImage);
+            _boughtImage.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Bottom);
+            _boughtImage.IsVisible = false;
+
+            Store.Instance.ProductInfoReceived += _OnProductInfoReceived;
+            Store.Instance.PurchaseReceived += _OnPurchaseReceived;
+        }
+
+        /// <summary>
+        /// A product the player owns for good, as the save keeps it, shows it is bought.
+        /// </summary>
+        public void UpdateHidden()
+        {
+            var data = PMApplication.StoreData;
+            if ((_id == ProductId.AdsRemoval && data.RemoveAdsBought) || (_id == ProductId.GoldenCar && data.GoldenCarBought)
+                || (_id == ProductId.DoubleCoins && data.DoubleCoinsBought) || (_id == ProductId.MagnifyingGlass && data.MagnifyingGlassBought))
+                _OnPurchaseReceived(_id);
+        }
+
         #region IDisposable implementation
 
         //========================================================================
@@ -27,8 +88,6 @@ namespace ParkingMania.Menu.MenuWindows
             Store.Instance.ProductInfoReceived -= _OnProductInfoReceived;
             Store.Instance.PurchaseReceived -= _OnPurchaseReceived;
 
-            // The bought marker is disposed with the tile.
-            _boughtImage.Dispose();
         }
         //========================================================================
 
@@ -44,9 +103,9 @@ namespace ParkingMania.Menu.MenuWindows
                 return;
             }
 
-            _buyBtn.Visible = false;
+            _buyBtn.IsVisible = false;
 
-            _boughtImage.Visible = true;
+            _boughtImage.IsVisible = true;
 
             // The subclass hook runs after the base has hidden the buy button and shown the bought
             // marker.
@@ -55,6 +114,8 @@ namespace ParkingMania.Menu.MenuWindows
         //========================================================================
         private void _OnProductInfoReceived(ProductInfo info)
         {
+            if (info.ProductId == _id)
+                _buyBtn.TextDontLocalize = info.FormattedPriceString;
             // Every price update is passed on without checking its product id; subclasses get all
             // of them.
             _OnProductInfoReceivedInternal(info);
@@ -71,6 +132,7 @@ namespace ParkingMania.Menu.MenuWindows
         //========================================================================
         private void _OnBuyButtonClicked(Window window)
         {
+            BuyButtonClicked(_id);
         }
 
         protected SlicedButton _buyBtn;

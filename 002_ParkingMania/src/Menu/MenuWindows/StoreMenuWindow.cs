@@ -1,22 +1,19 @@
 using System;
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Data;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Audio;
-using Ixrivan.Engine.Services.GfxDevice;
-using Ixrivan.Engine.Animations.Tweening;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Store;
 using ParkingMania.Model;
 using ParkingMania.Services;
-using ParkingMania.Logic;
 using System.Collections.Generic;
 using ParkingMania.Gui.Hints;
 using Ixrivan.Engine.Services.Input;
-using Ixrivan.Engine.Gui.ResourceIntegration;
 using ParkingMania.States.Game;
+using ParkingMania.Menu.Blockers;
+using ParkingMania.Platform;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -39,22 +36,52 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		ExtraCarsStoreImage _extraCarsImage;
 		
+		SelectCarImage _selectCarImage;
+		
+		InAppUIBlocker _blocker = new InAppUIBlocker();
+		
 		/// <summary>
-		/// After a visit to the bank the bank button leaves the GUI and the store menu is entered
-		/// again; otherwise the current scene is re-entered.
+		/// The products the store sells for good; the coin and ticket packs are in the bank.
+		/// </summary>
+		static readonly ProductId[] _products = { ProductId.AdsRemoval, ProductId.DoubleCoins, ProductId.MagnifyingGlass };
+		
+		const int COLUMNS = 3;
+		
+		/// <summary>
+		/// The tiles leave the store's events.
 		/// </summary>
 		public void Dispose()
 		{
-			if (_wasInBank) 
-			{
-				IoC.Resolve<IMenu>().RemoveMenuItemFromGui (_bankBtn);
-				IoC.Resolve<IMenu>().EnterMenu (MenuScene.StoreMenu);
-			} 
-			else
-			{
-				MenuScene prev = IoC.Resolve<IMenu> ().CurrentMenu;
-				IoC.Resolve<IMenu> ().EnterMenu (prev);
-			}
+			foreach(StoreImage item in _scrollItems)
+				item.Dispose();
+			_selectCarImage.Dispose();
+		}
+		
+		/// <summary>
+		/// The store, its bank button in the top stripe and the car of the player, who goes to
+		/// the cars from there.
+		/// </summary>
+		public override bool OnLoad()
+		{
+			base.OnLoad();
+			Title = "store";
+			_CreateScroll();
+			// Purchases reach _OnPurchaseReceived through the purchase receiver.
+			Store.Instance.PurchaseReceived += _OnPurchaseReceived;
+
+			// The bank button shows the coins, on the right of the top stripe.
+			_bankBtn = new BankButton();
+			_upStripe.AddChild(_bankBtn);
+			_bankBtn.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+			_bankBtn.Clicked += BankButtonClicked;
+			
+			_selectCarImage = new SelectCarImage();
+			_selectCarImage.EnterButtonClicked += _OnEnterCarStoreClicked;
+			_upStripe.AddChild(_selectCarImage);
+			_selectCarImage.SetPosition(_bankBtn.Width + 2 * MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+			Shown += _Shown;
+			Hidden += _Hidden;
+			return true;
 		}
 		
 		/// <summary>
@@ -65,8 +92,7 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			base.OnUnload();
 			
-			foreach(StoreImage item in _scrollItems)
-				item.IsBought -= _OnPurchaseReceived;
+			Store.Instance.PurchaseReceived -= _OnPurchaseReceived;
 		}
 		
 		/// <summary>
@@ -85,54 +111,47 @@ namespace ParkingMania.Menu.MenuWindows
 			}
 		}
 		
+		/// <summary>
+		/// The prices are asked for each time the store is shown.
+		/// </summary>
 		void _Shown (Window window)
 		{
-			if(_bankBtn == null)
-				return;
-			
-			TouchDispatcher.SkipEventForElement (_bankBtn);
+			Store.Instance.RequestPrices();
 		}
 		
+		/// <summary>
+		/// The store hidden, the purchase going on no longer blocks it.
+		/// </summary>
 		void _Hidden (Window window)
 		{
-			TouchDispatcher.UnskipEventForElement (_bankBtn);
+			_blocker.Unblock();
 		}
 		
 		void _CreateScroll()
 		{
-			// Tile height is the virtual height less five back-button offsets, split in four.
-			Rectangle boosterLayout = new Rectangle((int)MenuPresets.BackButtonOffset,
-			                                        (int)MenuPresets.CarShopButtonOffset,
-			                                        MenuPresets.ImageWidth,
-			                                        (IoC.Resolve<IGraphicsDevice>().VirtualHeight - (int)MenuPresets.BackButtonOffset * 5) / 4);
+			_scroll = new ScrollWindow("StoreScroll");
+			_scroll.Size = new Vector2(COLUMNS * StoreImage.SIZE.X + (COLUMNS - 1) * MenuPresets.HorizontalScrollOffset,
+			                           2 * StoreImage.SIZE.Y + MenuPresets.HorizontalScrollOffset);
 			
-			_scroll = new ScrollWindow(new Rectangle(0,
-			                                         0,
-			                                         IoC.Resolve<IGraphicsDevice>().VirtualWidth,
-			                                         (int)(IoC.Resolve<IGraphicsDevice>().VirtualHeight -
-			                                           BackButton.Height)));
-			
-			
-			foreach(UserProduct product in PlayerProfile.Instance.ProductsShopList)
+			foreach(ProductId product in _products)
 			{
-				_scrollItems.Add (new StoreImage(product.ProductID));
+				_scrollItems.Add (new StoreImage(product));
 			}
 			
 			foreach(StoreImage store in _scrollItems)
-				store.IsBought += _OnBuyButtonClicked;
+				store.BuyButtonClicked += _OnBuyButtonClicked;
 			
-			_restoreImage = new StoreImage(ProductId.ButtonRestore);
-			_restoreImage.UpdateIsShown();
-			_restoreImage.IsBought += _OnRestoreButtonClicked;
+			_restoreImage = new StoreImage(ProductId.RestorePurcases);
+			_restoreImage.BuyButtonClicked += _OnRestoreButtonClicked;
 			// Restore is added after the products, so it sits last until extra cars goes in.
 			_scrollItems.Add(_restoreImage);
 			
 			// Extra cars is shown only to players who bought no-ads.
-			if(PlayerProfile.Instance.GetProduct(ProductId.ButtonNoAds).Bought)
+			if(PMApplication.StoreData.RemoveAdsBought)
 			{
-				_extraCarsImage = new ExtraCarsStoreImage(ProductId.ButtonExtraCars, boosterLayout);
+				_extraCarsImage = new ExtraCarsStoreImage(ProductId.GoldenCar);
 				_extraCarsImage.UpdateHidden();
-				_extraCarsImage.IsBought += _OnBuyButtonClicked;
+				_extraCarsImage.BuyButtonClicked += _OnBuyButtonClicked;
 				// Insert throws past the end: with fewer than 4 items index 4 fails; with exactly
 				// 4 it appends.
 				if(_scrollItems.Count < 5)
@@ -141,135 +160,74 @@ namespace ParkingMania.Menu.MenuWindows
 					_scrollItems.Insert(3, _extraCarsImage);
 			}
 			
-			EventDispatcher eventInfo = new EventDispatcher ();
-			eventInfo.AddStringParameter (GAEvent.PARAM_FROM, Win.Uid);
-			GA.Instance.PostLogEvent (GAEvent.EVENT_LEAVE, eventInfo);
+			// The tiles fill the rows from the left, COLUMNS to a row.
+			for(int i = 0; i < _scrollItems.Count; i++)
+			{
+				StoreImage item = _scrollItems[i];
+				item.UpdateHidden();
+				_scroll.AddChild(item);
+				item.Position = new Vector2(i % COLUMNS * (StoreImage.SIZE.X + MenuPresets.HorizontalScrollOffset),
+				                            i / COLUMNS * (StoreImage.SIZE.Y + MenuPresets.HorizontalScrollOffset));
+			}
 			
-			// Restore and extra cars use the same rectangle near the bottom of the screen, a third
-			// of the substrate wide less two offsets.
-			Rectangle restoreLayout = new Rectangle((int)MenuPresets.BackButtonOffset,
-			                                   		(int)(IoC.Resolve<IGraphicsDevice>().VirtualHeight - (int)MenuPresets.CarShopButtonOffset),
-			                                        MenuPresets.SubstrateWidth/3 - 2 * (int)MenuPresets.CarShopButtonOffset,
-			                                        MenuPresets.RestoreButtonHeight);
-
-			Rectangle extracarsLayout = new Rectangle((int)MenuPresets.BackButtonOffset,
-			                                   		(int)(IoC.Resolve<IGraphicsDevice>().VirtualHeight - (int)MenuPresets.CarShopButtonOffset),
-			                                        MenuPresets.SubstrateWidth/3 - 2 * (int)MenuPresets.CarShopButtonOffset,
-			                                        MenuPresets.RestoreButtonHeight);
-			
-			_restoreImage.OnWindowCreate(new AtlasImage("restore_n.png", restoreLayout), new AtlasImage("restore_p.png", restoreLayout));
-			
-			if(_extraCarsImage != null)
-				_extraCarsImage.OnWindowCreate(new AtlasImage("moscow_n.png", extracarsLayout),
-				                               new AtlasImage("moscow_p.png", extracarsLayout));
-			
-			foreach(StoreImage item in _scrollItems)
-					_scroll.AddItem(item);
-			
-			Win.AddChild(_scroll);
-			// Purchases reach _OnPurchaseReceived through the purchase receiver.
-			PurchaseReceiver.Instance.Subscribe(_OnPurchaseReceived);
-
-			// The bank button starts at the bottom edge of the virtual screen.
-			_bankBtn = new BankButton(new Rectangle(0, IoC.Resolve<IGraphicsDevice>().VirtualHeight, 
-			                                        IoC.Resolve<IGraphicsDevice>().VirtualWidth, 
-			                                        (int)(IoC.Resolve<IGraphicsDevice>().VirtualHeight -
-			                                       	IoC.Resolve<IGraphicsDevice>().VirtualHeight * 
-			                                       	MenuPresets.StickerButtonSize)));
-			_bankBtn.Clicked += BankButtonClicked;
-			
-			// Touch skips the bank button from creation until _Hidden clears it.
-			TouchDispatcher.SkipEventForElement (_bankBtn);
+			_workingArea.AddChild(_scroll);
+			_scroll.PlaceInCenterOfParent();
 		}
 		
+		/// <summary>
+		/// The payment is asked for with the menu blocked until it ends.
+		/// </summary>
 		void _OnBuyButtonClicked(ProductId id)
 		{
-			IoC.Resolve<ISound> ().PlaySfx ("blockout", 0.5f);
-			// An unknown id returns before the payment window opens.
-			Product product = (Product)PlayerProfile.Instance.GetProduct(id);
-			if(product == null)
-				return;
-			
-			MenuInAppWindow win = IoC.Resolve<IWindowsQueue>().ShowModalWindow<MenuInAppWindow>();
-			// Payment is requested only when the modal window fires its callback.
-			win.Callback = (() => IoC.Resolve<IStore>().RequestPayment(product.ID.ToString()));
-			
-			EventDispatcher eventInfo = new EventDispatcher();
-			eventInfo.AddStringParameter(GAEvent.PARAM_FROM, Uid);
-			eventInfo.AddStringParameter(GAEvent.PARAM_ITEM, product.ID.ToString());
-			GA.Instance.PostLogEvent(GAEvent.EVENT_START_CHECKOUT, eventInfo);
-		}
-		
-		void _OnBuyLocal(ProductId id)
-		{
-			// Herbie also opens the unlock-car window before the local purchase.
-			if(id == ProductId.ButtonHerbie)
-			{
-				IoC.Resolve<IWindowsQueue>().ShowWindow<UnlockCarWindow>();
-			}
-			PlayerProfile.Instance.PurchaseProductLocal(id);
+			_blocker.Block();
+			PlatformServices.Store.RequestPayment(id.ToString());
+			PlatformServices.Fuse.RegisterEvent("StartCheckout", "Item", id.ToString(), null);
 		}
 		
 		void _OnRestoreButtonClicked(ProductId id)
 		{
-			IoC.Resolve<ISound> ().PlaySfx ("blockout", 0.5f);
-			MenuInAppWindow win = IoC.Resolve<IWindowsQueue>().ShowModalWindow<MenuInAppWindow>();
-			win.Callback = (Store.Instance.RestorePurchases);
-
-			EventDispatcher eventInfo = new EventDispatcher();
-			eventInfo.AddStringParameter(GAEvent.PARAM_FROM, Uid);
-			eventInfo.AddStringParameter(GAEvent.PARAM_ITEM, id.ToString());
-			GA.Instance.PostLogEvent(GAEvent.USER_WANT_TO_RESTORE_PURCHASES, eventInfo);
+			_blocker.Block();
+			Store.Instance.RestorePurchases();
+			PlatformServices.Fuse.RegisterEvent("RestorePurchases", "Item", id.ToString(), null);
 		}
 
 		/// <summary>
-		/// Enters the store scene and then returns to the scene current before it.
+		/// Shows the bank; its back button returns here.
 		/// </summary>
 		void BankButtonClicked (Window window)
 		{
-			GA.Instance.PostLogEvent (GAEvent.USER_ENTERS_BANK_FROM_SHOP);
 			_wasInBank = true;
-			
-			MenuScene prev = IoC.Resolve<IMenu> ().CurrentMenu;
-			IoC.Resolve<IMenu> ().EnterMenu (MenuScene.StoreMenu);
-			IoC.Resolve<IMenu> ().EnterMenu (prev);
+			RaiseNextMenuButtonClicked(new BankMenuWindow());
+		}
+		
+		void _OnEnterCarStoreClicked()
+		{
+			RaiseNextMenuButtonClicked(new CarStoreMenuWindow());
 		}
 		
 		/// <summary>
-		/// Marks the product bought, then empties the scroll and the item list.
+		/// The tiles show their own purchases. No-ads bought, the tiles are emptied and made
+		/// again, now with the extra cars.
 		/// </summary>
 		public void _OnPurchaseReceived(ProductId id)
 		{
-			((Product)PlayerProfile.Instance.GetProduct(id)).Bought = true;
-			_scroll.Clear();
-			foreach(StoreImage store in _scrollItems)
-			{
-				store.IsBought -= _OnPurchaseReceived;
-				_scroll.RemoveItem(store);
-			}
-			
-			_scrollItems.Clear();
-
-			if(_bankBtn != null && _wasInBank)
-			{
-				IoC.Resolve<IMenu>().RemoveMenuItemFromGui (_bankBtn);
-			}
-			
+			_isSomethingBought = true;
 			switch(id)
 			{
-			// No-ads removes the store menu and locks the no-ads buttons, returning before
-			// _isSomethingBought is set.
-			case ProductId.ButtonNoAds:
-				IoC.Resolve<IMenu>().RemoveMenu(MenuScene.StoreMenu);
-				UnlockNoAdsBase.LockNoAdsButtons();
-				return;
-			// Herbie removes the store menu and still counts as a purchase.
-			case ProductId.ButtonHerbie:
-				IoC.Resolve<IMenu>().RemoveMenu(MenuScene.StoreMenu);
+			case ProductId.AdsRemoval:
+				if(_extraCarsImage != null)
+					return;
+				_workingArea.RemoveChild(_scroll);
+				foreach(StoreImage store in _scrollItems)
+				{
+					store.BuyButtonClicked -= _OnBuyButtonClicked;
+					store.Dispose();
+				}
+				
+				_scrollItems.Clear();
+				_CreateScroll();
 				break;
 			}
-			
-			_isSomethingBought = true;
 		}
 		
 		public override Window[][] GuiMenuItems
@@ -277,7 +235,7 @@ namespace ParkingMania.Menu.MenuWindows
 			get
 			{
 				return new Window[][] {
-						new Window[] { _scroll, Substrate.BackButton }
+						new Window[] { _scroll, _bankBtn }
 					};
 			}
 		}
@@ -286,7 +244,7 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			get
 			{
-				return MenuItem;
+				return _bankBtn;
 			}
 		}
 	}

@@ -35,7 +35,7 @@ namespace ParkingMania.Services.Data
 
         private int _livesBought = 0;
         
-        public int LivesBought { set { _livesBought = value; } }
+        public int LivesBought { get { return _livesBought; } set { _livesBought = value; } }
 
         private int _life1Cost = 0;
         private int _life2Cost = 0;

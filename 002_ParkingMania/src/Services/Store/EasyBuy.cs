@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using System;
 using System.Text;
 
+using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Services;
 using ParkingMania.States;
 using ParkingMania.Parts;
@@ -47,28 +48,26 @@ namespace ParkingMania.Services.Store
 			}
             // Both handlers unsubscribe each other on the first answer, so each alert fires
             // exactly one EasyBuyAccepted.
-            PlatformCommandsService.AlertOK += AlertOKClicked;
-            PlatformCommandsService.AlertCancel += AlertCancelClicked;
+            PlatformCommandsService.Instance.AlertOKClicked += AlertOKClicked;
+            PlatformCommandsService.Instance.AlertCancelClicked += AlertCancelClicked;
             string[] moneyString = new string[1];
             // Indexes PacksCount by the offset from CoinPack1, so pack ids must be consecutive
             // starting at CoinPack1.
             moneyString[0] = CoinPackMoney.PacksCount[_iapToBuy-ProductId.CoinPack1].ToString();
-			PlatformCommandsService.ShowAlert(ParkingMania.States.LevelOverState.GetString("buy_coin_pack"), String.Format(ParkingMania.States.LevelOverState.GetString("not_enough_coins"), moneyString), ParkingMania.States.LevelOverState.GetString("no"), ParkingMania.States.LevelOverState.GetString("yes_capital"));
-			
-			LevelAttemptService.Instance.CurrentAttemptStarted = false;
+			PlatformCommandsService.Instance.ShowAlert(String.Format(LocalizationService.GetText("not_enough_coins"), moneyString), true, LocalizationService.GetText("yes_capital"), LocalizationService.GetText("no"));
         }
 
         private static void AlertOKClicked()
         {
-            PlatformCommandsService.AlertOK -= AlertOKClicked;
-            PlatformCommandsService.AlertCancel -= AlertCancelClicked;
+            PlatformCommandsService.Instance.AlertOKClicked -= AlertOKClicked;
+            PlatformCommandsService.Instance.AlertCancelClicked -= AlertCancelClicked;
             EasyBuyAccepted(true, _iapToBuy);
         }
 
         private static void AlertCancelClicked()
         {
-            PlatformCommandsService.AlertOK -= AlertOKClicked;
-            PlatformCommandsService.AlertCancel -= AlertCancelClicked;
+            PlatformCommandsService.Instance.AlertOKClicked -= AlertOKClicked;
+            PlatformCommandsService.Instance.AlertCancelClicked -= AlertCancelClicked;
             EasyBuyAccepted(false, _iapToBuy);
         }
     }

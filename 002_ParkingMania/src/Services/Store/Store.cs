@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using ParkingMania.Services.GameContent;
 using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Services.Store
@@ -57,21 +58,27 @@ namespace ParkingMania.Services.Store
             ProductInfoReceived(new ProductInfo { ProductId = id, ShopProductId = productId, Price = price, FormattedPriceString = formattedPrice });
         }
 
+        /// <summary>
+        /// Only the store of the running game gives what is bought: a store an earlier game in
+        /// the same process left gets the same payments.
+        /// </summary>
         void _OnItemPurchased(string productId)
         {
             ProductId id;
-            if (!Enum.TryParse(productId, out id))
+            if (Instance != this || !Enum.TryParse(productId, out id))
                 return;
             _Unlock(id);
             PurchaseReceived(id);
         }
 
         /// <summary>
-        /// Keeps in the save what the player now owns for good.
+        /// Keeps in the save what the player now owns for good, and adds to the bank what a
+        /// pack of coins or tickets brings.
         /// </summary>
         static void _Unlock(ProductId id)
         {
             var data = PMApplication.StoreData;
+            data.Coins += CoinPackMoney.GetMoney(id);
             switch (id)
             {
                 case ProductId.AdsRemoval:
@@ -79,6 +86,7 @@ namespace ParkingMania.Services.Store
                     break;
                 case ProductId.GoldenCar:
                     data.GoldenCarBought = true;
+                    GCS.CarService.UnlockCarByProductId(id);
                     break;
                 case ProductId.DoubleCoins:
                     data.DoubleCoinsBought = true;
@@ -87,8 +95,13 @@ namespace ParkingMania.Services.Store
                 case ProductId.MagnifyingGlass:
                     data.MagnifyingGlassBought = true;
                     break;
+                case ProductId.TicketPack:
+                    data.Tickets += CoinPackMoney.TicketPackTickets;
+                    break;
                 default:
-                    return;
+                    if (CoinPackMoney.GetMoney(id) == 0)
+                        return;
+                    break;
             }
             PMApplication.Save("purchase");
         }
