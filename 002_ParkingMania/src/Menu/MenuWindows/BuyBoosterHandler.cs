@@ -150,6 +150,7 @@ namespace ParkingMania.Menu.MenuWindows
       #endregion //events
 
       #region fields
+      private LocalPriceLabel _priceLabel;
       private SlicedButton _yesButton;
       private SlicedButton _noButton;
       private SlicedImage _plate;

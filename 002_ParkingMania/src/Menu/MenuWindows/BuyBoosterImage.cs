@@ -162,6 +162,7 @@ namespace ParkingMania.Menu.MenuWindows
         private ScaleTo _scaleDown;
         private ScaleTo _scaleUp;
         private Image _opennow;
+        private LocalPriceLabel _price;
     }
     //================================================================================
 }
