@@ -91,6 +91,22 @@ namespace ParkingMania.Tests
             RunFrames(20);
         }
 
+        /// <summary>
+        /// A touch pressed on the window's left edge that goes to and fro over it, row by row,
+        /// and is released.
+        /// </summary>
+        public void Scratch(Window window)
+        {
+            var bounds = window.RenderNode.WorldBounds;
+            _touchId++;
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, new Vector2(bounds.MinX, bounds.MinY));
+            for (var y = bounds.MinY; y <= bounds.MaxY; y += 10)
+                for (var x = bounds.MinX; x <= bounds.MaxX; x += 10)
+                    GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, new Vector2(x, y));
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, new Vector2(bounds.MaxX, bounds.MaxY));
+            RunFrames(20);
+        }
+
         public static Vector2 Centre(Window window)
         {
             var bounds = window.RenderNode.WorldBounds;

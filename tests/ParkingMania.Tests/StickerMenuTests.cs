@@ -54,6 +54,8 @@ namespace ParkingMania.Tests
                     _menus.Drag(MenuTouches.Centre(top), MenuTouches.Centre(bigSticker));
             }
             Assert.True(window.IsFinished);
+            for (var info = MenuTouches.Find<InfoImage>(); info != null; info = MenuTouches.Find<InfoImage>())
+                _menus.Click(MenuTouches.Find<SlicedButton>(info));
             _menus.Click(window);
             Assert.Null(window.Parent);
         }

@@ -51,16 +51,27 @@ namespace ParkingMania.Menu.MenuWindows
       _boosterToPurchase = type;
       if (GCS.CarService.BoosterService.GetCount(type) > 0)
       {
-        _OpenBooster(GCS.StickerBookService.OpenBooster(type));
+        _OpenBooster(() => GCS.StickerBookService.OpenBooster(type));
         return;
       }
       _dialog.Setup(type);
       LayoutManager.Instance.AddWindow(_dialog);
     }
 
-    private void _OpenBooster(Booster booster)
+    /// <summary>
+    /// The window listens before the booster opens; a booster not had leaves no window.
+    /// </summary>
+    private void _OpenBooster(Func<Booster> open)
     {
       _openBoosterWindow = new OpenBoosterWindow();
+      _openBoosterWindow.Subscribe();
+      var booster = open();
+      if (booster == null)
+      {
+        _openBoosterWindow.Dispose();
+        _openBoosterWindow = null;
+        return;
+      }
       _openBoosterWindow.Setup(booster);
       _openBoosterWindow.WindowClosed += _OnBoosterWindowClosed;
       LayoutManager.Instance.AddWindow(_openBoosterWindow);
@@ -119,9 +130,7 @@ namespace ParkingMania.Menu.MenuWindows
     private void _OnDialogYesClicked(Window window)
     {
       GE.UiSystem.HideModal(_dialog);
-      var booster = GCS.StickerBookService.BuyBooster(_boosterToPurchase);
-      if (booster != null)
-        _OpenBooster(booster);
+      _OpenBooster(() => GCS.StickerBookService.BuyBooster(_boosterToPurchase));
     }
 
     private void _OnDialogNoClicked(Window window)

@@ -248,6 +248,7 @@ namespace ParkingMania.Menu.MenuWindows
                 _CreateMenuButton("ui/icon_daily_tasks.png", "daily_tasks", _CreateDailyTasksMenu),
                 _CreateMenuButton("ui/icon_sign_in_rewards.png", "sign_in_rewards", () => new SignInRewardsMenuWindow()),
                 _CreateMenuButton("ui/icon_stickers.png", "stickers", () => new StickerBookMenuWindow()),
+                _CreateLotteryButton(),
             });
 
             _RepositionOptionsButtons(_optionsGooglePlusWindow, _optionsGooglePlusColumns, _optionsGooglePlusButton.Position);
@@ -260,6 +261,16 @@ namespace ParkingMania.Menu.MenuWindows
         {
             var button = _CreateOptionsButton(_optionsGooglePlusWindow, image, text);
             button.Clicked += _ => RaiseNextMenuButtonClicked(createMenu());
+            return button;
+        }
+
+        /// <summary>
+        /// The lottery opens over the main menu.
+        /// </summary>
+        private SlicedButtonWithImage _CreateLotteryButton()
+        {
+            var button = _CreateOptionsButton(_optionsGooglePlusWindow, "ui/icon_lottery.png", "lottery");
+            button.Clicked += _ => LayoutManager.Instance.AddWindow(new LotteryWindow());
             return button;
         }
 

@@ -59,6 +59,8 @@ namespace ParkingMania.Menu.MenuWindows
         public OpenBoosterWindow()
             : base("OpenBoosterWindow", BKG_ALPHA)
         {
+            _infoQueue = new InfoWindowsQueue();
+            _stub = new ClickStub();
         }
 
         /// <summary>
@@ -98,14 +100,11 @@ namespace ParkingMania.Menu.MenuWindows
             _tapToContinue.Hide();
             _splashImage = _AddImage("boosters/splash.png", Size);
             _splashImage.Alpha = 0;
-            _infoQueue = new InfoWindowsQueue();
-            _stub = new ClickStub();
             _stub.Setup(bst);
             _isFirstNonconsumableSticker = true;
             TouchEvent += _OnTouchEvent;
             Shown += _OnShown;
             Hidden += _OnHidden;
-            Subscribe();
         }
 
         /// <summary>
@@ -219,6 +218,8 @@ namespace ParkingMania.Menu.MenuWindows
             if (_stickerContainer.CountQueue == 0)
             {
                 _tapToContinue.Show();
+                _achievementInfos.ForEach(_infoQueue.Add);
+                _achievementInfos.Clear();
                 return;
             }
             var sticker = _stickerContainer.Peek();
@@ -408,9 +409,13 @@ namespace ParkingMania.Menu.MenuWindows
         public void Dispose()
         {
             Unsubscribe();
-            _stickerBox.AnimationFinished -= _OnStickerBoxAnimationFinished;
+            if (_stickerBox != null)
+                _stickerBox.AnimationFinished -= _OnStickerBoxAnimationFinished;
         }
 
+        /// <summary>
+        /// Made before the booster opens, so the achievements its stickers unlock are told.
+        /// </summary>
         public void Subscribe()
         {
             _stub.WindowClosed += _OnStubWindowClosed;
@@ -430,7 +435,12 @@ namespace ParkingMania.Menu.MenuWindows
         }
 
         /// <summary>
-        /// An achievement the stickers unlock is told over the window.
+        /// The achievements the stickers unlock, told once every sticker is out.
+        /// </summary>
+        private readonly List<InfoImage> _achievementInfos = new List<InfoImage>();
+
+        /// <summary>
+        /// An achievement the stickers unlock is told over the window once they are all out.
         /// </summary>
         void _OnAchievementUnlocked(Achievement ach)
         {
@@ -439,7 +449,7 @@ namespace ParkingMania.Menu.MenuWindows
             label.NormalTextColor = Color.White;
             info.AddChild(label);
             label.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
-            _infoQueue.Add(info);
+            _achievementInfos.Add(info);
         }
 
         /// <summary>

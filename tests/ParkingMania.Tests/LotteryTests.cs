@@ -1,0 +1,60 @@
+using System.Linq;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
+using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Services.GameContent;
+using ParkingMania.States.MapMenu;
+using Xunit;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// The lottery as the main menu's options open it.
+    /// </summary>
+    public class LotteryTests
+    {
+        private readonly MenuTouches _menus = new MenuTouches();
+
+        /// <summary>
+        /// The goods the lottery's rewards give.
+        /// </summary>
+        private static int[] _Goods()
+        {
+            return new[] { PMApplication.StoreData.MagGlasses, GCS.CarService.BoosterService.GetCount(BoosterType.General), PMApplication.StoreData.Lives };
+        }
+
+        private static SlicedButton _BuyButton(LotteryWindow lottery)
+        {
+            return MenuTouches.FindAll<SlicedButton>(lottery).Single(button => button.Parent.Name == "Buttons" && button.X > 0);
+        }
+
+        [Fact]
+        public void ScratchedTicketPaysOneRewardTheFirstFreeThenForTickets()
+        {
+            _menus.OpenFromOptions("lottery");
+            var lottery = MenuTouches.Find<LotteryWindow>();
+            var goods = _Goods();
+
+            _menus.Click(_BuyButton(lottery));
+            Assert.Equal(0, PMApplication.StoreData.Tickets);
+            Assert.False(PMApplication.Preferences.IsFirstTimeLottery);
+            var areas = MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage");
+            Assert.Equal(3, areas.Count);
+            _menus.Scratch(areas[1]);
+            _menus.RunFrames(60);
+            var won = _Goods().Zip(goods, (now, before) => now - before).ToArray();
+            Assert.Equal(1, won.Count(n => n > 0));
+            Assert.Contains(won.Sum(), new[] { 5, 3 });
+
+            _menus.Click(_BuyButton(lottery));
+            var notEnough = MenuTouches.Find<NotEnoughTicketsWindow>();
+            Assert.Contains(MenuTouches.FindAll<Label>(notEnough), label => label.Text.Contains(LotteryWindow.TicketPrice.ToString()));
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(notEnough)[0]);
+
+            PMApplication.StoreData.Tickets = LotteryWindow.TicketPrice + 1;
+            _menus.Click(_BuyButton(lottery));
+            Assert.Equal(1, PMApplication.StoreData.Tickets);
+            Assert.DoesNotContain(areas[0], MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage"));
+        }
+    }
+}
