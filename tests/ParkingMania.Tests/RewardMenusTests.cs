@@ -116,5 +116,15 @@ namespace ParkingMania.Tests
             _menus.Click(MenuTouches.FindAll<SlicedButton>(window)[0]);
             Assert.Null(MenuTouches.Find<InfoImage>());
         }
+
+        [Fact]
+        public void OpenDailyTaskOfABoosterLeadsToTheStickerShop()
+        {
+            var task = _TaskOf<DailyTaskOpenBooster>();
+            _menus.OpenFromOptions("daily_tasks");
+            var row = MenuTouches.FindAll<Window>(_menus.Controller.CurrentMenu, w => w.Name == "DailyTask")[GCS.DailyTasksService.Tasks.IndexOf(task)];
+            _menus.Click(row.Children.OfType<SlicedButton>().Single());
+            Assert.IsType<StickerShopMenuWindow>(_menus.Controller.CurrentMenu);
+        }
     }
 }

@@ -114,5 +114,24 @@ namespace ParkingMania.Tests
             _menus.Click(MenuTouches.FindAll<SlicedButton>(notEnough)[0]);
             Assert.Null(notEnough.Parent);
         }
+
+        [Fact]
+        public void OwnedBoosterOpensWithoutTicketsAndItsTileSellsAgain()
+        {
+            GCS.CarService.BoosterService.AddBoosters(BoosterType.Sedan, 1);
+            PMApplication.StoreData.Tickets = 7;
+            _menus.OpenFromOptions("stickers");
+            _menus.Click(MenuTouches.Find<SlicedButton>(button => button.Name == "StickerShop"));
+            var shop = _menus.Controller.CurrentMenu;
+            Assert.Equal(7, MenuTouches.FindAll<SlicedButton>(shop, button => button.Name == "Buy").Count);
+
+            _menus.Click(MenuTouches.Find<SlicedButton>(shop, button => button.Name == "Open"));
+            var window = MenuTouches.Find<OpenBoosterWindow>();
+            Assert.Equal(0, GCS.CarService.BoosterService.GetCount(BoosterType.Sedan));
+            Assert.True(PMApplication.StoreData.Tickets >= 7);
+            _OpenTheBooster(window);
+            Assert.Null(MenuTouches.Find<SlicedButton>(shop, button => button.Name == "Open"));
+            Assert.Equal(8, MenuTouches.FindAll<SlicedButton>(shop, button => button.Name == "Buy").Count);
+        }
     }
 }

@@ -202,7 +202,8 @@ namespace ParkingMania.Menu.MenuWindows
         /// <summary>
         /// The options button in the bottom left corner flies the options out above it: a column
         /// of the options and the social buttons, and a column of the achievements and
-        /// leaderboards of the platform's service, Game Center or Google Play Games.
+        /// leaderboards of the platform's service, Game Center or Google Play Games; then the
+        /// rewards' menus: the daily tasks and the daily bonus, the stickers and the lottery.
         /// </summary>
         private void _CreateOptionsGooglePlusMenu(Window wnd)
         {
@@ -247,6 +248,9 @@ namespace ParkingMania.Menu.MenuWindows
             {
                 _CreateMenuButton("ui/icon_daily_tasks.png", "daily_tasks", _CreateDailyTasksMenu),
                 _CreateMenuButton("ui/icon_sign_in_rewards.png", "sign_in_rewards", () => new SignInRewardsMenuWindow()),
+            });
+            _optionsGooglePlusColumns.Add(new List<Window>
+            {
                 _CreateMenuButton("ui/icon_stickers.png", "stickers", () => new StickerBookMenuWindow()),
                 _CreateLotteryButton(),
             });
