@@ -1,6 +1,8 @@
 using System.Linq;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Menu.MenuWindows;
+using Ixrivan.Engine.Gui;
+using ParkingMania.Platform;
 using ParkingMania.SocialNetwork.Platforms;
 using Xunit;
 
@@ -37,6 +39,17 @@ namespace ParkingMania.Tests
             _menus.Click(logout);
             Assert.False(FbManager.Facebook.IsActiveSessionOpen);
             Assert.Same(login, _ShownButton(fbButton));
+        }
+
+        [Fact]
+        public void GameCenterButtonOfTheSocialWindowSignsInFirst()
+        {
+            _menus.OpenFromOptions("social");
+            var social = MenuTouches.Find<SocialWindow>();
+            Assert.False(PlatformServices.GameCenter.IsAuthenticated);
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(MenuTouches.Find<Window>(social, row => row.Name == "GameCenter"))[0]);
+            _menus.RunFrames(20);
+            Assert.True(PlatformServices.GameCenter.IsAuthenticated);
         }
     }
 }

@@ -68,7 +68,8 @@ namespace ParkingMania.Tests
             var book = _BuyInTheShop(BoosterType.General);
             var window = MenuTouches.Find<OpenBoosterWindow>();
             Assert.Equal(3, window.StickersLeft);
-            var ticketsWon = MenuTouches.FindAll<StickerImage>(window).Count(image => image.Sticker.ImageName == "sticker_ticket.png");
+            var stickers = window["Stickers"].Children.OfType<StickerImage>().Select(image => image.Sticker).ToList();
+            var ticketsWon = stickers.Count(sticker => sticker.ImageName == "sticker_ticket.png");
             Assert.Equal(2 + ticketsWon, PMApplication.StoreData.Tickets);
 
             _OpenTheBooster(window);
@@ -77,7 +78,7 @@ namespace ParkingMania.Tests
             _menus.RunFrames(5);
             Assert.Same(book, _menus.Controller.CurrentMenu);
             var stillClosed = GCS.StickerBookService.BigStickers.Sum(b => b.Stickers.Count(s => !s.IsOpened));
-            Assert.True(stillClosed < closed);
+            Assert.Equal(closed - stickers.Count(sticker => sticker.Type != StickerType.Consumable), stillClosed);
             Assert.Equal(stillClosed, _ClosedPiecesShown(book));
         }
 

@@ -5,6 +5,9 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Gui;
 using ParkingMania.SocialNetwork.Platforms;
+using ParkingMania.Platform;
+using ParkingMania.Services;
+using ParkingMania.Services.Leaderboards;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -27,7 +30,8 @@ namespace ParkingMania.Menu.MenuWindows
 
         /// <summary>
         /// The panel covers the menu space: a plate with the title, the log in and out buttons of
-        /// the networks there are and the close button, over a darkened menu.
+        /// the networks there are, Game Center's achievements and leaderboards and the close
+        /// button, over a darkened menu.
         /// </summary>
         public SocialWindow()
             : base("SocialWindow")
@@ -61,6 +65,14 @@ namespace ParkingMania.Menu.MenuWindows
                 _googlePlusLoginButton = new GooglePlusLoginButton(true, GooglePlusLoginButton.ButtonShape.RectangleLong);
                 _buttons.Add(_googlePlusLoginButton);
             }
+            if (ServicesAvailability.IsGameCenterAvailable)
+            {
+                var gameCenter = new Window("GameCenter");
+                gameCenter.Size = new Vector2(2 * GAME_CENTER_BUTTON_SIZE.X + MenuPresets.ButtonsTitleOffset, GAME_CENTER_BUTTON_SIZE.Y);
+                _CreateGameCenterButton(gameCenter, "achievements", WindowHAlign.Left, leaderboard => leaderboard.ShowAchievementsUI());
+                _CreateGameCenterButton(gameCenter, "leaderboards", WindowHAlign.Right, leaderboard => leaderboard.ShowLeaderboardUI());
+                _buttons.Add(gameCenter);
+            }
             var y = title.Bottom + MenuPresets.ButtonsTitleOffset;
             foreach (var button in _buttons)
             {
@@ -77,6 +89,31 @@ namespace ParkingMania.Menu.MenuWindows
             _closeButton.Clicked += _ => _Close();
             _plate.AddChild(_closeButton);
             _closeButton.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Bottom);
+        }
+
+        private static readonly Vector2 GAME_CENTER_BUTTON_SIZE = new Vector2(300, 140);
+
+        /// <summary>
+        /// A button of Game Center's screens; the player signs in first where needed.
+        /// </summary>
+        private static void _CreateGameCenterButton(Window row, string text, WindowHAlign hAlign, Action<ILeaderboard> show)
+        {
+            var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.ControlsButtonNormalColor, MenuPresets.ControlsButtonPressedColor,
+                                          GAME_CENTER_BUTTON_SIZE, MenuPresets.SlicedButtonOffset, text, MenuPresets.Font25);
+            button.HorizontalAlignment = HorizontalAlignment.Center;
+            button.VerticalAlignment = VerticalAlignment.Center;
+            button.NormalTextColor = Color.White;
+            button.Clicked += _ => _OpenGameCenter(show);
+            row.AddChild(button);
+            button.SetPosition(0, 0, hAlign, WindowVAlign.Top);
+        }
+
+        private static async void _OpenGameCenter(Action<ILeaderboard> show)
+        {
+            var gameCenter = PlatformServices.GameCenter;
+            await gameCenter.AuthenticateWithUI();
+            if (gameCenter.IsAuthenticated)
+                show(gameCenter);
         }
 
         /// <summary>
