@@ -21,6 +21,17 @@ namespace ParkingMania.Services
         /// </summary>
         public bool Enabled;
 
+        /// <summary>
+        /// The path's entity, with the polygon the cars go along.
+        /// </summary>
+        public PathEntity PathInit;
+
+        /// <summary>
+        /// How far the curve round a corner leaves its two sides along them.
+        /// </summary>
+        public float StartVectorLength = 40;
+        public float EndVectorLength = 40;
+
         public bool CanCreateCar
         {
             get { return _carsPool != null && _carsPool.Count > 0; }
@@ -39,6 +50,14 @@ namespace ParkingMania.Services
             _carsPool = new Queue<Bunch>(_poolCapacity);
             foreach (var trafficCarType in carDatas)                                    
                 _carsPool.Enqueue(PrepareTrafficCar(trafficCarType));
+        }
+
+        /// <summary>
+        /// Takes the next car of the pool.
+        /// </summary>
+        public Bunch CreateCar()
+        {
+            return _carsPool.Dequeue();
         }
 
         public void FreeCar(Bunch carBunch)
@@ -60,8 +79,9 @@ namespace ParkingMania.Services
         private Bunch PrepareTrafficCar(CarData carData)
         {
             var trafficCarEntity = new LevelEntity();
+            trafficCarEntity.Layer = LevelLayer.Main;
             trafficCarEntity.ReplaceParts(
-                new Name { Target = carData.BodyName },
+                new Name { Target = carData.Name },
                 Placement.ParsePlacement("0,0," + Angles[0] + "," + carData.BoardSize.ToString()));
 
             trafficCarEntity.AddParts(carData.TrafficCarData);

@@ -8,10 +8,10 @@ using Ixrivan.Engine.Attributes;
 using Ixrivan.Engine.Components;
 
 using ParkingMania.Model;
-using ParkingMania.Score;
 using ParkingMania.States;
 using ParkingMania.Services.Data;
 using ParkingMania.Parts;
+using ParkingMania.Services.GameContent;
 
 namespace ParkingMania.Services
 {
@@ -33,6 +33,7 @@ namespace ParkingMania.Services
             _carTypes = new Dictionary<string, ICollection<CarData>>();
 
             _carEntity = new LevelEntity();
+            _carEntity.Layer = LevelLayer.Main;
             _carEntity.AddParts(Placement.ParsePlacement("0,0,0"));
             _carEntity.Init();
 
@@ -59,7 +60,7 @@ namespace ParkingMania.Services
         /// </summary>
         public void Update(GameTime gameTime)
         {
-            if (LevelServicesDepot.Instance.LevelRulesService != null && LevelServicesDepot.Instance.LevelRulesService.LevelData.HasAi) {
+            if (LevelModel.LevelData.HasAi) {
                 UpdateAi(gameTime);
             }
             if (TrafficService.IsTrafficOn)
@@ -73,7 +74,7 @@ namespace ParkingMania.Services
         private void _CreateAiSensor()
         {
             // The 7-radius fixture is a sensor that detects without colliding.
-            _aiSensorBody = FarseerPhysics.Factories.BodyFactory.CreateCircle(Parkingmania.Farseer, 5f, 1);
+            _aiSensorBody = FarseerPhysics.Factories.BodyFactory.CreateCircle(LevelModel.Space.World, 5f, 1);
             FarseerPhysics.Factories.FixtureFactory.AttachCircle(7, 1, _aiSensorBody).IsSensor = true;
         }
 
@@ -109,10 +110,10 @@ namespace ParkingMania.Services
             Vector2 p1 = Vector2.Zero, p2 = Vector2.Zero;
             // Distance along the path is speed times accumulated time; the loop subtracts segment
             // lengths until it falls inside one.
-            var point = path.Speed * path.CurrentTime;
+            var point = path.Speed * path.CurrentTime / 1000;
 
             var i = car.RandomizeTime ? 
-                (int)(Service<RandomService>.Instance.Next(path.Angles.Count - 1)) :
+                Random.Range(0, path.Angles.Count - 1) :
                 0;
             var len = 0f;
             for (; i < path.Angles.Count - 1; ++i)
@@ -200,12 +201,12 @@ namespace ParkingMania.Services
 
         private static void GenerateEntity(LevelEntity carEntity, CarData carData, Vector2 point, Vector2 direction, float angle)
         {
-            carEntity.FindPart<Image>().Name = carData.ImageName;
-            carEntity.FindPart<Placement>().Position = point + carData.BoardOffset.Rotate(angle) - carData.CapsuleEntity.FindPart<Placement>().Position.Rotate(angle);
+            carEntity.ObjectName = carData.Name;
+            carEntity.FindPart<Placement>().Position = point + TrafficMath.Rotate(carData.BoardOffset, angle) - TrafficMath.Rotate(carData.CapsuleEntity.FindPart<Placement>().Position, angle);
             carEntity.FindPart<Placement>().Direction = direction;
             carEntity.FindPart<Placement>().Rotation = angle;
             carEntity.FindPart<Placement>().Size = carData.BoardSize;
-            carEntity.FindPart<Name>().Target = carData.BodyName;
+            carEntity.FindPart<Name>().Target = carData.Name;
             var capsulePlacement = carData.CapsuleEntity.FindPart<Placement>();
             carEntity.FindPart<Placement>().Mirroring = capsulePlacement.Mirroring;
             carEntity.FindPart<Placement>().Angle = capsulePlacement.Angle;
@@ -215,7 +216,7 @@ namespace ParkingMania.Services
         {
             foreach (var bunch in _trafficCars)
             {
-                if(!FarseerPhysics.Collision.AABB.TestOverlap(LevelService.Instance.CarBunch.Rect, bunch.Rect))
+                if(!FarseerPhysics.Collision.AABB.TestOverlap(_ExistenceRect, bunch.Rect))
                 {
                     _trafficCarsToRemove.Add(bunch);
                 }
@@ -228,7 +229,7 @@ namespace ParkingMania.Services
                 if(_pathes.Count > 0)
                 {
                     _deleteOuterCarsIndex = this._pathes.FindAll(x => x.Speed != 0).Count;
-                    _deleteOuterCarsIndex = _deleteOuterCarsIndex > 0 ? Service<RandomService>.Instance.Next() % _deleteOuterCarsIndex : -1;
+                    _deleteOuterCarsIndex = _deleteOuterCarsIndex > 0 ? Random.Range(0, _deleteOuterCarsIndex) : -1;
                 }
             }
             else
@@ -250,6 +251,8 @@ namespace ParkingMania.Services
             }
             carBunch.Static = path.Speed == 0;
             carBunch.Dynamic = path.Speed != 0;
+            if (path.Speed != 0)
+                _StartDriving(carBunch, path, point);
         }
 
         public void AddPath(Path path)
@@ -260,9 +263,9 @@ namespace ParkingMania.Services
         private void AddCarType(string cartype)
         {
             if (!_carTypes.ContainsKey("default")) 
-                _carTypes.Add("default", CommonCarTypes.SetComparer(new CarDataComarerByLicensePlate()).ToList());
-            if (!_carTypes.ContainsKey(cartype) && LevelServices.Instance.CarDataService != null)
-                _carTypes.Add(cartype, LevelServices.Instance.CarDataService.GetCarInfosByLicensePlate(cartype, true));
+                _carTypes.Add("default", CommonCarTypes.SelectMany(GCSContentLoader.CarsData.GetCarsOfType).ToList());
+            if (!_carTypes.ContainsKey(cartype))
+                _carTypes.Add(cartype, GCSContentLoader.CarsData.GetCarsOfType(cartype));
         }
 
         public void RemoveCar(Bunch trafficCar)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ParkingMania.States;
-using ParkingMania.Effects;
 using Ixrivan.Engine.Attributes;
 using Ixrivan.Engine.Components;
 using Microsoft.Xna.Framework;
@@ -14,6 +13,14 @@ namespace ParkingMania.Triggers
         private static readonly Dictionary<string, string> Vars = new Dictionary<string, string>();
 
         public Variables (){}
+
+        /// <summary>
+        /// The value, or null when the variable is not set.
+        /// </summary>
+        public static string GetVariable(string name) {
+            string value;
+            return Vars.TryGetValue(name, out value) ? value : null;
+        }
 
         public static void SetVariable(string name, string value) {
             Vars[name] = value;

@@ -2,7 +2,6 @@ using System;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Microsoft.Devices;
 using Microsoft.Devices.Sensors;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -12,36 +11,52 @@ using XnaWindow = Ixrivan.Engine.Gui.Window;
 namespace ParkingMania.Services.Controls
 {
     /// <summary>
-    /// Tilt steering control. Every member has an empty body, so it raises no wheel changes and
+    /// Tilt steering control: the device's tilt sideways, times Precision, turns the wheel. It
     /// never reports itself as pressed.
     /// </summary>
     public sealed class AccelerometerWheel : CarInputController.IWheelControl, IDisposable
     {
         private bool _isAccelActive;
         private float _value;
+        private Accelerometer _accelerometer;
 
         public AccelerometerWheel()
         {
+            Precision = 1;
 
         }
 
         private void InitSensor()
         {
+            if (_accelerometer != null || !Accelerometer.IsSupported)
+                return;
+            _accelerometer = new Accelerometer();
+            _accelerometer.CurrentValueChanged += AccelerometerCurrentValueChanged;
+            _accelerometer.Start();
 
         }
 
         private void StopSensor()
         {
+            if (_accelerometer == null)
+                return;
+            _accelerometer.CurrentValueChanged -= AccelerometerCurrentValueChanged;
+            _accelerometer.Dispose();
+            _accelerometer = null;
 
         }
 
         private void AccelerometerCurrentValueChanged(object sender, SensorReadingEventArgs<PolledAccelerometerReading> e)
         {
+            // Held sideways, the device tilts along its Y axis to steer.
+            _value = e.SensorReading.Acceleration.Y;
 
         }
 
         public void UpdateValue()
         {
+            if (_isAccelActive)
+                WheelValueChanged(MathHelper.Clamp(_value * Precision, -1, 1));
         }
 
         #region IWheelControl Members
@@ -55,7 +70,7 @@ namespace ParkingMania.Services.Controls
         }
 
         /// <summary>
-        /// Stored but not read by anything in this class.
+        /// How far the wheel turns for the tilt.
         /// </summary>
         public float Precision { get; set; }
 
@@ -65,6 +80,7 @@ namespace ParkingMania.Services.Controls
 
         public void Dispose()
         {
+            StopSensor();
 
         }
 
@@ -75,6 +91,7 @@ namespace ParkingMania.Services.Controls
         /// </summary>
         public void Update(TimeSpan elapsed)
         {
+            UpdateValue();
 
         }
 
@@ -82,6 +99,11 @@ namespace ParkingMania.Services.Controls
         {
             set
             {
+                _isAccelActive = value;
+                if (value)
+                    InitSensor();
+                else
+                    StopSensor();
             }
         }
     }

@@ -5,11 +5,13 @@ using Microsoft.Xna.Framework.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Geometry;
-using Helpers;
 using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Scenes;
 using ParkingMania.Services.Data;
+using Ixrivan.Engine;
+using ParkingMania.States.MapMenu;
+using Element = Ixrivan.Engine.Gui.Element;
 
 namespace ParkingMania.Services.Controls
 {
@@ -43,20 +45,24 @@ namespace ParkingMania.Services.Controls
         #endregion    
 
         #region Init
+            /// <summary>
+            /// The pedal's height on the bar.
+            /// </summary>
+            private const float PEDAL_HEIGHT = 60;
+
             public DragThrottle() { }
 
             public void InitControl()
             {
-                _bar = new Element.Image() { Position = new Point(0, 0),
-                                                Size = Manager.TouchSize,
-                                                Texture = Manager.Resource.GetTexture("controls/throttle/throttle"),
+                Size = CarInputController.TouchSize * new Vector2(0.45f, 1f);
+                _bar = new Element.Image() { Position = Vector2.Zero,
+                                                Picture = GE.ImageManager["controls/throttle/throttle"],
+                                                FixedSize = Size,
                                                 Parent = this };
-                _bar.RepeatMode = Element.Image.ImageRepeatMode.Scaled;
-                _bar.RepeatSize = Manager.TouchSize;
 
-                _pedal = new Element.Image() { Position = new Point(0, 0),
-                                                Size = new Point(Size.X, INPUT.PEDAL_HEIGHT),
-                                                Texture = Manager.Resource.GetTexture("controls/throttle/pedal"),
+                _pedal = new Element.Image() { Position = Vector2.Zero,
+                                                Picture = GE.ImageManager["controls/throttle/pedal"],
+                                                FixedSize = new Vector2(Size.X, PEDAL_HEIGHT),
                                                 Parent = this };
 
                 // Idle keeps the pedal centred. With Size.Y 200 and a pedal 40 high, idle is at 80
@@ -67,16 +73,18 @@ namespace ParkingMania.Services.Controls
 
                 // The dead zone is compared against the value as a fraction of
                 // _pedalFullThrottleY, not of the idle-to-full span.
-                _idleDeadZone = Manager.TouchSize.Y * 0.125f; // 12.5% of the touch size
+                _idleDeadZone = CarInputController.TouchSize.Y * 0.125f; // 12.5% of the touch size
                 
                 _bar.TouchEvent += _OnTouchEvent;
+                _bar.IsHandlingInput = true;
+                Reset();
 
-                IsFlipped = Manager.Instance.GetService<GamePreferences>().ControlsFlipped;
+                IsFlipped = PMApplication.Preferences.ControlsFlipped;
             }
 
             public void Reset()
             {
-                _pedal.Position = new Point(0, _pedalIdleY);
+                _pedal.Position = new Vector2(0, _pedalIdleY);
             }
 
             public bool IsFlipped 
@@ -85,23 +93,8 @@ namespace ParkingMania.Services.Controls
                 {
                     _isFlipped = value;
 
-                    // The mirror point is the outer corner picked by the anchor, so a flipped
-                    // control mirrors onto the opposite side.
-                    Point flipPoint = new Point(Position + (Anchor == TouchInputAnchor.LeftBottom ? Size.RightBottom : Size.RightTop));
-                    if (value)
-                    {
-                        _bar.FlipPointHorizontal = flipPoint;
-                        _pedal.FlipPointHorizontal = flipPoint;
-                        // Moving the pedal to the right edge keeps it inside the bar once
-                        // mirrored. Only X changes, so the current throttle position is kept.
-                        _pedal.Position = new Point(Size.X - _pedal.Size.X, _pedal.Position.Y);
-                    }
-                    else
-                    {
-                        _bar.FlipPoint = null;
-                        _pedal.FlipPoint = null;
-                        _pedal.Position = new Point(0, _pedal.Position.Y);
-                    }
+                    // The pedal is as wide as the bar, so the control looks the same either way.
+                    _pedal.Position = new Vector2(value ? Size.X - _pedal.Size.X : 0, _pedal.Position.Y);
                 }
             }
         #endregion
@@ -111,18 +104,18 @@ namespace ParkingMania.Services.Controls
             {
                 // Only a touch that starts on the bar is captured. A later BeganHere replaces the
                 // touch that was held before.
-                if (touch.BeganHere)
+                if (touch.State == TouchState.Pressed)
                 {
                     _capturedTouch = touch;
                 }
 
                 if (_capturedTouch != null)
                 {
-                    Point relativePosition = _capturedTouch.Position - Position;
+                    Vector2 relativePosition = touch.Position - new Vector2(RenderNode.WorldBounds.MinX, RenderNode.WorldBounds.MinY);
                     // The pedal is centred on the finger and clamped between full reverse (0) and
                     // full throttle.
                     relativePosition.Y = Math.Max(_pedalFullReverseY, Math.Min(_pedalFullThrottleY, relativePosition.Y - (_pedal.Size.Y / 2)));
-                    _pedal.Position = new Point(_pedal.Position.X, relativePosition.Y);
+                    _pedal.Position = new Vector2(_pedal.Position.X, relativePosition.Y);
                     // The value is positive when the pedal sits above idle and negative below it.
                     // With idle 80 and full 160, a pedal at 120 gives (80-120)/(80-160) = 0.5.
                     float throttleValue = (_pedalIdleY - _pedal.Position.Y) / (_pedalIdleY - _pedalFullThrottleY);
@@ -136,12 +129,12 @@ namespace ParkingMania.Services.Controls
                     UpdateUIControl(throttleValue);
                 }
 
-                // The touch is released when it ends, is cancelled, or lies outside the render
-                // bounds. Reset only moves the pedal back to idle and sends no 0 value.
-                if (touch.End || touch.Canceled || (touch.Position * -1 > Manager.Render2D.CalcBounds().RightTop))
+                // The touch is released when it ends: the pedal goes back to idle and 0 is sent.
+                if (touch.State == TouchState.Released)
                 {
                     _capturedTouch = null;
                     Reset();
+                    UpdateUIControl(0);
                 }
 
                 // Set after the release check, so IsPressed is already false in the same event

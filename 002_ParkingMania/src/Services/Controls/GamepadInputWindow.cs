@@ -17,5 +17,30 @@ namespace ParkingMania.Services.Controls
             add { _actionReceived += value; }
             remove { _actionReceived -= value; }
         }
+
+        /// <summary>
+        /// A drives, B brakes and reverses, the pad's left and right steer; the other buttons are
+        /// left to the menus.
+        /// </summary>
+        public bool OnGamepadButton(GamepadButton button, bool isPressed)
+        {
+            var action = _Action(button);
+            if (action == CarInputController.InputAction.None || _actionReceived == null)
+                return false;
+            _actionReceived(action, isPressed);
+            return true;
+        }
+
+        private static CarInputController.InputAction _Action(GamepadButton button)
+        {
+            switch (button)
+            {
+                case GamepadButton.A: return CarInputController.InputAction.Throttle;
+                case GamepadButton.B: return CarInputController.InputAction.Brake;
+                case GamepadButton.DpadRight: return CarInputController.InputAction.WheelRight;
+                case GamepadButton.DpadLeft: return CarInputController.InputAction.WheelLeft;
+                default: return CarInputController.InputAction.None;
+            }
+        }
     }
 }

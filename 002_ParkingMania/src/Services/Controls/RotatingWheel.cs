@@ -5,10 +5,12 @@ using Microsoft.Xna.Framework.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Geometry;
-using Helpers;
 using Ixrivan.Engine.Services.Input;
 using System.Collections.Generic;
 using ParkingMania.Services.Data;
+using Ixrivan.Engine;
+using ParkingMania.States.MapMenu;
+using Element = Ixrivan.Engine.Gui.Element;
 
 namespace ParkingMania.Services.Controls
 {
@@ -50,15 +52,14 @@ namespace ParkingMania.Services.Controls
             {
                 _buttonsToRecaptureTouchFrom = new List<Element.Button>();
                 _rotWheelControl = rotWheelControl;
-                Image = new Element.Image() { Size = _rotWheelControl.Size,
-                                              Position = _rotWheelControl.Position,
-                                              Texture = Manager.Resource.GetTexture("controls/baseWheel"),
+                Image = new Element.Image() { Picture = GE.ImageManager["controls/baseWheel"],
+                                              Position = Vector2.Zero,
+                                              FixedSize = _rotWheelControl.Size,
                                             
                                               Parent = _rotWheelControl };
                 
                 _rotWheelControl.TouchEvent += RotWheelTouchEvent;
-                // The wheel window is mirrored about its own centre.
-                _rotWheelControl.FlipPoint = _rotWheelControl.Position + new Point (_rotWheelControl.Size.X / 2, _rotWheelControl.Size.Y / 2);
+                _rotWheelControl.IsHandlingInput = true;
                 // Set before _maxAngle is assigned. Reset therefore sends 0 / 0, which is NaN, to
                 // any listener that is already attached.
                 IsEnabled = false;
@@ -66,9 +67,12 @@ namespace ParkingMania.Services.Controls
                 // The wheel turns at most 135 degrees either way. The reported value is the angle
                 // divided by this limit, so it stays within [-1, 1].
                 _maxAngle = MathHelper.Pi * 3 / 4; // = 6 * PI / 8
+                // The 1080 degree wheel turns one and a half times each way.
+                if (PMApplication.Preferences.IsRotWheel1080Degrees)
+                    _maxAngle = MathHelper.Pi * 3;
                 _angle = 0;
                 // IsFlipped needs Image, so it must come after Image is created.
-                IsFlipped = Manager.Instance.GetService<GamePreferences>().ControlsFlipped;
+                IsFlipped = PMApplication.Preferences.ControlsFlipped;
                 _targetAngle = _angle;
             }
 
@@ -105,7 +109,7 @@ namespace ParkingMania.Services.Controls
             {
                 // Any end or cancel on a watched button drops the current capture, even when the
                 // wheel is disabled.
-                if (touch.End || touch.Canceled)
+                if (touch.State == TouchState.Released)
                 {
                     _capturedTouch = null;
                     IsPressed = false;
@@ -121,7 +125,7 @@ namespace ParkingMania.Services.Controls
                     // loss control to another touch down event if thisTouch:End or thisTouch:Canceled
                     return;
                 }
-                if (touch.Type == Touch.TouchType.Down)
+                if (touch.State == TouchState.Pressed)
                 {
                     _capturedTouch = touch;
                     IsPressed = true;
@@ -134,14 +138,16 @@ namespace ParkingMania.Services.Controls
                 {
                     return;
                 }
-                if (touch.BeganHere)
+                if (touch.State == TouchState.Pressed)
                 {
                     // A touch that begins on the wheel is captured but does not steer until its
                     // next event.
                     _capturedTouch = touch;
+                    IsPressed = true;
+                    _Grab(touch);
                     return;
                 }
-                if (touch.End || touch.Canceled || (touch.Position * -1 > Manager.Render2D.CalcBounds().RightTop))
+                if (touch.State == TouchState.Released)
                 {
                     _capturedTouch = null;
                     IsPressed = false;
@@ -182,16 +188,12 @@ namespace ParkingMania.Services.Controls
                 {
                     _isFlipped = value;
                 
-                    Point flipPoint = new Point (_rotWheelControl.Position + new Point(_rotWheelControl.Size.X / 2, _rotWheelControl.Size.Y / 2));
-                
-                    // Point.Zero is used here to mean no mirror.
-                    Image.FlipPointHorizontal = value ? flipPoint : Point.Zero;
                 }
             }
             
             public void UpdateUIControl (float currentWheelAngle)
             {
-                Image.Rotation = currentWheelAngle;
+                _TurnImage(currentWheelAngle);
 
                 if (_valueChanged != null)
                 {

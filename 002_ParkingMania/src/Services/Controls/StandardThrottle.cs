@@ -4,10 +4,12 @@ using Microsoft.Xna.Framework.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Geometry;
-using Helpers;
 using Ixrivan.Engine.Services.Input;
 using ParkingMania.Model;
 using ParkingMania.Services.Data;
+using Ixrivan.Engine;
+using ParkingMania.States.MapMenu;
+using Element = Ixrivan.Engine.Gui.Element;
 
 namespace ParkingMania.Services.Controls
 {
@@ -44,11 +46,11 @@ namespace ParkingMania.Services.Controls
 
             public bool IsPressed { get; private set; }
 
-            private Element.Button _gearBox;
+            private GearBoxButton _gearBox;
             private Element.Image _gearShift;
 
             private LevelModel _levelModel;
-            private GearBoxState _gearBoxState = GearBoxState.Forward;
+            private GearBoxState _gearBoxState = GearBoxState.Drive;
 
             private float _currentThrottleValue;
 
@@ -60,57 +62,59 @@ namespace ParkingMania.Services.Controls
             {
                 _levelModel = levelModel;
 
-                Size = Manager.TouchSize;
+                Size = CarInputController.TouchSize * new Vector2(1.3f, 1f);
 
                 _accel = new Element.Image()
                 {
-                    Position = _OffsetXywh(Point.Zero, true),
-                    Size = Manager.TouchSize * 0.58f,
-                    Texture = Manager.Resource.GetTexture("controls/standard/acc"),
+                    Position = _OffsetXywh(new Vector2(CarInputController.TouchSize.X * 0.6f, CarInputController.TouchSize.Y * 0.35f), true),
+                    Picture = GE.ImageManager["controls/standard/acc"],
+                    FixedSize = CarInputController.TouchSize * 0.58f,
                     Parent = this
                 };
 
                 _brake = new Element.Image()
                 {
-                    Position = _OffsetXywh(Point.Zero, true) - new Point(5, 0),
-                    Size = Manager.TouchSize * 0.58f,
-                    Texture = Manager.Resource.GetTexture("controls/standard/break"),
+                    Position = _OffsetXywh(new Vector2(0, CarInputController.TouchSize.Y * 0.35f), true) - new Vector2(5, 0),
+                    Picture = GE.ImageManager["controls/standard/break"],
+                    FixedSize = CarInputController.TouchSize * 0.58f,
                     Parent = this
                 };
 
-                Point gearSize = Manager.TouchSize * 0.5f;
+                Vector2 gearSize = CarInputController.TouchSize * 0.3f;
 
-                _gearBox = new Element.Button(_OnGearBoxClicked)
+                _gearBox = new GearBoxButton()
                 {
-                    Position = new Point(Manager.TouchSize.X * 0.08f, 10),
+                    Position = new Vector2(CarInputController.TouchSize.X * 0.08f, 10),
                     Size = gearSize,
-                    Texture = Manager.Resource.GetTexture("controls/standard/forward"),
                     DisabledTexture = _gearBoxState.GetTexture(),
                     Parent = this
                 };
+                _gearBox.Clicked += _OnGearBoxClicked;
 
                 _gearShift = new Element.Image()
                 {
                     Position = _gearBox.Position - (gearSize * 0.1f),
-                    Size = gearSize * 1.2f,
-                    Texture = Manager.Resource.GetTexture("controls/standard/gearbox_notice"),
+                    Picture = GE.ImageManager["controls/standard/gearbox_notice"],
+                    FixedSize = gearSize * 1.2f,
                     Parent = this,
                     IsEnabled = false
                 };
 
                 _accel.TouchEvent += _OnAccelTouchEvent;
                 _brake.TouchEvent += _OnBrakeTouchEvent;
+                _accel.IsHandlingInput = true;
+                _brake.IsHandlingInput = true;
                 // The gear box starts disabled and shows DisabledTexture, which is why a state
                 // change swaps that texture.
                 _gearBox.IsEnabled = false;
 
-                IsFlipped = Manager.Instance.GetService<GamePreferences>().ControlsFlipped;
+                IsFlipped = PMApplication.Preferences.ControlsFlipped;
             }
 
             public void Reset() 
             {
-                _accel.Texture = Manager.Resource.GetTexture("controls/standard/acc");
-                _brake.Texture = Manager.Resource.GetTexture("controls/standard/break");
+                _accel.Picture = GE.ImageManager["controls/standard/acc"];
+                _brake.Picture = GE.ImageManager["controls/standard/break"];
             }
 
             public bool IsFlipped 
@@ -119,17 +123,11 @@ namespace ParkingMania.Services.Controls
                 {
                     _isFlipped = value;
 
-                    Point flipPoint = new Point(Position + (Anchor == TouchInputAnchor.LeftBottom ? Size.RightBottom : Size.RightTop));
-                    if (value)
-                    {
-                        _accel.FlipPointHorizontal = flipPoint;
-                        _brake.FlipPointHorizontal = flipPoint;
-                    }
-                    else
-                    {
-                        _accel.FlipPoint = null;
-                        _brake.FlipPoint = null;
-                    }
+                    // Flipped, the accelerator is on the left.
+                    var left = _brake.Position.X;
+                    var right = Math.Max(_accel.Position.X, _brake.Position.X);
+                    _accel.Position = new Vector2(value ? Math.Min(_accel.Position.X, left) : right, _accel.Position.Y);
+                    _brake.Position = new Vector2(value ? right : Math.Min(_accel.Position.X, left), _brake.Position.Y);
                 }
             }
 
@@ -137,9 +135,27 @@ namespace ParkingMania.Services.Controls
             /// Inset from pos by _offset. X moves right when isOut is true and left when it is
             /// false, and Y always moves down.
             /// </summary>
-            private Point _OffsetXywh(Point pos, bool isOut)
+            /// <summary>
+            /// With the gear box enabled the gear is changed by touching it; else the brake
+            /// pedal brakes, then reverses.
+            /// </summary>
+            public bool IsGearBoxEnabled
             {
-                return new Point(pos.X + (isOut ? +_offset : -_offset), pos.Y + _offset);
+                set { _gearBox.IsEnabled = value; }
+            }
+
+            /// <summary>
+            /// How far down the control the finger is, from 0 at its top to 1 at its bottom.
+            /// </summary>
+            private float _TouchDepth(Touch touch)
+            {
+                var bounds = RenderNode.WorldBounds;
+                return MathHelper.Clamp((touch.Position.Y - bounds.MinY) / bounds.Height, 0, 1);
+            }
+
+            private Vector2 _OffsetXywh(Vector2 pos, bool isOut)
+            {
+                return new Vector2(pos.X + (isOut ? +_offset : -_offset), pos.Y + _offset);
             }
 
 
@@ -150,7 +166,7 @@ namespace ParkingMania.Services.Controls
             {
                 // Only one pedal can be held at a time. A touch on the other pedal is ignored
                 // until this one is released.
-                if (touch.BeganHere && _accelCaptureTouch == null && _brakeCaptureTouch == null)
+                if (touch.State == TouchState.Pressed && _accelCaptureTouch == null && _brakeCaptureTouch == null)
                 {
                     _accelCaptureTouch = touch;
                 }
@@ -159,18 +175,18 @@ namespace ParkingMania.Services.Controls
                 {
                     // In Forward the accelerator gives a negative value. Touching halfway down the
                     // control gives 0.5 * -1 = -0.5.
-                    int dir = _gearBoxState == GearBoxState.Forward ? -1 : 1;
-                    _accel.Texture = Manager.Resource.GetTexture("controls/standard/acc_on");
+                    int dir = _gearBoxState == GearBoxState.Drive ? -1 : 1;
+                    _accel.Picture = GE.ImageManager["controls/standard/acc_on"];
                     // The current touch's position is used here, not the captured one.
-                    UpdateUIControl((touch.GlobalPosition.Y - Position.Y) / Size.Y * dir);
+                    UpdateUIControl(_TouchDepth(touch) * dir);
                 } 
 
                 // End and cancel are checked after the value is sent, so releasing sends a value
                 // and then 0.
-                if (touch.End || touch.Canceled)
+                if (touch.State == TouchState.Released)
                 {
                     _accelCaptureTouch = null;
-                    _accel.Texture = Manager.Resource.GetTexture("controls/standard/acc");
+                    _accel.Picture = GE.ImageManager["controls/standard/acc"];
                     UpdateUIControl(0);
                 }
                 IsPressed = _brakeCaptureTouch != null || _accelCaptureTouch != null;
@@ -178,7 +194,7 @@ namespace ParkingMania.Services.Controls
 
             private void _OnBrakeTouchEvent(Window sender, Touch touch)
             {
-                if (touch.BeganHere && _brakeCaptureTouch == null && _accelCaptureTouch == null)
+                if (touch.State == TouchState.Pressed && _brakeCaptureTouch == null && _accelCaptureTouch == null)
                 {
                     _brakeCaptureTouch = touch;
                 }
@@ -186,15 +202,15 @@ namespace ParkingMania.Services.Controls
                 if (_brakeCaptureTouch != null)
                 {
                     // The brake uses the opposite sign to the accelerator in the same gear.
-                    int dir = _gearBoxState == GearBoxState.Forward ? 1 : -1;
-                    _brake.Texture = Manager.Resource.GetTexture("controls/standard/break_on");
-                    UpdateUIControl((touch.GlobalPosition.Y - Position.Y) / Size.Y * dir);
+                    int dir = _gearBoxState == GearBoxState.Drive ? 1 : -1;
+                    _brake.Picture = GE.ImageManager["controls/standard/break_on"];
+                    UpdateUIControl(_TouchDepth(touch) * dir);
                 }
 
-                if (touch.End || touch.Canceled)
+                if (touch.State == TouchState.Released)
                 {
                     _brakeCaptureTouch = null;
-                    _brake.Texture = Manager.Resource.GetTexture("controls/standard/break");
+                    _brake.Picture = GE.ImageManager["controls/standard/break"];
                     UpdateUIControl(0);
                 }
                 IsPressed = _brakeCaptureTouch != null || _accelCaptureTouch != null;
@@ -203,7 +219,7 @@ namespace ParkingMania.Services.Controls
             private void _OnGearBoxClicked(Window window)
             {
                 // The gear cycles: it steps up until Reverse, then wraps back to Forward.
-                GearBoxState newState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Forward;
+                GearBoxState newState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Drive;
                 _gearBoxState = newState;
                 _gearBox.DisabledTexture = _gearBoxState.GetTexture();
                 // The last value is sent again so the listener sees the new gear straight away.
@@ -219,7 +235,7 @@ namespace ParkingMania.Services.Controls
                     _gearBox.DisabledTexture = _gearBoxState.GetTexture();
                     _gearShift.IsEnabled = true;
                     // The shift notice shows for 0.3 s only when the state actually changes.
-                    SchedulerAdd(0.3f, () => _gearShift.IsEnabled = false);
+                    GE.SchedulerService.Add(TimeSpan.FromSeconds(0.3f), () => _gearShift.IsEnabled = false);
                     UpdateUIControl(_currentThrottleValue);
                 }
             }

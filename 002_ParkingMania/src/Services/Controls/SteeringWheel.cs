@@ -4,10 +4,12 @@ using Microsoft.Xna.Framework.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Geometry;
-using Helpers;
 using Ixrivan.Engine.Services.Input;
 using System.Collections.Generic;
 using ParkingMania.Services.Data;
+using Ixrivan.Engine;
+using ParkingMania.States.MapMenu;
+using Element = Ixrivan.Engine.Gui.Element;
 
 namespace ParkingMania.Services.Controls
 {
@@ -49,24 +51,25 @@ namespace ParkingMania.Services.Controls
         #region Init & Dispose
             public void InitControl(Window parent)
             {
-                _bar = new Element.Image() { Position = new Point(0, 0),
-                                             Size = Manager.TouchSize * 0.95f,
-                                             Texture = Manager.Resource.GetTexture("controls/wheel/wheel_bar"),
+                _bar = new Element.Image() { Position = Vector2.Zero,
+                                             Picture = GE.ImageManager["controls/wheel/wheel_bar"],
+                                             FixedSize = CarInputController.TouchSize * new Vector2(1.9f, 0.45f),
                                              Parent = parent };
 
-                Wheel = new Element.Image() { Position = new Point(0, 0),
-                                               Size = Manager.TouchSize * new Point(1.8f, 0.45f),
-                                               Texture = Manager.Resource.GetTexture("controls/wheel/wheel"),
+                Wheel = new Element.Image() { Position = Vector2.Zero,
+                                               Picture = GE.ImageManager["controls/wheel/wheel"],
+                                               FixedSize = CarInputController.TouchSize * new Vector2(0.45f, 0.45f),
                                                Parent = parent };
 
                 // Wheel and _bar must exist before the limits are computed.
                 _CalcMinMax();
                 _parent = parent;
                 _bar.TouchEvent += _OnTouchEvent;
+                _bar.IsHandlingInput = true;
                 IsEnabled = false;
                 _buttonsToRecaptureTouchFrom = new List<Element.Button>();
                 // This needs _parent and the computed limits, so it has to run last.
-                IsFlipped = Manager.Instance.GetService<GamePreferences>().ControlsFlipped;
+                IsFlipped = PMApplication.Preferences.ControlsFlipped;
             }
 
             public void Dispose()
@@ -83,8 +86,8 @@ namespace ParkingMania.Services.Controls
             {
                 // The limits are expressed in the knob's right-edge coordinates, because the touch
                 // X is clamped and then Size.X is subtracted.
-                _dragWheelMin = Math.Abs(Wheel.Position.X + 4) + Wheel.Size.X;
-                _dragWheelMax = (_bar.SizeOutOfParent.X - (Wheel.Position.X - 4)) + Wheel.Size.X;
+                _dragWheelMin = 4 + Wheel.Size.X;
+                _dragWheelMax = _bar.Size.X - 4;
             }
             
             public void RecaptureTouchFromButton(Element.Button button)
@@ -98,7 +101,7 @@ namespace ParkingMania.Services.Controls
         #region UI Handlers
             private void _OnOtherButtonPreviewTouchEvent(Window sender, Touch touch)
             {
-                if (touch.End || touch.Canceled)
+                if (touch.State == TouchState.Released)
                 {
                     _capturedTouch = null;
                     IsPressed = false;
@@ -113,7 +116,7 @@ namespace ParkingMania.Services.Controls
                     // loss control to another touch down event if thisTouch:End or thisTouch:Canceled
                     return;
                 }
-                if (touch.Type == Touch.TouchType.Down)
+                if (touch.State == TouchState.Pressed)
                 {
                     _capturedTouch = touch;
                     IsPressed = true;
@@ -128,13 +131,14 @@ namespace ParkingMania.Services.Controls
                 }
                 
                 // Capture only here. Steering starts with the touch's next event.
-                if (touch.BeganHere) //Make sure an enabled window does not capture the input
+                if (touch.State == TouchState.Pressed) //Make sure an enabled window does not capture the input
                 {
                     _capturedTouch = touch;
+                    IsPressed = true;
                     return;
                 }
                 
-                if (touch.End || touch.Canceled || touch.Position * -1 > Manager.Render2D.CalcBounds().RightTop)
+                if (touch.State == TouchState.Released)
                 {
                     _capturedTouch = null;
                     IsPressed = false;
@@ -144,10 +148,9 @@ namespace ParkingMania.Services.Controls
                 
                 // The knob's right edge follows the finger, clamped to the bar. When flipped, min
                 // and max are swapped, so the clamp bounds are reversed.
-                Wheel.Position = new Point((float)MathHelper.Clamp(touch.Position.X, _dragWheelMin, _dragWheelMax) - Wheel.Size.X, Wheel.Position.Y);
-                // Flipped values add the knob width and are negated, so their range and sign
-                // differ from the unflipped case.
-                _value = _isFlipped ? (Wheel.Position.X + Manager.TouchScale + Wheel.Size.X) * -1: (Wheel.Position.X + Manager.TouchScale);
+                Wheel.Position = new Vector2(MathHelper.Clamp(touch.Position.X - _parent.RenderNode.WorldBounds.MinX, _dragWheelMin, _dragWheelMax) - Wheel.Size.X, Wheel.Position.Y);
+                // The knob's centre from the bar's centre, over the way it can go: -1 to 1.
+                _value = (Wheel.Position.X + Wheel.Size.X / 2 - _bar.Size.X / 2) / ((_dragWheelMax - _dragWheelMin) / 2);
                 
                 UpdateUIControl(_value);
             }
@@ -161,8 +164,8 @@ namespace ParkingMania.Services.Controls
                     if (_isEnabled == false)
                     {
                         _capturedTouch = null;
-                        // Disabling snaps the knob back to the origin. No value is sent here.
-                        Wheel.Position =  new Point(0, 0);
+                        // Disabling snaps the knob back to the middle. No value is sent here.
+                        Wheel.Position = new Vector2((_bar.Size.X - Wheel.Size.X) / 2, 0);
                         _value = 0;
                     }
                 }
@@ -174,22 +177,7 @@ namespace ParkingMania.Services.Controls
                 {
                     _isFlipped = value;
                 
-                    // The limits are recomputed from the current knob position before any swap, so
-                    // flipping twice does not leave them swapped.
                     _CalcMinMax();
-                    
-                    if (_isFlipped)
-                    {
-                        float cacheWheelMax = _dragWheelMax;
-                        _dragWheelMax = _dragWheelMin;
-                        _dragWheelMin = cacheWheelMax;
-                
-                        _bar.FlipPoint = new Point(_parent.Position + (_parent.Size / 2));
-                    }
-                    else
-                    {
-                        _bar.RemoveFlipPoint();
-                    }
                 }
             }
         
@@ -207,7 +195,7 @@ namespace ParkingMania.Services.Controls
                 {
                     // The knob tilts one way only, by 15.75 times the size of the value, whichever
                     // direction it is steered.
-                    Wheel.Rotation = -Math.Abs((_value * 15.75f));
+                    Wheel.RotationInDegrees = -Math.Abs((_value * 15.75f));
                 }
             }
         #endregion

@@ -1,4 +1,7 @@
 using ParkingMania.Services.GameContent;
+using Ixrivan.Engine.Attributes;
+using Microsoft.Xna.Framework;
+using Newtonsoft.Json;
 
 namespace ParkingMania.Services.Data
 {
@@ -38,5 +41,43 @@ namespace ParkingMania.Services.Data
         /// The level a car placed in a level belongs to.
         /// </summary>
         public int LevelNum;
+
+        /// <summary>
+        /// The size the car is drawn and has in the world.
+        /// </summary>
+        public Vector2 BoardSize { get { return new Vector2(ImageRectangleWidth, ImageRectangleHeight); } }
+
+        /// <summary>
+        /// Where the car's sprite sits from its body.
+        /// </summary>
+        public Vector2 BoardOffset;
+
+        /// <summary>
+        /// The placement of the car's body in its own frame.
+        /// </summary>
+        [JsonIgnore]
+        public ParkingMania.Services.Data.LevelEntity CapsuleEntity
+        {
+            get
+            {
+                if (_capsuleEntity == null)
+                {
+                    _capsuleEntity = new LevelEntity();
+                    _capsuleEntity.Init();
+                }
+                return _capsuleEntity;
+            }
+        }
+
+        private LevelEntity _capsuleEntity;
+
+        /// <summary>
+        /// How the car drives in the street traffic, and the seconds between two of its kind there.
+        /// </summary>
+        public StreetTrafficData TrafficCarData = new StreetTrafficData();
+
+        public float Period = 3;
+
+        public CarAttributes Attributes = new CarAttributes();
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 
 namespace ParkingMania.Services.Data
@@ -23,6 +24,20 @@ namespace ParkingMania.Services.Data
         {
             // An unknown name throws KeyNotFoundException.
             get { return _cars[name]; }
+        }
+
+        public bool TryGet(string name, out CarData carData)
+        {
+            carData = null;
+            return name != null && _cars.TryGetValue(name, out carData);
+        }
+
+        /// <summary>
+        /// The cars of a type ("A", "B", ...): the cars of the street traffic.
+        /// </summary>
+        public ICollection<CarData> GetCarsOfType(string type)
+        {
+            return _cars.Values.Where(c => c.Type == type).ToList();
         }
 
         public void Clear()

@@ -6,6 +6,8 @@ using ParkingMania.Services.Crypt;
 
 namespace ParkingMania.Services.SaveGame
 {
+    using Path = System.IO.Path;
+
     public partial class SaveGameJsonLoader250 : ILoader
     {
         public const int VERSION = 250;

@@ -6,6 +6,8 @@ using Ixrivan.Engine.Services;
 
 namespace ParkingMania.Services.SaveGame
 {
+    using Path = System.IO.Path;
+
     public class SaveGameService
     {
         private SaveGameService()

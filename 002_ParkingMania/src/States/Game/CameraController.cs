@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using ParkingMania.Utils;
 using ParkingMania.Parts;
-using Ixrivan.Engine.Algebra;
 
 namespace ParkingMania.States.Game
 {
@@ -66,7 +65,7 @@ namespace ParkingMania.States.Game
 
             // The backwards distance is used only when both reversing flags are set and it is not
             // negative; otherwise reversing uses the normal distance.
-            if (_isBackwards && _levelModel.CarBunch.IsMovingBackwards &&
+            if (_isBackwards && _levelModel.CurrentPlayerCarBunch.IsMovingBackwards &&
                 _levelModel.LevelData.BackwardsCameraMaxDistance >= 0)
             {
                 if (distance > _levelModel.LevelData.BackwardsCameraMaxDistance && _isBackwards)

@@ -1,7 +1,6 @@
 using Ixrivan.Engine.Components;
 using System;
 using System.Linq;
-using Ixrivan.Engine.Logic;
 using ParkingMania.Logic;
 using ParkingMania.Model;
 
@@ -50,28 +49,28 @@ namespace ParkingMania.States.Game
 
         void OnRanRedLight()
         {
-            _OnFine(FineCause.RanRedLight);
+            _OnFine(FineCause.RedLight);
         }
 
         void OnCarCollidedWithBounds()
         {
-            _OnFine(FineCause.CollidedWithBounds);
+            _OnFine(FineCause.CarDamage);
         }
 
         void OnCarCollidedWithStationaryCar()
         {
-            _OnFine(FineCause.CollidedWithStationaryCar);
+            _OnFine(FineCause.CarDamage);
         }
 
         void OnCarCollidedWithTrafficCar(Bunch trafficCar)
         {
-            _OnFine(FineCause.CollidedWithTraffic);
+            _OnFine(FineCause.TrafficDamage);
         }
 
         void _OnFine(FineCause cause)
         {
             // A paused game counts no fines.
-            if (IoC.Resolve<ILogic>().IsPaused)
+            if (_levelModel.IsPaused)
                 return;
 
             int causeAsInt = (int)cause;
@@ -80,7 +79,7 @@ namespace ParkingMania.States.Game
             // In no-collide mode every fine is raised as a traffic collision, even the first.
             if (GameInfo.IsNoCollide)
             {
-                FineReceived(FineCause.CollidedWithTraffic);
+                FineReceived(FineCause.TrafficDamage);
                 return;
             }
 
@@ -88,6 +87,14 @@ namespace ParkingMania.States.Game
             // is.
             if (_finesCounts[causeAsInt] >= 2)
                 FineReceived(cause);
+        }
+
+        /// <summary>
+        /// The offences of the cause counted, the first one too.
+        /// </summary>
+        public int FinesCount(FineCause cause)
+        {
+            return _finesCounts[(int)cause];
         }
 
         internal void ForgiveFine(FineCause cause)

@@ -1,15 +1,13 @@
 using System;
 using Ixrivan.Engine.Components;
-using Ixrivan.Engine.Services.GfxDevice;
 using ParkingMania.Model;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.Utilities;
-using ParkingMania.Assets.Scripts.Level;
 using System.Linq;
-using ParkingMania.Core.Economy;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services;
+using ParkingMania.Model.LevelModels;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.States.Game
 {
@@ -36,14 +34,8 @@ namespace ParkingMania.States.Game
 			StarsCount = starsCount;
 			IsMedal = isMedal;
 			
-			// Once the daily objectives are all finished only base objectives count; otherwise
-			// daily ones are added.
-			if(PlayerProfile.Instance.ObjectivesFinished >= Singletons.ObjectivesDB.DailyObjectives.Count)
-				_awardObjectives = Singletons.ObjectivesDB.BaseObjectives.Sum(objective => objective.award);
-			else
-				_awardObjectives = 
-					Singletons.ObjectivesDB.BaseObjectives.Sum(objective => objective.award) +
-					Singletons.ObjectivesDB.DailyObjectives.Sum(objective => objective.award);
+			// The money of the level's objectives done.
+			_awardObjectives = levelModel.ObjectivesMoney;
 
 			// Integer 20 percent: awards of 123 give 24.
 			_awardObjectives = _awardObjectives * 20 / 100;
@@ -52,10 +44,9 @@ namespace ParkingMania.States.Game
 			if(levelModel.LevelData.LevelOfTheDayCoins > 0)
 				_awardLOTD = levelModel.LevelData.LevelOfTheDayCoins * 20/100;
 
-			int objectivesAndCoins = AwardObjectivesAndCoins;
-			// Victory music plays only on a win with nothing awarded and music enabled.
-			if(GameState.Result == LevelResult.Success && objectivesAndCoins == 0 && _awardLOTD == 0 && PlayerProfile.Instance.Settings.IsMusicEnabled)
-				IoC.Resolve<Ixrivan.Engine.Audio.ISound>().ForcePlayMusic("music_victory.ogg");
+			MedalType = starsCount >= 3 ? (isMedal ? LevelScoreMedalType.FIRST_PLACE : LevelScoreMedalType.GOLD_MEDAL)
+				: starsCount == 2 ? LevelScoreMedalType.SILVER_MEDAL : LevelScoreMedalType.BRONZE_MEDAL;
+			FirstPlaceMedalType = MedalType;
 		}
 
 		/// <summary>
@@ -111,16 +102,8 @@ namespace ParkingMania.States.Game
 				if(_levelModel.LevelData.LevelOfTheDayCoins == 0)
 					return 0;
 				
-				// The level script sets the level-of-the-day award from stars and result; any
-				// result but success counts as failure.
-				AwardObjectivesLTODCoins objectivesLotdCoins = new AwardObjectivesLTODCoins(StarsCount, _awardLOTD);
-				// Loads the script named after this class, on every read.
-				ILevelScriptAsset asset = IoC.Resolve<IContentManager>().Load<ILevelScriptAsset>("scripts/" + GetType().Name);
-				LevelResult levelResult =
-					(GameState.Result == LevelResult.Success) ? LevelResult.Success : LevelResult.Failure;
-				asset.Call("Evaluate", levelResult, objectivesLotdCoins);
-				
-				return objectivesLotdCoins.AwardLevelOfTheDayCoins;
+				// Only a level completed pays its level-of-the-day award.
+				return _levelModel.Result == LevelResult.Success ? _awardLOTD : 0;
 			}
 		}
 		
@@ -138,17 +121,30 @@ namespace ParkingMania.States.Game
 			get { return FinesTrafficDamage*200; }
 		}
 
-		static int FinesRedLight { get { return GameState.CurrentFines[(int)FineCause.RanRedLight]; } }
-		static int FinesCarDamage { get { return GameState.CurrentFines[(int)FineCause.CollidedWithStationaryCar]; } }
-		static int FinesTrafficDamage { get { return GameState.CurrentFines[(int)FineCause.CollidedWithTraffic]; } }
+		int FinesRedLight { get { return _finesManager.FinesCount(FineCause.RedLight); } }
+		int FinesCarDamage { get { return _finesManager.FinesCount(FineCause.CarDamage); } }
+		int FinesTrafficDamage { get { return _finesManager.FinesCount(FineCause.TrafficDamage); } }
 
 		public int FineTotal
 		{
-			// Raw counts, not the weighted fines above: 3 fines give 3*20/100 = 0.
-			get { return (FinesRedLight + FinesCarDamage + FinesTrafficDamage)*20/100; }
+			// 20 percent of the fines above, as the awards are.
+			get { return (FineRedLight + FineCarDamage + FineTrafficDamage)*20/100; }
 		}
 
 		public int StarsCount { get; private set; }
+
+		public LevelModel LevelModel { get { return _levelModel; } }
+
+		public int LevelNum { get { return _levelModel.LevelNum; } }
+
+		public bool IsLevelCompletedInTime { get { return _levelModel.IsCompletedInTime; } }
+
+		public LevelScoreMedalType MedalType { get; private set; }
+
+		/// <summary>
+		/// The medal of the level completed last.
+		/// </summary>
+		public static LevelScoreMedalType FirstPlaceMedalType { get; private set; }
 
 		public bool IsMedal { get; private set; }
 		
@@ -167,11 +163,14 @@ namespace ParkingMania.States.Game
 			if(!_isAwardGiven)
 			{
 				_isAwardGiven = true;
-				BridgeClass.GiveCoins(AwardTotal);
+				// The fines are paid out of the award, down to no coins left.
+				var bank = PMApplication.StoreData;
+				bank.Coins = Math.Max(0, bank.Coins + AwardTotal - FineTotal);
+				PMApplication.CarSpendingStats.CoinsSpentOnFines += FineTotal;
 			
-				// Registers AwardTotal plus AwardLOTD, so the level-of-the-day part counts twice
-				// here.
-				GameStateComplete.Instance.RegisterLevel(LocationParams.CurrentLevel, StarsCount, IsMedal, AwardTotal + AwardLOTD);
+				// The level keeps its best stars and medal.
+				var level = PMApplication.LevelsData[LevelNum];
+				PMApplication.LevelsData.AddOneLevel(new LevelData(LevelNum, Math.Max(StarsCount, level.Stars), IsMedal || level.IsMedal, true));
 			}
 		}
 	}

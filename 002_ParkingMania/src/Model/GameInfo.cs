@@ -1,0 +1,13 @@
+namespace ParkingMania.Model
+{
+    /// <summary>
+    /// How the game is set up to play.
+    /// </summary>
+    public static class GameInfo
+    {
+        /// <summary>
+        /// A debugging mode in which the car's collisions count as traffic collisions.
+        /// </summary>
+        public static bool IsNoCollide = false;
+    }
+}
