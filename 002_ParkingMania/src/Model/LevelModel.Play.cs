@@ -11,6 +11,7 @@ using Microsoft.Xna.Framework;
 using ParkingMania.Logic;
 using ParkingMania.Model.LevelModels;
 using ParkingMania.Parts;
+using ParkingMania.Services;
 using ParkingMania.Services.Controls;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
@@ -96,6 +97,15 @@ namespace ParkingMania.Model
             _SetCurrentCar(_cars.FirstOrDefault());
             _state = LevelState.None;
             LevelService.Start(this);
+            if (levelData.Paths.Count > 0)
+            {
+                TrafficService = new TrafficService(this);
+                foreach (var path in levelData.Paths)
+                {
+                    path.Polygon = levelData.Polygons.First(p => p.Name == path.PathPolygonName);
+                    TrafficService.AddPath(path);
+                }
+            }
         }
 
         public int LevelNum { get; private set; }
@@ -228,6 +238,8 @@ namespace ParkingMania.Model
                     light.Component<TrafficLight>().Update(dt);
                 if (CurrentCar != null && _carInputController != null)
                     CurrentCar.Drive(_carInputController.Throttle, _carInputController.WheelAngle, dt);
+                if (TrafficService != null)
+                    TrafficService.DriveCars();
                 int steps = IsDoubleTimestep ? 2 : 1;
                 for (int i = 0; i < steps && _state == LevelState.Active; i++)
                     Space.World.Step(dt / steps);

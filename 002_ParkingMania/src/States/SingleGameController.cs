@@ -54,7 +54,7 @@ namespace ParkingMania.States
 			}
 			GE.UiSystem.CurrentRoot = _root;
 			if (_menus.Count == 0)
-				ShowMenu(new MainMenuWindow());
+				ShowMenu(_CreateMainMenu());
 			else
 				_EnterCurrentMenu();
 		}
@@ -72,7 +72,8 @@ namespace ParkingMania.States
 
 		protected override void OnUpdate(GameTime gameTime)
 		{
-			CurrentMenu.OnUpdate(gameTime);
+			if (!_UpdateLevel(gameTime))
+				CurrentMenu.OnUpdate(gameTime);
 		}
 
 		private void _EnterCurrentMenu()

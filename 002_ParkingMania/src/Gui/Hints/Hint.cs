@@ -26,6 +26,21 @@ namespace ParkingMania.Gui.Hints
 			CooldownMS = cooldownMs;
 		}
 
+		public static Hint NewObjective(string text)
+		{
+			return new Hint(NEW_OBJECTIVE_PIC_NAME, text, NEW_OBJECTIVE_COOLDOWN);
+		}
+
+		public static Hint DoneObjective(string text)
+		{
+			return new Hint(DONE_OBJECTIVE_PIC_NAME, text, DONE_OBJECTIVE_COOLDOWN);
+		}
+
+		public static Hint AchievementUnlocked(string text)
+		{
+			return new Hint(ACHIEV_UNLOCKED_PIC_NAME, text, ACHIEVEMENT_COOLDOWN);
+		}
+
 		public string PictureName { get; private set; }
 		public string HintInfo { get; private set; }
 		public float CooldownMS { get; private set; }

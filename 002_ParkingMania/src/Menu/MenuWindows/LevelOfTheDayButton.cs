@@ -1,7 +1,7 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Serializer;
-using Ixrivan.Engine.Util;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Store;
@@ -16,12 +16,38 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public void Reconstruct(LevelPackLevelOfTheDay lp)
         {
+            Pack = lp;
+            ClearChildren();
+            if (_badge == null)
+            {
+                Size = new Vector2(LevelsMenuWindow.LEVEL_BUTTON_SIZE.X * 6, LevelsMenuWindow.LEVEL_BUTTON_SIZE.Y);
+                Image = GE.ImageManager[MenuPresets.SlicedButtonName];
+                CreateImageRenderEntity(Size, MenuPresets.SlicedButtonOffset);
+            }
+            _SetColors(lp);
+            _badge = new Image("Img/map_menu/lotd_badge");
+            AddChild(_badge);
+            _badge.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Left, WindowVAlign.Center);
+            _levelNum = new Label(MenuPresets.Font28, string.Format(LocalizationService.GetText("lotd_level"), lp.Num));
+            _bonus = new Label(MenuPresets.Font23, LocalizationService.GetText(lp.IsFinished ? "lotd_finished" : "lotd_bonus"));
+            _price = new Label(MenuPresets.Font28, lp.IsFinished ? string.Empty : "+" + lp.Reward);
+            foreach (var label in new[] { _levelNum, _bonus, _price })
+            {
+                label.NormalTextColor = Color.White;
+                label.DisabledTextColor = Color.LightGray;
+                AddChild(label);
+            }
+            _levelNum.SetPosition(_badge.Right + MenuPresets.SlicedButtonOffset, 16, WindowHAlign.Left, WindowVAlign.Top);
+            _bonus.SetPosition(_badge.Right + MenuPresets.SlicedButtonOffset, 16, WindowHAlign.Left, WindowVAlign.Bottom);
+            _price.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
         }
         /// <summary>
         /// The colours depend on the pack.
         /// </summary>
         private void _SetColors(LevelPackLevelOfTheDay lp)
         {
+            NormalColor = lp.IsFinished ? MenuPresets.LevelPlayedButtonNormalColor : MenuPresets.LevelOpenButtonNormalColor;
+            PressedColor = lp.IsFinished ? MenuPresets.LevelPlayedButtonPressedColor : MenuPresets.LevelOpenButtonPressedColor;
         }
         /// <summary>
         /// Badge, level number, bonus and price are all filled from the daily pack.
@@ -29,6 +55,8 @@ namespace ParkingMania.Menu.MenuWindows
         Image _badge;
         Label _levelNum;
         Label _bonus;
-        LocalPriceLabel _price;
+        Label _price;
+
+        public LevelPackLevelOfTheDay Pack { get; private set; }
     }
 }

@@ -1,7 +1,6 @@
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Serializer;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services.GameContent;
 
@@ -14,6 +13,21 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public LevelpackInAppButton(LevelPackIAP lp)
         {
+            Pack = lp;
+            Size = LevelsMenuWindow.LEVEL_BUTTON_SIZE;
+            IsHandlingInput = true;
+            var plate = new SlicedImage(MenuPresets.SlicedButtonName, Size, MenuPresets.SlicedButtonOffset,
+                lp.IsBought ? MenuPresets.LevelpackButtonNormalColor : MenuPresets.CarButtonNormalColor);
+            AddChild(plate);
+            var number = new Label(MenuPresets.LevelButtonFontName, lp.Num.ToString());
+            number.NormalTextColor = Color.White;
+            number.DisabledTextColor = Color.LightGray;
+            AddChild(number);
+            number.PlaceInCenterOfParent();
+            _price = new Label(MenuPresets.Font18, string.Empty);
+            _price.NormalTextColor = Color.White;
+            _price.DisabledTextColor = Color.LightGray;
+            AddChild(_price);
         }
 
         /// <summary>
@@ -21,8 +35,12 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public void UpdatePrice(string price)
         {
+            _price.Text = Pack.IsBought ? string.Empty : price;
+            _price.SetPosition(0, 8, WindowHAlign.Center, WindowVAlign.Bottom);
         }
 
-        private PriceLabel _price;
+        private Label _price;
+
+        public LevelPackIAP Pack { get; private set; }
     }
 }

@@ -1,8 +1,8 @@
 using Ixrivan.Engine;
-using Ixrivan.Engine.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Services.GfxDevice;
+using ParkingMania.Parts;
+using ParkingMania.Windows.GameWindows;
 using Ixrivan.Engine.Services.Input;
 using Microsoft.Xna.Framework;
 using ParkingMania.Logic;
@@ -17,6 +17,20 @@ namespace ParkingMania.Menu.MenuWindows
 		const float WAITING_TIME_MS = 2500;
 		
 		Label _tapToContinue;
+
+		/// <summary>
+		/// The level's pack and its objectives until the player taps, which resumes the level.
+		/// </summary>
+		public TapToContinueWindow()
+			: base("TapToContinueWindow", 0.5f)
+		{
+			_tapToContinue = new Label(MenuPresets.Font25, "get_ready");
+			_tapToContinue.NormalTextColor = Color.White;
+			_tapToContinue.IsHandlingInput = true;
+			AddChild(_tapToContinue);
+			_tapToContinue.SetPosition(0, 80, WindowHAlign.Center, WindowVAlign.Bottom);
+			Shown += _OnShown;
+		}
 		
 		/// <summary>
 		/// Disables the enter animation, shows the pack start window for the current level, and
@@ -24,11 +38,12 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnShown (Window window)
 		{
-			EnterAnimation = null;
-			IoC.Resolve<Timeout> ().AfterTimeout (WAITING_TIME_MS, _EnableTapToContinue);
+			GE.SchedulerService.Add (System.TimeSpan.FromMilliseconds (WAITING_TIME_MS), _EnableTapToContinue);
 
-			LevelPack levelPack = Singletons.LevelPackDB.GetLevelPackByLevelNumber(GameState.CurrentLevel);
-			LevelPackStartWindow win = IoC.Resolve<IWindowsQueue>().ShowWindow<LevelPackStartWindow>();
+			LevelPack levelPack = GCS.LevelPackService.GetPackByNum(LevelService.Instance.LevelModel.LevelNum);
+			LevelPackStartWindow win = new LevelPackStartWindow();
+			AddChild(win);
+			_tapToContinue.BringToFront();
 
 			win.OpenLevelPack(levelPack);
 		}
@@ -39,14 +54,15 @@ namespace ParkingMania.Menu.MenuWindows
 		void _EnableTapToContinue()
 		{
 			RemoveChild (_tapToContinue);
-			CloseButton.OnTouch += _OnTouched;
+			TouchEvent += _OnTouched;
 		}
 		
 		void _OnTouched(Window sender, Touch touch)
 		{
-			IoC.Resolve<ISound> ().PlaySfx ("blockout", 0.5f);
-			IoC.Resolve<IWindowsQueue> ().CloseCurrentModalWindow ();
-			IoC.Resolve<ILogic> ().Resume ();
+			if (touch.State != TouchState.Released)
+				return;
+			Close ();
+			LevelService.Instance.LevelModel.Resume ();
 		}
 	}
 }

@@ -1,7 +1,11 @@
 using System;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Audio;
+using Ixrivan.Engine.Services.Localization;
+using ParkingMania.Platform;
+using ParkingMania.Services.GameContent;
+using ParkingMania.States.MapMenu;
+using Rectangle = System.Drawing.RectangleF;
 using Microsoft.Xna.Framework;
 using Vector2 = Microsoft.Xna.Framework.Vector2;
 using ParkingMania.Model;
@@ -28,7 +32,7 @@ namespace ParkingMania.Menu.MenuWindows
 	/// <summary>
 	/// Modal window that unlocks a level by watching an ad or buying its pack.
 	/// </summary>
-	public class UnlockLevelWindow : Window
+	public class UnlockLevelWindow : Window, IBackKeyHandler
 	{
 		
 		LevelAdInfo _info;
@@ -48,63 +52,62 @@ namespace ParkingMania.Menu.MenuWindows
 
 		public UnlockLevelWindow()
 		{
-			TouchType = TouchType.Enabled;
-			// High touch priority so the window takes touches over the menus beneath it.
-			TouchPriority = 1001;
+			// The window takes the touches over the menus beneath it.
+			IsHandlingInput = true;
+			Size = new Vector2(WidthInPixelsAt60HD, HeightInPixelsAt60HD);
+			var bkg = new UiRectangle("bkg") { Color = Color.Black, Alpha = 0.7f, Size = Size };
+			AddChild(bkg);
 
-			_questionLabel = new Label(MenuPresets.Font28, 
+			_questionLabel = _NewLabel(MenuPresets.Font28, 
 			                           new Rectangle(0,
 			                                         0, 
 			                                         WidthInPixelsAt60HD / 2, 
 			                                         (int)(HeightInPixelsAt60HD / 9)),
-			                           Localizer.Instance.GetString("want"), 
+			                           LocalizationService.GetText("want"), 
 			                           Color.White);
 			
 
 			// Starts fully transparent.
 			_questionLabel.Alpha = 0;
-			_questionLabel.TextAlignment = Label.Align.Center;
+			_questionLabel.TextAlignmentH = HorizontalAlignment.Center;
 
-			_buyLabel = new Label(MenuPresets.Font23,
+			_buyLabel = _NewLabel(MenuPresets.Font23,
 			                      new Rectangle(0, 0, 
 			                                    (int)(WidthInPixelsAt60HD * 0.8f),
 			                                    _questionLabel.Height * 2),
-			                      _questionLabel.Text + Localizer.Instance.GetString("buy_levelpack"), Color.White);
+			                      _questionLabel.Text + LocalizationService.GetText("buy_levelpack"), Color.White);
 			
-			_unlockLabel = new Label(MenuPresets.Font23,
+			_unlockLabel = _NewLabel(MenuPresets.Font23,
 			                         new Rectangle(0,
 			                                       0, 
 			                                       (int)(WidthInPixelsAt60HD * 0.8f), 
 			                                       _questionLabel.Height * 2), 
-			                         _questionLabel.Text + Localizer.Instance.GetString("watch_ad"), Color.White);
+			                         _questionLabel.Text + LocalizationService.GetText("watch_ad"), Color.White);
 			
 			
 			
-			_adsBtn = new SlicedButtonWithImage("objectives_n.png", "objectives_p.png",
+			_adsBtn = _NewAdButton("objectives_n.png", "objectives_p.png",
 			                                    new Rectangle((int)(WidthInPixelsAt60HD - (WidthInPixelsAt60HD * 0.309) - 10),
 			                                                  (int)(HeightInPixelsAt60HD * 0.55),
 			                                                  (int)(WidthInPixelsAt60HD * 0.309),
 			                                                  (int)(HeightInPixelsAt60HD * 0.15)),
-			                                    Localizer.Instance.GetString("watch_ad_to_open"),
+			                                    LocalizationService.GetText("watch_ad_to_open"),
 			                                    "leveladbtn.png",
-			                                    new Rectangle(0, 0, MenuPresets.ImageWidth, MenuPresets.ImageHeight));
+			                                    new Rectangle(0, 0, 96, 96));
 
 			// Image and label ignore touch, so presses reach the button itself.
-			_adsBtn.Image.TouchType = TouchType.Ignored;
-			_adsBtn.LocalPosition = new Vector2((WidthInPixelsAt60HD - _adsBtn.Width)/2, HeightInPixelsAt60HD/2 + _adsBtn.Height/2);
-			_adsBtn.Label.Image.TouchType = TouchType.Ignored;
-
-			_adsBtn.Label.ColorNormal = MenuPresets.LevelAdButtonNormalColor;
-			_adsBtn.Label.ColorPressed = MenuPresets.LevelAdButtonPressedColor;
-			_adsBtn.Image.ColorNormal = MenuPresets.FriendPlateSubstrateColor;
-			_adsBtn.Image.ColorPressed = MenuPresets.FriendPlateSubstrateColor;
+			_adsBtn.Image.IsHandlingInput = false;
+			_adsBtn.Position = new Vector2((WidthInPixelsAt60HD - _adsBtn.Width)/2, HeightInPixelsAt60HD/2 + _adsBtn.Height/2);
+			_adsBtn.Label.NormalTextColor = Color.White;
+			_adsBtn.NormalColor = MenuPresets.LevelAdButtonNormalColor;
+			_adsBtn.PressedColor = MenuPresets.LevelAdButtonPressedColor;
+			_adsBtn.Image.Color = MenuPresets.FriendPlateSubstrateColor;
 			
 			_adsBtn.Clicked += _OnAdsButtonClicked;
 			
 			AddChild (_adsBtn);
-			_adsBtn.ExitAnimation = null;
 			
-			_buyPackBtn = new SlicedButton("ui/menu_sliced_element.png", 
+			_buyPackBtn = _NewButton("ui/menu_sliced_element.png", 
 			                               new Rectangle((int)(WidthInPixelsAt60HD - (WidthInPixelsAt60HD * 0.64) - 10),
 			                                             (int)(HeightInPixelsAt60HD * 0.25),
 			                                             (int)(WidthInPixelsAt60HD * 0.65),
@@ -113,13 +116,12 @@ namespace ParkingMania.Menu.MenuWindows
 			                               MenuPresets.CarButtonPressedColor,
 			                               150, 5, 25);
 			
-			_buyPackBtn.LocalPosition = new Vector2((WidthInPixelsAt60HD - _buyPackBtn.Width)/2, (HeightInPixelsAt60HD - _buyPackBtn.Height)/2);
-			_buyPackBtn.Text = Localizer.Instance.GetString("buy_levelpack");
-			_buyPackBtn.TextFont = MenuPresets.Font23;
+			_buyPackBtn.Position = new Vector2((WidthInPixelsAt60HD - _buyPackBtn.Width)/2, (HeightInPixelsAt60HD - _buyPackBtn.Height)/2);
+			_buyPackBtn.SetTextAndFont(LocalizationService.GetText("buy_levelpack"), MenuPresets.Font23);
 			_buyPackBtn.Clicked += _OnBuyLevelpackButtonClicked;
 			AddChild (_buyPackBtn);
 			
-			_backBtn = new SlicedButton("ui/menu_sliced_element.png",
+			_backBtn = _NewButton("ui/menu_sliced_element.png",
 			                            new Rectangle(-10,
 			                                          (int)(HeightInPixelsAt60HD - (HeightInPixelsAt60HD * 0.22)),
 			                                          (int)(WidthInPixelsAt60HD * 0.302),
@@ -127,8 +129,7 @@ namespace ParkingMania.Menu.MenuWindows
 			                            MenuPresets.BackButtonNormalColor,
 			                            MenuPresets.BackButtonPressedColor,
 			                            150, 5, 25);
-			_backBtn.Text = Localizer.Instance.GetString("back");
-			_backBtn.TextFont = MenuPresets.Font23;
+			_backBtn.SetTextAndFont(LocalizationService.GetText("back"), MenuPresets.Font23);
 			_backBtn.Clicked += _OnBackButtonClicked;
 			AddChild (_backBtn);
 			
@@ -143,8 +144,8 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			_info = info;
 			
-			_questionLabel.Text = Localizer.Instance.GetString("want");
-			_unlockLabel.Text = _questionLabel.Text + Localizer.Instance.GetString("watch_ad");
+			_questionLabel.Text = LocalizationService.GetText("want");
+			_unlockLabel.Text = _questionLabel.Text + LocalizationService.GetText("watch_ad");
 		}
 		
 		void _OnShown(Window window)
@@ -160,39 +161,38 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		void _CheckAdVisibility()
 		{
-			// Both buttons show only once the pack's step block is done and the player has ads;
-			// otherwise both hide.
-			if(LevelPack6Impl.IsStepBlockCompleted(_info.LevelPack.LevelPackNumber) && !PlayerProfile.Instance.NoAds)
+			// Both buttons show only while the pack is not bought; the ad only while the player
+			// has ads and one is there.
+			if(!_info.LevelPack.IsBought)
 			{
-				if(GameInfo.IsAdsSupported && IoC.Resolve<Fuse>().IsAdAvailableForZone(Fuse.VideoZoneUnlockLevel))
-					_adsBtn.Visible = !LevelPack6Impl.IsStepCompleted(_info.LevelPack.LevelPackNumber, _info.LevelNum);
+				if(PlatformServices.Fuse.IsAdAvailableForZone(VIDEO_ZONE_UNLOCK_LEVEL))
+					_adsBtn.IsVisible = !PMApplication.StoreData.RemoveAdsBought;
 				else
-					_adsBtn.Visible = false;
+					_adsBtn.IsVisible = false;
 					
-				// Packs meant for sale never show the buy button here.
-				_buyPackBtn.Visible = IoC.Resolve<IStore>().CanMakePayments() && _info.LevelPack.Intent != LevelIntent.Sell;
+				_buyPackBtn.IsVisible = PlatformServices.Store.CanMakePayments();
 				
 			}
 			else
 			{
-				_adsBtn.Visible = false;
-				_buyPackBtn.Visible = false;
+				_adsBtn.IsVisible = false;
+				_buyPackBtn.IsVisible = false;
 			}
 			
 			// With both buttons the buy button is placed by the ad button's height; with one
 			// button it is centred.
-			if(_buyPackBtn.Visible)
+			if(_buyPackBtn.IsVisible)
 			{
-				if(_adsBtn.Visible)
-					_buyPackBtn.LocalPosition = 
+				if(_adsBtn.IsVisible)
+					_buyPackBtn.Position = 
 						new Vector2((WidthInPixelsAt60HD - _buyPackBtn.Width)/2, (HeightInPixelsAt60HD - _adsBtn.Height)/2);
 				else
-					_buyPackBtn.LocalPosition = 
+					_buyPackBtn.Position = 
 						new Vector2((WidthInPixelsAt60HD - _buyPackBtn.Width)/2, (HeightInPixelsAt60HD - _buyPackBtn.Height)/2);
 
-				// Labels are added only if the question label is not yet visible, so repeated
+				// Labels are added only if the question label is not yet shown, so repeated
 				// shows add them once.
-				if(!_questionLabel.Visible)
+				if(_questionLabel.Parent == null)
 				{
 					AddChild(_questionLabel);
 					AddChild(_buyLabel);
@@ -200,10 +200,10 @@ namespace ParkingMania.Menu.MenuWindows
 			}
 			else
 			{
-				if(_adsBtn.Visible)
-					_adsBtn.LocalPosition = new Vector2((WidthInPixelsAt60HD - _adsBtn.Width)/2, (HeightInPixelsAt60HD - _adsBtn.Height)/2);
+				if(_adsBtn.IsVisible)
+					_adsBtn.Position = new Vector2((WidthInPixelsAt60HD - _adsBtn.Width)/2, (HeightInPixelsAt60HD - _adsBtn.Height)/2);
 
-				if(!_questionLabel.Visible)
+				if(_questionLabel.Parent == null)
 				{
 					AddChild(_questionLabel);
 					AddChild(_unlockLabel);
@@ -212,34 +212,80 @@ namespace ParkingMania.Menu.MenuWindows
 			
 		}
 		
-		void _OnBuyLevelpackButtonClicked(ButtonBase button)
+		void _OnBuyLevelpackButtonClicked(Window button)
 		{
-			IoC.Resolve<ISound> ().PlaySfx ("blockout", 0.5f);
 			LevelPackIAP pack = _info.LevelPack;
-			// Pack product ids follow PackLevelpacksOld in step with the pack number.
-			BuyLevelPackClicked (pack.LevelPackNumber + ProductId.PackLevelpacksOld);
-			IoC.Resolve<IWindowsQueue>().CloseCurrentModalWindow();
+			BuyLevelPackClicked (pack.StoreId);
+			_Close();
 			
-			EventDispatcher eventInfo = new EventDispatcher ();
-			eventInfo.AddStringParameter (GAEvent.PARAM_FROM, "Purchase levelpack");
-			eventInfo.AddStringParameter ("LevelpackName", pack.LevelPackNumber + ProductId.PackLevelpacksOld + "");
-			GA.Instance.PostLogEvent (GAEvent.PurchaseLevelpack, eventInfo);
+			PlatformServices.Fuse.RegisterEvent("Purchase levelpack", "LevelpackName", pack.StoreId.ToString(), null);
 		}
 		
-		void _OnBackButtonClicked(ButtonBase button)
+		void _OnBackButtonClicked(Window button)
 		{
-			IoC.Resolve<ISound> ().PlaySfx ("blockout", 0.5f);
-			
 			// Tells listeners about the parent before the modal window closes.
 			WindowClosed (Parent);
-			IoC.Resolve<IWindowsQueue>().CloseCurrentModalWindow();
+			_Close();
 		}
 		
 		void _OnAdsButtonClicked (Window window)
 		{
-			IoC.Resolve<ISound> ().PlaySfx ("blockout", 0.5f);
 			WatchAdClickedForLevel (_info.LevelNum);
-			IoC.Resolve<IWindowsQueue> ().CloseCurrentModalWindow ();
+			_Close();
+		}
+
+		/// <summary>
+		/// Back closes the window.
+		/// </summary>
+		public bool OnBackKeyPressed()
+		{
+			_OnBackButtonClicked(_backBtn);
+			return true;
+		}
+
+		const string VIDEO_ZONE_UNLOCK_LEVEL = "UnlockLevel";
+
+		/// <summary>
+		/// The window covers the menu space.
+		/// </summary>
+		int WidthInPixelsAt60HD { get { return (int)Ixrivan.Engine.PlatformPreferences.MenuWidth; } }
+		int HeightInPixelsAt60HD { get { return (int)Ixrivan.Engine.PlatformPreferences.MenuHeight; } }
+
+		void _Close()
+		{
+			var root = Parent as RootWindow;
+			if (root != null)
+				root.RemoveModalWindow(this);
+		}
+
+		/// <summary>
+		/// A label of the font and colour in the rectangle's width at its place.
+		/// </summary>
+		static Label _NewLabel(string font, Rectangle rectangle, string text, Color color)
+		{
+			var label = new Label(font, text);
+			label.NormalTextColor = color;
+			label.Position = new Vector2(rectangle.X, rectangle.Y);
+			return label;
+		}
+
+		/// <summary>
+		/// A sliced button in the rectangle; its image is sliced offset pixels from its edges.
+		/// </summary>
+		static SlicedButton _NewButton(string image, Rectangle rectangle, Color normalColor, Color pressedColor, int sliceSize, int offset, int textSize)
+		{
+			var button = new SlicedButton(image, normalColor, pressedColor, new Vector2(rectangle.Width, rectangle.Height), offset);
+			button.Position = new Vector2(rectangle.X, rectangle.Y);
+			button.NormalTextColor = Color.White;
+			return button;
+		}
+
+		static SlicedButtonWithImage _NewAdButton(string normalImage, string pressedImage, Rectangle rectangle, string text, string image, Rectangle imageRectangle)
+		{
+			var button = new SlicedButtonWithImage(MenuPresets.SlicedButtonName, MenuPresets.LevelAdButtonNormalColor, MenuPresets.LevelAdButtonPressedColor,
+				new Vector2(rectangle.Width, rectangle.Height), image, text);
+			button.Position = new Vector2(rectangle.X, rectangle.Y);
+			return button;
 		}
 	}
 }
