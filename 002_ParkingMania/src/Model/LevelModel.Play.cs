@@ -72,6 +72,7 @@ namespace ParkingMania.Model
             _logger = LoggerFactory.CreateLogger(typeof(LevelModel));
             LevelNum = levelNum;
             LevelData = levelData;
+            Type = levelData.Handling;
             Space = new Space(layers);
             _bunchLists = new List<List<Bunch>>();
             TrafficLights = new List<Bunch>();

@@ -77,6 +77,11 @@ namespace ParkingMania.Services.Data
         public bool HasAi { get; set; }
 
         /// <summary>
+        /// How the level's cars handle.
+        /// </summary>
+        public ParkingMania.Model.LevelModels.LevelModelHandling Handling { get; set; }
+
+        /// <summary>
         /// The coins the level pays as the level of the day, 0 when it is not.
         /// </summary>
         public int LevelOfTheDayCoins { get; set; }
