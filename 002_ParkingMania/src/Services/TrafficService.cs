@@ -153,6 +153,8 @@ namespace ParkingMania.Services
                 p1rot *= path.StartVectorLength;
                 p2rot *= path.EndVectorLength;
                 var direction = p2 - p1;
+                if (i % 2 == 0)
+                    len = direction.Length();
                 
                 if (i % 2 != 0)
                 {
