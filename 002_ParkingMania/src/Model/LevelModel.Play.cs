@@ -112,6 +112,11 @@ namespace ParkingMania.Model
         public int LevelNum { get; private set; }
 
         /// <summary>
+        /// The contacts of the level being played.
+        /// </summary>
+        public static ContactListener ContactListener { get; private set; } = new ContactListener();
+
+        /// <summary>
         /// The level's content.
         /// </summary>
         public LevelContent LevelData { get; private set; }
@@ -133,6 +138,13 @@ namespace ParkingMania.Model
         public IList<Vehicle> Cars { get { return _cars; } }
 
         public LevelModelHandling Type { get; set; }
+
+        public CoordEnvironmentType CoordEnvironment { get { return LevelData.CoordEnvironment; } }
+
+        /// <summary>
+        /// The weather over the level, its particle systems set up by WeatherForecast.
+        /// </summary>
+        public ParkingMania.Services.Particles.Weather Weather { get; set; }
 
         public LevelState State { get { return _state; } }
 
@@ -231,6 +243,7 @@ namespace ParkingMania.Model
             float dt = (float)gameTime.ElapsedGameTime.TotalSeconds;
             if (_carInputController != null)
                 _carInputController.Update(gameTime.ElapsedGameTime);
+            ContactListener.Clear();
             if (_state == LevelState.Active && !IsPaused)
             {
                 _modelTicksCount++;
@@ -477,6 +490,7 @@ namespace ParkingMania.Model
                 return;
             }
 
+            ContactListener.Add(own.Body, other.Body, contact);
             var trafficCar = other.Body.UserData as Bunch;
             if (_boundsBodies.Contains(other.Body))
             {

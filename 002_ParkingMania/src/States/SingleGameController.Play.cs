@@ -10,6 +10,7 @@ using ParkingMania.Parts;
 using ParkingMania.Services.Controls;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
+using ParkingMania.Services.Particles;
 using ParkingMania.States.Game;
 using ParkingMania.States.MapMenu;
 using ParkingMania.Windows.GameWindows;
@@ -39,6 +40,7 @@ namespace ParkingMania.States
         private FinesManager _finesManager;
         private CameraController _cameraController;
         private CarInputController _carInputController;
+        private ParticlesSparks _sparks;
         private bool _isLevelOfTheDay;
 
         /// <summary>
@@ -88,6 +90,10 @@ namespace ParkingMania.States
             _levelModel.BeforeCarParked += _OnBeforeCarParked;
             _levelModel.PlayerMovedToCar += _OnPlayerMovedToCar;
             GCS.AchievementService.AchievementUnlocked += _OnAchievementUnlocked;
+            new WeatherForecast().Generate();
+            _levelModel.Weather.Init(_levelModel);
+            _sparks = new ParticlesSparks();
+            _sparks.Init(_levelModel);
             GE.UiSystem.CurrentRoot = _gameScreen;
             if (_levelModel.CurrentCar != null)
                 _gameView.Camera.Position = _levelModel.CurrentCar.Body.Position;
@@ -235,6 +241,8 @@ namespace ParkingMania.States
             GCS.AchievementService.AchievementUnlocked -= _OnAchievementUnlocked;
             _levelModel.StateChanged -= _OnLevelStateChanged;
             _carInputController.Dispose();
+            _sparks.Dispose();
+            _levelModel.Weather.Dispose();
             _cameraController.Dispose();
             _finesManager.Dispose();
             _gameScreen.Dispose();

@@ -82,6 +82,11 @@ namespace ParkingMania.Services.Data
         public ParkingMania.Model.LevelModels.LevelModelHandling Handling { get; set; }
 
         /// <summary>
+        /// Where the level is, which tells its weather.
+        /// </summary>
+        public ParkingMania.Model.LevelModels.CoordEnvironmentType CoordEnvironment { get; set; }
+
+        /// <summary>
         /// The coins the level pays as the level of the day, 0 when it is not.
         /// </summary>
         public int LevelOfTheDayCoins { get; set; }

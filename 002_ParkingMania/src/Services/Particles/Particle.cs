@@ -13,6 +13,18 @@ namespace ParkingMania.Services.Particles
     public class Particle
     {
         FrameSprite _sprite;
+        Vector2 _size;
+        Vector2 _scale = Vector2.One;
+
+        /// <summary>
+        /// The sprite keeps its place and takes the image's size times the scale.
+        /// </summary>
+        void _Scale(Vector2 scale)
+        {
+            _scale = scale;
+            var position = _sprite.Position;
+            _sprite.LocalBounds = new Ixrivan.Engine.Geometry.BoundingBox2D(position.X, position.Y, position.X + _size.X * scale.X, position.Y + _size.Y * scale.Y);
+        }
 
         /// <summary>
         /// A per-particle scale that effects read back. Clouds use it for their speed.
@@ -23,13 +35,15 @@ namespace ParkingMania.Services.Particles
         public Particle(RenderNode2D parent, string imageName)
         {
             _sprite = new FrameSprite();
-            parent.AddChild(_sprite);
-            _sprite.ImageName = imageName;
+            _sprite.Parent = parent;
+            _sprite.Image = Ixrivan.Engine.GE.ImageManager[imageName];
+            _sprite.Depth = 1;
+            _size = new Vector2(_sprite.Width, _sprite.Height);
         }
 
         public bool IsVisible
         {
-            set { _sprite.Visible = value; }
+            set { _sprite.IsVisible = value; }
         }
 
         public float Width
@@ -54,7 +68,7 @@ namespace ParkingMania.Services.Particles
         {
             set
             {
-                _sprite.LocalRotation = value;
+                _sprite.Rotation = value;
             }
         }
 
@@ -63,11 +77,11 @@ namespace ParkingMania.Services.Particles
             // Reads only the X scale, so after ScaleX and ScaleY differ it reports X.
             get
             {
-                return _sprite.LocalScale.X;
+                return _scale.X;
             }
             set
             {
-                _sprite.LocalScale = new Vector2(value, value);
+                _Scale(new Vector2(value, value));
             }
         }
 
@@ -75,7 +89,7 @@ namespace ParkingMania.Services.Particles
         {
             set
             {
-                _sprite.LocalScale = new Vector2(value, _sprite.LocalScale.Y);
+                _Scale(new Vector2(value, _scale.Y));
             }
         }
 
@@ -83,7 +97,7 @@ namespace ParkingMania.Services.Particles
         {
             set
             {
-                _sprite.LocalScale = new Vector2(_sprite.LocalScale.X, value);
+                _Scale(new Vector2(_scale.X, value));
             }
         }
 
@@ -91,11 +105,11 @@ namespace ParkingMania.Services.Particles
         {
             get
             {
-                return _sprite.LocalTranslation;
+                return _sprite.Position;
             }
             set
             {
-                _sprite.LocalTranslation = value;
+                _sprite.Position = value;
             }
         }
 
@@ -109,7 +123,7 @@ namespace ParkingMania.Services.Particles
         /// </summary>
         public void SetPosition(float x, float y)
         {
-            _sprite.LocalTranslation = new Vector2(x, y);
+            _sprite.Position = new Vector2(x, y);
         }
 
         /// <summary>
@@ -118,8 +132,7 @@ namespace ParkingMania.Services.Particles
         /// </summary>
         public void SetPosition(float x, float y, HorizontalAlignment ha, VerticalAlignment va)
         {
-            _sprite.SetSpriteOrigin(ha, va);
-            _sprite.LocalTranslation = new Vector2(x, y);
+            _sprite.SetPosition(x, y, ha, va);
         }
     }
 }

@@ -20,10 +20,11 @@ namespace ParkingMania.Services.Particles
 
         public override void Init(LevelModel levelModel)
         {
-            base.Init(levelModel);
-            _node.ZOrder = 0.1f;
-            // levelModel.Weather must be set before Init.
+            // levelModel.Weather must be set before Init; the colour before base.Init, which sets
+            // the particles up.
             _cloudColor = new Color(1f, 1f, 1f, levelModel.Weather.Cloudiness);
+            base.Init(levelModel);
+            _node.Depth = _Depth(0.1f);
         }
 
         protected override void _MoveParticles(TimeSpan elapsedSinceLastUpdate)

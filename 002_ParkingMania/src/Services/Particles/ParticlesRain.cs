@@ -1,4 +1,3 @@
-using Ixrivan.Engine.Core;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Render2D.Nodes;
@@ -7,7 +6,6 @@ using Microsoft.Xna.Framework;
 using ParkingMania.Model;
 using ParkingMania.Platform;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Sounds;
 using System;
 
 namespace ParkingMania.Services.Particles
@@ -30,26 +28,26 @@ namespace ParkingMania.Services.Particles
         public override void Init(LevelModel levelModel)
         {
             base.Init(levelModel);
-            _node.ZOrder = 3;
+            _node.Depth = _Depth(3);
             _raindrops = new ParticlesRaindrops(_node);
             _raindrops.Init();
             // The mask takes the node size at Init and does not follow later size changes.
-            _rainMask = new FrameSpriteIgnoredCamera(new System.Drawing.Size(_node.Width, _node.Height))
+            _rainMask = new FrameSpriteIgnoredCamera(Ixrivan.Engine.GE.ImageManager["rain_mask.png"])
             {
-                ImageName = "rain_mask.png",
-                ZOrder = 3
+                LocalBounds = new Ixrivan.Engine.Geometry.BoundingBox2D(0, 0, _node.Width, _node.Height),
+                Depth = 1
             };
-            _node.AddChild(_rainMask);
+            _rainMask.Parent = _node;
         }
 
         protected override void _MoveParticles(TimeSpan elapsedSinceLastUpdate)
         {
-            // Each streak moves 600 pixels per second toward smaller X and 1400 toward smaller Y,
+            // Each streak moves 600 pixels per second toward smaller X and 1400 toward larger Y,
             // which is 1.5 and 3.5 times 400.
             float num = (float)elapsedSinceLastUpdate.TotalSeconds * 400f;
             foreach (Particle current in _particles)
             {
-                current.Position = new Vector2(current.Position.X - 1.5f * num, current.Position.Y - 3.5f * num);
+                current.Position = new Vector2(current.Position.X - 1.5f * num, current.Position.Y + 3.5f * num);
                 // When a streak passes either limit, it shows a splash and restarts beyond the
                 // right edge at Y -60.
                 if (current.Position.X <= (float)(-(float)current.Width) || current.Position.Y >= (float)((int)_node.Height + (int)current.Height))
@@ -71,12 +69,10 @@ namespace ParkingMania.Services.Particles
 
         public override void Dispose()
         {
-            // Base Dispose runs first. The raindrops are then unregistered, and the SUMMARY_RAIN
-            // looping sound is stopped.
+            // Base Dispose runs first. The raindrops are then unregistered.
             base.Dispose();
             if (_raindrops != null)
                 _raindrops.Dispose();
-            AudioManagerExtended.SharedInstance.StopLoopingSound(SoundsData.SFX.SUMMARY_RAIN);
         }
     }
 }

@@ -1,6 +1,5 @@
-using Ixrivan.Engine.Core;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.GameLoop;
+using ParkingMania.Parts;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Microsoft.Xna.Framework;
@@ -35,7 +34,7 @@ namespace ParkingMania.Services.Particles
             {
                 _raindropsPool.Push(new Particle(_node, "drop_rain.png"));
             }
-            IUpdateable.UpdateManager.Register(new Action<GameTime>(_Update));
+            LevelService.Instance.LevelModel.Updated += _Update;
         }
 
         public void ShowRaindrop(Vector2 position)
@@ -77,7 +76,7 @@ namespace ParkingMania.Services.Particles
         /// </summary>
         public void Dispose()
         {
-            IUpdateable.UpdateManager.UnRegister(new Action<GameTime>(_Update));
+            LevelService.Instance.LevelModel.Updated -= _Update;
         }
     }
 }

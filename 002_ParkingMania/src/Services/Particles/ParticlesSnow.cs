@@ -7,7 +7,7 @@ using System;
 namespace ParkingMania.Services.Particles
 {
     /// <summary>
-    /// Fifty snowflakes that move 60 pixels per second toward smaller X and 120 toward smaller Y,
+    /// Fifty snowflakes that move 60 pixels per second toward smaller X and 120 toward larger Y,
     /// then respawn past the right edge.
     /// </summary>
     public class ParticlesSnow : ParticlesSystem
@@ -20,7 +20,7 @@ namespace ParkingMania.Services.Particles
         public override void Init(LevelModel levelModel)
         {
             base.Init(levelModel);
-            _node.ZOrder = 3;
+            _node.Depth = _Depth(3);
         }
 
         protected override void _MoveParticles(TimeSpan elapsedSinceLastUpdate)
@@ -28,7 +28,7 @@ namespace ParkingMania.Services.Particles
             float val = (float)elapsedSinceLastUpdate.TotalSeconds * 100f;
             foreach (Particle particle in _particles)
             {
-                particle.Position = new Vector2(particle.Position.X - 0.6f * val, particle.Position.Y - 1.2f * val);
+                particle.Position = new Vector2(particle.Position.X - 0.6f * val, particle.Position.Y + 1.2f * val);
                 // A flake respawns once it is more than one width before zero or more than four
                 // heights past the node height.
                 if (particle.Position.X <= (0f - particle.Width) || particle.Position.Y >= (_node.Height + particle.Height * 4)) {

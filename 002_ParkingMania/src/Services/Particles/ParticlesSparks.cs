@@ -1,7 +1,8 @@
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.GameLoop;
+using ParkingMania.Services.Data;
+using ParkingMania.States;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Fuse;
@@ -27,20 +28,23 @@ namespace ParkingMania.Services.Particles
         class Spark
         {
             public FrameSprite Sprite;
+            private float _alpha = 1;
+            private float _rotation;
 
             public Spark(RenderNode2D parent)
             {
                 Sprite = new FrameSprite();
-                parent.AddChild(Sprite);
-                Sprite.ImageName = "spark.png";
-                Sprite.SetSpriteOrigin(HorizontalAlignment.Center, VerticalAlignment.Center);
+                Sprite.Parent = parent;
+                Sprite.Image = Ixrivan.Engine.GE.ImageManager["spark.png"];
+                Sprite.SetAlignment(HorizontalAlignment.Center, VerticalAlignment.Center);
+                Sprite.Depth = 1;
             }
 
             public bool IsVisible
             {
                 set
                 {
-                    Sprite.Visible = value;
+                    Sprite.IsVisible = value;
                 }
             }
 
@@ -48,11 +52,11 @@ namespace ParkingMania.Services.Particles
             {
                 get
                 {
-                    return Sprite.Alpha;
+                    return _alpha;
                 }
                 set
                 {
-                    Sprite.Alpha = value;
+                    Sprite.Alpha = _alpha = value;
                 }
             }
 
@@ -60,17 +64,17 @@ namespace ParkingMania.Services.Particles
             {
                 get
                 {
-                    return Sprite.LocalRotation;
+                    return _rotation;
                 }
                 set
                 {
-                    Sprite.LocalRotation = value;
+                    Sprite.Rotation = _rotation = value;
                 }
             }
 
             public void SetPosition(float x, float y)
             {
-                Sprite.LocalTranslation = new Vector2(x, y);
+                Sprite.Position = new Vector2(x, y);
             }
         }
         
@@ -94,12 +98,12 @@ namespace ParkingMania.Services.Particles
             {
                 if (_currentPlayerCarBody != null)
                 {
-                    IUpdateable.UpdateManager.UnRegister(_OnLevelModelUpdated);
+                    _levelModel.Updated -= _OnLevelModelUpdated;
                 }
                 _currentPlayerCarBody = value;
                 if (_currentPlayerCarBody != null)
                 {
-                    IUpdateable.UpdateManager.Register(_OnLevelModelUpdated);
+                    _levelModel.Updated += _OnLevelModelUpdated;
                 }
             }
         }
@@ -116,10 +120,9 @@ namespace ParkingMania.Services.Particles
             _activeSparks = new Queue<Spark>();
             _sparksPool = new Stack<Spark>();
 
-            // Created directly rather than through the current scene's canvas manager, unlike
-            // ParticlesSystem nodes.
+            // Created directly, in the level's world, above it.
             _node = new RenderNode2D();
-            _node.ZOrder = 4;
+            GameView.Instance.Layers.AddDynamic(_node, LevelLayer.Top);
 
             for (int i = 0; i < CAPACITY; ++i)
             {
@@ -131,7 +134,7 @@ namespace ParkingMania.Services.Particles
             // When no car exists yet, the body is taken from the car-changed event.
             if (_levelModel.CurrentCar == null)
             {
-                _levelModel.RegisterEventAction(EngineEventType.CurrentCarChanged, _OnCurrentPlayerCarChanged);
+                _levelModel.CurrentPlayerCarChanged += _OnCurrentPlayerCarChanged;
             }
             else
             {
@@ -160,7 +163,7 @@ namespace ParkingMania.Services.Particles
             {
                 _DestroySpark(_activeSparks.Peek());
             }
-            IUpdateable.UpdateManager.UnRegister(_DestroySparks);
+            _levelModel.Updated -= _DestroySparks;
         }
 
         /// <summary>
@@ -207,11 +210,11 @@ namespace ParkingMania.Services.Particles
             // Iterates a copy, because _DestroySpark dequeues during the loop.
             foreach (var spark in _activeSparks.ToArray())
             {
-                spark.SetPosition(spark.Sprite.LocalTranslation.X + distance, spark.Sprite.LocalTranslation.Y + distance);
+                spark.SetPosition(spark.Sprite.Position.X + distance, spark.Sprite.Position.Y + distance);
                 // Fades by 0.06 per update, so a spark at alpha 1 lasts 17 updates.
                 spark.Alpha -= 0.06f;
                 spark.Rotation += 0.3f;
-                if (spark.Sprite.Alpha <= 0)
+                if (spark.Alpha <= 0)
                 {
                     _DestroySpark(spark);
                 }
@@ -225,7 +228,7 @@ namespace ParkingMania.Services.Particles
             // _OnLevelModelUpdated still calls _MoveSparks directly.
             if (isStopped)
             {
-                IUpdateable.UpdateManager.UnRegister(_MoveSparks);
+                _levelModel.Updated -= _MoveSparks;
             }
         }
 
@@ -251,7 +254,7 @@ namespace ParkingMania.Services.Particles
                 // Each spark is placed 10 to 19 pixels from the contact point on each axis, toward
                 // the sign of the relative velocity. A zero component gives no offset on that
                 // axis.
-                _CreateSpark(pos + new Vector2(Ixrivan.Engine.Services.RandomGenerator.GetRandom().Next(10, 20) * (float)Math.Sign(normal.X), Ixrivan.Engine.Services.RandomGenerator.GetRandom().Next(10, 20) * (float)Math.Sign(normal.Y)), normal * 0.65f);
+                _CreateSpark(pos + new Vector2((int)Random.Range(10, 20) * (float)Math.Sign(normal.X), (int)Random.Range(10, 20) * (float)Math.Sign(normal.Y)), normal * 0.65f);
             }
         }
 
@@ -269,7 +272,7 @@ namespace ParkingMania.Services.Particles
             spark.SetPosition(pos.X, pos.Y);
             _activeSparks.Enqueue(spark);
             // Registers _MoveSparks once for every spark created.
-            IUpdateable.UpdateManager.Register(_MoveSparks);
+            _levelModel.Updated += _MoveSparks;
         }
     }
 }

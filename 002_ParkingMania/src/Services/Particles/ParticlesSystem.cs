@@ -1,14 +1,13 @@
-using Ixrivan.Engine.Audio;
-using Ixrivan.Engine.Core;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.GameLoop;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Fuse;
 using Microsoft.Xna.Framework;
 using ParkingMania.Model;
-using ParkingMania.Services.Physics;
+using ParkingMania.Services.Data;
+using ParkingMania.States;
+using Ixrivan.Engine.Geometry;
 using ParkingMania.Utils;
 using System;
 using System.Collections.Generic;
@@ -42,10 +41,10 @@ namespace ParkingMania.Services.Particles
         public virtual void Init(LevelModel levelModel)
         {
             _levelModel = levelModel;
-            _node = Service.Get<RenderManager2D>().CurrentScene.CanvasManager.CreateCanvas().CreateNode();
-            // Places the node at a random point from MIN_WORLD_POS up to, but excluding,
-            // MAX_WORLD_POS.
-            _node.LocalTranslation = new Vector2((float)Ixrivan.Engine.Services.RandomGenerator.GetRandom().Next((int)PhysicsService.MIN_WORLD_POS.X, (int)PhysicsService.MAX_WORLD_POS.X), (float)Ixrivan.Engine.Services.RandomGenerator.GetRandom().Next((int)PhysicsService.MIN_WORLD_POS.Y, (int)PhysicsService.MAX_WORLD_POS.Y));
+            _node = new RenderNode2D(new BoundingBox2D(0, 0, GameView.ViewSize.X, GameView.ViewSize.Y));
+            // The node covers what the camera shows, and follows it.
+            GameView.Instance.Layers.AddDynamic(_node, LevelLayer.Fullscreen);
+            _FollowCamera();
             _particles = new List<Particle>();
             for (int i = 0; i < _partsNum; ++i)
             {
@@ -56,10 +55,24 @@ namespace ParkingMania.Services.Particles
                 _SetupParticle(particle);
             }
             // Registered last, so the first update already sees every particle.
-            IUpdateable.UpdateManager.Register(_OnUpdated);
+            _levelModel.Updated += _OnUpdated;
         }
 
         protected abstract void _SetupParticle(Particle p);
+
+        private void _FollowCamera()
+        {
+            var camera = GameView.Instance.Scene.Camera.WorldBounds;
+            _node.Position = new Vector2(camera.MinX, camera.MinY);
+        }
+
+        /// <summary>
+        /// The node of a system of this order among the full-screen ones.
+        /// </summary>
+        protected float _Depth(float order)
+        {
+            return (int)LevelLayer.Fullscreen * LevelLayers.LAYER_DISTANCE + order;
+        }
 
         protected virtual void _MoveParticles(TimeSpan elapsedSinceLastUpdate)
         {
@@ -68,6 +81,7 @@ namespace ParkingMania.Services.Particles
 
         protected virtual void _OnUpdated(GameTime time)
         {
+            _FollowCamera();
             _MoveParticles(time.ElapsedGameTime);
         }
 
@@ -76,12 +90,12 @@ namespace ParkingMania.Services.Particles
             // A second call skips disposing the node but still unregisters.
             if (_node != null)
             {
-                _node.Dispose();
+                _node.Parent = null;
                 // Setting both to null is what the null check above relies on.
                 _particles = null;
                 _node = null;
             }
-            IUpdateable.UpdateManager.UnRegister(_OnUpdated);
+            _levelModel.Updated -= _OnUpdated;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Ixrivan.Engine.Core;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
@@ -11,6 +10,11 @@ namespace ParkingMania.Services.Particles
     public class Weather : IDisposable
     {
         private List<ParticlesSystem> _weatherSystems;
+
+        /// <summary>
+        /// How much the clouds hide, from 0 to 1.
+        /// </summary>
+        public float Cloudiness { get; set; } = 0.6f;
 
         /// <summary>
         /// Returns a new, empty Weather on each read.

@@ -1,11 +1,11 @@
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Gui.XmlScreenLoader;
 using Fuse;
 using Microsoft.Xna.Framework;
 using ParkingMania.Model;
 using ParkingMania.Model.LevelModels;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.Physics;
+using ParkingMania.Parts;
+using ParkingMania.States.MapMenu;
 using System;
 
 namespace ParkingMania.Services.Particles
@@ -171,9 +171,7 @@ namespace ParkingMania.Services.Particles
 
         public void Generate()
         {
-            // Requires the current level model to be a LevelModelClassic, because the as-cast
-            // gives null otherwise.
-            LevelModelClassic levelModel = GCS.LevelPackService.CurrentLevelProgress.Level.LevelModel as LevelModelClassic;
+            LevelModel levelModel = LevelService.Instance.LevelModel;
             Weather weather = new Weather();
             switch (levelModel.CoordEnvironment)
             {
@@ -190,9 +188,9 @@ namespace ParkingMania.Services.Particles
             // The builder writes into this Weather, which is assigned to the level even when it
             // stays empty.
             _builder._weather = weather;
-            // With HasWeather off, the level gets an empty Weather, although the rain roll has
-            // already happened.
-            if (LevelPropsMng.Instance.CurrentLevelProps.HasWeather == true)
+            // With HasWeather off, or the player's weather off, the level gets an empty Weather,
+            // although the rain roll has already happened.
+            if (levelModel.LevelData.HasWeather && PMApplication.Preferences.IsWeatherAvailable)
             {
                 _builder.CreateClouds();
                 _builder.CreateDownfall();
