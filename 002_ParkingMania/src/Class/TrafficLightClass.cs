@@ -1,25 +1,33 @@
 using Ixrivan.Engine.Components;
-using Ixrivan.Engine.Data;
-using Ixrivan.Engine.Logic.PhysicsEngine.FarseerPhysics;
-using Ixrivan.Engine.Logic.Items;
 using FarseerPhysics;
-using FarseerPhysics.Dynamics.Joints;
 using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;
-using Ixrivan.Engine.Animations;
-using Ixrivan.Engine.Animations.Tweening;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Utilities;
+using ParkingMania.Model;
+using ParkingMania.Services.Data;
+using ParkingMania.Services.GameContent;
 
 namespace ParkingMania.Class
 {
 	/// <summary>
-	/// Private constructor and no members, so it cannot be created from outside or within.
+	/// Makes a level's traffic lights: a bunch of the light's object with its light, starting red
+	/// when the entity's animation type is not 0.
 	/// </summary>
 	internal class TrafficLightClass
 	{
 		private TrafficLightClass()
 		{
+		}
+
+		public static ParkingMania.Parts.TrafficLight Create(Space space, LevelEntity entity)
+		{
+			var data = GCSContentLoader.ObjectsData[entity.ObjectName];
+			var bunch = space.CreateBunch(data.Name, entity.ModelData.WorldLocation);
+			var size = new Vector2(data.ImageRectangleWidth, data.ImageRectangleHeight) * (entity.Scale > 0 ? entity.Scale : 1);
+			var sprite = space.AddSprite(bunch, DecorClass.ObjectImage(data), size, entity.Layer, MathHelper.ToRadians(entity.Angle));
+			var light = new ParkingMania.Parts.TrafficLight(bunch, sprite, entity.AnimationType != 0);
+			bunch.AddPart(light);
+			return light;
 		}
 	}
 }

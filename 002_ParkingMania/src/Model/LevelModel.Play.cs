@@ -8,6 +8,7 @@ using Ixrivan.Engine.Components;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Trigger;
 using Microsoft.Xna.Framework;
+using ParkingMania.Class;
 using ParkingMania.Logic;
 using ParkingMania.Model.LevelModels;
 using ParkingMania.Parts;
@@ -80,9 +81,9 @@ namespace ParkingMania.Model
             Coins = new Dictionary<string, Bunch>();
             ObjectivesTracker = new ObjectivesTracker(this);
 
-            _CreateBackdrop();
+            BackdropClass.Create(Space, levelData);
             foreach (var polygon in levelData.Polygons.Where(p => p.Type == POLYGON_BOUNDS))
-                _boundsBodies.Add(_CreatePolygonBody(polygon, false));
+                _boundsBodies.Add(BoundsClass.Create(Space, polygon, false));
             foreach (var entity in levelData.Entities)
                 _CreateEntity(entity);
             foreach (var light in levelData.Lights)
@@ -316,16 +317,6 @@ namespace ParkingMania.Model
 
         #region Level content
 
-        private void _CreateBackdrop()
-        {
-            var bounds = LevelData.Bounds;
-            var backdrop = Space.CreateBunch("backdrop", new Vector2(bounds.Center.X, bounds.Center.Y));
-            var image = string.IsNullOrEmpty(LevelData.BackdropTexture) ? null : Space.LoadImage(LevelData.BackdropTexture, Rectangle.Empty);
-            var sprite = Space.AddSprite(backdrop, image, new Vector2(bounds.Width, bounds.Height), LevelLayer.Backdrop, 0);
-            if (LevelData.IsNightLevel)
-                sprite.Color = new Color(90, 90, 140);
-        }
-
         private void _CreateEntity(LevelEntity entity)
         {
             switch (entity.Type)
@@ -373,23 +364,16 @@ namespace ParkingMania.Model
             if (place != null)
             {
                 _parkPlaces[vehicle] = place.Vertices.ToArray();
-                _CreatePolygonSprite(place, PARK_PLACE_COLOR);
+                BoundsClass.CreateSprite(Space, place, PARK_PLACE_COLOR);
             }
         }
 
         private void _CreateBonus(LevelEntity entity)
         {
-            var data = GCSContentLoader.ObjectsData[entity.ObjectName];
-            var bunch = Space.CreateBunch(data.Name, entity.ModelData.WorldLocation);
-            bunch.InitParams.SetParam(bunch, EntityParams.Cost, entity.Cost);
-            bunch.InitParams.SetParam(bunch, EntityParams.IsCollected, false);
-            var size = new Vector2(data.ImageRectangleWidth, data.ImageRectangleHeight) * (entity.Scale > 0 ? entity.Scale : 1);
-            var body = Space.AddBody(bunch, BodyType.Static, 0);
-            FixtureFactory.AttachCircle(Math.Max(size.X, size.Y) / 2, 1, body).IsSensor = true;
-            Space.AddSprite(bunch, _ObjectImage(data), size, entity.Layer, 0);
+            var bunch = BonusClass.Create(Space, entity);
             Bonuses.Add(bunch);
             Coins[entity.Name ?? ("bonus" + Bonuses.Count)] = bunch;
-            _bonusBodies[body] = bunch;
+            _bonusBodies[bunch.Component<Physics>().Body] = bunch;
         }
 
         /// <summary>
@@ -397,14 +381,7 @@ namespace ParkingMania.Model
         /// </summary>
         private void _CreateDecor(LevelEntity entity)
         {
-            var data = GCSContentLoader.ObjectsData[entity.ObjectName];
-            var bunch = Space.CreateBunch(data.Name, entity.ModelData.WorldLocation);
-            float rotation = MathHelper.ToRadians(entity.Angle);
-            var size = new Vector2(data.ImageRectangleWidth, data.ImageRectangleHeight) * (entity.Scale > 0 ? entity.Scale : 1);
-            var body = Space.AddBody(bunch, BodyType.Static, rotation);
-            FixtureFactory.AttachRectangle(size.X, size.Y, 1, Vector2.Zero, body);
-            Space.AddSprite(bunch, _ObjectImage(data), size, entity.Layer, rotation);
-            _boundsBodies.Add(body);
+            _boundsBodies.Add(DecorClass.Create(Space, entity));
         }
 
         /// <summary>
@@ -412,43 +389,14 @@ namespace ParkingMania.Model
         /// </summary>
         private void _CreateTrafficLight(LevelEntity entity)
         {
-            var data = GCSContentLoader.ObjectsData[entity.ObjectName];
-            var bunch = Space.CreateBunch(data.Name, entity.ModelData.WorldLocation);
-            var size = new Vector2(data.ImageRectangleWidth, data.ImageRectangleHeight) * (entity.Scale > 0 ? entity.Scale : 1);
-            var sprite = Space.AddSprite(bunch, _ObjectImage(data), size, entity.Layer, MathHelper.ToRadians(entity.Angle));
-            var light = new TrafficLight(bunch, sprite, entity.AnimationType != 0);
-            bunch.AddPart(light);
-            TrafficLights.Add(bunch);
+            var light = TrafficLightClass.Create(Space, entity);
+            TrafficLights.Add(light.Bunch);
             var line = LevelData.Polygons.FirstOrDefault(p => p.Type == POLYGON_STOP_LINE && p.Name == entity.Name);
             if (line != null)
             {
-                _stopLines[_CreatePolygonBody(line, true)] = light;
-                _CreatePolygonSprite(line, STOP_LINE_COLOR);
+                _stopLines[BoundsClass.Create(Space, line, true)] = light;
+                BoundsClass.CreateSprite(Space, line, STOP_LINE_COLOR);
             }
-        }
-
-        private Body _CreatePolygonBody(PolygonEntity polygon, bool isSensor)
-        {
-            var body = BodyFactory.CreateBody(Space.World);
-            var fixture = FixtureFactory.AttachPolygon(new FarseerPhysics.Common.Vertices(polygon.Vertices), 1, body);
-            fixture.IsSensor = isSensor;
-            return body;
-        }
-
-        /// <summary>
-        /// A polygon is drawn as the box round it.
-        /// </summary>
-        private void _CreatePolygonSprite(PolygonEntity polygon, Color color)
-        {
-            var min = polygon.Vertices.Aggregate(Vector2.Min);
-            var max = polygon.Vertices.Aggregate(Vector2.Max);
-            var bunch = Space.CreateBunch(polygon.Type, (min + max) / 2);
-            Space.AddSprite(bunch, null, max - min, LevelLayer.Background, 0).Color = color;
-        }
-
-        private static Ixrivan.Engine.Gui.AtlasImage _ObjectImage(ObjectData data)
-        {
-            return Space.LoadImage(data.Image, new Rectangle(data.ImageRectangleX, data.ImageRectangleY, data.ImageRectangleWidth, data.ImageRectangleHeight));
         }
 
         public static Color CarTint(CarColor color)
