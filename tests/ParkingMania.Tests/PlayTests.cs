@@ -73,6 +73,8 @@ namespace ParkingMania.Tests
             int coins = PMApplication.StoreData.Coins;
             _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
+            // The first time, the help points at the level of the day; a touch takes it away.
+            _Click(_Find<UIHelpWindow>(GE.UiSystem.CurrentRoot, w => true));
             _Click(levels.LevelButtons.OfType<LevelpackObjectiveButton>().First(b => b.Pack.Num == 1));
 
             var model = Controller.LevelModel;

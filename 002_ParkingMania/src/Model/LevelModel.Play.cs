@@ -48,8 +48,8 @@ namespace ParkingMania.Model
         public const string POLYGON_PARK = "Park";
         public const string POLYGON_STOP_LINE = "StopLine";
 
-        private static readonly Color PARK_PLACE_COLOR = new Color(255, 255, 255, 90);
-        private static readonly Color STOP_LINE_COLOR = new Color(255, 255, 255, 160);
+        private static readonly Color PARK_PLACE_COLOR = Color.White * 0.35f;
+        private static readonly Color STOP_LINE_COLOR = Color.White * 0.6f;
 
         private readonly List<Vehicle> _cars = new List<Vehicle>();
         private readonly Dictionary<Vehicle, Vector2[]> _parkPlaces = new Dictionary<Vehicle, Vector2[]>();

@@ -70,6 +70,12 @@ namespace ParkingMania.Menu.MenuWindows
             if (_isLeft)
                 _Rebuild();
             _isLeft = false;
+            var preferences = PMApplication.Preferences;
+            if (preferences.IsFirstLaunchLOTD && _levelOfTheDayButton.IsEnabled)
+            {
+                preferences.IsFirstLaunchLOTD = false;
+                LayoutManager.Instance.AddWindow(new LevelOfTheDayHelpWindow(_levelOfTheDayButton));
+            }
         }
 
         public override void OnLeave()
@@ -113,7 +119,8 @@ namespace ParkingMania.Menu.MenuWindows
                 var button = _CreateButton(pack);
                 int index = _levelButtons.Count;
                 button.Position = origin + new Vector2(index % COLUMNS, index / COLUMNS) * (LEVEL_BUTTON_SIZE + new Vector2(GAP));
-                button.IsEnabled = LevelContent.Exists(pack.Num);
+                // A pack can be bought before its level is among the game's files.
+                button.IsEnabled = LevelContent.Exists(pack.Num) || (pack is LevelPackIAP && pack.AvailableType != (int)LevelPackAvailableType.Available);
                 button.Clicked += _OnLevelClicked;
                 _workingArea.AddChild(button);
                 _levelButtons.Add(button);
@@ -136,7 +143,7 @@ namespace ParkingMania.Menu.MenuWindows
             if (inAppPack != null)
                 return new LevelpackInAppButton(inAppPack);
             var objectives = pack.Objectives.Select(o => string.Format(LocalizationService.GetText("objective_" + o.Type), o.Amount));
-            return new LevelpackObjectiveButton(pack, string.Join(", ", objectives));
+            return new LevelpackObjectiveButton(pack, string.Join(" + ", objectives));
         }
 
         private static int _NumOf(Window button)
@@ -151,7 +158,8 @@ namespace ParkingMania.Menu.MenuWindows
             var pack = GCS.LevelPackService.GetPackByNum(num);
             if (pack.AvailableType == (int)LevelPackAvailableType.Available)
             {
-                StartLevel(num, false);
+                if (LevelContent.Exists(num))
+                    StartLevel(num, false);
                 return;
             }
             var inAppPack = pack as LevelPackIAP;
@@ -191,6 +199,26 @@ namespace ParkingMania.Menu.MenuWindows
         {
             foreach (var button in _levelButtons.OfType<LevelpackInAppButton>().Where(b => b.Pack.StoreId == info.ProductId))
                 button.UpdatePrice(info.FormattedPriceString);
+        }
+    }
+
+    /// <summary>
+    /// The first time the level of the day can be played, an arrow points at it; a touch closes
+    /// the help.
+    /// </summary>
+    public class LevelOfTheDayHelpWindow : UIHelpWindow
+    {
+        public LevelOfTheDayHelpWindow(ButtonBase levelOfTheDayButton)
+        {
+            _helpButton = levelOfTheDayButton;
+            Init(ArrowAlign.Bottom);
+            TouchEvent += _OnTouched;
+        }
+
+        private void _OnTouched(Window sender, Ixrivan.Engine.Services.Input.Touch touch)
+        {
+            if (touch.State == Ixrivan.Engine.Services.Input.TouchState.Released)
+                Close();
         }
     }
 }

@@ -35,77 +35,71 @@ namespace ParkingMania.Menu.MenuWindows
 
 	    const int OFFSET = 10;
 
+	    /// <summary>
+	    /// The arrow points at the help button from the side of the alignment.
+	    /// </summary>
+	    static UIHelpWindow()
+	    {
+	        _alignPrefs = new Dictionary<ArrowAlign, AlignPrefs>
+	        {
+	            { ArrowAlign.Top, new AlignPrefs(180, OFFSET) },
+	            { ArrowAlign.Bottom, new AlignPrefs(0, OFFSET) },
+	            { ArrowAlign.Left, new AlignPrefs(90, OFFSET) },
+	            { ArrowAlign.Right, new AlignPrefs(270, OFFSET) }
+	        };
+	    }
+
 	    protected void Init(ArrowAlign align)
 	    {
-	        Image greenArrow = new AtlasImage("icon_help_arrow.png", new Rectangle(0, 0, 40, 40)); 
+	        Image greenArrow = new Image("icon_help_arrow.png");
 
-	        Rectangle buttonRect = _helpButton.ThisToWorld();
+	        var bounds = _helpButton.RenderNode.WorldBounds;
+	        Rectangle buttonRect = new Rectangle((int)bounds.MinX, (int)bounds.MinY, (int)bounds.Width, (int)bounds.Height);
 
-	        greenArrow.LocalX = buttonRect.Center.X;
-	        greenArrow.LocalY = buttonRect.Center.Y;
+	        greenArrow.X = buttonRect.Center.X - greenArrow.Width / 2;
+	        greenArrow.Y = buttonRect.Center.Y - greenArrow.Height / 2;
 
-	        greenArrow.SetZIndexRecursive(ZIndex + 1);
-	        greenArrow.Angle = _alignPrefs[align].RotationDegrees;
-	        greenArrow.UpdateRecursive(0);
-
-	        ResizeBounding(greenArrow);
-
-	        greenArrow.AnchorX(Anchor.Center);
-	        greenArrow.AnchorY(Anchor.Middle);
+	        greenArrow.RotationInDegrees = _alignPrefs[align].RotationDegrees;
 
 	        switch (align)
 	        {
 	            case ArrowAlign.Top:
-	                greenArrow.LocalY = buttonRect.Y - greenArrow.Height - _alignPrefs[ArrowAlign.Top].Offset ;
+	                greenArrow.Y = buttonRect.Y - greenArrow.Height - _alignPrefs[ArrowAlign.Top].Offset ;
 	                break;
 	            case ArrowAlign.Bottom:
-	                greenArrow.LocalY = buttonRect.Bottom + _alignPrefs[ArrowAlign.Bottom].Offset;
+	                greenArrow.Y = buttonRect.Bottom + _alignPrefs[ArrowAlign.Bottom].Offset;
 	                break;
 	            case ArrowAlign.Left:
-	                greenArrow.LocalX = buttonRect.X - greenArrow.Width - _alignPrefs[ArrowAlign.Left].Offset;
+	                greenArrow.X = buttonRect.X - greenArrow.Width - _alignPrefs[ArrowAlign.Left].Offset;
 	                break;
 	            case ArrowAlign.Right:
-	                greenArrow.LocalX = buttonRect.Right + _alignPrefs[ArrowAlign.Right].Offset;
+	                greenArrow.X = buttonRect.Right + _alignPrefs[ArrowAlign.Right].Offset;
 	                break;
 	        }
 
-	        Image highlightsSup = new SlicedImage(new Rectangle(0, 0, buttonRect.Width, buttonRect.Height), "substrate_gray");
+	        var highlightsSup = new SlicedImage(MenuPresets.SlicedButtonName, new Vector2(buttonRect.Width, buttonRect.Height), MenuPresets.SlicedButtonOffset, Color.Gray);
+            highlightsSup.Size = new Vector2(buttonRect.Width, buttonRect.Height);
             highlightsSup.Alpha = .765f;
 
-	        Image overlayHighlight = new Image("highlight.png", new Rectangle(0, 0, 40, 40));
+	        Image overlayHighlight = new Image("highlight.png");
 
 	        highlightsSup.AddChild(overlayHighlight);
-	        highlightsSup.LocalX = buttonRect.X;
-	        highlightsSup.LocalY = buttonRect.Y;
-
-	        ResizeBounding(highlightsSup);
+	        highlightsSup.X = buttonRect.X;
+	        highlightsSup.Y = buttonRect.Y;
 
 	        AddChild(highlightsSup);
 	        AddChild(greenArrow);
 
 
-	        overlayHighlight.LocalX = (highlightsSup.Width - 34)/2;
-	        overlayHighlight.LocalY = (highlightsSup.Height - 34) / 2;
-
-            overlayHighlight.EnterAnimation.OnAnimateY = delegate(float y)
-	        {
-	            overlayHighlight.TopLeftY = y;
-	            greenArrow.AnchorY(Anchor.Middle);
-	        };
-            overlayHighlight.EnterAnimation.OnAnimateX = delegate(float x)
-	        {
-	            overlayHighlight.TopLeftX = x;
-                greenArrow.AnchorX(Anchor.Center);
-	        };
-
-	        overlayHighlight.ExitAnimation = null;
+	        overlayHighlight.X = (highlightsSup.Width - overlayHighlight.Width)/2;
+	        overlayHighlight.Y = (highlightsSup.Height - overlayHighlight.Height) / 2;
 
 	        _helpButton.Clicked += _HelpButtonClicked;
 	    }
 
-	    void _HelpButtonClicked(ButtonBase button)
+	    void _HelpButtonClicked(Window button)
 	    {
-	        IoC.Resolve<IWindowsQueue>().CloseCurrentModalWindow();
+	        Close();
 	    }
 
 		Window[][] IGuiMenu.GuiMenuItems

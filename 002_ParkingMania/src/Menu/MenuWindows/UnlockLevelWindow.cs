@@ -118,6 +118,8 @@ namespace ParkingMania.Menu.MenuWindows
 			
 			_buyPackBtn.Position = new Vector2((WidthInPixelsAt60HD - _buyPackBtn.Width)/2, (HeightInPixelsAt60HD - _buyPackBtn.Height)/2);
 			_buyPackBtn.SetTextAndFont(LocalizationService.GetText("buy_levelpack"), MenuPresets.Font23);
+			_buyPackBtn.HorizontalAlignment = HorizontalAlignment.Center;
+			_buyPackBtn.VerticalAlignment = VerticalAlignment.Center;
 			_buyPackBtn.Clicked += _OnBuyLevelpackButtonClicked;
 			AddChild (_buyPackBtn);
 			
@@ -130,6 +132,8 @@ namespace ParkingMania.Menu.MenuWindows
 			                            MenuPresets.BackButtonPressedColor,
 			                            150, 5, 25);
 			_backBtn.SetTextAndFont(LocalizationService.GetText("back"), MenuPresets.Font23);
+			_backBtn.HorizontalAlignment = HorizontalAlignment.Center;
+			_backBtn.VerticalAlignment = VerticalAlignment.Center;
 			_backBtn.Clicked += _OnBackButtonClicked;
 			AddChild (_backBtn);
 			
@@ -209,6 +213,9 @@ namespace ParkingMania.Menu.MenuWindows
 					AddChild(_unlockLabel);
 				}
 			}
+			foreach (var label in new[] { _buyLabel, _unlockLabel })
+				if (label.Parent == this)
+					label.SetPosition(0, HeightInPixelsAt60HD / 4, WindowHAlign.Center, WindowVAlign.Top);
 			
 		}
 		
