@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Model;
 using ParkingMania.Services.Controls;
+using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States;
 using ParkingMania.States.MapMenu;
@@ -64,6 +65,75 @@ namespace ParkingMania.Tests
             GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, centre);
             GE.UiSystem.InjectTouch(_touchId, TouchState.Released, centre);
             _Frames(20);
+        }
+
+        /// <summary>
+        /// Level 1 started with the controls of the preferences, past its intro and counter.
+        /// </summary>
+        private CarInputController _StartWithControls(ControlsType controls, ThrottleType throttle)
+        {
+            PMApplication.Preferences.ControlType = controls;
+            PMApplication.Preferences.ThrottleType = throttle;
+            Controller.StartLevel(1, false);
+            _Find<TapToContinueWindow>(GE.UiSystem.CurrentRoot, w => true).Close();
+            _Find<StartCounter>(GE.UiSystem.CurrentRoot, w => true).ForceClose();
+            _Frames(2);
+            return Controller.LevelModel.CarInputController;
+        }
+
+        private void _Drag(Window window, Vector2 from, Vector2 to)
+        {
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(window, from.X, from.Y));
+            _Frames(1);
+            for (int i = 1; i <= 5; i++)
+            {
+                var at = Vector2.Lerp(from, to, i / 5f);
+                GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, _Point(window, at.X, at.Y));
+                _Frames(1);
+            }
+            _Frames(30);
+        }
+
+        [Fact]
+        public void TheChosenWheelsAndThrottlesTurnIntoTheCarsWheelAndThrottle()
+        {
+            var input = _StartWithControls(ControlsType.RotatingWheel, ThrottleType.Drag);
+            var root = GE.UiSystem.CurrentRoot;
+            // The rotating wheel turned clockwise from its top steers right.
+            _Drag(_Find<Window>(root, w => w.Name == "RotatingWheel"), new Vector2(0.5f, 0.02f), new Vector2(0.98f, 0.5f));
+            Assert.True(input.WheelAngle > 0.3f);
+            // The drag throttle's pedal pushed up drives forward, pulled down reverses.
+            var drag = _Find<DragThrottle>(root, w => true);
+            _Drag(drag, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.05f));
+            Assert.True(input.Throttle > 0.5f);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(drag, 0.5f, 0.05f));
+            _Drag(drag, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.95f));
+            Assert.True(input.Throttle < -0.5f);
+
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(drag, 0.5f, 0.95f));
+            _Frames(1);
+            Assert.Equal(0, input.Throttle);
+            var levelModel = Controller.LevelModel;
+            levelModel.Finish(LevelResult.Failure);
+            _FramesUntil(() => _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true) != null, 3);
+            _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true).Close();
+
+            input = _StartWithControls(ControlsType.DraggingWheel, ThrottleType.Standard);
+            root = GE.UiSystem.CurrentRoot;
+            // The slider's knob dragged right steers right.
+            _Drag(_Find<Window>(root, w => w.Name == "DragWheel"), new Vector2(0.5f, 0.5f), new Vector2(0.95f, 0.5f));
+            Assert.True(input.WheelAngle > 0.5f);
+            // With the gear box, the accelerator drives forward in drive and back in reverse.
+            var standard = _Find<StandardThrottle>(root, w => true);
+            var accelerator = _Find<Image>(standard, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
+            _Frames(2);
+            Assert.True(input.Throttle > 0.5f);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(accelerator, 0.5f, 0.9f));
+            _Click(_Find<GearBoxButton>(standard, w => true));
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
+            _Frames(2);
+            Assert.True(input.Throttle < -0.5f);
         }
 
         [Fact]
