@@ -1,0 +1,186 @@
+using System;
+using System.Linq;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Services.Input;
+using Microsoft.Xna.Framework;
+using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Model;
+using ParkingMania.Services.Controls;
+using ParkingMania.Services.Data;
+using ParkingMania.Services.GameContent;
+using ParkingMania.States;
+using ParkingMania.States.MapMenu;
+using ParkingMania.Windows.GameWindows;
+using Xunit;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// Playing a level as the game runs it: chosen from the level choice, driven with the
+    /// on-screen controls the mouse touches, finished and paid.
+    /// </summary>
+    public class PlayTests
+    {
+        private readonly TestGame _testGame = new TestGame();
+        private int _touchId = 1000;
+
+        private SingleGameController Controller { get { return (SingleGameController)GE.ControllerService.Current; } }
+
+        private static T _Find<T>(Window window, Func<T, bool> predicate) where T : Window
+        {
+            var found = window as T;
+            if (found != null && predicate(found))
+                return found;
+            return window.Children.Select(child => _Find(child, predicate)).FirstOrDefault(child => child != null);
+        }
+
+        private static Vector2 _Point(Window window, float x, float y)
+        {
+            var bounds = window.RenderNode.WorldBounds;
+            return new Vector2(bounds.MinX + bounds.Width * x, bounds.MinY + bounds.Height * y);
+        }
+
+        private void _Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                _testGame.Game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Frames until done holds, at most the seconds of the game's time.
+        /// </summary>
+        private void _FramesUntil(Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 60 && !done(); i++)
+                _testGame.Game.RunOneFrame();
+            Assert.True(done());
+        }
+
+        private void _Click(Window window)
+        {
+            var centre = _Point(window, 0.5f, 0.5f);
+            _touchId++;
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, centre);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, centre);
+            _Frames(20);
+        }
+
+        /// <summary>
+        /// Level 1 started with the controls of the preferences, past its intro and counter.
+        /// </summary>
+        private CarInputController _StartWithControls(ControlsType controls, ThrottleType throttle)
+        {
+            PMApplication.Preferences.ControlType = controls;
+            PMApplication.Preferences.ThrottleType = throttle;
+            Controller.StartLevel(1, false);
+            _Find<TapToContinueWindow>(GE.UiSystem.CurrentRoot, w => true).Close();
+            _Find<StartCounter>(GE.UiSystem.CurrentRoot, w => true).ForceClose();
+            _Frames(2);
+            return Controller.LevelModel.CarInputController;
+        }
+
+        private void _Drag(Window window, Vector2 from, Vector2 to)
+        {
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(window, from.X, from.Y));
+            _Frames(1);
+            for (int i = 1; i <= 5; i++)
+            {
+                var at = Vector2.Lerp(from, to, i / 5f);
+                GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, _Point(window, at.X, at.Y));
+                _Frames(1);
+            }
+            _Frames(30);
+        }
+
+        [Fact]
+        public void TheChosenWheelsAndThrottlesTurnIntoTheCarsWheelAndThrottle()
+        {
+            var input = _StartWithControls(ControlsType.RotatingWheel, ThrottleType.Drag);
+            var root = GE.UiSystem.CurrentRoot;
+            // The rotating wheel turned clockwise from its top steers right.
+            _Drag(_Find<Window>(root, w => w.Name == "RotatingWheel"), new Vector2(0.5f, 0.02f), new Vector2(0.98f, 0.5f));
+            Assert.True(input.WheelAngle > 0.3f);
+            // The drag throttle's pedal pushed up drives forward, pulled down reverses.
+            var drag = _Find<DragThrottle>(root, w => true);
+            _Drag(drag, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.05f));
+            Assert.True(input.Throttle > 0.5f);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(drag, 0.5f, 0.05f));
+            _Drag(drag, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.95f));
+            Assert.True(input.Throttle < -0.5f);
+
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(drag, 0.5f, 0.95f));
+            _Frames(1);
+            Assert.Equal(0, input.Throttle);
+            var levelModel = Controller.LevelModel;
+            levelModel.Finish(LevelResult.Failure);
+            _FramesUntil(() => _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true) != null, 3);
+            _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true).Close();
+
+            input = _StartWithControls(ControlsType.DraggingWheel, ThrottleType.Standard);
+            root = GE.UiSystem.CurrentRoot;
+            // The slider's knob dragged right steers right.
+            _Drag(_Find<Window>(root, w => w.Name == "DragWheel"), new Vector2(0.5f, 0.5f), new Vector2(0.95f, 0.5f));
+            Assert.True(input.WheelAngle > 0.5f);
+            // With the gear box, the accelerator drives forward in drive and back in reverse.
+            var standard = _Find<StandardThrottle>(root, w => true);
+            var accelerator = _Find<Image>(standard, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
+            _Frames(2);
+            Assert.True(input.Throttle > 0.5f);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(accelerator, 0.5f, 0.9f));
+            _Click(_Find<GearBoxButton>(standard, w => true));
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
+            _Frames(2);
+            Assert.True(input.Throttle < -0.5f);
+        }
+
+        [Fact]
+        public void ALevelChosenFromTheLevelChoiceIsDrivenIntoItsPlaceAndPays()
+        {
+            GCS.DailyTasksService.Tasks.Clear();
+            int coins = PMApplication.StoreData.Coins;
+            _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
+            var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
+            // The first time, the help points at the level of the day; a touch takes it away.
+            _Click(_Find<UIHelpWindow>(GE.UiSystem.CurrentRoot, w => true));
+            _Click(levels.LevelButtons.OfType<LevelpackObjectiveButton>().First(b => b.Pack.Num == 1));
+
+            var model = Controller.LevelModel;
+            Assert.Equal(1, model.LevelNum);
+            _Frames(160);
+            _Click(_Find<TapToContinueWindow>(GE.UiSystem.CurrentRoot, w => true));
+            _FramesUntil(() => model.State == LevelState.Active, 5);
+
+            // The accelerator, pressed low, until the car is its rolling way (some 90) below its
+            // place's middle (480); then it rolls in.
+            var throttle = _Find<StandardThrottle>(GE.UiSystem.CurrentRoot, w => true);
+            var accelerator = _Find<Image>(throttle, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
+            var car = model.CurrentCar;
+            float start = car.Body.Position.Y;
+            GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
+            _FramesUntil(() => car.Body.Position.Y < 570, 20);
+            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(accelerator, 0.5f, 0.9f));
+            Assert.True(car.Body.Position.Y < start);
+
+            _FramesUntil(() => model.State == LevelState.Finished, 5);
+            Assert.Equal(LevelResult.Success, model.Result);
+            Assert.Equal(0, model.CoinsLeftCount);
+            Assert.True(model.IsObjectiveFinished(0));
+            var complete = (LevelCompleteWindow)null;
+            _FramesUntil(() => (complete = _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true)) != null, 2);
+            // 5 percent of the coins' 60 and 20 percent of the objective's 50, no fines.
+            Assert.Equal(coins + 13, PMApplication.StoreData.Coins);
+            var level = PMApplication.LevelsData[1];
+            Assert.True(level.IsCompleted);
+            Assert.Equal(3, level.Stars);
+            Assert.True(level.IsMedal);
+
+            _Click(((IGuiMenu)complete).GuiMenuItem);
+            Assert.Null(Controller.LevelModel);
+            Assert.Same(levels, Controller.CurrentMenu);
+            Assert.True(levels.IsVisible);
+        }
+    }
+}
