@@ -31,6 +31,7 @@ namespace ParkingMania.Menu.MenuWindows
     private ScrollWindow _scroll;
     private Window _gratzWnd;
     private RewardGivenWindow _rewardGivenWindow;
+    private TapToContinueWindow _help;
     private Window _tasksWnd;
 
     /// <summary>

@@ -12,6 +12,7 @@ using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Economy;
 using ParkingMania.Services.GameContent;
+using ParkingMania.Services.Particles;
 using ParkingMania.Services.Store;
 using ParkingMania.States.MapMenu;
 

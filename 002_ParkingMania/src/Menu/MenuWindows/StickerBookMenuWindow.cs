@@ -107,6 +107,8 @@ namespace ParkingMania.Menu.MenuWindows
         
         private SlicedButton _shopBtn;
 
+        private TapToContinueWindow _help;
+        
         private void _OnShopButtonClicked(Window window)
         {
             RaiseNextMenuButtonClicked(new StickerShopMenuWindow());
