@@ -336,8 +336,6 @@ namespace ParkingMania.Menu.MenuWindows
             if (!_isStickerDragging)
                 return;
             _isStickerDragging = false;
-            var bounds = _bigStickerImage.RenderNode.WorldBounds;
-            _touchReleasePos = (touch.Position.Y - bounds.MinY) / bounds.Height;
             if (_bigStickerImage.ContainsPoint(touch.Position))
                 _NonconsumableStickerReleased();
             else

@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
+using ParkingMania.Logic;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Store;
 using ParkingMania.Services;
@@ -57,7 +58,10 @@ namespace ParkingMania.Menu.MenuWindows
 			base.OnUnload ();
 			
 			foreach(BuyBoosterImage item in _scrollItems)
+			{
+				item.BuyButtonClicked -= _OnBuyBoosterClicked;
 				item.Dispose();
+			}
 			
 			_buyBoosterHandler.Dispose();
 			_ticketButton.Dispose();
