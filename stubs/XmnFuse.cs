@@ -1,6 +1,7 @@
 // Stand-in for the XmnFuse binding of the Fuse ads and analytics SDK: only the members the game
-// calls. There is no Fuse server on the desktop: the analytics go to the debug output, no ad is
-// ever available (an ad asked for closes at once), and no remote game configuration arrives (it is
+// calls. There is no Fuse server on the desktop: the analytics go to the debug output, every zone
+// has a stand-in rewarded video ready, which shows nothing: asked for, it is watched to its end
+// and closes on the game's next update; no remote game configuration arrives (it is
 // FuseGameConfiguration's).
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -52,13 +53,17 @@ namespace XmnFuse
 
         public bool IsAdAvailableForZone(string zone)
         {
-            return false;
+            return true;
         }
 
         public void DisplayAdForZone(string zone)
         {
-            _Track("no ad for zone " + zone);
-            MainThread.Post(() => _delegate.FuseAdWillClose(this));
+            _Track("stand-in video watched in zone " + zone);
+            MainThread.Post(() =>
+            {
+                _delegate.RewardedVideoCompleted(this);
+                _delegate.FuseAdWillClose(this);
+            });
         }
 
         public void RegisterIOSInAppPurchaseList(string productIDs, string titles, string descriptions, string localPrices,

@@ -50,6 +50,7 @@ namespace ParkingMania.Menu.MenuWindows
             Store.Instance.ProductInfoReceived += _OnProductInfoReceived;
             Store.Instance.PurchaseReceived += _OnPurchaseReceived;
             GCS.LevelPackService.PackUnlocked += _OnPackUnlocked;
+            PlatformServices.Fuse.RewardedVideoWatched += _OnRewardedVideoWatched;
             Store.Instance.RequestPrices();
             return true;
         }
@@ -59,6 +60,7 @@ namespace ParkingMania.Menu.MenuWindows
             Store.Instance.ProductInfoReceived -= _OnProductInfoReceived;
             Store.Instance.PurchaseReceived -= _OnPurchaseReceived;
             GCS.LevelPackService.PackUnlocked -= _OnPackUnlocked;
+            PlatformServices.Fuse.RewardedVideoWatched -= _OnRewardedVideoWatched;
             base.OnUnload();
         }
 
@@ -168,7 +170,30 @@ namespace ParkingMania.Menu.MenuWindows
             var unlockWindow = new UnlockLevelWindow();
             unlockWindow.Setup(new LevelAdInfo(num, inAppPack));
             unlockWindow.BuyLevelPackClicked += _OnBuyLevelPackClicked;
+            unlockWindow.WatchAdClickedForLevel += _OnWatchAdClickedForLevel;
             LayoutManager.Instance.AddWindow(unlockWindow);
+        }
+
+        /// <summary>
+        /// The level whose ad is shown, 0 while none is.
+        /// </summary>
+        private int _adLevelNum;
+
+        private void _OnWatchAdClickedForLevel(int levelNum)
+        {
+            _adLevelNum = levelNum;
+            PlatformServices.Fuse.DisplayAdForZone(UnlockLevelWindow.VIDEO_ZONE_UNLOCK_LEVEL);
+        }
+
+        /// <summary>
+        /// The unlock window's video watched to its end opens its level for this play.
+        /// </summary>
+        private void _OnRewardedVideoWatched(string zone)
+        {
+            int levelNum = _adLevelNum;
+            _adLevelNum = 0;
+            if (zone == UnlockLevelWindow.VIDEO_ZONE_UNLOCK_LEVEL && levelNum != 0 && LevelContent.Exists(levelNum))
+                StartLevel(levelNum, false);
         }
 
         private void _OnLevelOfTheDayClicked(Window button)

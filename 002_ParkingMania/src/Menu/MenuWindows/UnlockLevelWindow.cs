@@ -250,7 +250,7 @@ namespace ParkingMania.Menu.MenuWindows
 			return true;
 		}
 
-		const string VIDEO_ZONE_UNLOCK_LEVEL = "UnlockLevel";
+		internal const string VIDEO_ZONE_UNLOCK_LEVEL = "UnlockLevel";
 
 		/// <summary>
 		/// The window covers the menu space.
