@@ -10,7 +10,8 @@ using Xunit;
 namespace ParkingMania.Tests
 {
     /// <summary>
-    /// Ads and offers as the game's menus open them: the level unlocked by the (stand-in) ad.
+    /// Ads and offers as the game's menus open them: the level unlocked by the (stand-in) ad,
+    /// the cross-promotion of the main menu.
     /// </summary>
     public class AdsAndOffersTests
     {
@@ -55,6 +56,27 @@ namespace ParkingMania.Tests
             PMApplication.StoreData.RemoveAdsBought = true;
             Assert.NotNull(_OpenUnlockWindow());
             Assert.Null(_AdButton());
+        }
+
+        [Fact]
+        public void TheMainMenusCrossPromotionOpensThePromotedGamesPage()
+        {
+            var opened = new System.IO.StringWriter();
+            var error = System.Console.Error;
+            System.Console.SetError(opened);
+            try
+            {
+                _menus.Click(_menus.Find<PM3DButton>(b => true));
+                Assert.NotNull(_menus.Find<ClosableModalWindow>(w => w.IsVisible && w.Name == "PM3DCrossPromoWindow"));
+                _menus.Click(_menus.Button("get_it"));
+            }
+            finally
+            {
+                System.Console.SetError(error);
+            }
+            Assert.Contains("[open url] https://apps.example/parking-3d", opened.ToString());
+            Assert.Null(_menus.Find<ClosableModalWindow>(w => w.Name == "PM3DCrossPromoWindow"));
+            Assert.IsType<MainMenuWindow>(_menus.CurrentMenu);
         }
     }
 }

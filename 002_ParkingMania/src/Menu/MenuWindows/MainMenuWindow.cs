@@ -55,6 +55,7 @@ namespace ParkingMania.Menu.MenuWindows
             _CreateMainMenu(_workingArea);
             _CreateOptionsGooglePlusMenu(_workingArea);
             _CreateSpecialOfferMenu();
+            _CreateCrossPromoButton();
             _CreateQuitWindow();
             _rankImage = new RankImage();
             _workingArea.AddChild(_rankImage);
@@ -78,6 +79,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             if (_fbLoginButton != null)
                 _fbLoginButton.Dispose();
+            _pm3dButton.Dispose();
         }
 
         /// <summary>
@@ -188,6 +190,24 @@ namespace ParkingMania.Menu.MenuWindows
             label.NormalTextColor = MenuPresets.DarkFontColor;
             _specialOfferButton.AddChild(label);
             label.PlaceInCenterOfParent();
+        }
+
+        /// <summary>
+        /// The promoted game's icon on the right, under the blinking flash of its button.
+        /// </summary>
+        private void _CreateCrossPromoButton()
+        {
+            _pm3dButton = new PM3DButton();
+            _pm3dButton.Size = ICON_BUTTON_SIZE;
+            _pm3dButton._white.FixedSize = ICON_BUTTON_SIZE;
+            var icon = new Image("ui/icon_cross_promo.png");
+            icon.FixedSize = ICON_BUTTON_SIZE;
+            icon.IsHandlingInput = false;
+            _pm3dButton.AddChild(icon);
+            icon.SendToBack();
+            _pm3dButton.Clicked += _OnCrossPromoButtonClicked;
+            _workingArea.AddChild(_pm3dButton);
+            _pm3dButton.SetPosition(MenuPresets.MainMenuButtonsOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
         }
 
         /// <summary>
@@ -348,6 +368,9 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _OnCrossPromoButtonClicked(Window window)
         {
+            _crossPromoWindow = new PM3DCrossPromoWindow();
+            _crossPromoWindow.WindowClosed += _ => _crossPromoWindow = null;
+            LayoutManager.Instance.AddWindow(_crossPromoWindow);
         }
 
         private void _MultiplayerButtonClicked(Window window)

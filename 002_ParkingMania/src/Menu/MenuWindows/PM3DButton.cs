@@ -25,7 +25,15 @@ namespace ParkingMania.Menu.MenuWindows
 
             // Starts at alpha 0.14, matching _fadeOut's target, so the first blink does not jump.
             _white.Alpha = 0.14f;
+            _Blink();
         }
+
+        /// <summary>
+        /// The pause between two blinks.
+        /// </summary>
+        static readonly TimeSpan BLINK_PAUSE = TimeSpan.FromSeconds(1.5);
+
+        bool _isDisposed;
 
         public Image _white;
         public FadeTo _fadeIn;
@@ -39,14 +47,25 @@ namespace ParkingMania.Menu.MenuWindows
             // Marks the schedule entry as no longer needed so the blink loop stops after disposal.
             if (_timer != null)
                 _timer.NotNeeded = true;
+            _isDisposed = true;
         }
         //========================================================================
 
         #endregion
 
         //========================================================================
+        /// <summary>
+        /// After a pause the flash dims out in _fadeIn's time, then _fadeOut brings it back.
+        /// </summary>
         void _Blink()
         {
+            if (_isDisposed)
+                return;
+            _timer = GE.SchedulerService.Add(BLINK_PAUSE, () =>
+            {
+                _white.RunAnimationAction(_fadeIn);
+                _timer = GE.SchedulerService.Add(TimeSpan.FromSeconds(0.14), () => _white.RunAnimationAction(_fadeOut));
+            });
         }
         //========================================================================
 

@@ -213,6 +213,9 @@ namespace ParkingMania.Menu.MenuWindows
 					AddChild(_unlockLabel);
 				}
 			}
+			// Under the buy button, the ad button keeps clear of it.
+			if(_buyPackBtn.IsVisible && _adsBtn.IsVisible)
+				_adsBtn.Y = _buyPackBtn.Bottom + _adsBtn.Height / 8;
 			foreach (var label in new[] { _buyLabel, _unlockLabel })
 				if (label.Parent == this)
 					label.SetPosition(0, HeightInPixelsAt60HD / 4, WindowHAlign.Center, WindowVAlign.Top);
