@@ -1,4 +1,5 @@
 using ParkingMania.Services;
+using ParkingMania.Services.Ads;
 using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.Leaderboards;
@@ -15,6 +16,12 @@ namespace ParkingMania.Platform
     public static class PlatformServices
     {
         public static IFuse Fuse { get; private set; }
+
+        /// <summary>
+        /// The in-house ads (AdTorralio), heard through Fuse's events: CacheAd a zone, then
+        /// ShowAd it once IsAdCached.
+        /// </summary>
+        internal static IAd AdService { get; private set; }
 
         /// <summary>
         /// The platform's store: payments (CanMakePayments, RequestPayment with the ProductId's
@@ -49,6 +56,7 @@ namespace ParkingMania.Platform
             PlatformCommandsService.Instance.Init(new IOSCommands());
             Fuse = new FuseIOS();
             Fuse.Init();
+            AdService = new AdTorralio(FuseIOS.Instance);
             Store = InAppFactory.CreateStore();
             LocalNotifications = new LocalNotificationsIOS();
             LocalNotifications.Init();

@@ -1,19 +1,15 @@
 using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Background;
 using Ixrivan.Engine.Components;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
 using Newtonsoft.Json.Linq;
 using ParkingMania.Services.Ads;
-using ParkingMania.Services.Crawler;
 using ParkingMania.Services.Data;
 using ParkingMania.Parts;
-using Ixrivan.Engine.Model;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Services.Render2D.Nodes;
-using Ixrivan.Engine.Services.Resource;
 using FarseerPhysics.Dynamics;
 using Ixrivan.Engine.Services.Schedule;
 using Microsoft.Xna.Framework;
@@ -21,16 +17,12 @@ using ParkingMania.Model;
 using ParkingMania.Network;
 using Ixrivan.Engine.Services.Trigger;
 using ParkingMania.Services;
-using Ixrivan.Engine.Train;
 using ParkingMania.Services.GameContent;
 using Microsoft.Xna.Framework.Input;
 using ParkingMania.Services.Controls;
-using Ixrivan.Engine.Background.Hitfox;
 using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using Ixrivan.Engine.Services.Resourcepacks;
-using ParkingMania.Services.Achievements;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -49,30 +41,25 @@ namespace ParkingMania.Menu.MenuWindows
         private Button _adBtn;
 
         public AdTorralioWindow(AtlasImage adImage)
-          : base(IdGenerator.Next("AdWindow"))
+          : base("AdWindow")
         {
             // Both callbacks start as no-ops, so a tap before a handler is attached does not throw
             // on a null delegate.
-            AdClicked = Utils.NullAction;
-            AdClosed = Utils.NullAction;
+            AdClicked = delegate { };
+            AdClosed = delegate { };
 
-            _adImage = new Image(adImage, false, Image.ImageResizeMode.ResizePosition)
+            _adImage = new Image
             {
-                Position = new Vector2(0, 0),
-                IsUiElement = true
+                Picture = adImage,
+                FixedSize = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight)
             };
             // 
             // _closeBtn
             // 
 
-            _closeBtn = new Button(new AtlasImage(
-                                        GameContent.AtlasResourcepack,
-                                        "arrows/icon_close"),
-                                        false,
-                                        Button.ButtonResizeMode.ResizePosition)
+            _closeBtn = new Button("arrows/icon_close", null, "AdCloseButton")
             {
-                Position = new Vector2(GC.SCREEN.X - 64, 0),
-                IsUiElement = true
+                Position = new Vector2(PlatformPreferences.MenuWidth - 64, 0)
             };
             // Closing fires on press, while the ad fires on release, so the close button reacts
             // without waiting for the finger to lift.
@@ -82,25 +69,15 @@ namespace ParkingMania.Menu.MenuWindows
             // _adBtn
             // 
 
-            _adBtn = new Button(AtlasImage.Empty(),
-                                        false,
-                                        Button.ButtonResizeMode.ResizePosition)
-            {
-                Position = new Vector2(0, 0),
-                IsUiElement = true
-            };
-            // The ad button has an empty image, so this rectangle is what makes the whole screen
-            // tappable.
-            _adBtn.FullPosition = new Rectangle(0, 0, (int)GC.SCREEN.X, (int)GC.SCREEN.Y);
+            // The ad button has no image: its size is what makes the whole screen tappable.
+            _adBtn = new Button(new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight), Vector2.Zero, "AdButton");
             _adBtn.Released += _AdClicked;
             // 
             // Window
             // 
-            this.Background = AtlasImage.Empty();
-            // One above the background's top depth keeps the popup drawn over the background
-            // layer.
-            this.Depth = BackgroundSystem.TopDepth + 1;
-            this.LinearPriority = Priority.Window;
+            // The popup covers the menu space and takes its touches.
+            Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
+            IsHandlingInput = true;
 
             this.Shown += _OnShown;
 
@@ -109,11 +86,26 @@ namespace ParkingMania.Menu.MenuWindows
             AddChild(_adImage);
             AddChild(_closeBtn);
             AddChild(_adBtn);
+            // The close button stays above the full-screen ad button.
+            _closeBtn.BringToFront();
         }
 
+        /// <summary>
+        /// The ad fades in.
+        /// </summary>
         private void _OnShown(Window window)
         {
+            Alpha = 0;
+            RunAnimationAction(new FadeTo(0.3f, 1));
+        }
 
+        /// <summary>
+        /// Back closes the ad, as its close button does.
+        /// </summary>
+        public bool OnBackKeyPressed()
+        {
+            AdClosed();
+            return true;
         }
 
         private void _CloseButtonClicked(ButtonBase button)
@@ -126,9 +118,14 @@ namespace ParkingMania.Menu.MenuWindows
             AdClicked();
         }
 
+        /// <summary>
+        /// The window lets go of its handlers.
+        /// </summary>
         public new void Dispose()
         {
-            base.Dispose();
+            Shown -= _OnShown;
+            _closeBtn.Pressed -= _CloseButtonClicked;
+            _adBtn.Released -= _AdClicked;
         }
 
         #region IGuiMenu Members
