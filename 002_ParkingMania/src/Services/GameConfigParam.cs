@@ -29,6 +29,15 @@ namespace ParkingMania.Services
             return new GameConfigParam(int.Parse(value));
         }
 
+        /// <summary>
+        /// A value that is not a number, such as an address.
+        /// </summary>
+        public static string GetString(string name)
+        {
+            string value;
+            return FuseGameConfiguration.Values.TryGetValue(name, out value) ? value : _Defaults[name];
+        }
+
         private static Dictionary<string, string> _Defaults
         {
             get

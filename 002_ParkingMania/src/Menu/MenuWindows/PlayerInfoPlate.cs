@@ -1,19 +1,16 @@
 using System;
 using System.Threading;
+using Foundation;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Animation;
-using Ixrivan.Engine.Atlases;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Util;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Multiplayer;
-using ParkingMania.Services.CrossPromotion;
-using ParkingMania.Services.CrossPromotion.Views;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -24,14 +21,18 @@ namespace ParkingMania.Menu.MenuWindows
         /// A shared plate for a player's avatar, name, car and search state; other players'
         /// pictures download while it is shown.
         /// </summary>
-        private static readonly string PLAYER_NAME_FONT = null;
-        private static readonly int ROTATION_SPEED_DEGREES;
+        private static readonly string PLAYER_NAME_FONT = MenuPresets.Font25;
+        private static readonly int ROTATION_SPEED_DEGREES = 6;
+        private static readonly Vector2 SIZE = new Vector2(420, 460);
+        private static readonly Vector2 CAR_SIZE = new Vector2(56, 100);
+        private static readonly Color WIN_COLOR = Color.LimeGreen;
+        private static readonly Color LOSE_COLOR = Color.Firebrick;
         private static AtlasImage _DefaultPicture
         {
             get
             {
                 // Shared picture; Dispose must never dispose it.
-                return FbProfileInfo.DefaultPicture;
+                return GE.ImageManager[AtlasDescriptor.FRIENDS_DEFAULT_PICTURE_NAME];
             }
         }
 
@@ -58,81 +59,80 @@ namespace ParkingMania.Menu.MenuWindows
         private int _animationTick;
         protected SlicedImage _subs;
 
+        /// <summary>
+        /// A plate of the player's avatar, name and car; the local player's avatar is the default
+        /// picture (the profile's picture is not had), and only its border shows a win or a loss.
+        /// </summary>
         public PlayerInfoPlate(bool isCurrentUser, bool isWin = false)
         {
-            // Added first so later images are laid out against the border.
-            _border = AddImage("login-dialog-bg-line");
+            Size = SIZE;
+            _bg = new SlicedImage(MenuPresets.SlicedButtonName, SIZE, MenuPresets.SlicedButtonOffset, MenuPresets.InfoImageColor);
+            _bg.Size = SIZE;
+            AddChild(_bg);
 
-            _avatar = AddImage();
-            // Only the local player's picture is set here; other players get theirs from Setup.
-            if (isCurrentUser)
-            {
-                // The profile picture is used only when signed in; otherwise the shared default.
-                if (ParkingMania.Services.Facebook.Facebook.Instance.Authenticated)
-                    _avatar.SetImage(ParkingMania.Services.Facebook.Facebook.Instance.CurrentUserProfile.Picture);
-                else
-                    _avatar.SetImage(_DefaultPicture);
-                _avatar.Scale = 1.0f;
-            }
-            // Scales any picture to 176.4 units square (0.6 × 294), whatever its source size.
-            _avatar.LocalScaleX = 0.6f * 294.0f / _avatar.Image.Width;
-            _avatar.LocalScaleY = 0.6f * 294.0f / _avatar.Image.Height;
-            _avatar.PositionY = 4.0f;
-            // The avatar is shifted right by a twentieth of its scaled height, about 8.8 units for
-            // a 176.4-unit picture.
-            _avatar.PositionX = _avatar.Height / 20.0f;
+            // Added before the avatar so the avatar is drawn inside it.
+            _border = new Image("login-dialog-bg-line.png");
+            _border.FixedSize = new Vector2(0.6f * 294.0f + 16, 0.6f * 294.0f + 16);
+            // Disabled so touches pass through the border to what lies beneath it.
+            _border.IsEnabled = false;
+            AddChild(_border);
+            _border.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
+
+            _avatar = new Image();
+            AddChild(_avatar);
+            _SetAvatar(_DefaultPicture);
 
             // The search indicator and its back start hidden and are shown only by the search
             // animation.
-            _searchIndicatorBack = AddImage("login_load_bg");
-            _searchIndicatorBack.LocalScaleX = 0.6f;
-            _searchIndicatorBack.LocalScaleY = 0.6f;
-            _searchIndicatorBack.LocalPositionY = 3;
-            _searchIndicatorBack.Visible = false;
+            _searchIndicatorBack = _AddIndicator("login_load_bg.png");
+            _searchIndicator = _AddIndicator("login_load.png");
 
-            _searchIndicator = AddImage("login_load");
-            _searchIndicator.LocalScaleX = 0.6f;
-            _searchIndicator.LocalScaleY = 0.6f;
-            _searchIndicator.LocalPositionY = 3;
-            _searchIndicator.Visible = false;
-
-
-            // Scaled to 166.8 by 148.8 units (0.6 × 278 and 0.6 × 248), whatever the source size.
-            _border.LocalScaleX = 0.6f * 278.0f / _border.Image.Width;
-            _border.LocalScaleY = 0.6f * 248.0f / _border.Image.Height;
-            // Disabled so touches pass through the border to what lies beneath it.
-            _border.IsEnabled = false;
-            _border.LocalPositionY = 5;
-            // Offset by a twenty-fifth of the avatar height so it stays aligned with the shifted
-            // avatar.
-            _border.LocalPositionX = -_avatar.Height / 25;
-
-            _bg = new SlicedImage("login-dialog-bg");
-            _bg.LocalPositionY = 3;
-            AddElement(_bg);
-            // The win or lose border colour applies only to the local player.
             if (isCurrentUser)
             {
                 SetAvaBorderColor(isWin);
             }
 
-            _userName = new Label(BaseFonts.DroidSans, null, Theme.DefaultColor);
-            AddElement(_userName);
+            _userName = new Label(PLAYER_NAME_FONT, string.Empty);
+            _userName.NormalTextColor = Color.White;
+            AddChild(_userName);
 
-            _subs = new SlicedImage("subs-button-newdesign");
-            // Pins the badge 10 units inside the background's corner; it depends on _bg already
-            // being laid out.
-            _subs.PositionX = _bg.PositionX + _bg.Width / 2.0f - _subs.Width - 10.0f;
-            _subs.PositionY = _bg.PositionY + _bg.Height / 2.0f - _subs.Height - 10.0f;
-            _subs.Visible = false;
-            AddElement(_subs);
+            _subs = new SlicedImage(MenuPresets.SlicedButtonName, new Vector2(60, 60), MenuPresets.SlicedButtonOffset, MenuPresets.GreenButtonNormalColor);
+            _subs.Size = new Vector2(60, 60);
+            AddChild(_subs);
+            // Pins the badge 10 units inside the background's corner.
+            _subs.SetPosition(10, 10, WindowHAlign.Right, WindowVAlign.Bottom);
+            _subs.IsVisible = false;
             // Only other players download pictures, so only they start and cancel downloads on
             // show and hide.
             if (!isCurrentUser)
             {
-                Opened += _OnShown;
+                Shown += _OnShown;
                 Hidden += _OnHidden;   
             }
+        }
+
+        /// <summary>
+        /// Scales any picture to 176.4 units square (0.6 × 294), whatever its source size.
+        /// </summary>
+        private void _SetAvatar(AtlasImage picture)
+        {
+            _avatar.Picture = picture;
+            if (picture == null)
+                return;
+            _avatar.FixedSize = new Vector2(0.6f * 294.0f, 0.6f * 294.0f);
+            _avatar.PlaceInCenterOfParent();
+            _avatar.Y = _border.Y + 8;
+        }
+
+        private Image _AddIndicator(string name)
+        {
+            var indicator = new Image(name);
+            indicator.FixedSize = new Vector2(0.6f * 200.0f, 0.6f * 200.0f);
+            AddChild(indicator);
+            indicator.PlaceInCenterOfParent();
+            indicator.Y = _border.CenterY - indicator.Height / 2;
+            indicator.IsVisible = false;
+            return indicator;
         }
 
         #region IDisposable
@@ -142,7 +142,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             // Detaching handlers that were never attached is harmless, so this is safe for the
             // local player too.
-            Opened -= _OnShown;
+            Shown -= _OnShown;
             Hidden -= _OnHidden;
 
             // Cancels first, so a download finishing late cannot set an image on a disposed plate.
@@ -151,66 +151,126 @@ namespace ParkingMania.Menu.MenuWindows
             _user = null;
 
             // The shared default picture must stay alive for other plates.
-            if (_avatar.Image != _DefaultPicture)
+            if (_avatar.Picture != null && _avatar.Picture != _DefaultPicture)
             {
-                _avatar.Image.Dispose();
+                _avatar.Picture.Dispose();
             }
 
             // The car image exists only after a car setup.
             if (_car != null)
-                _car.Dispose();
+                RemoveChild(_car);
         }
         //========================================================================
 
         #endregion
 
         //========================================================================
+        /// <summary>
+        /// Turns the search indicator while the search animation plays.
+        /// </summary>
         public virtual void OnUpdate()
         {
+            if (!_isAnimating)
+                return;
+            _animationTick++;
+            _searchIndicator.RotationInDegrees = _animationTick * ROTATION_SPEED_DEGREES % 360;
         }
         //========================================================================
         public void Setup(string name)
         {
+            _SetName(name, -1);
         }
         //========================================================================
         public void SetupWithCar(Friend user, Car car)
         {
+            Setup(user);
+            _SetCar(car);
         }
         //========================================================================
         public void SetupWithCarAndName(string name, Car car)
         {
+            Setup(name);
+            _SetCar(car);
         }
         //========================================================================
+        /// <summary>
+        /// The player's name, numbered when number is not -1; the picture downloads when the
+        /// plate is shown.
+        /// </summary>
         public virtual void Setup(Friend user, int number = -1)
         {
+            _CancelDownload();
+            _user = user;
+            _user.GetUserNameAsync(CancellationToken.None).ContinueWith(t => Microsoft.Xna.Framework.Game.Instance.InvokeOnMainThread(() => _SetName(t.Result, number)));
+            if (IsVisible)
+                _OnShown(this);
         }
         //========================================================================
         public void PlaySearchAnimation()
         {
+            _isAnimating = true;
+            _animationTick = 0;
+            _searchIndicatorBack.IsVisible = true;
+            _searchIndicator.IsVisible = true;
         }
         //========================================================================
         public void StopSearchAnimation()
         {
+            _isAnimating = false;
+            _searchIndicatorBack.IsVisible = false;
+            _searchIndicator.IsVisible = false;
         }
         //========================================================================
         public void SetDefaultAvatar()
         {
+            _avatar.Color = Color.White;
+            _SetAvatar(_DefaultPicture);
         }
         //========================================================================
+        /// <summary>
+        /// The default picture greyed: nobody is there.
+        /// </summary>
         public void SetDisabledAvatar()
         {
+            _SetAvatar(_DefaultPicture);
+            _avatar.Color = Color.Gray;
         }
         //========================================================================
         protected void SetAvaBorderColor(bool isWin)
         {
+            _border.Color = isWin ? WIN_COLOR : LOSE_COLOR;
         }
         //========================================================================
+        /// <summary>
+        /// The car under the name.
+        /// </summary>
         private void _SetCar(Car car)
         {
+            if (_car == null)
+            {
+                _car = new Image();
+                AddChild(_car);
+            }
+            _car.Picture = GE.ImageManager[CarButton.ImageName(car)];
+            _car.FixedSize = CAR_SIZE;
+            _car.SetPosition(0, MenuPresets.SlicedButtonOffset * 2, WindowHAlign.Center, WindowVAlign.Bottom);
         }
         //========================================================================
+        /// <summary>
+        /// The other player's picture downloads; a friend without one keeps the default.
+        /// </summary>
         private void _OnShown(Window window)
         {
+            if (_user == null || _cts != null)
+                return;
+            _cts = new CancellationTokenSource();
+            var skipCache = _isNeedSkipCache;
+            _isNeedSkipCache = false;
+            _user.DownloadPictureAsync(picture => Microsoft.Xna.Framework.Game.Instance.InvokeOnMainThread(() =>
+            {
+                if (picture != null)
+                    _SetAvatar(picture);
+            }), _cts.Token, skipCache);
         }        
         //========================================================================
         private void _OnHidden(Window window)
@@ -221,10 +281,16 @@ namespace ParkingMania.Menu.MenuWindows
         //========================================================================
         private void _CancelDownload()
         {
+            if (_cts == null)
+                return;
+            _cts.Cancel();
+            _cts = null;
         }
         //========================================================================
         private void _SetName(string name, int number)
         {
+            _userName.Text = number == -1 ? name : number + ". " + name;
+            _userName.SetPosition(0, _border.Bottom + MenuPresets.SlicedButtonOffset, WindowHAlign.Center, WindowVAlign.Top);
         }
         //========================================================================
     }

@@ -1,6 +1,5 @@
 using System;
 using Ixrivan.Engine;
-using Ixrivan.Engine.Atlases;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.Friends;
@@ -22,6 +21,8 @@ namespace ParkingMania.Menu.MenuWindows
 
         public void Setup(Friend user, Car car, bool isWin)
         {
+            SetupWithCar(user, car);
+            SetAvaBorderColor(isWin);
         }
 
         /// <summary>
@@ -29,10 +30,29 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public void SetTime(TimeSpan time, bool showPlus)
         {
+            _timeSec = _timeSec ?? _AddTimeLabel(MenuPresets.Font28);
+            _timeMs = _timeMs ?? _AddTimeLabel(MenuPresets.Font18);
+            _timeSec.Text = (showPlus ? "+" : "") + (int)time.TotalSeconds;
+            _timeMs.Text = "." + time.Milliseconds.ToString("000");
+            _timeSec.SetPosition(Width / 2 - _timeSec.Width, -_timeSec.Height, WindowHAlign.Left, WindowVAlign.Top);
+            _timeMs.Position = new Vector2(_timeSec.Right, _timeSec.Bottom - _timeMs.Height);
         }
 
+        /// <summary>
+        /// The plate grows into place.
+        /// </summary>
         public void Animate()
         {
+            Scale = 0.5f;
+            RunAnimationAction(new ScaleTo(0.3f, 1f));
+        }
+
+        private Label _AddTimeLabel(string font)
+        {
+            var label = new Label(font, string.Empty);
+            label.NormalTextColor = Color.White;
+            AddChild(label);
+            return label;
         }
 
         /// <summary>
@@ -41,6 +61,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public override void Dispose()
         {
+            base.Dispose();
         }
 
         private Label _timeSec;

@@ -1,7 +1,8 @@
 using System;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using ParkingMania.Services.Ads;
+using Microsoft.Xna.Framework;
+using ParkingMania.Platform;
 using ParkingMania.Services.Store;
 
 namespace ParkingMania.Menu.MenuWindows
@@ -13,34 +14,56 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         private class WatchAdForTicketWindow : ClosableModalWindow, IDisposable
         {
+            private const float BKG_ALPHA = 0.6f;
+            private static readonly Vector2 PLATE_SIZE = new Vector2(1300, 700);
+            private static readonly Vector2 BUTTON_SIZE = new Vector2(380, 150);
+
             public event Action BuyTicketsButtonClicked;
             public event Action AdsButtonClicked;
 
+            private readonly SlicedButton _claimAdsButton;
+
             /// <summary>
-            /// Handlers are attached each time the window is shown, so showing it twice attaches
-            /// them twice.
+            /// The plate with its back (claim), ad and buy buttons.
+            /// </summary>
+            public WatchAdForTicketWindow()
+                : base("WatchAdForTicketWindow", BKG_ALPHA)
+            {
+                var plate = MenuDialogs.CreatePlate(this, PLATE_SIZE, BKG_ALPHA, "get_tickets");
+                MenuDialogs.CreateButton(plate, "back", BUTTON_SIZE, WindowHAlign.Left).Clicked += _ => _OnClaimButtonClicked(null);
+                _claimAdsButton = MenuDialogs.CreateButton(plate, "watch_ad_ticket", BUTTON_SIZE, WindowHAlign.Center);
+                _claimAdsButton.Clicked += _ => _OnClaimAdsButtonClicked(null);
+                MenuDialogs.CreateButton(plate, "buy_tickets", BUTTON_SIZE, WindowHAlign.Right).Clicked += _ => _OnBuyButtonClicked(null);
+                Shown += _OnShown;
+                Hidden += _OnHidden;
+            }
+
+            /// <summary>
+            /// The ad button is checked each time the window shows, and again when prices come.
             /// </summary>
             private void _OnShown(Window window)
             {
                 // The ad button is shown only when a reward video is already cached.
                 _CheckAdVisibility();
-                ((ButtonBase)base.Steel.FindUiElement("claimButton")).EvClick += this._OnClaimButtonClicked;
-                ((ButtonBase)base.Steel.FindUiElement("claimAdsButton")).EvClick += this._OnClaimAdsButtonClicked;
-                ((ButtonBase)base.Steel.FindUiElement("buyButton")).EvClick += this._OnBuyButtonClicked;
+                Store.Instance.ProductInfoReceived += _OnProductInfoReceived;
+            }
+
+            private void _OnHidden(Window window)
+            {
+                Store.Instance.ProductInfoReceived -= _OnProductInfoReceived;
             }
 
             private void _CheckAdVisibility()
             {
-                IAd adService = App.Instance.AdService;
-                ((BaseElement)base.Steel.FindUiElement("claimAdsButton")).IsVisible = adService.IsAdCached("zone_video_reward_ticket");
+                _claimAdsButton.IsVisible = PlatformServices.Fuse.IsAdAvailableForZone(AD_ZONE);
             }
 
             /// <summary>
-            /// Rechecks ad visibility only while the window is fully shown.
+            /// Rechecks ad visibility only while the window is shown.
             /// </summary>
             private void _OnProductInfoReceived(ProductInfo info)
             {
-                if (base.TransState == WindowTransState.Shown)
+                if (IsVisible)
                 {
                     this._CheckAdVisibility();
                 }
@@ -48,6 +71,8 @@ namespace ParkingMania.Menu.MenuWindows
 
             public void Dispose()
             {
+                Shown -= _OnShown;
+                _OnHidden(this);
             }
 
             private void _OnClaimButtonClicked(ButtonBase w)

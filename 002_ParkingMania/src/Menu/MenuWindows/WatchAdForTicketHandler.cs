@@ -1,35 +1,46 @@
 using System;
-using Ixrivan.Engine.Data;
+using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
+using ParkingMania.Platform;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Store;
-using ParkingMania.Model;
-using ParkingMania.Gui.Hints;
-using Ixrivan.Engine.Gui.ResourceIntegration;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
 	/// <summary>
 	/// Grants one ticket per rewarded video, and unsubscribes once no-ads is bought.
 	/// </summary>
-	public class WatchAdForTicketHandler : IDisposable
+	public partial class WatchAdForTicketHandler : IDisposable
 	{
+		/// <summary>
+		/// The ad zone of the video that gives a ticket.
+		/// </summary>
+		private const string AD_ZONE = "zone_video_reward_ticket";
+
+		private readonly Vector2 _ticketButtonPos;
+		private WatchAdForTicketWindow _window;
+
 		public WatchAdForTicketHandler (Vector2 ticketButtonPos)
 		{
+			_ticketButtonPos = ticketButtonPos;
 		}
 		
+		/// <summary>
+		/// Offers tickets, bought or for an ad; nothing is offered under no-ads.
+		/// </summary>
 		public void Handle()
 		{
-			// No ad is offered under no-ads or when the ticket count is at its limit.
-			if(PlayerProfile.Instance.NoAds)
+			if(PMApplication.StoreData.RemoveAdsBought)
 				return;
 			
-			if(PlayerProfile.Instance.AvailableTickets >= PlayerProfile.Instance.Tickets)
-				return;
-			
-			IoC.Resolve<IWindowsQueue>().ShowModalWindowImmediately<WatchAdForTicketsModalWindow>();
+			_window = new WatchAdForTicketWindow();
+			_window.WindowClosed += _CloseCallback;
+			_window.AdsButtonClicked += _OnAdsButtonClicked;
+			_window.BuyTicketsButtonClicked += _OnBuyTicketsButtonClicked;
+			LayoutManager.Instance.AddWindow(_window);
 		}
 		
 		/// <summary>
@@ -37,44 +48,67 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		public void Subsrcribe()
 		{
-			IoC.Resolve<Fuse> ().RewardedVideoWatched += OnRewardedVideoWatched;
-			PurchaseReceiver.Instance.Subscribe(_OnPurchaseReceived);
+			PlatformServices.Fuse.RewardedVideoWatched += _OnRewardedVideoWatched;
+			Store.Instance.PurchaseReceived += _OnPurchaseReceived;
 		}
 
 		public void Unsubscribe()
 		{
-			IoC.Resolve<Fuse> ().RewardedVideoWatched -= OnRewardedVideoWatched;
-			PurchaseReceiver.Instance.Unsubscribe(_OnPurchaseReceived);
+			PlatformServices.Fuse.RewardedVideoWatched -= _OnRewardedVideoWatched;
+			Store.Instance.PurchaseReceived -= _OnPurchaseReceived;
 		}
 
-		void _OnRewardedVideoWatched()
+		void _OnRewardedVideoWatched(string zone)
 		{
+			if (zone != AD_ZONE)
+				return;
 			// Gives the ticket 2 seconds after the video.
-			IoC.Resolve<Timeout>().AfterTimeout(2f, OnRewardedVideoWatched);
+			GE.SchedulerService.Add(TimeSpan.FromSeconds(2), OnRewardedVideoWatched);
 		}
 
 		void _OnPurchaseReceived(ProductId id)
 		{
 			// After no-ads, videos stop granting tickets.
-			if(id == ProductId.ButtonNoAds)
+			if(id == ProductId.AdsRemoval)
 				Unsubscribe();
+		}
+
+		void _OnAdsButtonClicked()
+		{
+			PlatformServices.Fuse.DisplayAdForZone(AD_ZONE);
+		}
+
+		/// <summary>
+		/// The ticket pack is paid for through the store.
+		/// </summary>
+		void _OnBuyTicketsButtonClicked()
+		{
+			PlatformServices.Store.RequestPayment(ProductId.TicketPack.ToString());
 		}
 
 		public void Dispose ()
 		{
-
+			if (_window != null)
+				_window.Close();
 		}
 
+		/// <summary>
+		/// The window's buttons tell the handler after it closes, so they stay listened to.
+		/// </summary>
 		private void _CloseCallback(ClosableModalWindow w)
 		{
+			_window.WindowClosed -= _CloseCallback;
+			_window.Dispose();
+			_window = null;
 		}
 		
 		/// <summary>
-		/// Static: it touches the profile only, not this handler.
+		/// Static: it touches the bank only, not this handler.
 		/// </summary>
 		static void OnRewardedVideoWatched()
 		{
-			PlayerProfile.Instance.AvailableTickets++;
+			PMApplication.StoreData.Tickets++;
+			PMApplication.CarSpendingStats.TotalTicketsEarned++;
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using ParkingMania.Services.GameContent;
 
 namespace ParkingMania.Services.Multiplayer
@@ -7,6 +8,29 @@ namespace ParkingMania.Services.Multiplayer
     /// </summary>
     public class MultiplayerMode
     {
+        /// <summary>
+        /// Park before the opponent, with the player's own car.
+        /// </summary>
+        public static readonly MultiplayerMode SpeedRace = new MultiplayerMode("speed_race", 100, 50, "mp_speed_race.png") { Difficulty = 1, LevelCount = 5 };
+
+        /// <summary>
+        /// Park before the opponent, both in the default car.
+        /// </summary>
+        public static readonly MultiplayerMode ExpressDelivery = new MultiplayerMode("express_delivery", 250, 100, "mp_express_delivery.png") { Difficulty = 2, LevelCount = 5 };
+
+        /// <summary>
+        /// The modes the multiplayer menu offers, in the order of their numbers.
+        /// </summary>
+        public static readonly MultiplayerMode[] Modes = { SpeedRace, ExpressDelivery };
+
+        /// <summary>
+        /// The mode's number (its place in Modes), as replays and the server know it; -1 for none.
+        /// </summary>
+        public static explicit operator Int32(MultiplayerMode mode)
+        {
+            return Array.IndexOf(Modes, mode);
+        }
+
         /// <summary>
         /// Difficulty, LevelCount and DirName are not set here.
         /// </summary>

@@ -8,6 +8,7 @@ using System.IO.Compression;
 using Newtonsoft.Json;
 using Ixrivan.Engine.Services;
 using Newtonsoft.Json.Schema;
+using Newtonsoft.Json.Linq;
 
 namespace ParkingMania.Services.Replays
 {
@@ -66,6 +67,39 @@ namespace ParkingMania.Services.Replays
                 WriteJSON(writer);
             }
         }
+
+        /// <summary>
+        /// A replay as Serialize writes it; null when the JSON does not follow the replay schema.
+        /// </summary>
+        public static Replay Deserialize(Stream fromStream)
+        {
+            JObject json;
+            using (GZipStream gzipStream = USE_GZIP ? new GZipStream(fromStream, CompressionMode.Decompress, true) : null)
+            using (StreamReader reader = new StreamReader(!USE_GZIP ? fromStream : gzipStream))
+                json = JObject.Parse(reader.ReadToEnd());
+            if (!json.IsValid(JSON_SCHEMA.Value))
+                return null;
+            var replay = new Replay();
+            replay.Version = (Int32)json["Version"];
+            Int32 mode = (Int32)json["Mode"];
+            replay.Mode = mode >= 0 && mode < MultiplayerMode.Modes.Length ? MultiplayerMode.Modes[mode] : null;
+            replay.Level = (Int32)json["Level"];
+            foreach (String position in json["Positions"].Values<String>())
+            {
+                String[] xy = position.Split(';');
+                replay.Positions.Add(new Vector2(Single.Parse(xy[0]), Single.Parse(xy[1])));
+            }
+            replay.Rotations.AddRange(json["Rotations"].Values<Single>());
+            replay.CarName = (String)json["CarName"];
+            replay.FacebookId = (UInt64)json["FacebookId"];
+            replay.GameCenterId = (String)json["GameCenterId"];
+            return replay;
+        }
+
+        /// <summary>
+        /// The car the replay was driven in ("default" for the level's own).
+        /// </summary>
+        public String Car { get { return CarName; } }
 
         /// <summary>
         /// CloseOutput is false so disposing the JSON writer leaves the underlying writer and

@@ -1,3 +1,4 @@
+using System;
 using ParkingMania.Services.Multiplayer;
 
 namespace ParkingMania.States.Menu
@@ -11,14 +12,22 @@ namespace ParkingMania.States.Menu
 		
 		public int Level { get; set; }
 		
+		/// <summary>
+		/// One of the mode's levels, 1 to its LevelCount.
+		/// </summary>
 		public void SetRandomLevel()
 		{
-			
+			Level = _random.Next(1, Mode.LevelCount + 1);
 		}
 		
+		/// <summary>
+		/// The first multiplayer game is raced on the first level.
+		/// </summary>
 		public void SetTutorialLevel()
 		{
-			
+			Level = 1;
 		}
+		
+		private static readonly Random _random = new Random();
 	}
 }
