@@ -1,4 +1,5 @@
 using ParkingMania.Services;
+using ParkingMania.Services.SaveGame;
 
 namespace ParkingMania
 {
@@ -7,6 +8,11 @@ namespace ParkingMania
     /// </summary>
     public static class PmConstants
     {
+        /// <summary>
+        /// Where the replays of the levels driven are written, beside the save.
+        /// </summary>
+        public static string ReplaysFolder { get { return System.IO.Path.Combine(SaveGameService.Instance.Folder, "Replays"); } }
+
         public static class Http
         {
             /// <summary>

@@ -1,3 +1,5 @@
+using System.Net.Http;
+using MultiplayerServer;
 using ParkingMania.Services;
 using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
@@ -44,8 +46,15 @@ namespace ParkingMania.Platform
         /// </summary>
         public static ILeaderboard GameCenter { get; private set; }
 
+        /// <summary>
+        /// The multiplayer server's client (through HttpUtils); its stand-in answers the server's
+        /// address from the replays of PmConstants.ReplaysFolder.
+        /// </summary>
+        public static HttpClient MultiplayerServer { get; private set; }
+
         public static void Create()
         {
+            MultiplayerServer = new HttpClient(new MultiplayerServerStandIn(PmConstants.Http.MultiplayerServerUrl, PmConstants.ReplaysFolder));
             PlatformCommandsService.Instance.Init(new IOSCommands());
             Fuse = new FuseIOS();
             Fuse.Init();

@@ -77,6 +77,7 @@ namespace ParkingMania.States
             _gameView = new GameView(GE.Game.GraphicsDevice);
             _gameView.Bounds = content.Bounds;
             _levelModel = new LevelModel(levelNum, content, _gameView.Layers);
+            _StartReplay(levelNum);
             _finesManager = new FinesManager();
             _finesManager.Init(_levelModel);
             _cameraController = new CameraController(_levelModel);
@@ -114,6 +115,7 @@ namespace ParkingMania.States
             _levelModel.Update(gameTime);
             if (_levelModel == null)
                 return true;
+            _RecordReplay();
             if (_levelModel.CurrentCar != null)
                 _gameView.Update(gameTime, _levelModel.CurrentCar.Body.Position);
             _cameraController.OnCameraMoved();
@@ -177,6 +179,13 @@ namespace ParkingMania.States
         {
             if (_levelModel == null)
                 return;
+            if (_levelModel.Result == LevelResult.Success)
+                _WriteReplay();
+            if (_race != null)
+            {
+                _CompleteRace();
+                return;
+            }
             int offences = Enum.GetValues(typeof(FineCause)).Cast<FineCause>().Sum(c => _finesManager.FinesCount(c));
             int stars = offences == 0 ? 3 : offences <= 2 ? 2 : 1;
             bool isMedal = stars == 3 && _levelModel.CoinsLeftCount == 0 && _levelModel.ObjectivesFinishedCount == _levelModel.ObjectivesTotalCount;
@@ -250,6 +259,7 @@ namespace ParkingMania.States
             _gameView.Dispose();
             _levelModel = null;
             _gameScreen = null;
+            _LeaveRace();
             GE.UiSystem.CurrentRoot = _root;
             _EnterCurrentMenu();
         }

@@ -350,8 +350,13 @@ namespace ParkingMania.Menu.MenuWindows
         {
         }
 
+        /// <summary>
+        /// The multiplayer menu, while multiplayer is open (DebugDefines.IS_MULTIPLAYER_OPEN).
+        /// </summary>
         private void _MultiplayerButtonClicked(Window window)
         {
+            if (DebugDefines.IS_MULTIPLAYER_OPEN && ServicesAvailability.IsMultiplayerAvailable)
+                RaiseNextMenuButtonClicked(new MainMultiplayerWindow());
         }
 
         private void _OnStoreButtonClicked(Window window)

@@ -1,39 +1,25 @@
-using ParkingMania.Services.MonkeyAnalytics;
-using ParkingMania.Services.Settings.GameSettings;
+using Ixrivan.Engine;
 using ParkingMania.States.Menu;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Logging;
-using ParkingMania.Controls;
-using ParkingMania.FB.Leaderboards;
-using ParkingMania.Game;
 using Ixrivan.Engine.Animation;
-using Ixrivan.Engine.Extensions;
 using ParkingMania.Gui;
-using ParkingMania.Services.BackgroundTasks;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States.Game;
-using Ixrivan.Engine.Services.Log;
+using System.Linq;
+using ParkingMania.Platform;
+using ParkingMania.Services.Multiplayer;
+using ParkingMania.Services.Replays;
+using ParkingMania.States;
+using ParkingMania.States.MapMenu;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using ParkingMania.Views.Multiplayer.MpMatchmaking;
-using Ixrivan.Engine.Services.MonkeyAnalytics;
 using Ixrivan.Engine.Services;
 using ParkingMania.Services;
-using Ixrivan.Engine.SocialNetwork;
 using Ixrivan.Engine.Services.Input;
-using ParkingMania.Services.AdsNetwork;
 using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Services.Store;
-using ParkingMania.Services.AdsNetwork.Yandex;
-using ParkingMania.Services.Sounds;
-using ParkingMania.Settings.SettingsScreens;
-using Ixrivan.Engine.FB;
-using ParkingMania.FB;
-using ParkingMania.Services.Tutorial;
-using ParkingMania.States.Game.PlayGameStates;
-using Ixrivan.Engine.Utils;
-using Map = ParkingMania.States.Game.Map;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -50,12 +36,49 @@ namespace ParkingMania.Menu.MenuWindows
         private ParkingMania.States.Menu.MultiplayerMenuSettings _multiplayerMenuSettings;
 
 
+        /// <summary>
+        /// The ticket button, the current car and a tile for each mode; the first time, the
+        /// first game is the tutorial's level.
+        /// </summary>
+        public override bool OnLoad()
+        {
+            base.OnLoad();
+            Title = "multiplayer";
+            _multiplayerMenuSettings = new ParkingMania.States.Menu.MultiplayerMenuSettings();
+            _ticketButton = new TicketButton();
+            _upStripe.AddChild(_ticketButton);
+            _ticketButton.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+            _ticketButton.Clicked += _OnTicketButtonClicked;
+            _watchAdHandler = new WatchAdForTicketHandler(_ticketButton.Position);
+            _selectCarImage = new SelectCarImage();
+            _upStripe.AddChild(_selectCarImage);
+            _selectCarImage.SetPosition(_ticketButton.Width + 2 * MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+            _selectCarImage.EnterButtonClicked += _OnEnterShopButtonClicked;
+            _CreateScroll();
+            Shown += _OnShown;
+            Hidden += _OnHidden;
+            return true;
+        }
+
         void _OnShown(Window window)
         {
+            _watchAdHandler.Subsrcribe();
+            EasyBuy.EasyBuyAccepted += _OnEasyBuyAccepted;
    		}
 
         private void _OnHidden(Window window)
         {
+            _watchAdHandler.Unsubscribe();
+            EasyBuy.EasyBuyAccepted -= _OnEasyBuyAccepted;
+        }
+
+        /// <summary>
+        /// Short of the enter fee, the coin pack accepted is paid for through the store.
+        /// </summary>
+        private void _OnEasyBuyAccepted(bool isAccepted, ProductId iapToBuy)
+        {
+            if (isAccepted)
+                PlatformServices.Store.RequestPayment(iapToBuy.ToString());
         }
 
 
@@ -71,11 +94,19 @@ namespace ParkingMania.Menu.MenuWindows
 
         public override void OnUnload()
         {
+            Shown -= _OnShown;
+            Hidden -= _OnHidden;
+            _OnHidden(this);
+            _watchAdHandler.Dispose();
+            _selectCarImage.Dispose();
+            _ticketButton.Dispose();
+            base.OnUnload();
 		}
 		
 
         public override void OnUpdate(GameTime gameTime)
         {
+            _ticketButton.Update(gameTime.TotalGameTime);
         }
 
         /// <summary>
@@ -84,8 +115,22 @@ namespace ParkingMania.Menu.MenuWindows
         public EnemyMatchWindow EnemyMatchWindow { get; private set; }
 
 		
+		/// <summary>
+		/// The modes' tiles in a row over the working area.
+		/// </summary>
 		public void _CreateScroll()
 		{
+			_scroll = new ScrollWindow("Modes");
+			_workingArea.AddChild(_scroll);
+			foreach (var mode in MultiplayerMode.Modes)
+			{
+				var image = new MultiplayerModeImage(mode);
+				image.Position = new Vector2(_scroll.Children.Count() * (MultiplayerModeImage.SIZE.X + MenuPresets.HorizontalScrollOffset), 0);
+				image.Clicked += _OnMultiplayerModeClicked;
+				_scroll.AddChild(image);
+			}
+			_scroll.Size = new Vector2(_scroll.Children.Last().Right, MultiplayerModeImage.SIZE.Y);
+			_scroll.PlaceInCenterOfParent();
 		}		
 		
         /// <summary>
@@ -109,17 +154,43 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _OnTicketButtonClicked(Window window)
         {
-
+            _watchAdHandler.Handle();
         }
 
 		private void _OnEnterShopButtonClicked()
 		{
+			RaiseNextMenuButtonClicked(new CarStoreMenuWindow());
 		}
 		
 
 		
+		/// <summary>
+		/// The mode's race: its enter fee must be in the bank before an opponent is searched;
+		/// the opponent found, the fee is paid and the race starts on the opponent's level.
+		/// </summary>
 		private void _OnMultiplayerModeClicked(Window wnd)
 		{
+			var mode = ((MultiplayerModeImage)wnd).Mode;
+			var bank = PMApplication.StoreData;
+			if (bank.Coins < mode.EnterFee)
+			{
+				EasyBuy.RequestBuyClosestMoneyIap(bank.Coins, mode.EnterFee);
+				return;
+			}
+			_multiplayerMenuSettings.Mode = mode;
+			if (PMApplication.Preferences.IsFirstMultiplayerGame)
+				_multiplayerMenuSettings.SetTutorialLevel();
+			else
+				_multiplayerMenuSettings.SetRandomLevel();
+			EnemyMatchWindow = new EnemyMatchWindow(_multiplayerMenuSettings);
+			EnemyMatchWindow.OpponentFound += _OnOpponentFound;
+			LayoutManager.Instance.AddWindow(EnemyMatchWindow);
+			EnemyMatchWindow.Search();
+		}
+
+		private void _OnOpponentFound(Replay opponent)
+		{
+			((SingleGameController)GE.ControllerService.Current).StartRace(_multiplayerMenuSettings, opponent);
 		}
 		
 		private WatchAdForTicketHandler _watchAdHandler;

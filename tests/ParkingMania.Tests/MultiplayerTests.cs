@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
+using Microsoft.Xna.Framework;
+using ParkingMania.Menu.GameMpWindows;
+using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Model;
+using ParkingMania.Parts;
+using ParkingMania.Services.Multiplayer;
+using ParkingMania.Services.Replays;
+using ParkingMania.States;
+using ParkingMania.States.MapMenu;
+using ParkingMania.Views.Multiplayer.MpMatchmaking;
+using Xunit;
+
+namespace ParkingMania.Tests
+{
+    /// <summary>
+    /// Multiplayer from the main menu's button: a mode's race against the opponent the server
+    /// finds, won or lost, and paid.
+    /// </summary>
+    public class MultiplayerTests : IDisposable
+    {
+        private readonly MenuDriver _menus = new MenuDriver();
+
+        public MultiplayerTests()
+        {
+            _SetMultiplayerOpen(true);
+            PMApplication.StoreData.Coins = 1000;
+        }
+
+        public void Dispose()
+        {
+            _SetMultiplayerOpen(false);
+        }
+
+        private SingleGameController Controller { get { return (SingleGameController)GE.ControllerService.Current; } }
+
+        private static void _SetMultiplayerOpen(bool isOpen)
+        {
+            typeof(ParkingManiaGame).Assembly.GetType("ParkingMania.DebugDefines").GetField("IS_MULTIPLAYER_OPEN").SetValue(null, isOpen);
+        }
+
+        /// <summary>
+        /// An opponent's replay of level 1, of the updates' length, where the server finds it.
+        /// </summary>
+        private static void _WriteOpponent(int length)
+        {
+            var replay = new Replay();
+            replay.Init(MultiplayerMode.SpeedRace, 1, "default");
+            for (int i = 0; i < length; i++)
+                replay.Add(new Placement { Position = new Vector2(i, 0) });
+            Directory.CreateDirectory(PmConstants.ReplaysFolder);
+            using (var file = File.Create(SingleGameController.ReplayPath(1)))
+                replay.Serialize(file);
+        }
+
+        private void _ChooseSpeedRace()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            Assert.Equal("MainMultiplayerWindow", _menus.CurrentMenu.Name);
+            _menus.Click(_menus.Find<Button>(b => b.Name == "Play" + MultiplayerMode.SpeedRace.Name));
+        }
+
+        [Fact]
+        public void TheMultiplayerButtonRacesTheOpponentFoundAndTheWinnerIsPaid()
+        {
+            _WriteOpponent(60 * 60);
+            var stats = PMApplication.CarSpendingStats;
+            int won = stats.MultiplayerMatchesWon;
+            _ChooseSpeedRace();
+            for (int i = 0; i < 300 && Controller.LevelModel == null; i++)
+                _menus.Frames(1);
+            Assert.Equal(1, Controller.LevelModel.LevelNum);
+            Assert.Equal(1000 - MultiplayerMode.SpeedRace.EnterFee, PMApplication.StoreData.Coins);
+
+            ReplayTests.DriveLevel1(_menus, 20 * 60);
+            var model = Controller.LevelModel;
+            for (int i = 0; i < 300 && model.State != LevelState.Finished; i++)
+                _menus.Frames(1);
+            Assert.Equal(LevelResult.Success, model.Result);
+            _menus.Frames(90);
+            Assert.NotNull(_menus.Find<LevelWinWindow>(w => true));
+            Assert.Equal(1000 - MultiplayerMode.SpeedRace.EnterFee + MultiplayerMode.SpeedRace.RewardNum, PMApplication.StoreData.Coins);
+            Assert.Equal(won + 1, stats.MultiplayerMatchesWon);
+            Assert.False(PMApplication.Preferences.IsFirstMultiplayerGame);
+
+            _menus.Click(_menus.Button("exit"));
+            Assert.Null(Controller.LevelModel);
+            Assert.Equal("MainMultiplayerWindow", _menus.CurrentMenu.Name);
+        }
+
+        /// <summary>
+        /// Slower than the opponent's replay is a loss: the fee is gone, no reward comes.
+        /// </summary>
+        [Fact]
+        public void ARaceParkedAfterTheOpponentIsLost()
+        {
+            _WriteOpponent(2);
+            int lost = PMApplication.CarSpendingStats.MultiplayerMatchesLose;
+            _ChooseSpeedRace();
+            for (int i = 0; i < 300 && Controller.LevelModel == null; i++)
+                _menus.Frames(1);
+            ReplayTests.DriveLevel1(_menus, 5);
+            Controller.LevelModel.Finish(LevelResult.Success);
+            _menus.Frames(90);
+            Assert.NotNull(_menus.Find<LevelWinWindow>(w => true));
+            Assert.Equal(1000 - MultiplayerMode.SpeedRace.EnterFee, PMApplication.StoreData.Coins);
+            Assert.Equal(lost + 1, PMApplication.CarSpendingStats.MultiplayerMatchesLose);
+        }
+
+        /// <summary>
+        /// With no replay on the server nobody is found: no fee is paid and no race starts.
+        /// </summary>
+        [Fact]
+        public void WithNoOpponentFoundNoRaceStarts()
+        {
+            if (Directory.Exists(PmConstants.ReplaysFolder))
+                Directory.Delete(PmConstants.ReplaysFolder, true);
+            _ChooseSpeedRace();
+            _menus.Frames(120);
+            Assert.NotNull(_menus.Find<EnemyMatchWindow>(w => true));
+            Assert.Null(Controller.LevelModel);
+            Assert.Equal(1000, PMApplication.StoreData.Coins);
+        }
+    }
+}
