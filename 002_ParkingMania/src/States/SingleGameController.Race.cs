@@ -162,7 +162,7 @@ namespace ParkingMania.States
             plate.Setup(new FriendFake(name), car, isWin);
             window.AddChild(plate);
             plate.PlaceInCenterOfParent();
-            plate.X += side * (plate.Width / 2 + MenuPresets.ButtonsTitleOffset);
+            plate.Position += new Vector2(side * (plate.Width / 2 + 2 * MenuPresets.ButtonsTitleOffset), -MenuPresets.ButtonsTitleOffset);
             plate.Animate();
             return plate;
         }

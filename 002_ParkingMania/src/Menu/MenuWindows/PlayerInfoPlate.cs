@@ -23,7 +23,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         private static readonly string PLAYER_NAME_FONT = MenuPresets.Font25;
         private static readonly int ROTATION_SPEED_DEGREES = 6;
-        private static readonly Vector2 SIZE = new Vector2(420, 460);
+        private static readonly Vector2 SIZE = new Vector2(420, 520);
         private static readonly Vector2 CAR_SIZE = new Vector2(56, 100);
         private static readonly Color WIN_COLOR = Color.LimeGreen;
         private static readonly Color LOSE_COLOR = Color.Firebrick;
@@ -253,7 +253,7 @@ namespace ParkingMania.Menu.MenuWindows
             }
             _car.Picture = GE.ImageManager[CarButton.ImageName(car)];
             _car.FixedSize = CAR_SIZE;
-            _car.SetPosition(0, MenuPresets.SlicedButtonOffset * 2, WindowHAlign.Center, WindowVAlign.Bottom);
+            _car.SetPosition(0, _border.Bottom + 4 * MenuPresets.SlicedButtonOffset, WindowHAlign.Center, WindowVAlign.Top);
         }
         //========================================================================
         /// <summary>

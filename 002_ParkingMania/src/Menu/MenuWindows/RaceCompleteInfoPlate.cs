@@ -34,7 +34,7 @@ namespace ParkingMania.Menu.MenuWindows
             _timeMs = _timeMs ?? _AddTimeLabel(MenuPresets.Font18);
             _timeSec.Text = (showPlus ? "+" : "") + (int)time.TotalSeconds;
             _timeMs.Text = "." + time.Milliseconds.ToString("000");
-            _timeSec.SetPosition(Width / 2 - _timeSec.Width, -_timeSec.Height, WindowHAlign.Left, WindowVAlign.Top);
+            _timeSec.SetPosition(Width / 2 - _timeSec.Width, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Bottom);
             _timeMs.Position = new Vector2(_timeSec.Right, _timeSec.Bottom - _timeMs.Height);
         }
 
