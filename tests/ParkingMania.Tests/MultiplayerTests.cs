@@ -3,6 +3,7 @@ using System.IO;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu.GameMpWindows;
 using ParkingMania.Menu.MenuWindows;
@@ -124,6 +125,25 @@ namespace ParkingMania.Tests
             Assert.NotNull(_menus.Find<EnemyMatchWindow>(w => true));
             Assert.Null(Controller.LevelModel);
             Assert.Equal(1000, PMApplication.StoreData.Coins);
+        }
+    
+        /// <summary>
+        /// The ticket button offers tickets, unless the ads are removed.
+        /// </summary>
+        [Fact]
+        public void TheTicketButtonOffersTicketsUnlessTheAdsAreRemoved()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            var tickets = _menus.Find<TicketButton>(b => b.IsVisible);
+            _menus.Click(tickets);
+            var offer = _menus.Find<Window>(w => w.Name == "WatchAdForTicketWindow");
+            Assert.NotNull(offer);
+            _menus.Click(MenuTouches.Find<SlicedButton>(offer, b => MenuDriver.ShownText(b) == LocalizationService.GetText("back")));
+            Assert.Null(_menus.Find<Window>(w => w.Name == "WatchAdForTicketWindow"));
+
+            PMApplication.StoreData.RemoveAdsBought = true;
+            _menus.Click(tickets);
+            Assert.Null(_menus.Find<Window>(w => w.Name == "WatchAdForTicketWindow"));
         }
     }
 }

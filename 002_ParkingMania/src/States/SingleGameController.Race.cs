@@ -137,7 +137,7 @@ namespace ParkingMania.States
 
             var window = new LevelWinWindow();
             window.Setup(isWin ? LevelWinWindow.Mode.Win : LevelWinWindow.Mode.Lose);
-            window.IsUploadEnabled = replay.IsGoodForUpload && ServicesAvailability.IsReplayUploadAvailable;
+            window.IsUploadEnabled = isWin && replay.IsGoodForUpload && ServicesAvailability.IsReplayUploadAvailable;
             var time = TimeSpan.FromSeconds(replay.Length * Consts.IXRIVAN_STORYBOARD_UPDATE_TIME);
             var opponentTime = TimeSpan.FromSeconds(opponent.Length * Consts.IXRIVAN_STORYBOARD_UPDATE_TIME);
             var cars = GCS.CarService.Cars;

@@ -11,9 +11,11 @@ using ParkingMania.Services.Friends;
 namespace ParkingMania.Menu.GameMpWindows
 {
 	//================================================================================
-	public class LevelWinWindow : Window
+	public class LevelWinWindow : Window, IGuiMenu
 	{
 		private SlicedButton _uploadButton;
+		private SlicedButton _restartButton;
+		private SlicedButton _exitButton;
 		private Label _winOrLoseLabel;
 		private static readonly Vector2 PLATE_SIZE = new Vector2(1300, 900);
 		private static readonly Vector2 BUTTON_SIZE = new Vector2(380, 150);
@@ -29,8 +31,10 @@ namespace ParkingMania.Menu.GameMpWindows
 			_winOrLoseLabel = new Label(MenuPresets.Font28, string.Empty);
 			_winOrLoseLabel.NormalTextColor = Color.White;
 			plate.AddChild(_winOrLoseLabel);
-			MenuDialogs.CreateButton(plate, "restart", BUTTON_SIZE, WindowHAlign.Left).Clicked += _ => _Close(RestartClicked);
-			MenuDialogs.CreateButton(plate, "exit", BUTTON_SIZE, WindowHAlign.Right).Clicked += _ => _Close(ExitClicked);
+			_restartButton = MenuDialogs.CreateButton(plate, "restart", BUTTON_SIZE, WindowHAlign.Left);
+			_restartButton.Clicked += _ => _Close(RestartClicked);
+			_exitButton = MenuDialogs.CreateButton(plate, "exit", BUTTON_SIZE, WindowHAlign.Right);
+			_exitButton.Clicked += _ => _Close(ExitClicked);
 			_uploadButton = MenuDialogs.CreateButton(plate, "upload", BUTTON_SIZE, WindowHAlign.Center);
 			_uploadButton.Clicked += _ => { _uploadButton.Hide(); UploadClicked(); };
 		}
@@ -75,6 +79,25 @@ namespace ParkingMania.Menu.GameMpWindows
 			root.RemoveModalWindow(this);
 			WindowClosed(this);
 			clicked();
+		}
+
+		public Window[][] GuiMenuItems
+		{
+			get { return new[] { new Window[] { _restartButton, _uploadButton, _exitButton } }; }
+		}
+
+		public Window GuiMenuItem
+		{
+			get { return _exitButton; }
+		}
+
+		/// <summary>
+		/// Back exits.
+		/// </summary>
+		public bool OnBackKeyPressed()
+		{
+			_Close(ExitClicked);
+			return true;
 		}
 
 		public enum Mode

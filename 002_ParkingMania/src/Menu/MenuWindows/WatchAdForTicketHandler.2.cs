@@ -12,7 +12,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// <summary>
         /// Modal offering tickets by purchase or by a rewarded ad.
         /// </summary>
-        private class WatchAdForTicketWindow : ClosableModalWindow, IDisposable
+        private class WatchAdForTicketWindow : ClosableModalWindow, IDisposable, IGuiMenu
         {
             private const float BKG_ALPHA = 0.6f;
             private static readonly Vector2 PLATE_SIZE = new Vector2(1300, 700);
@@ -22,6 +22,8 @@ namespace ParkingMania.Menu.MenuWindows
             public event Action AdsButtonClicked;
 
             private readonly SlicedButton _claimAdsButton;
+            private readonly SlicedButton _claimButton;
+            private readonly SlicedButton _buyButton;
 
             /// <summary>
             /// The plate with its back (claim), ad and buy buttons.
@@ -30,10 +32,12 @@ namespace ParkingMania.Menu.MenuWindows
                 : base("WatchAdForTicketWindow", BKG_ALPHA)
             {
                 var plate = MenuDialogs.CreatePlate(this, PLATE_SIZE, BKG_ALPHA, "get_tickets");
-                MenuDialogs.CreateButton(plate, "back", BUTTON_SIZE, WindowHAlign.Left).Clicked += _ => _OnClaimButtonClicked(null);
+                _claimButton = MenuDialogs.CreateButton(plate, "back", BUTTON_SIZE, WindowHAlign.Left);
+                _claimButton.Clicked += _ => _OnClaimButtonClicked(null);
                 _claimAdsButton = MenuDialogs.CreateButton(plate, "watch_ad_ticket", BUTTON_SIZE, WindowHAlign.Center);
                 _claimAdsButton.Clicked += _ => _OnClaimAdsButtonClicked(null);
-                MenuDialogs.CreateButton(plate, "buy_tickets", BUTTON_SIZE, WindowHAlign.Right).Clicked += _ => _OnBuyButtonClicked(null);
+                _buyButton = MenuDialogs.CreateButton(plate, "buy_tickets", BUTTON_SIZE, WindowHAlign.Right);
+                _buyButton.Clicked += _ => _OnBuyButtonClicked(null);
                 Shown += _OnShown;
                 Hidden += _OnHidden;
             }
@@ -67,6 +71,16 @@ namespace ParkingMania.Menu.MenuWindows
                 {
                     this._CheckAdVisibility();
                 }
+            }
+
+            public Window[][] GuiMenuItems
+            {
+                get { return new[] { new Window[] { _claimButton, _claimAdsButton, _buyButton } }; }
+            }
+
+            public Window GuiMenuItem
+            {
+                get { return _buyButton; }
             }
 
             public void Dispose()

@@ -5,6 +5,7 @@ using System.Net.Http;
 using Foundation;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
@@ -24,7 +25,7 @@ namespace ParkingMania.Views.Multiplayer.MpMatchmaking
     /// shown for a moment, then the window closes and raises OpponentFound with the opponent's
     /// replay; when nobody is found it says so and Back closes it.
     /// </summary>
-    public class EnemyMatchWindow : ClosableModalWindow
+    public class EnemyMatchWindow : ClosableModalWindow, IGuiMenu
     {
         private const float BKG_ALPHA = 0.8f;
         private const float SHOW_OPPONENT_SECONDS = 1.5f;
@@ -34,6 +35,7 @@ namespace ParkingMania.Views.Multiplayer.MpMatchmaking
         private readonly MultiplayerMenuSettings _settings;
         private readonly PlayerInfoPlate _player;
         private readonly PlayerInfoPlate _enemy;
+        private readonly SlicedButton _backButton;
         private readonly ILogger _logger = LoggerFactory.CreateLogger(typeof(EnemyMatchWindow));
 
         public EnemyMatchWindow(MultiplayerMenuSettings settings)
@@ -46,7 +48,8 @@ namespace ParkingMania.Views.Multiplayer.MpMatchmaking
             _enemy = _AddPlate(plate, false, WindowHAlign.Right);
             _enemy.SetDisabledAvatar();
             _enemy.Setup(LocalizationService.GetText("mp_searching"));
-            MenuDialogs.CreateButton(plate, "back", BUTTON_SIZE, WindowHAlign.Center).Clicked += _ => Close();
+            _backButton = MenuDialogs.CreateButton(plate, "back", BUTTON_SIZE, WindowHAlign.Center);
+            _backButton.Clicked += _ => Close();
         }
 
         /// <summary>
@@ -101,6 +104,16 @@ namespace ParkingMania.Views.Multiplayer.MpMatchmaking
                 Close();
                 OpponentFound(opponent);
             });
+        }
+
+        public Window[][] GuiMenuItems
+        {
+            get { return new[] { new Window[] { _backButton } }; }
+        }
+
+        public Window GuiMenuItem
+        {
+            get { return _backButton; }
         }
 
         private static PlayerInfoPlate _AddPlate(Window plate, bool isCurrentUser, WindowHAlign hAlign)
