@@ -9,12 +9,13 @@ namespace ParkingMania.Services.Multiplayer
     public class MultiplayerMode
     {
         /// <summary>
-        /// Park before the opponent, with the player's own car.
+        /// Park before the opponent; its drives are not uploaded.
         /// </summary>
         public static readonly MultiplayerMode SpeedRace = new MultiplayerMode("speed_race", 100, 50, "mp_speed_race.png") { Difficulty = 1, LevelCount = 5 };
 
         /// <summary>
-        /// Park before the opponent, both in the default car.
+        /// Park before the opponent, for a higher fee and reward; a drive in the default car that
+        /// ends straight may be uploaded.
         /// </summary>
         public static readonly MultiplayerMode ExpressDelivery = new MultiplayerMode("express_delivery", 250, 100, "mp_express_delivery.png") { Difficulty = 2, LevelCount = 5 };
 
