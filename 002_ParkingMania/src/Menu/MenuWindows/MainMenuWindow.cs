@@ -375,6 +375,8 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _MultiplayerButtonClicked(Window window)
         {
+            if (ServicesAvailability.IsMultiplayerAvailable)
+                RaiseNextMenuButtonClicked(new MainMultiplayerWindow());
         }
 
         private void _OnStoreButtonClicked(Window window)
