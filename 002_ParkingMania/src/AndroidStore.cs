@@ -7,6 +7,7 @@ namespace ParkingMania
 	{
 		GPlay,
 		Samsung,
-		Carrier
+		Carrier,
+		Amazon
 	}
 }

@@ -6,6 +6,8 @@ namespace ParkingMania
 	public enum GPlayRegion
 	{
 		AJA,
-		ROW
+		ROW,
+		FradeFree,
+		FradeNoServer
 	}
 }

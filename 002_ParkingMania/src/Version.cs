@@ -1,5 +1,4 @@
 using System;
-using Xamarin;
 
 namespace ParkingMania
 {
@@ -11,7 +10,7 @@ namespace ParkingMania
 		
         public static bool IsTest { get { return false; } }
 
-		public static AndroidStore AndroidStore { get { return _IsOldAndroid ? AndroidStore.Amazon : AndroidStore.GooglePlay; } }
+		public static AndroidStore AndroidStore { get { return _IsOldAndroid ? AndroidStore.Amazon : AndroidStore.GPlay; } }
 		
 		/// <summary>
 		/// Depends on whether the game version saves on the server.
@@ -26,6 +25,11 @@ namespace ParkingMania
         }
 
 		public static string AppVersion { get { return ""; } }
+
+		/// <summary>
+		/// The iOS build runs on no Android.
+		/// </summary>
+		private static bool _IsOldAndroid { get { return false; } }
 
 	}
 }

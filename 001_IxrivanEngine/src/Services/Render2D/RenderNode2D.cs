@@ -376,6 +376,14 @@ namespace Ixrivan.Engine.Services.Render2D
                 node._RecalcWorldDepth(_worldDepth);
         }
 
+        /// <summary>
+        /// Takes the node out of the tree it is drawn in.
+        /// </summary>
+        public void Dispose()
+        {
+            Parent = null;
+        }
+
         public TransformInheritance TransformInheritance { set { _transformInheritance = value; _InvalidateWorldMatrix(false, true); } }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Ixrivan.Engine.Services.Render2D.Scenes;
+using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Ixrivan.Engine.Services;
 using FarseerPhysics.Dynamics;
@@ -9,11 +10,9 @@ using Microsoft.Xna.Framework.Graphics;
 using FarseerPhysics.Common;
 
 using Vector2 = Microsoft.Xna.Framework.Vector2;
-using FarseerPhysics.Controllers;
 using FarseerPhysics.Collision.Shapes;
-using FarseerPhysics.Dynamics.Joints;
 
-namespace ParkingMania.Services.Physics
+namespace ParkingMania.Services
 {
     /// <summary>
     /// Render scene for the physics debug view. It owns only a camera node, disposed with the
