@@ -16,6 +16,14 @@ namespace ParkingMania.Services
 
         public readonly int internalVal;
 
+        /// <summary>
+        /// The keys of an extra life's price in a changed configuration (InAppLife), each
+        /// holding the price's default.
+        /// </summary>
+        public static readonly GameConfigParam ExtralifeBASE = new GameConfigParam(100);
+        public static readonly GameConfigParam ExtralifeDELTA = new GameConfigParam(20);
+        public static readonly GameConfigParam ExtralifeMULTIPLIER = new GameConfigParam(1);
+
         public GameConfigParam(int value)
         {
             internalVal = value;

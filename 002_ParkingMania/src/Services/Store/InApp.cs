@@ -2,9 +2,9 @@ using System;
 using Fuse;
 using System.Collections.Generic;
 using ParkingMania.States;
-using ParkingMania.Parts.Components;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Storage;
+using ParkingMania.Services.GameContent;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Services.Store
 {
@@ -14,6 +14,13 @@ namespace ParkingMania.Services.Store
         {
             ProductId = id;
             ShopProductId = shopProductId;
+        }
+
+        /// <summary>
+        /// InAppFactory names the product through ProductId and ShopProductId.
+        /// </summary>
+        protected InApp()
+        {
         }
 
         public ProductId ProductId { set; get; } = ProductId.Undefined;
@@ -40,9 +47,7 @@ namespace ParkingMania.Services.Store
     {
         public override void PurchaseSuccessful()
         {
-            TextureDictionary.AddingOperationType = TextureDictionary.TextureDictionaryAddingOperationType.WillNotBeAdsTexture;
-            TextureDictionary.Init();
-            ApplicationService.Instance.OnAdsRemoved();
+            PMApplication.StoreData.RemoveAdsBought = true;
         }
     }
 
@@ -50,7 +55,8 @@ namespace ParkingMania.Services.Store
 	{
         public override void PurchaseSuccessful()
         {
-            SaveGameService.Instance.Data.HasGoldenCar = true;
+            PMApplication.StoreData.GoldenCarBought = true;
+            GCS.CarService.UnlockCarByProductId(ProductId);
         }
 	}
 
@@ -63,13 +69,13 @@ namespace ParkingMania.Services.Store
             switch (LevelPackNum)
             {
                 case 0:
-                    SaveGameService.Instance.Data.HasLevelPack1 = true;
+                    GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack1);
                     break;
                 case 1:
-                    SaveGameService.Instance.Data.HasLevelPack2 = true;
+                    GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack2);
                     break;
                 case 2:
-                    SaveGameService.Instance.Data.HasLevelPack3 = true;
+                    GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack3);
                     break;
             }
         }
@@ -81,7 +87,7 @@ namespace ParkingMania.Services.Store
 
         public override void PurchaseSuccessful()
         {
-            SaveGameService.Instance.Data.CoinsCount += (uint)CoinsAmount;
+            PMApplication.StoreData.Coins += CoinsAmount;
         }
     }
 
@@ -89,12 +95,15 @@ namespace ParkingMania.Services.Store
     {
         private int Multiplier { set; get; }
 
+        public InAppCoinsMultiplier(int multiplier)
+        {
+            Multiplier = multiplier;
+        }
+
         public override void PurchaseSuccessful()
         {
-            // Pays the extra share of the current level money: with multiplier 3 and 100 money,
-            // 200 more coins.
-            if(Multiplier > 1) SaveGameService.Instance.Data.CoinsCount += (uint)LevelOverState.Instance.Money * ((uint)Multiplier - 1); // We need to give player money he didn't take before BuyAll Product was bought
-            SaveGameService.Instance.Data.MoneyMultiplier = (uint)Multiplier;
+            PMApplication.StoreData.DoubleCoinsBought = true;
+            PMApplication.StoreData.CoinsMultiplier = Multiplier;
         }
     }
 
@@ -102,17 +111,13 @@ namespace ParkingMania.Services.Store
     {
         public override void PurchaseSuccessful()
         {
+            PMApplication.StoreData.MagnifyingGlassBought = true;
         }
     }
 
     public class InAppLife : InApp
 	{
         public int NumLivesBoughtInCurrentLevel { set; get; }
-
-        public override void Dispose()
-        { 
-            Fuse.FuseManager.GameConfigChanged -= _OnGameConfigChanged;
-        }
 
         private void _OnGameConfigChanged(IDictionary<GameConfigParam, string> config) 
         {
@@ -140,7 +145,7 @@ namespace ParkingMania.Services.Store
 
         public override void PurchaseSuccessful()
 		{
-			SaveGameService.Instance.Data.ExtraLivesNum++;
+			PMApplication.StoreData.Lives++;
 		}
 
         private int _priceBase = 100;
@@ -150,9 +155,11 @@ namespace ParkingMania.Services.Store
 
     public class InApp3Lifes : InApp
     {
+        private const int THREE_LIVES = 3;
+
         public override void PurchaseSuccessful()
         {
-            SaveGameService.Instance.Data.ExtraLivesNum += SaveGameService.ExtraLivesNumReset;
+            PMApplication.StoreData.Lives += THREE_LIVES;
         }
     }
 
@@ -162,15 +169,19 @@ namespace ParkingMania.Services.Store
         /// Exponent is one less than the cars bought in the current level, so the first car costs
         /// 15 at any multiplier.
         /// </summary>
-        public override float Price { get { return _priceMultiplier == 0 ? 0 : 15 * (float)Math.Pow(_priceMultiplier, LevelOverScreen.Instance.NumCarsBoughtInCurrentLevel-1); } }
+        public override float Price { get { return _priceMultiplier == 0 ? 0 : 15 * (float)Math.Pow(_priceMultiplier, PMApplication.StoreData.LivesBought-1); } }
 
         public override string PriceString { get { return Price.ToString("F2") + "$"; } }
 
         public override void PurchaseSuccessful()
         {
-            SaveGameService.Instance.Data.IsMenuShouldBeUpdated = true;
-            _AvailableCarsService.Instance.OnExtraCarBought();
+            PMApplication.StoreData.Lives++;
         }
+
+        /// <summary>
+        /// The price of the next car grows by this factor with each one bought.
+        /// </summary>
+        private float _priceMultiplier = 1.0f;
     }
 
     public class InAppCollectionCarHint: InApp
@@ -186,7 +197,7 @@ namespace ParkingMania.Services.Store
     {
         public override void PurchaseSuccessful()
         {
-            ParkingMania.Services.MagnifyingGlassService.Instance.HasPurchased = true;
+            PMApplication.StoreData.MagGlasses++;
         }
     }
 
@@ -194,13 +205,7 @@ namespace ParkingMania.Services.Store
     {
         public override void PurchaseSuccessful()
         {
-            if (LevelAttemptService.Instance.LevelAttemptModel.Owner is ParkingMania.States.Game.SuitcaseState.SuitcaseStateLevel) {
-                DrawableManager.Instance.GlobalEnable("carsuitcase", true);
-                return;
-            }
-
-            if (GameView.Instance != null)
-                GameView.Instance.DeliverCar();
+            GCS.CarService.UnlockCarByProductId(ProductId);
         }
     }
 
@@ -208,7 +213,7 @@ namespace ParkingMania.Services.Store
 	{
 		public override void PurchaseSuccessful()
 		{
-			SaveGameService.Instance.Data.SpeedBoosterCount++;
+			GCS.CarService.BoosterService.AddBoosters(BoosterType.General, 1);
 		}
 	}
 
@@ -216,11 +221,14 @@ namespace ParkingMania.Services.Store
     {
         public int TicketsNum { private set; get; }
 
+        public InAppTicketpack(int ticketsNum)
+        {
+            TicketsNum = ticketsNum;
+        }
+
         public override void PurchaseSuccessful()
         {
-            SaveGameService.Instance.Data.SuitcaseCount += TicketsNum;
-
-            ParkingMania.Services.FlurryService.Instance.LogComplexAppAction(ParkingMania.Services.FlurryService.AC_PURCHASINGS, "Suitcase purchased", "Count", TicketsNum);
+            PMApplication.StoreData.Tickets += TicketsNum;
         }
     }
 }

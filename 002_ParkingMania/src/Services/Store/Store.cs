@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ParkingMania.Services.GameContent;
@@ -14,6 +15,11 @@ namespace ParkingMania.Services.Store
     public class Store
     {
         readonly IStore _store;
+
+        /// <summary>
+        /// What each product gives when it is bought.
+        /// </summary>
+        readonly Dictionary<ProductId, InApp> _inApps = InAppFactory.CreateInApps().ToDictionary(a => a.ProductId);
 
         public Store(IStore store)
         {
@@ -72,37 +78,14 @@ namespace ParkingMania.Services.Store
         }
 
         /// <summary>
-        /// Keeps in the save what the player now owns for good, and adds to the bank what a
-        /// pack of coins or tickets brings.
+        /// The product's in-app object gives what it brings; the save keeps it.
         /// </summary>
-        static void _Unlock(ProductId id)
+        void _Unlock(ProductId id)
         {
-            var data = PMApplication.StoreData;
-            data.Coins += CoinPackMoney.GetMoney(id);
-            switch (id)
-            {
-                case ProductId.AdsRemoval:
-                    data.RemoveAdsBought = true;
-                    break;
-                case ProductId.GoldenCar:
-                    data.GoldenCarBought = true;
-                    GCS.CarService.UnlockCarByProductId(id);
-                    break;
-                case ProductId.DoubleCoins:
-                    data.DoubleCoinsBought = true;
-                    data.CoinsMultiplier = 2;
-                    break;
-                case ProductId.MagnifyingGlass:
-                    data.MagnifyingGlassBought = true;
-                    break;
-                case ProductId.TicketPack:
-                    data.Tickets += CoinPackMoney.TicketPackTickets;
-                    break;
-                default:
-                    if (CoinPackMoney.GetMoney(id) == 0)
-                        return;
-                    break;
-            }
+            InApp inApp;
+            if (!_inApps.TryGetValue(id, out inApp))
+                return;
+            inApp.PurchaseSuccessful();
             PMApplication.Save("purchase");
         }
     }

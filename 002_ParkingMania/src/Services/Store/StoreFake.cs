@@ -23,6 +23,10 @@ namespace ParkingMania.Services.Store
 
         public override void CancelRequestPrices() { }
 
+        public override bool CanMakePayments() { return true; }
+
+        public override bool CanRestorePurchases() { return true; }
+
         public override void RequestPayment(string productId)
         {
             _OnItemPurchased(productId);
@@ -33,14 +37,15 @@ namespace ParkingMania.Services.Store
             _PurchasesRestored();
         }
 
-        private void PricesReceived() { StorePricesReceived(); }
+        private void PricesReceived() { _products.ForEach(p => RaiseProductInfoReceived(p.ShopProductId, p.PriceString)); }
 
-        private void _PurchasesRestored() { StorePurchasesRestored(); }
+        private void _PurchasesRestored() { RaiseRestorePurchasesFinished(); }
 
         private void _OnItemPurchased(string shopProductId)
         {
             // And immediately - purchase was not successful
-            StoreItemPurchased(StorePurchaseResult.PaymentError, shopProductId);
+            RaiseTransactionFailed(StoreError.PaymentInvalid);
+            RaisePaymentFinished(shopProductId);
         }
     }
 }
