@@ -40,6 +40,8 @@ namespace ParkingMania.Menu.MenuWindows
 			_ticketButton.IsHandlingInput = false;
 			AddChild(_ticketButton);
 			_ticketButton.SetPosition(MenuPresets.MainMenuButtonsOffset, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Right, WindowVAlign.Top);
+			// The window is made again each time it opens: closed, it lets go of its ticket.
+			WindowClosed += _ => Dispose();
 		}
 
 		/// <summary>
@@ -265,6 +267,8 @@ namespace ParkingMania.Menu.MenuWindows
 					image.ScratchFinished -= _OnScratchFinished;
 					image.Dispose();
 				}
+				if (_particles != null)
+					_particles.Dispose();
 			}
 
 			//================================================================================
@@ -295,6 +299,12 @@ namespace ParkingMania.Menu.MenuWindows
 					return;
 				Reward = reward;
 				reward.Give();
+				// Golden tickets fall over the whole lottery window, above its darkened background.
+				_particles = new ParticlesLottery();
+				_particles.Init();
+				AddRenderNode(_particles.Node);
+				_particles.Node.Position = -Position;
+				_particles.Start();
 				foreach (var image in _images)
 				{
 					if (image != sender)
@@ -327,6 +337,7 @@ namespace ParkingMania.Menu.MenuWindows
 			/// <summary>
 			/// Particle effect played when a reward is revealed.
 			/// </summary>
+			private ParticlesLottery _particles;
 		}
 
 		/// <summary>

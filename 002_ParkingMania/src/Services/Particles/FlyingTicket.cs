@@ -1,13 +1,11 @@
-using Ixrivan.Engine.Core;
-using Ixrivan.Engine.Exceptions;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.GameLoop;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Fuse;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.Localization;
 using System;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Animation;
 
 namespace ParkingMania.Services.Particles
 {
@@ -48,23 +46,28 @@ namespace ParkingMania.Services.Particles
         public void Init()
         {
             _ticketSprite = new Ixrivan.Engine.Services.Render2D.Nodes.FrameSprite();
-            _ticketSprite.ImageName = "golden_ticket_big.png";
-            _ticketSprite.Visible = false;
-            _ticketSprite.SetSpriteOrigin(Ixrivan.Engine.Gui.HorizontalAlignment.Center, Ixrivan.Engine.Gui.VerticalAlignment.Center);
-            _ticketSprite.ZOrder = 10;
+            _ticketSprite.Image = GE.ImageManager["golden_ticket_big.png"];
+            _ticketSprite.IsVisible = false;
+            _ticketSprite.SetAlignment(Ixrivan.Engine.Gui.HorizontalAlignment.Center, Ixrivan.Engine.Gui.VerticalAlignment.Center);
+            _ticketSprite.Depth = 10;
         }
 
         public void Setup(Microsoft.Xna.Framework.Vector2 pos)
         {
             // Each call creates a new canvas node, and _node keeps only the latest one, so call
             // Setup once per flight.
-            _node = Ixrivan.Engine.Services.Service.Get<RenderManager2D>().CurrentScene.CanvasManager.CreateCanvas().CreateNode();
-            _node.AddChild(_ticketSprite);
-            _ticketSprite.LocalTranslation = pos;
+            _node = new RenderNode2D();
+            _ticketSprite.Parent = _node;
+            _ticketSprite.Position = pos;
             // The animated offset is measured from this starting Y.
             _startY = pos.Y;
-            _ticketSprite.Visible = true;
+            _ticketSprite.IsVisible = true;
         }
+
+        /// <summary>
+        /// The node the ticket flies in, made by Setup: the window that shows the flight adds it.
+        /// </summary>
+        public RenderNode2D Node { get { return _node; } }
 
         public void StartFlying()
         {
@@ -72,7 +75,8 @@ namespace ParkingMania.Services.Particles
             Action<float> whileAnimating = _Animate;
             animation.Callback = new Action(_AnimationFinished);
             animation.UnCallback = whileAnimating;
-            _ticketSprite.StartAnimation(animation, AnimationManager.DEFAULT_ANIMATION_NAME);
+            animation.Start(null);
+            AnimationManager.Instance.Play(animation);
         }
 
         /// <summary>
@@ -81,7 +85,7 @@ namespace ParkingMania.Services.Particles
         /// </summary>
         private void _Animate(float val)
         {
-            _ticketSprite.LocalTranslation = new Microsoft.Xna.Framework.Vector2(_ticketSprite.LocalTranslation.X, _startY - val);
+            _ticketSprite.Position = new Microsoft.Xna.Framework.Vector2(_ticketSprite.Position.X, _startY - val);
         }
 
         /// <summary>

@@ -1,15 +1,9 @@
-using Ixrivan.Engine.Audio;
-using Ixrivan.Engine.Core;
-using Ixrivan.Engine.Exceptions;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services;
-using Ixrivan.Engine.Services.GameLoop;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Fuse;
-using GameSFLib;
 using ParkingMania.Platform;
-using ParkingMania.Sounds;
 using System;
 using System.Collections.Generic;
 
@@ -37,8 +31,8 @@ namespace ParkingMania.Services.Particles
             // This effect needs no level model, so null is passed.
             base.Init(null);
 
-            _node.ZOrder = 2;
-            _node.Visible = false;
+            _node.Depth = 2;
+            _node.IsVisible = false;
 
             _particlesQueue = new Queue<Particle>();
             // Base Init has already run _SetupParticle on every particle. Queuing them all here
@@ -53,7 +47,7 @@ namespace ParkingMania.Services.Particles
         {
             _addNewInterval = 200;
             _elapsedFromLastAdd = 0;
-            _node.Visible = true;
+            _node.IsVisible = true;
         }
 
         protected override void _OnUpdated(Microsoft.Xna.Framework.GameTime gameTime)
@@ -120,7 +114,7 @@ namespace ParkingMania.Services.Particles
         {
             // Hides the node before base Dispose releases it and sets it to null.
             if (_node != null)
-                _node.Visible = false;
+                _node.IsVisible = false;
             base.Dispose();
         }
     }

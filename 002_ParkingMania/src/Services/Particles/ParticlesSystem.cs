@@ -11,6 +11,8 @@ using Ixrivan.Engine.Geometry;
 using ParkingMania.Utils;
 using System;
 using System.Collections.Generic;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Services.Schedule;
 
 namespace ParkingMania.Services.Particles
 {
@@ -41,10 +43,15 @@ namespace ParkingMania.Services.Particles
         public virtual void Init(LevelModel levelModel)
         {
             _levelModel = levelModel;
-            _node = new RenderNode2D(new BoundingBox2D(0, 0, GameView.ViewSize.X, GameView.ViewSize.Y));
-            // The node covers what the camera shows, and follows it.
-            GameView.Instance.Layers.AddDynamic(_node, LevelLayer.Fullscreen);
-            _FollowCamera();
+            // In a level the node covers what the camera shows, and follows it. With no level it
+            // covers the menus, and the window that shows the effect adds it (Node).
+            var size = levelModel == null ? new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight) : GameView.ViewSize;
+            _node = new RenderNode2D(new BoundingBox2D(0, 0, size.X, size.Y));
+            if (levelModel != null)
+            {
+                GameView.Instance.Layers.AddDynamic(_node, LevelLayer.Fullscreen);
+                _FollowCamera();
+            }
             _particles = new List<Particle>();
             for (int i = 0; i < _partsNum; ++i)
             {
@@ -54,9 +61,20 @@ namespace ParkingMania.Services.Particles
                 // its base.Init call. It may use _node, which is already set.
                 _SetupParticle(particle);
             }
-            // Registered last, so the first update already sees every particle.
-            _levelModel.Updated += _OnUpdated;
+            // Registered last, so the first update already sees every particle. With no level,
+            // each update of the game moves them.
+            if (levelModel != null)
+                _levelModel.Updated += _OnUpdated;
+            else
+                _everyUpdate = GE.SchedulerService.AddLooped(TimeSpan.FromTicks(1), 0, () => _OnUpdated(ParkingManiaGame.Instance.GameTime));
         }
+
+        private ScheduleEntry _everyUpdate;
+
+        /// <summary>
+        /// The node the particles are drawn in.
+        /// </summary>
+        public RenderNode2D Node { get { return _node; } }
 
         protected abstract void _SetupParticle(Particle p);
 
@@ -81,7 +99,8 @@ namespace ParkingMania.Services.Particles
 
         protected virtual void _OnUpdated(GameTime time)
         {
-            _FollowCamera();
+            if (_levelModel != null)
+                _FollowCamera();
             _MoveParticles(time.ElapsedGameTime);
         }
 
@@ -95,7 +114,10 @@ namespace ParkingMania.Services.Particles
                 _particles = null;
                 _node = null;
             }
-            _levelModel.Updated -= _OnUpdated;
+            if (_levelModel != null)
+                _levelModel.Updated -= _OnUpdated;
+            else
+                _everyUpdate.Unschedule();
         }
     }
 }
