@@ -145,9 +145,7 @@ namespace ParkingMania.Menu.MenuWindows
             _isWaitingForLoginCompletion = true;
             HideWindow(_loginButton);
             _ShowDotsLabel();
-            FbManager.Facebook.OpenActiveSession(true, READ_PERMISSIONS, string.Empty);
-            if (!FbManager.Facebook.IsActiveSessionOpening)
-                _OnFbLoginCompleted();
+            new TaskLogin(true, READ_PERMISSIONS, _ => _OnFbLoginCompleted()).StartAsync();
         }
         //========================================================================
         private void _OnLogoutButtonClicked(Window window)

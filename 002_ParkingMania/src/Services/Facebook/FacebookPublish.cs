@@ -1,9 +1,7 @@
-using Facebook;
 using ParkingMania.Services.SaveGame;
 using ParkingMania.Model;
 using Ixrivan.Engine.Gui;
 using ParkingMania.Services.GameContent;
-using Ixrivan.Engine.Services.Gameplay.RateApp;
 
 namespace ParkingMania.Services.Facebook
 {

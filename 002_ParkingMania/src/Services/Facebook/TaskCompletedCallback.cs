@@ -1,7 +1,7 @@
 namespace ParkingMania.Services.Facebook
 {
 	/// <summary>
-	/// Receives the finished task so the caller can read its result.
+	/// Receives the finished task's result.
 	/// </summary>
-	public delegate void TaskCompletedCallback(TaskFacebook task);
+	public delegate void TaskCompletedCallback(TaskFacebookResult result);
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -6,6 +7,7 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Services;
 using System.Threading.Tasks;
 using ParkingMania.Network;
+using ParkingMania.SocialNetwork.Platforms;
 
 namespace ParkingMania.Services.Facebook
 {
@@ -25,7 +27,7 @@ namespace ParkingMania.Services.Facebook
 
             Name = name;
             _taskCmplCallback = callback;
-            _logger = ServiceLocator.Instance.Resolve<ILogger>() ;
+            _logger = LoggerFactory.CreateLogger(GetType()) ;
         }
         public string Name { get;
             private set ; }
@@ -39,6 +41,13 @@ namespace ParkingMania.Services.Facebook
         /// </summary>
         public void Cancel() {
             RequestsManager.CancelAll() ;
+        }
+
+        /// <summary>
+        /// Stops the requests this task's client has under way.
+        /// </summary>
+        internal void CancelRequests() {
+            _httpClient.CancelPendingRequests() ;
         }
 
         protected delegate void HttpRequestCallback(bool isSuccess, byte[] data, int responseCode);
@@ -68,6 +77,7 @@ namespace ParkingMania.Services.Facebook
         protected async Task<byte[]> SendRequestWithoutReauthAsync(HttpMethod method, string requestUri,
             HttpContent content = null, HttpRequestCallback cb = null) {
 
+            RequestsManager.OnFacebookRequestStarted(this);
             var message = new HttpRequestMessage(method, requestUri);
             if (content != null)
                 message.Content = content;
@@ -109,6 +119,39 @@ namespace ParkingMania.Services.Facebook
         string _publishPermissions;
 
         bool _doReloginOnError;
+
+        public TaskRequestPermissions(string readPermissions, string publishPermissions, TaskCompletedCallback callback)
+            : base("RequestPermissions", callback) {
+            _readPermissions = readPermissions;
+            _publishPermissions = publishPermissions;
+            _state = TaskState.WaitingForStart;
+        }
+
+        /// <summary>
+        /// Asks the open session for the permissions; the task ends once the session answers,
+        /// with success when each of them is granted, at once when no session is open.
+        /// </summary>
+        public override Task StartAsync() {
+            var facebook = FbManager.Facebook;
+            if (!facebook.IsActiveSessionOpen) {
+                _OnGetPermissionsRequestCompleted(false, null, 0);
+                return Task.CompletedTask;
+            }
+            _state = TaskState.WaitingForReauthCallback;
+            facebook.SessionStateChanged += _OnSessionStateChanged;
+            facebook.ReauthorizeWithPermissions(_readPermissions, _publishPermissions);
+            return Task.CompletedTask;
+        }
+
+        void _OnSessionStateChanged() {
+            if (_state != TaskState.WaitingForReauthCallback)
+                return;
+            _state = TaskState.Idle;
+            var facebook = FbManager.Facebook;
+            facebook.SessionStateChanged -= _OnSessionStateChanged;
+            var permissions = (_readPermissions + "," + _publishPermissions).Split(',').Select(p => p.Trim()).Where(p => p.Length > 0);
+            _OnGetPermissionsRequestCompleted(permissions.All(facebook.HasPermission), null, 0);
+        }
         void _Relogin() {
             _doReloginOnError = false;
             _state = TaskState.WaitingForReauthCallback;

@@ -1,11 +1,19 @@
 namespace ParkingMania.Services.Facebook
 {
 	/// <summary>
-	/// Success is the default value of this enum.
+	/// How a task ended: whether it succeeded, the task's name and the data it received.
 	/// </summary>
-	public enum TaskFacebookResult
+	public class TaskFacebookResult
 	{
-		Success,
-		Failed
+		public TaskFacebookResult(bool isSuccess, string name, byte[] data)
+		{
+			IsSuccess = isSuccess;
+			Name = name;
+			Data = data;
+		}
+
+		public bool IsSuccess { get; private set; }
+		public string Name { get; private set; }
+		public byte[] Data { get; private set; }
 	}
 }
