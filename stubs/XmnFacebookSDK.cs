@@ -1,7 +1,8 @@
 // Stand-in for the XmnFacebookSDK binding of the Facebook SDK: only the members the game calls.
 // Nobody is logged in to Facebook on the desktop. Opening a session with the login screen logs the
 // desktop's user in at once, with the permissions asked for; without it no session opens. Every
-// change of the session is reported to the delegate at the game's next update.
+// change of the session is reported to the delegate at the game's next update. Init starts the
+// stand-in of Facebook's graph (FacebookGraph.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +25,7 @@ namespace XmnFacebookSDK
         public void Init(string appID, XmnFacebookSDKWrapperDelegate wrapperDelegate)
         {
             _delegate = wrapperDelegate;
+            FacebookGraph.Start();
         }
 
         /// <summary>

@@ -1,10 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
 using ParkingMania.Services.Facebook;
 
 namespace ParkingMania.Network
 {
     /// <summary>
-    /// The Facebook tasks with requests under way, so that they can be cancelled together.
+    /// Sends requests once, with no new sign-in on failure; keeps the Facebook tasks with
+    /// requests under way, so that they can be cancelled together.
     /// </summary>
     public static class RequestsManager
     {
@@ -20,6 +24,41 @@ namespace ParkingMania.Network
         {
             lock (_tasks)
                 _tasks.Remove(task);
+        }
+
+        /// <summary>
+        /// Where Facebook's graph is asked, when the setting FACEBOOK_GRAPH_URL (an environment
+        /// variable) names another place than its own.
+        /// </summary>
+        public const string FACEBOOK_GRAPH_SETTING = "FACEBOOK_GRAPH_URL";
+        private const string FACEBOOK_GRAPH_HOST = "graph.facebook.com";
+
+        public static Task<HttpResponse> SendRequestWithoutReauthAsync(HttpClient client, HttpMethod method, string url)
+        {
+            return SendRequestWithoutReauthAsync(client, method, new Uri(url, UriKind.RelativeOrAbsolute));
+        }
+
+        /// <summary>
+        /// A connection that fails ends ConnectionFailed, an answer other than a success
+        /// ServerError; an address the client cannot send to throws.
+        /// </summary>
+        public static async Task<HttpResponse> SendRequestWithoutReauthAsync(HttpClient client, HttpMethod method, Uri uri)
+        {
+            var graph = Environment.GetEnvironmentVariable(FACEBOOK_GRAPH_SETTING);
+            if (uri.IsAbsoluteUri && uri.Host == FACEBOOK_GRAPH_HOST && !string.IsNullOrEmpty(graph))
+                uri = new Uri(new Uri(graph), uri.PathAndQuery);
+            HttpResponseMessage response;
+            try
+            {
+                response = await client.SendAsync(new HttpRequestMessage(method, uri));
+            }
+            catch (HttpRequestException)
+            {
+                return new HttpResponse(HttpResponseResult.ConnectionFailed, null);
+            }
+            if (!response.IsSuccessStatusCode)
+                return new HttpResponse(HttpResponseResult.ServerError, null);
+            return new HttpResponse(HttpResponseResult.Success, await response.Content.ReadAsByteArrayAsync());
         }
 
         public static void CancelAll()

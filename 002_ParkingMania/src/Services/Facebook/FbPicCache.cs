@@ -16,9 +16,13 @@ using System.Net.Http;
 using ParkingMania.Network;
 using System.Threading;
 using System.Text;
+using Foundation;
+using Ixrivan.Engine;
 
 namespace ParkingMania.Services.Facebook
 {
+    using Path = System.IO.Path;
+
     /// <summary>
     /// Serves friends' profile pictures one request at a time from a FIFO queue, checking memory,
     /// then the on-disk atlas, then downloading. Each picture is PIC_SIZE x PIC_SIZE (64x64).
@@ -29,7 +33,7 @@ namespace ParkingMania.Services.Facebook
 
         private Dictionary<ulong, AtlasImage> _pictures;
 
-        private static readonly FbPicCache _instance = null;
+        private static readonly FbPicCache _instance = new FbPicCache();
         public static FbPicCache Instance { get { return _instance; } }
 
         /// <summary>
@@ -57,11 +61,16 @@ namespace ParkingMania.Services.Facebook
             _requests = new List<Request>();
             _currentRequest = null;
 
-            _logger = ServiceLocator.Instance.Resolve<ILogger>();
+            _logger = LoggerFactory.CreateLogger(typeof(FbPicCache));
         }
 
+        /// <summary>
+        /// The picture of a friend who has none.
+        /// </summary>
+        AtlasImage _noPicture;
+
         void _StartAsyncTask(Func<Task> action) {
-            PMCommonInitHelper.StartAsyncTask(action) ;
+            Game.Instance.InvokeOnMainThread(() => action()) ;
         }
 
         /// <summary>
@@ -144,7 +153,7 @@ namespace ParkingMania.Services.Facebook
         /// the id is never fetched again this session.
         /// </summary>
         private void _NotifyNoImage(ulong facebookId, bool store) {
-            var pic = AtlasImageHelper.LoadImageFromSprite("user_no_fb_pic", new Rectangle(0, 0, PIC_SIZE, PIC_SIZE), "main");
+            var pic = _noPicture;
             if ( store ) {
                 _pictures[facebookId] = pic ;
             }
@@ -157,33 +166,44 @@ namespace ParkingMania.Services.Facebook
         /// also adds the picture to _pictures.
         /// </summary>
         async Task<AtlasImage> _ReadPicFromFileAsync(ulong facebookId) {
-            var atlasRgba = await PMCommonInitHelper.ContentManager.LoadAsync<TextureAtlasRgba>(AtlasDescriptor.FACEBOOK_PICS_ATLAS);
-            if( atlasRgba == null ) {
+            var path = Path.Combine(GameEnvironment.DirOrPackageToRead, GameEnvironment.GetFbPicCachePath(facebookId));
+            if( !File.Exists(path) ) {
                 return null ;
             }
-            var key = AtlasFrame.MakeKey(facebookId.ToString(), AtlasDescriptor.FACEBOOK_PICS_ATLAS );
-            var f = atlasRgba.GetFrame(key);
+            var f = await _LoadPictureAsync(await File.ReadAllBytesAsync(path));
             if (f == null)
                 return null;
 
             _logger.LogEvent("Pic for " + facebookId.ToString() + " loaded from file, texture is  " + f.Texture.Width + "x" + f.Texture.Height);
-            var pic = new AtlasImage(f);
+            var pic = f;
             _pictures[facebookId] = pic ;
             return pic ;
         }
+
         /// <summary>
-        /// The facebookId is not used here, so this unloads the whole pictures atlas and its
-        /// texture.
+        /// The picture of PIC_SIZE square pixels (blue, green, red, alpha), made on the game's
+        /// thread; null for pixels of another size.
         /// </summary>
-        async Task _UnloadPicAsync(ulong facebookId) {
-            var manager = PMCommonInitHelper.ContentManager ;
-            var atlasRgba = await manager.LoadAsync<TextureAtlasRgba>(AtlasDescriptor.FACEBOOK_PICS_ATLAS);
-            if( atlasRgba == null ) {
-                return ;
+        Task<AtlasImage> _LoadPictureAsync(byte[] pixels) {
+            var tcs = new TaskCompletionSource<AtlasImage>();
+            if (pixels.Length != PIC_SIZE * PIC_SIZE * 4) {
+                tcs.SetResult(null);
+                return tcs.Task;
             }
-            //Free memory
-            manager.UnloadAsset<Texture2D>(atlasRgba.Texture.Texture);
-            manager.UnloadAsset(AtlasDescriptor.FACEBOOK_PICS_ATLAS);
+            // The texture takes red first.
+            var rgba = new byte[pixels.Length];
+            for (int i = 0; i < pixels.Length; i += 4) {
+                rgba[i] = pixels[i + 2];
+                rgba[i + 1] = pixels[i + 1];
+                rgba[i + 2] = pixels[i];
+                rgba[i + 3] = pixels[i + 3];
+            }
+            Game.Instance.InvokeOnMainThread(() => {
+                var texture = new Texture2D(GE.Game.GraphicsDevice, PIC_SIZE, PIC_SIZE);
+                texture.SetData(rgba);
+                tcs.SetResult(new AtlasImage(texture));
+            });
+            return tcs.Task;
         }
         /// <summary>
         /// Errors are logged and swallowed so that a failed delete never stops the worker loop.
@@ -192,9 +212,6 @@ namespace ParkingMania.Services.Facebook
             try {
                 var fName = GameEnvironment.GetFbPicCachePath(facebookId);
                 var path = Path.Combine(GameEnvironment.DirOrPackageToRead, fName);
-
-                //Unload big texture to free memory
-                await _UnloadPicAsync(facebookId) ;
 
                 //Delete file
                 if ( File.Exists(path) ) {
@@ -284,7 +301,7 @@ namespace ParkingMania.Services.Facebook
 
                         _logger.LogEvent("Pic for " + facebookId.ToString() + " downloaded");
                         using(var modifiedPicDataStream = new MemoryStream(modifiedPicData)) {
-                            await Fuse.SaveStreamToDownloadedContentFileAsync(modifiedPicDataStream, GameEnvironment.GetFbPicCachePath(facebookId));
+                            await File.WriteAllBytesAsync(Path.Combine(GameEnvironment.DirOrPackageToRead, GameEnvironment.GetFbPicCachePath(facebookId)), modifiedPicDataStream.ToArray());
                         }
                         _logger.LogEvent("Pic for " + facebookId.ToString() + " written to file");
                         return true ;
@@ -307,6 +324,8 @@ namespace ParkingMania.Services.Facebook
         /// image, including the placeholder, or is cancelled through ct.
         /// </summary>
         public async Task<AtlasImage> GetPicture(ulong facebookId, CancellationToken ct, bool skipCache = false) {
+            if (_noPicture == null)
+                _noPicture = GE.ImageManager[AtlasDescriptor.FRIENDS_DEFAULT_PICTURE_NAME];
 #pragma warning disable 4014
             var rq = new Request(facebookId, ct, skipCache);
             _requests.Add( rq );

@@ -19,7 +19,7 @@ namespace ParkingMania.Services.Friends
          /// </summary>
          public FriendFacebook(ulong fbId ) : base(FriendType.Facebook, false) {
             FbId = fbId ;
-            _logger = ServiceLocator.Instance.Resolve<ILogger>() ;
+            _logger = LoggerFactory.CreateLogger(typeof(FriendFacebook)) ;
         }
 
         public ulong FbId {

@@ -1,0 +1,69 @@
+// Stand-in for Facebook's Graph API on the desktop: a server on this machine that answers a
+// user's picture request with where the picture is, and then the picture itself, the game's blank
+// placeholder (Content/Images/user_no_fb_pic.png). The Facebook SDK stand-in starts it and names
+// its address in the setting FACEBOOK_GRAPH_URL, where the game then asks the graph.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace XmnFacebookSDK
+{
+    public static class FacebookGraph
+    {
+        const string SETTING = "FACEBOOK_GRAPH_URL";
+        const string PICTURE_FILE = "Content/Images/user_no_fb_pic.png";
+
+        static HttpListener _listener;
+        static string _url;
+
+        /// <summary>
+        /// Starts the server once, on a free port of this machine.
+        /// </summary>
+        public static void Start()
+        {
+            if (_listener != null)
+                return;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            _url = "http://localhost:" + port + "/";
+            _listener = new HttpListener();
+            _listener.Prefixes.Add(_url);
+            _listener.Start();
+            Environment.SetEnvironmentVariable(SETTING, _url);
+            Task.Run(_ServeAsync);
+        }
+
+        /// <summary>
+        /// /{user}/picture tells where the user's picture is, /pictures/{user}.png gives it.
+        /// </summary>
+        static async Task _ServeAsync()
+        {
+            while (true)
+            {
+                var context = await _listener.GetContextAsync();
+                var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
+                var response = context.Response;
+                byte[] body = new byte[0];
+                if (path.Length == 2 && path[1] == "picture")
+                {
+                    response.ContentType = "application/json";
+                    body = Encoding.UTF8.GetBytes("{\"data\":{\"url\":\"" + _url + "pictures/" + path[0] + ".png\",\"is_silhouette\":false}}");
+                }
+                else if (path.Length == 2 && path[0] == "pictures")
+                {
+                    response.ContentType = "image/png";
+                    body = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, PICTURE_FILE));
+                }
+                else
+                    response.StatusCode = 404;
+                await response.OutputStream.WriteAsync(body, 0, body.Length);
+                response.Close();
+            }
+        }
+    }
+}
