@@ -1,7 +1,8 @@
 // Stand-in for Facebook's Graph API on the desktop: a server on this machine that answers a
 // user's picture request with where the picture is, and then the picture itself, the game's blank
-// placeholder (Content/Images/user_no_fb_pic.png). The Facebook SDK stand-in starts it and names
-// its address in the setting FACEBOOK_GRAPH_URL, where the game then asks the graph.
+// placeholder (Content/Images/user_no_fb_pic.png); what the signed-in user publishes or takes back
+// (scores, achievements, actions) it accepts and keeps nowhere. The Facebook SDK stand-in starts
+// it and names its address in the setting FACEBOOK_GRAPH_URL, where the game then asks the graph.
 using System;
 using System.IO;
 using System.Net;
@@ -39,7 +40,8 @@ namespace XmnFacebookSDK
         }
 
         /// <summary>
-        /// /{user}/picture tells where the user's picture is, /pictures/{user}.png gives it.
+        /// /{user}/picture tells where the user's picture is, /pictures/{user}.png gives it; a post
+        /// or a delete of the user's (/me/...) with an access token succeeds.
         /// </summary>
         static async Task _ServeAsync()
         {
@@ -58,6 +60,11 @@ namespace XmnFacebookSDK
                 {
                     response.ContentType = "image/png";
                     body = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, PICTURE_FILE));
+                }
+                else if (path[0] == "me" && context.Request.HttpMethod != "GET" && !string.IsNullOrEmpty(context.Request.QueryString["access_token"]))
+                {
+                    response.ContentType = "application/json";
+                    body = Encoding.UTF8.GetBytes("{\"success\":true}");
                 }
                 else
                     response.StatusCode = 404;

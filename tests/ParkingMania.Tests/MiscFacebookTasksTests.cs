@@ -10,7 +10,8 @@ namespace ParkingMania.Tests
     {
         /// <summary>
         /// A task ends with the session's answer, at once when no answer will come: a login
-        /// without the login screen or a permission asked of no session fails.
+        /// without the login screen, a permission asked of no session or a score published with
+        /// none fails.
         /// </summary>
         [Fact]
         public void TasksEndWithTheSessionsAnswer()
@@ -26,10 +27,12 @@ namespace ParkingMania.Tests
             game.RunOneFrame();
             new TaskRequestPermissions("public_profile", "publish_actions", results.Add).StartAsync();
             game.RunOneFrame();
+            new TaskPublishScore(100, results.Add).StartAsync().Wait();
             FbManager.Facebook.CloseActiveSessionAndClearTokenInformation();
+            new TaskPublishScore(100, results.Add).StartAsync().Wait();
 
-            Assert.Equal(new[] { false, false, true, true }, results.Select(r => r.IsSuccess));
-            Assert.Equal(new[] { "Login", "RequestPermissions", "Login", "RequestPermissions" }, results.Select(r => r.Name));
+            Assert.Equal(new[] { false, false, true, true, true, false }, results.Select(r => r.IsSuccess));
+            Assert.Equal(new[] { "Login", "RequestPermissions", "Login", "RequestPermissions", "PublishScore", "PublishScore" }, results.Select(r => r.Name));
         }
     }
 }

@@ -33,6 +33,15 @@ namespace ParkingMania.Network
         public const string FACEBOOK_GRAPH_SETTING = "FACEBOOK_GRAPH_URL";
         private const string FACEBOOK_GRAPH_HOST = "graph.facebook.com";
 
+        /// <summary>
+        /// The address of a path of Facebook's graph, where the setting says.
+        /// </summary>
+        public static Uri FacebookGraph(string pathAndQuery)
+        {
+            var graph = Environment.GetEnvironmentVariable(FACEBOOK_GRAPH_SETTING);
+            return new Uri(new Uri(string.IsNullOrEmpty(graph) ? "https://" + FACEBOOK_GRAPH_HOST + "/" : graph), pathAndQuery);
+        }
+
         public static Task<HttpResponse> SendRequestWithoutReauthAsync(HttpClient client, HttpMethod method, string url)
         {
             return SendRequestWithoutReauthAsync(client, method, new Uri(url, UriKind.RelativeOrAbsolute));
@@ -44,9 +53,8 @@ namespace ParkingMania.Network
         /// </summary>
         public static async Task<HttpResponse> SendRequestWithoutReauthAsync(HttpClient client, HttpMethod method, Uri uri)
         {
-            var graph = Environment.GetEnvironmentVariable(FACEBOOK_GRAPH_SETTING);
-            if (uri.IsAbsoluteUri && uri.Host == FACEBOOK_GRAPH_HOST && !string.IsNullOrEmpty(graph))
-                uri = new Uri(new Uri(graph), uri.PathAndQuery);
+            if (uri.IsAbsoluteUri && uri.Host == FACEBOOK_GRAPH_HOST)
+                uri = FacebookGraph(uri.PathAndQuery.TrimStart('/'));
             HttpResponseMessage response;
             try
             {

@@ -50,6 +50,20 @@ namespace ParkingMania.Services.Facebook
             _httpClient.CancelPendingRequests() ;
         }
 
+        /// <summary>
+        /// Sends one request of the open session to a path of Facebook's graph, the task ending
+        /// with its answer; with no session open the task ends at once, failed.
+        /// </summary>
+        protected Task _SendGraphRequestAsync(HttpMethod method, string path, string query) {
+            var token = FbManager.Facebook.AccessToken;
+            if (token == null) {
+                _OnRequestCompleted(false, null, 0);
+                return Task.CompletedTask;
+            }
+            var uri = RequestsManager.FacebookGraph(path + "?" + query + "&access_token=" + Uri.EscapeDataString(token));
+            return SendRequestWithoutReauthAsync(method, uri.ToString(), null, _OnRequestCompleted);
+        }
+
         protected delegate void HttpRequestCallback(bool isSuccess, byte[] data, int responseCode);
         /// <summary>
         /// Any response that carries data is reported as a success, whatever isSuccess says.

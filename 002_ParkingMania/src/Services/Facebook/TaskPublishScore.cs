@@ -1,3 +1,6 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+
 namespace ParkingMania.Services.Facebook
 {
 	/// <summary>
@@ -6,5 +9,16 @@ namespace ParkingMania.Services.Facebook
 	public class TaskPublishScore : TaskFacebook
 	{
 		private int _score;
+
+		public TaskPublishScore(int score, TaskCompletedCallback callback)
+			: base("PublishScore", callback)
+		{
+			_score = score;
+		}
+
+		public override Task StartAsync()
+		{
+			return _SendGraphRequestAsync(HttpMethod.Post, "me/scores", "score=" + _score);
+		}
 	}
 }

@@ -1,3 +1,7 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
 namespace ParkingMania.Services.Facebook
 {
 	/// <summary>
@@ -6,5 +10,16 @@ namespace ParkingMania.Services.Facebook
 	public class TaskUnpublishAchievement : TaskFacebook
 	{
 		private string _achUrl;
+
+		public TaskUnpublishAchievement(string achUrl, TaskCompletedCallback callback)
+			: base("UnpublishAchievement", callback)
+		{
+			_achUrl = achUrl;
+		}
+
+		public override Task StartAsync()
+		{
+			return _SendGraphRequestAsync(HttpMethod.Delete, "me/achievements", "achievement=" + Uri.EscapeDataString(_achUrl));
+		}
 	}
 }
