@@ -162,7 +162,7 @@ namespace ParkingMania.Services.Facebook
 
 
         /// <summary>
-        /// Returns null if the atlas cannot be loaded or has no frame for this id. On success it
+        /// Returns null if there is no file for this id or it holds no picture. On success it
         /// also adds the picture to _pictures.
         /// </summary>
         async Task<AtlasImage> _ReadPicFromFileAsync(ulong facebookId) {

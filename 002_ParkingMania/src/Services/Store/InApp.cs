@@ -166,8 +166,8 @@ namespace ParkingMania.Services.Store
     public partial class InAppExtraCar: InApp
     {
         /// <summary>
-        /// Exponent is one less than the cars bought in the current level, so the first car costs
-        /// 15 at any multiplier.
+        /// Exponent is one less than the lives bought (an extra car is a life), so the first car
+        /// costs 15 at any multiplier.
         /// </summary>
         public override float Price { get { return _priceMultiplier == 0 ? 0 : 15 * (float)Math.Pow(_priceMultiplier, PMApplication.StoreData.LivesBought-1); } }
 
@@ -179,7 +179,7 @@ namespace ParkingMania.Services.Store
         }
 
         /// <summary>
-        /// The price of the next car grows by this factor with each one bought.
+        /// The price of the next car grows by this factor with each life bought.
         /// </summary>
         private float _priceMultiplier = 1.0f;
     }
