@@ -32,10 +32,18 @@ namespace XmnFacebookSDK
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             _url = "http://localhost:" + port + "/";
+            // The game asks here even where the server cannot listen: it then finds nobody.
+            Environment.SetEnvironmentVariable(SETTING, _url);
             _listener = new HttpListener();
             _listener.Prefixes.Add(_url);
-            _listener.Start();
-            Environment.SetEnvironmentVariable(SETTING, _url);
+            try
+            {
+                _listener.Start();
+            }
+            catch (HttpListenerException)
+            {
+                return;
+            }
             Task.Run(_ServeAsync);
         }
 
