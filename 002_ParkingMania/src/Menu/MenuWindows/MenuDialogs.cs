@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -48,6 +49,22 @@ namespace ParkingMania.Menu.MenuWindows
             plate.AddChild(button);
             button.SetPosition(hAlign == WindowHAlign.Center ? 0 : MenuPresets.ButtonsTitleOffset, MenuPresets.ButtonsTitleOffset, hAlign, WindowVAlign.Bottom);
             return button;
+        }
+
+        /// <summary>
+        /// The lines down the plate from its top, the first in the title's font and colour.
+        /// </summary>
+        public static void AddLines(Window plate, IEnumerable<string> lines)
+        {
+            float y = MenuPresets.ButtonsTitleOffset;
+            foreach (var line in lines)
+            {
+                var label = new Label(y == MenuPresets.ButtonsTitleOffset ? MenuPresets.Font28 : MenuPresets.Font25, line);
+                label.NormalTextColor = y == MenuPresets.ButtonsTitleOffset ? MenuPresets.BankImageColor : Color.White;
+                plate.AddChild(label);
+                label.SetPosition(0, y, WindowHAlign.Center, WindowVAlign.Top);
+                y = label.Bottom + MenuPresets.ButtonsTitleOffset / 2;
+            }
         }
     }
 }

@@ -29,7 +29,7 @@ namespace ParkingMania.Menu.MenuWindows
             /// The plate with its back (claim), ad and buy buttons.
             /// </summary>
             public WatchAdForTicketWindow()
-                : base("WatchAdForTicketWindow", BKG_ALPHA)
+                : base("WatchAdForTicketWindow")
             {
                 var plate = MenuDialogs.CreatePlate(this, PLATE_SIZE, BKG_ALPHA, "get_tickets");
                 _claimButton = MenuDialogs.CreateButton(plate, "back", BUTTON_SIZE, WindowHAlign.Left);

@@ -42,15 +42,7 @@ namespace ParkingMania.Windows.GameWindows
                 lines.Add(string.Format(LocalizationService.GetText("objective_money"), LocalizationService.GetText(objective.Text), objective.Money));
             lines.Add(LocalizationService.GetText("tap_to_continue"));
 
-            float y = MenuPresets.ButtonsTitleOffset;
-            foreach (var line in lines)
-            {
-                var label = new Label(y == MenuPresets.ButtonsTitleOffset ? MenuPresets.Font28 : MenuPresets.Font25, line);
-                label.NormalTextColor = y == MenuPresets.ButtonsTitleOffset ? MenuPresets.BankImageColor : Color.White;
-                plate.AddChild(label);
-                label.SetPosition(0, y, WindowHAlign.Center, WindowVAlign.Top);
-                y = label.Bottom + MenuPresets.ButtonsTitleOffset / 2;
-            }
+            MenuDialogs.AddLines(plate, lines);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace ParkingMania.Views.Multiplayer.MpMatchmaking
         private readonly ILogger _logger = LoggerFactory.CreateLogger(typeof(EnemyMatchWindow));
 
         public EnemyMatchWindow(MultiplayerMenuSettings settings)
-            : base("EnemyMatchWindow", BKG_ALPHA)
+            : base("EnemyMatchWindow")
         {
             _settings = settings;
             var plate = MenuDialogs.CreatePlate(this, PLATE_SIZE, BKG_ALPHA, settings.Mode.Name);
