@@ -41,7 +41,7 @@ namespace ParkingMania.Tests
             var areas = MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage");
             Assert.Equal(3, areas.Count);
             _menus.Scratch(areas[1]);
-            _menus.RunFrames(60);
+            _menus.Frames(60);
             var won = _Goods().Zip(goods, (now, before) => now - before).ToArray();
             Assert.Equal(1, won.Count(n => n > 0));
             Assert.Contains(won.Sum(), new[] { 5, 3 });

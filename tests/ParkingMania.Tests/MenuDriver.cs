@@ -17,9 +17,9 @@ namespace ParkingMania.Tests
     /// The real game's menus, used as a player uses them: windows are found by what they show
     /// and clicked, then the game runs frames.
     /// </summary>
-    public sealed class MenuDriver
+    public class MenuDriver
     {
-        private int _touchId;
+        protected int _touchId;
 
         public MenuDriver()
         {
@@ -72,9 +72,15 @@ namespace ParkingMania.Tests
         /// </summary>
         public void Click(Window window)
         {
+            Assert.NotNull(window);
             Assert.True(window.IsVisible, window.Name + " is not shown");
+            Touch(Centre(window), TouchState.Pressed, TouchState.Released);
+        }
+
+        public static Vector2 Centre(Window window)
+        {
             var bounds = window.RenderNode.WorldBounds;
-            Touch(new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2), TouchState.Pressed, TouchState.Released);
+            return new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2);
         }
 
         public void Touch(Vector2 point, params TouchState[] states)

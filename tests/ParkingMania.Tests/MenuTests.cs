@@ -1,12 +1,6 @@
-using System;
-using System.Linq;
-using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
-using Ixrivan.Engine.Services.Input;
-using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
-using ParkingMania.States;
 using Xunit;
 
 namespace ParkingMania.Tests
@@ -16,68 +10,43 @@ namespace ParkingMania.Tests
     /// </summary>
     public class MenuTests
     {
-        private readonly TestGame _testGame = new TestGame();
-        private readonly SingleGameController _controller = (SingleGameController)GE.ControllerService.Current;
-        private int _touchId;
+        private readonly MenuDriver _menus = new MenuDriver();
 
-        private static T _Find<T>(Window window, Func<T, bool> predicate) where T : Window
+        private SlicedButtonWithImage _FindOptionsButton(string text)
         {
-            var found = window as T;
-            if (found != null && predicate(found))
-                return found;
-            return window.Children.Select(child => _Find(child, predicate)).FirstOrDefault(child => child != null);
-        }
-
-        private static SlicedButtonWithImage _FindOptionsButton(string text)
-        {
-            return _Find<SlicedButtonWithImage>(GE.UiSystem.CurrentRoot, button => button.Label != null && button.Label.Text == text);
-        }
-
-        /// <summary>
-        /// A touch pressed and released at the window's centre, then frames of the game enough
-        /// for the menus' animations to end.
-        /// </summary>
-        private void _Click(Window window)
-        {
-            var bounds = window.RenderNode.WorldBounds;
-            var centre = new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2);
-            _touchId++;
-            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, centre);
-            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, centre);
-            for (var i = 0; i < 20; i++)
-                _testGame.Game.RunOneFrame();
+            return _menus.Find<SlicedButtonWithImage>(button => button.Label != null && button.Label.Text == text);
         }
 
         [Fact]
         public void SocialButtonOfTheOptionsShowsTheSocialWindowAndBackReturns()
         {
-            var mainMenu = Assert.IsType<MainMenuWindow>(_controller.CurrentMenu);
+            var mainMenu = Assert.IsType<MainMenuWindow>(_menus.CurrentMenu);
             var socialButton = _FindOptionsButton("social");
             Assert.False(socialButton.IsVisible);
 
-            _Click(_FindOptionsButton("more"));
+            _menus.Click(_FindOptionsButton("more"));
             Assert.True(socialButton.IsVisible);
-            _Click(socialButton);
+            _menus.Click(socialButton);
 
-            var socialWindow = _Find<SocialWindow>(GE.UiSystem.CurrentRoot, window => true);
+            var socialWindow = _menus.Find<SocialWindow>(window => true);
             Assert.True(socialWindow.IsVisible);
             Assert.True(((IBackKeyHandler)socialWindow).OnBackKeyPressed());
             Assert.Null(socialWindow.Parent);
-            Assert.Same(mainMenu, _controller.CurrentMenu);
+            Assert.Same(mainMenu, _menus.CurrentMenu);
             Assert.True(mainMenu.IsVisible);
         }
 
         [Fact]
         public void BackOnTheMainMenuOpensTheQuitDialogAndNoClosesIt()
         {
-            var mainMenu = _controller.CurrentMenu;
+            var mainMenu = _menus.CurrentMenu;
 
             Assert.True(mainMenu.OnBackKeyPressed());
-            var quitWindow = _Find<QuitGameWindow>(GE.UiSystem.CurrentRoot, window => true);
+            var quitWindow = _menus.Find<QuitGameWindow>(window => true);
             Assert.True(quitWindow.IsVisible);
-            Assert.Same(mainMenu, _controller.CurrentMenu);
+            Assert.Same(mainMenu, _menus.CurrentMenu);
 
-            _Click(((IGuiMenu)quitWindow).GuiMenuItems[1][0]);
+            _menus.Click(((IGuiMenu)quitWindow).GuiMenuItems[1][0]);
             Assert.Null(quitWindow.Parent);
             Assert.False(quitWindow.IsVisible);
         }
@@ -85,8 +54,8 @@ namespace ParkingMania.Tests
         [Fact]
         public void SpecialOfferWindowClosedByBackRaisesWindowClosedOnce()
         {
-            _Click(_Find<Button>(GE.UiSystem.CurrentRoot, button => button.Name == "SpecialOffer"));
-            var offer = _Find<ClosableModalWindow>(GE.UiSystem.CurrentRoot, window => window.Name == "SpecialOfferWindow");
+            _menus.Click(_menus.Find<Button>(button => button.Name == "SpecialOffer"));
+            var offer = _menus.Find<ClosableModalWindow>(window => window.Name == "SpecialOfferWindow");
             var closed = 0;
             offer.WindowClosed += window => closed++;
 
@@ -100,17 +69,17 @@ namespace ParkingMania.Tests
         [Fact]
         public void OptionsButtonShowsTheOptionsMenuInPlaceOfTheMainMenuAndItsBackButtonReturns()
         {
-            var mainMenu = _controller.CurrentMenu;
+            var mainMenu = _menus.CurrentMenu;
 
-            _Click(_FindOptionsButton("more"));
-            _Click(_FindOptionsButton("options"));
-            var options = _controller.CurrentMenu;
+            _menus.Click(_FindOptionsButton("more"));
+            _menus.Click(_FindOptionsButton("options"));
+            var options = _menus.CurrentMenu;
             Assert.Equal("OptionsMenuWindow", options.Name);
             Assert.False(mainMenu.IsVisible);
             Assert.True(options.IsVisible);
 
-            _Click(_Find<SlicedButton>(options, button => button.Parent != null && button.Parent.Parent == options));
-            Assert.Same(mainMenu, _controller.CurrentMenu);
+            _menus.Click(_menus.Find<SlicedButton>(button => button.Parent != null && button.Parent.Parent == options));
+            Assert.Same(mainMenu, _menus.CurrentMenu);
             Assert.True(mainMenu.IsVisible);
             Assert.Null(options.Parent);
         }

@@ -12,13 +12,16 @@ using Xunit;
 namespace ParkingMania.Tests
 {
     /// <summary>
-    /// Drives the running menus of a test game with touches, as the player does.
+    /// The menu driver with finders of shown windows only, and drags and scratches.
     /// </summary>
-    public class MenuTouches
+    public class MenuTouches : MenuDriver
     {
-        public readonly TestGame TestGame = new TestGame();
-        public readonly SingleGameController Controller = (SingleGameController)GE.ControllerService.Current;
-        private int _touchId;
+        public readonly SingleGameController Controller;
+
+        public MenuTouches()
+        {
+            Controller = (SingleGameController)GE.ControllerService.Current;
+        }
 
         public static T Find<T>(Window window, Func<T, bool> predicate = null) where T : Window
         {
@@ -42,7 +45,7 @@ namespace ParkingMania.Tests
             return found;
         }
 
-        public static T Find<T>(Func<T, bool> predicate = null) where T : Window
+        public static new T Find<T>(Func<T, bool> predicate = null) where T : Window
         {
             return Find(GE.UiSystem.CurrentRoot, predicate);
         }
@@ -65,21 +68,6 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
-        /// A touch pressed and released at the window's centre, then frames enough for the
-        /// menus' animations to end.
-        /// </summary>
-        public void Click(Window window)
-        {
-            Assert.NotNull(window);
-            var bounds = window.RenderNode.WorldBounds;
-            var centre = new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2);
-            _touchId++;
-            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, centre);
-            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, centre);
-            RunFrames(20);
-        }
-
-        /// <summary>
         /// A touch pressed at from, moved to to and released there.
         /// </summary>
         public void Drag(Vector2 from, Vector2 to)
@@ -88,7 +76,7 @@ namespace ParkingMania.Tests
             GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, from);
             GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, to);
             GE.UiSystem.InjectTouch(_touchId, TouchState.Released, to);
-            RunFrames(20);
+            Frames(20);
         }
 
         /// <summary>
@@ -104,19 +92,7 @@ namespace ParkingMania.Tests
                 for (var x = bounds.MinX; x <= bounds.MaxX; x += 10)
                     GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, new Vector2(x, y));
             GE.UiSystem.InjectTouch(_touchId, TouchState.Released, new Vector2(bounds.MaxX, bounds.MaxY));
-            RunFrames(20);
-        }
-
-        public static Vector2 Centre(Window window)
-        {
-            var bounds = window.RenderNode.WorldBounds;
-            return new Vector2((bounds.MinX + bounds.MaxX) / 2, (bounds.MinY + bounds.MaxY) / 2);
-        }
-
-        public void RunFrames(int frames)
-        {
-            for (var i = 0; i < frames; i++)
-                TestGame.Game.RunOneFrame();
+            Frames(20);
         }
     }
 }

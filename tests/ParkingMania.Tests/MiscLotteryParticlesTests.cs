@@ -36,11 +36,11 @@ namespace ParkingMania.Tests
             Assert.DoesNotContain(_Nodes(lottery.RenderNode), _IsParticles);
 
             _menus.Scratch(MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage")[0]);
-            _menus.RunFrames(100);
+            _menus.Frames(100);
             var particles = _Nodes(lottery.RenderNode).Single(_IsParticles);
             Assert.True(particles.IsVisible);
             var ys = particles.Children.Select(c => c.Position.Y).ToArray();
-            _menus.RunFrames(30);
+            _menus.Frames(30);
             Assert.All(particles.Children.Select(c => c.Position.Y).Zip(ys, (now, before) => now - before), fall => Assert.True(fall > 0));
 
             _menus.Click(MenuTouches.FindAll<SlicedButton>(lottery).Single(button => button.Parent.Name == "Buttons" && button.X == 0));

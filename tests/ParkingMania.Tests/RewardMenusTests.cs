@@ -105,7 +105,7 @@ namespace ParkingMania.Tests
             _menus.OpenFromOptions("daily_tasks");
             Assert.Null(MenuTouches.Find<InfoImage>());
             _menus.Controller.CurrentMenu.OnBackKeyPressed();
-            _menus.RunFrames(100);
+            _menus.Frames(100);
             Assert.Same(mainMenu, _menus.Controller.CurrentMenu);
             var window = MenuTouches.Find<InfoImage>();
             Assert.Equal("RankAdvancedWindow", window.GetType().Name);

@@ -48,7 +48,7 @@ namespace ParkingMania.Tests
             var social = MenuTouches.Find<SocialWindow>();
             Assert.False(PlatformServices.GameCenter.IsAuthenticated);
             _menus.Click(MenuTouches.FindAll<SlicedButton>(MenuTouches.Find<Window>(social, row => row.Name == "GameCenter"))[0]);
-            _menus.RunFrames(20);
+            _menus.Frames(20);
             Assert.True(PlatformServices.GameCenter.IsAuthenticated);
         }
     }

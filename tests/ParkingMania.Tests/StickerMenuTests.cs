@@ -43,11 +43,11 @@ namespace ParkingMania.Tests
         /// </summary>
         private void _OpenTheBooster(OpenBoosterWindow window)
         {
-            _menus.RunFrames(20);
+            _menus.Frames(20);
             _menus.Click(MenuTouches.Find<ClosableModalWindow>(stub => stub.Name == "ClickStub"));
             for (int i = 0; i < 100 && !window.IsFinished; i++)
             {
-                _menus.RunFrames(10);
+                _menus.Frames(10);
                 var bigSticker = MenuTouches.Find<BigStickerImage>(window);
                 var top = MenuTouches.Find<StickerImage>(window, image => image.Alpha == 1);
                 if (bigSticker != null && top != null)
@@ -75,7 +75,7 @@ namespace ParkingMania.Tests
             _OpenTheBooster(window);
             Assert.Equal(0, window.StickersLeft);
             _menus.Controller.CurrentMenu.OnBackKeyPressed();
-            _menus.RunFrames(5);
+            _menus.Frames(5);
             Assert.Same(book, _menus.Controller.CurrentMenu);
             var stillClosed = GCS.StickerBookService.BigStickers.Sum(b => b.Stickers.Count(s => !s.IsOpened));
             Assert.Equal(closed - stickers.Count(sticker => sticker.Type != StickerType.Consumable), stillClosed);
@@ -97,7 +97,7 @@ namespace ParkingMania.Tests
                 _OpenTheBooster(MenuTouches.Find<OpenBoosterWindow>());
                 _menus.Controller.CurrentMenu.OnBackKeyPressed();
                 _menus.Controller.CurrentMenu.OnBackKeyPressed();
-                _menus.RunFrames(5);
+                _menus.Frames(5);
             }
             Assert.Equal(1, completed);
             Assert.True(bigSticker.IsOpened);
