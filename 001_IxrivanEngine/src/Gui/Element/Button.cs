@@ -45,18 +45,6 @@ namespace Ixrivan.Engine.Gui.Element
 
 		public bool IsMoving { get; set; }
 
-		FrameSprite _CreateSprite(string imageName)
-		{
-			var image = imageName == null ? null : GE.ImageManager[imageName];
-			if (image == null)
-			{
-				return null;
-			}
-			var sprite = new FrameSprite(image);
-			AddRenderNode(sprite);
-			return sprite;
-		}
-
 		protected override void OnButtonStateChanged()
 		{
 			var pressed = isTouched && IsEnabled;

@@ -1,5 +1,6 @@
 using System;
 using Ixrivan.Engine.Services.Input;
+using Ixrivan.Engine.Services.Render2D.Nodes;
 using Microsoft.Xna.Framework;
 
 namespace Ixrivan.Engine.Gui.Element
@@ -37,6 +38,21 @@ namespace Ixrivan.Engine.Gui.Element
 		/// Tint of a disabled button.
 		/// </summary>
 		protected Color _disabledColor = new Color(128, 128, 128);
+
+		/// <summary>
+		/// A sprite of the named image added to the button, or null for no image.
+		/// </summary>
+		protected FrameSprite _CreateSprite(string imageName)
+		{
+			var image = imageName == null ? null : GE.ImageManager[imageName];
+			if (image == null)
+			{
+				return null;
+			}
+			var sprite = new FrameSprite(image);
+			AddRenderNode(sprite);
+			return sprite;
+		}
 
 		/// <summary>
 		/// Shows the touched and enabled state; subclasses tint or swap their images.

@@ -28,18 +28,6 @@ namespace Ixrivan.Engine.Gui.Element
 			OnButtonStateChanged();
 		}
 
-		FrameSprite _CreateSprite(string imageName)
-		{
-			var image = imageName == null ? null : GE.ImageManager[imageName];
-			if (image == null)
-			{
-				return null;
-			}
-			var sprite = new FrameSprite(image);
-			AddRenderNode(sprite);
-			return sprite;
-		}
-
 		protected override void OnCheckedChanged()
 		{
 			base.OnCheckedChanged();
