@@ -1,11 +1,10 @@
 using System;
+using Ixrivan.Engine.Services;
 
 namespace ParkingMania.Services.GameContent
 {
     public static class RandomExtensions
     {
-        static readonly Random _random = new Random();
-
         extension(Random)
         {
             /// <summary>
@@ -13,7 +12,7 @@ namespace ParkingMania.Services.GameContent
             /// </summary>
             public static int Range(int min, int max)
             {
-                return max <= min ? min : _random.Next(min, max);
+                return max <= min ? min : RandomGenerator.GetRandom().Next(min, max);
             }
         }
     }

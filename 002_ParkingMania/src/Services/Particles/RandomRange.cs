@@ -1,11 +1,10 @@
 using System;
+using Ixrivan.Engine.Services;
 
 namespace ParkingMania.Services.Particles
 {
     public static class RandomRange
     {
-        static readonly Random _random = new Random();
-
         extension(Random)
         {
             /// <summary>
@@ -13,7 +12,7 @@ namespace ParkingMania.Services.Particles
             /// </summary>
             public static float Range(float min, float max)
             {
-                return min + (float)_random.NextDouble() * (max - min);
+                return min + (float)RandomGenerator.GetRandom().NextDouble() * (max - min);
             }
         }
     }
