@@ -31,45 +31,15 @@ namespace ParkingMania.Menu.MenuWindows
     public YesNoMenuWindowWithCaution(string caution, string name = "")
       : base(name)
     {
-      Size = new Vector2(PlatformPreferences.MenuWidth, PlatformPreferences.MenuHeight);
-      IsHandlingInput = true;
-      var bkg = new UiRectangle("bkg");
-      bkg.Color = Color.Black;
-      bkg.Alpha = BKG_ALPHA;
-      bkg.Size = Size;
-      AddChild(bkg);
+      var plate = MenuDialogs.CreatePlate(this, PLATE_SIZE, BKG_ALPHA, caution);
 
-      var plate = new SlicedImage(MenuPresets.SlicedButtonName, PLATE_SIZE, MenuPresets.SlicedButtonOffset, MenuPresets.InfoImageColor);
-      plate.Size = PLATE_SIZE;
-      AddChild(plate);
-      plate.PlaceInCenterOfParent();
-
-      var cautionLabel = new Label(MenuPresets.Font28, caution);
-      cautionLabel.Size = new Vector2(PLATE_SIZE.X - 2 * MenuPresets.ButtonsTitleOffset, 0);
-      cautionLabel.IsMultiline = true;
-      cautionLabel.NormalTextColor = Color.White;
-      plate.AddChild(cautionLabel);
-      cautionLabel.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
-
-      _yesBtn = _CreateButton(plate, "yes_capital", WindowHAlign.Left);
+      _yesBtn = MenuDialogs.CreateButton(plate, "yes_capital", BUTTON_SIZE, WindowHAlign.Left);
       _yesBtn.Clicked += _ => _YesButtonClicked(_yesBtn);
-      _noBtn = _CreateButton(plate, "no", WindowHAlign.Right);
+      _noBtn = MenuDialogs.CreateButton(plate, "no", BUTTON_SIZE, WindowHAlign.Right);
       _noBtn.Clicked += _ => _NoButtonClicked(_noBtn);
     }
 
     #region methods
-    private static SlicedButton _CreateButton(Window plate, string text, WindowHAlign hAlign)
-    {
-      var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.GreenButtonNormalColor, MenuPresets.GreenButtonPressedColor,
-                                    BUTTON_SIZE, MenuPresets.SlicedButtonOffset, text, MenuPresets.Font28);
-      button.HorizontalAlignment = HorizontalAlignment.Center;
-      button.VerticalAlignment = VerticalAlignment.Center;
-      button.NormalTextColor = Color.White;
-      plate.AddChild(button);
-      button.SetPosition(MenuPresets.ButtonsTitleOffset, MenuPresets.ButtonsTitleOffset, hAlign, WindowVAlign.Bottom);
-      return button;
-    }
-
     private void _YesButtonClicked(ButtonBase button)
     {
       YesClicked(this);
