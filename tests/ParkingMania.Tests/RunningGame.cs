@@ -58,6 +58,7 @@ namespace ParkingMania.Tests
                 game.InvokeOnMainThread(game.Exit);
             });
 
+            TestGame.TakeUiThread();
             typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
             driver.Wait();
             if (error != null)

@@ -60,6 +60,7 @@ namespace ParkingMania.Tests
                 }
                 return false;
             });
+            TestGame.TakeUiThread();
             typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
             Assert.True(closer.Result);
         }

@@ -27,12 +27,22 @@ namespace ParkingMania.Tests
             typeof(UIApplication).GetProperty("Delegate").SetValue(application, new AppDelegate());
             typeof(UIApplication).GetProperty("SharedApplication").SetValue(null, application);
             typeof(MainThread).GetProperty("Thread").SetValue(null, Thread.CurrentThread);
+            TakeUiThread();
             SaveGameService.Instance.Folder = Directory.CreateTempSubdirectory("ParkingMania.Tests").FullName;
             Game = new ParkingManiaGame();
             Game.RunOneFrame();
         }
 
         public ParkingManiaGame Game { get; private set; }
+
+        /// <summary>
+        /// The test runner may run a test on another thread than the last: MonoGame takes the
+        /// current one as its UI thread, as a game's own thread is.
+        /// </summary>
+        public static void TakeUiThread()
+        {
+            typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetField("_mainThreadId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Thread.CurrentThread.ManagedThreadId);
+        }
 
         /// <summary>
         /// Draws the game's scenes into a target of the back buffer's size and returns its pixels.
