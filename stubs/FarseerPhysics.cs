@@ -1,8 +1,8 @@
 // Stand-in for the Farseer Physics Engine (2D rigid bodies), which no package registry serves:
 // only the members the game calls, written from its callers. Bodies carry convex polygon and
 // circle fixtures; World.Step moves the bodies by their velocities, finds the fixtures that
-// overlap (separating axes), pushes dynamic bodies out of what they hit and takes away the speed
-// they had into it, and tells the bodies when a contact begins and ends. Sensors only report.
+// overlap (separating axes), tells the bodies when a contact begins, then pushes dynamic bodies
+// out of what they hit and takes away the speed they had into it. Sensors only report.
 // Angular response, friction, joints and sleeping are not simulated.
 using System;
 using System.Collections.Generic;
@@ -56,13 +56,6 @@ namespace FarseerPhysics.Collision
         {
             LowerBound = lowerBound;
             UpperBound = upperBound;
-        }
-
-        public Vector2 Center { get { return (LowerBound + UpperBound) / 2; } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.X >= LowerBound.X && point.X <= UpperBound.X && point.Y >= LowerBound.Y && point.Y <= UpperBound.Y;
         }
 
         public static bool TestOverlap(AABB a, AABB b)
@@ -181,8 +174,6 @@ namespace FarseerPhysics.Dynamics
     /// </summary>
     public delegate void OnCollisionEventHandler(Fixture fixtureA, Fixture fixtureB, Contact contact);
 
-    public delegate void OnSeparationEventHandler(Fixture fixtureA, Fixture fixtureB);
-
     public class Fixture
     {
         internal Fixture(Body body, Shape shape)
@@ -209,25 +200,11 @@ namespace FarseerPhysics.Dynamics
     }
 
     /// <summary>
-    /// Two fixtures that touch; ImpactSpeed is the speed at which they met along the normal.
+    /// Two fixtures that touch.
     /// </summary>
     public class Contact
     {
-        internal Contact(Fixture fixtureA, Fixture fixtureB)
-        {
-            FixtureA = fixtureA;
-            FixtureB = fixtureB;
-        }
-
-        public Fixture FixtureA { get; private set; }
-
-        public Fixture FixtureB { get; private set; }
-
         public Manifold Manifold { get; internal set; }
-
-        public float ImpactSpeed { get; internal set; }
-
-        public bool IsTouching { get; internal set; }
     }
 
     public class Body
@@ -284,8 +261,6 @@ namespace FarseerPhysics.Dynamics
 
         public event OnCollisionEventHandler OnCollision = delegate { };
 
-        public event OnSeparationEventHandler OnSeparation = delegate { };
-
         public Vector2 GetWorldPoint(Vector2 localPoint)
         {
             return Position + GetWorldVector(localPoint);
@@ -294,11 +269,6 @@ namespace FarseerPhysics.Dynamics
         public Vector2 GetWorldVector(Vector2 localVector)
         {
             return Vector2.Transform(localVector, Matrix.CreateRotationZ(Rotation));
-        }
-
-        public Vector2 GetLocalPoint(Vector2 worldPoint)
-        {
-            return Vector2.Transform(worldPoint - Position, Matrix.CreateRotationZ(-Rotation));
         }
 
         public Vector2 GetLinearVelocityFromWorldPoint(Vector2 worldPoint)
@@ -322,11 +292,6 @@ namespace FarseerPhysics.Dynamics
         {
             OnCollision(own, other, contact);
         }
-
-        internal void RaiseSeparation(Fixture own, Fixture other)
-        {
-            OnSeparation(own, other);
-        }
     }
 
     public class World
@@ -343,11 +308,6 @@ namespace FarseerPhysics.Dynamics
         public Vector2 Gravity { get; private set; }
 
         public List<Body> BodyList { get; private set; }
-
-        /// <summary>
-        /// The contacts touching after the last step.
-        /// </summary>
-        public IEnumerable<Contact> ContactList { get { return _contacts.Values; } }
 
         public void RemoveBody(Body body)
         {
@@ -390,12 +350,7 @@ namespace FarseerPhysics.Dynamics
                 }
 
             foreach (var pair in _contacts.Keys.Where(k => !touching.Contains(k)).ToList())
-            {
-                _contacts[pair].IsTouching = false;
                 _contacts.Remove(pair);
-                pair.Item1.Body.RaiseSeparation(pair.Item1, pair.Item2);
-                pair.Item2.Body.RaiseSeparation(pair.Item2, pair.Item1);
-            }
         }
 
         private void _Collide(Fixture fixtureA, Fixture fixtureB, HashSet<Tuple<Fixture, Fixture>> touching)
@@ -403,7 +358,7 @@ namespace FarseerPhysics.Dynamics
             if (!AABB.TestOverlap(fixtureA.GetAABB(), fixtureB.GetAABB()))
                 return;
             Manifold manifold;
-            if (!Collide(fixtureA, fixtureB, out manifold))
+            if (!_Overlap(fixtureA, fixtureB, out manifold))
                 return;
 
             var pair = Tuple.Create(fixtureA, fixtureB);
@@ -412,23 +367,20 @@ namespace FarseerPhysics.Dynamics
             bool isNew = !_contacts.TryGetValue(pair, out contact);
             if (isNew)
             {
-                contact = new Contact(fixtureA, fixtureB) { IsTouching = true };
+                contact = new Contact();
                 _contacts.Add(pair, contact);
             }
             contact.Manifold = manifold;
 
             var bodyA = fixtureA.Body;
             var bodyB = fixtureB.Body;
-            var approach = Vector2.Dot(bodyA.LinearVelocity - bodyB.LinearVelocity, manifold.Normal);
-            if (isNew)
-                contact.ImpactSpeed = Math.Max(0, approach);
-            if (!fixtureA.IsSensor && !fixtureB.IsSensor)
-                _Solve(bodyA, bodyB, manifold, approach);
             if (isNew)
             {
                 bodyA.RaiseCollision(fixtureA, fixtureB, contact);
                 bodyB.RaiseCollision(fixtureB, fixtureA, contact);
             }
+            if (!fixtureA.IsSensor && !fixtureB.IsSensor)
+                _Solve(bodyA, bodyB, manifold, Vector2.Dot(bodyA.LinearVelocity - bodyB.LinearVelocity, manifold.Normal));
         }
 
         private static void _Solve(Body bodyA, Body bodyB, Manifold manifold, float approach)
@@ -452,7 +404,7 @@ namespace FarseerPhysics.Dynamics
         /// <summary>
         /// Whether the two fixtures overlap; the normal points from a to b.
         /// </summary>
-        public static bool Collide(Fixture a, Fixture b, out Manifold manifold)
+        private static bool _Overlap(Fixture a, Fixture b, out Manifold manifold)
         {
             var circleA = a.Shape as CircleShape;
             var circleB = b.Shape as CircleShape;
@@ -606,13 +558,6 @@ namespace FarseerPhysics.Factories
         {
             var body = CreateBody(world, position);
             FixtureFactory.AttachCircle(radius, density, body);
-            return body;
-        }
-
-        public static Body CreateRectangle(World world, float width, float height, float density, Vector2 position)
-        {
-            var body = CreateBody(world, position);
-            FixtureFactory.AttachRectangle(width, height, density, Vector2.Zero, body);
             return body;
         }
     }

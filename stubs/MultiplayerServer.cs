@@ -2,7 +2,7 @@
 // answers the game's requests under the server's address (the MP_SERVER_URL setting) on this
 // machine and sends any other request on to the network. Its replays are the files of a folder:
 // POST <server>replays?level=N keeps the replay of level N there, GET <server>match?mode=M&level=N
-// finds the opponent, the replay of level N, else of any level, else answers 404 (nobody found).
+// finds the opponent, the replay of level N, else answers 404 (nobody found).
 using System;
 using System.IO;
 using System.Linq;
@@ -17,7 +17,6 @@ namespace MultiplayerServer
     {
         private readonly Uri _baseUri;
         private readonly string _folder;
-        private readonly Random _random = new Random();
 
         /// <summary>
         /// Answers the requests under baseUrl from the replays of the folder.
@@ -32,7 +31,7 @@ namespace MultiplayerServer
         /// <summary>
         /// The file of the replay of a level in the folder.
         /// </summary>
-        public static string ReplayPath(string folder, int level)
+        private static string _ReplayPath(string folder, int level)
         {
             return Path.Combine(folder, "level" + level + ".replay");
         }
@@ -49,18 +48,13 @@ namespace MultiplayerServer
             if (path == "replays" && request.Method == HttpMethod.Post && request.Content != null)
             {
                 Directory.CreateDirectory(_folder);
-                File.WriteAllBytes(ReplayPath(_folder, level), await request.Content.ReadAsByteArrayAsync());
+                File.WriteAllBytes(_ReplayPath(_folder, level), await request.Content.ReadAsByteArrayAsync());
                 return new HttpResponseMessage(HttpStatusCode.OK) { RequestMessage = request };
             }
             if (path == "match" && request.Method == HttpMethod.Get)
             {
-                var file = ReplayPath(_folder, level);
+                var file = _ReplayPath(_folder, level);
                 if (!File.Exists(file))
-                {
-                    var files = Directory.Exists(_folder) ? Directory.GetFiles(_folder, "*.replay") : new string[0];
-                    file = files.Length > 0 ? files[_random.Next(files.Length)] : null;
-                }
-                if (file == null)
                     return new HttpResponseMessage(HttpStatusCode.NotFound) { RequestMessage = request };
                 return new HttpResponseMessage(HttpStatusCode.OK) { RequestMessage = request, Content = new ByteArrayContent(File.ReadAllBytes(file)) };
             }

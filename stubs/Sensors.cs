@@ -30,16 +30,12 @@ namespace Microsoft.Devices.Sensors
 
         public event EventHandler<SensorReadingEventArgs<PolledAccelerometerReading>> CurrentValueChanged = delegate { };
 
-        public bool IsStarted { get; private set; }
-
         public void Start()
         {
-            IsStarted = true;
         }
 
         public void Stop()
         {
-            IsStarted = false;
         }
 
         public void Dispose()

@@ -456,7 +456,9 @@ namespace ParkingMania.Model
                 CarCollidedWithTrafficCar(trafficCar);
             }
 
-            if (contact.ImpactSpeed > CrashForce * car.MaxSpeed)
+            // The speed at which the two met along the contact's normal (it points from one to the other).
+            var impactSpeed = Math.Abs(Vector2.Dot(own.Body.LinearVelocity - other.Body.LinearVelocity, contact.Manifold.Normal));
+            if (impactSpeed > CrashForce * car.MaxSpeed)
             {
                 car.Stop();
                 _SetState(LevelState.Crash);
