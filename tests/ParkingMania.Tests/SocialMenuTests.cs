@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Ixrivan.Engine;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Menu.MenuWindows;
 using Ixrivan.Engine.Gui;
 using ParkingMania.Platform;
+using ParkingMania.Services.Facebook;
 using ParkingMania.SocialNetwork.Platforms;
 using Xunit;
 
@@ -39,6 +43,32 @@ namespace ParkingMania.Tests
             _menus.Click(logout);
             Assert.False(FbManager.Facebook.IsActiveSessionOpen);
             Assert.Same(login, _ShownButton(fbButton));
+        }
+
+        /// <summary>
+        /// Logged in from the main menu, the game syncs with Facebook, and the cloud beside the
+        /// login button tells each step until it ends well.
+        /// </summary>
+        [Fact]
+        public void LoggingInToFacebookSyncsAndTheCloudTellsHowItEnded()
+        {
+            var cloud = MenuTouches.Find<FbSyncIndicator>(_menus.CurrentMenu);
+            var states = new List<FbSyncState>();
+            var shown = new List<AtlasImage>();
+            Action<FbSyncState> record = state =>
+            {
+                states.Add(state);
+                shown.Add(MenuTouches.FindAll<Image>(cloud).Single().Picture);
+            };
+            FbManager.SyncStateChanged += record;
+            _menus.Click(_menus.Button("fb_login"));
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(MenuTouches.Find<FbLoginWindow>())[0]);
+            _menus.Frames(10);
+            FbManager.SyncStateChanged -= record;
+
+            Assert.Equal(new[] { FbSyncState.InProgressLogin, FbSyncState.InProgressCheck, FbSyncState.InProgressSync, FbSyncState.Ok }, states);
+            var sync = GE.ImageManager["cloud_img_sync"];
+            Assert.Equal(new[] { sync, sync, sync, GE.ImageManager["cloud_img_check"] }, shown);
         }
 
         [Fact]

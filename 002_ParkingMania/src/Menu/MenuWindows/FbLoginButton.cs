@@ -82,6 +82,18 @@ namespace ParkingMania.Menu.MenuWindows
                 window.Hide();
         }
         //========================================================================
+        /// <summary>
+        /// Logged in, the game syncs with Facebook.
+        /// </summary>
+        private void _OnFbLoginTaskCompleted(TaskFacebookResult result)
+        {
+            if (result.IsSuccess)
+                FacebookPublish.PublishUnlockedAchievements();
+            else
+                FbManager.SyncState = FbSyncState.Fail;
+            _OnFbLoginCompleted();
+        }
+        //========================================================================
         private void _OnFbLoginCompleted()
         {
             _isWaitingForLoginCompletion = false;
@@ -145,7 +157,8 @@ namespace ParkingMania.Menu.MenuWindows
             _isWaitingForLoginCompletion = true;
             HideWindow(_loginButton);
             _ShowDotsLabel();
-            new TaskLogin(true, READ_PERMISSIONS, _ => _OnFbLoginCompleted()).StartAsync();
+            FbManager.SyncState = FbSyncState.InProgressLogin;
+            new TaskLogin(true, READ_PERMISSIONS, _OnFbLoginTaskCompleted).StartAsync();
         }
         //========================================================================
         private void _OnLogoutButtonClicked(Window window)

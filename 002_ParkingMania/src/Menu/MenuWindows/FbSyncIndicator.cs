@@ -6,6 +6,7 @@ using Ixrivan.Engine.Gui.Element;
 using Microsoft.Xna.Framework;
 using ParkingMania.Services;
 using ParkingMania.Services.Facebook;
+using ParkingMania.SocialNetwork.Platforms;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -23,6 +24,7 @@ namespace ParkingMania.Menu.MenuWindows
             _syncSuccessImg = _AddImage("cloud_img_check");
             Size = _syncImg.Size;
             _Hide();
+            FbManager.SyncStateChanged += _OnFbSyncStateChanged;
         }
 
         private Image _AddImage(string imageName)
@@ -39,6 +41,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             // Stops any running animation first, so no callback touches the images after disposal.
             _StopAnimation();
+            FbManager.SyncStateChanged -= _OnFbSyncStateChanged;
         }
         //========================================================================
         private void _StopAnimation()

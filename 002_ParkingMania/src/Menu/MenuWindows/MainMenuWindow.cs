@@ -79,6 +79,8 @@ namespace ParkingMania.Menu.MenuWindows
         {
             if (_fbLoginButton != null)
                 _fbLoginButton.Dispose();
+            if (_fbSyncIndicator != null)
+                _fbSyncIndicator.Dispose();
             _pm3dButton.Dispose();
         }
 
@@ -150,6 +152,9 @@ namespace ParkingMania.Menu.MenuWindows
                 _fbLoginButton = new FbLoginButton(false, FbLoginButton.ButtonShape.RectangleShort);
                 wnd.AddChild(_fbLoginButton);
                 _fbLoginButton.SetPosition(MenuPresets.MainMenuButtonsOffset, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Left, WindowVAlign.Top);
+                _fbSyncIndicator = new FbSyncIndicator();
+                wnd.AddChild(_fbSyncIndicator);
+                _fbSyncIndicator.Position = new Vector2(_fbLoginButton.Right + MenuPresets.MainMenuButtonsOffset, _fbLoginButton.CenterY - _fbSyncIndicator.Height / 2);
             }
 
             _fbLikeBtn = new SlicedButtonWithImage(MenuPresets.SlicedButtonName, MenuPresets.FacebookButtonNormalColor, MenuPresets.FacebookButtonPressedColor,

@@ -55,6 +55,7 @@ namespace ParkingMania.Menu.MenuWindows
             _selectCarImage.SetPosition(_ticketButton.Width + 2 * MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
             _selectCarImage.EnterButtonClicked += _OnEnterShopButtonClicked;
             _CreateScroll();
+            _CreateFbSyncIndicator();
             Shown += _OnShown;
             Hidden += _OnHidden;
             return true;
@@ -87,6 +88,16 @@ namespace ParkingMania.Menu.MenuWindows
 
         private FbSyncIndicator _fbSyncIndicator;
 
+        /// <summary>
+        /// The Facebook sync's cloud, on the title's stripe left of the car.
+        /// </summary>
+        private void _CreateFbSyncIndicator()
+        {
+            _fbSyncIndicator = new FbSyncIndicator();
+            _upStripe.AddChild(_fbSyncIndicator);
+            _fbSyncIndicator.SetPosition(_upStripe.Width - _selectCarImage.X + MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+        }
+
 
 		
 
@@ -100,6 +111,7 @@ namespace ParkingMania.Menu.MenuWindows
             _watchAdHandler.Dispose();
             _selectCarImage.Dispose();
             _ticketButton.Dispose();
+            _fbSyncIndicator.Dispose();
             base.OnUnload();
 		}
 		

@@ -19,6 +19,24 @@ namespace ParkingMania.SocialNetwork.Platforms
 
         public static bool IsAvailable { get { return ServicesAvailability.IsFacebookAvailable; } }
 
+        /// <summary>
+        /// Raised on the game's thread at each step of the game's sync with Facebook: the login,
+        /// the check of the permission to publish, the publishing, and how it ended.
+        /// </summary>
+        public static event Action<FbSyncState> SyncStateChanged = delegate { };
+
+        public static FbSyncState SyncState
+        {
+            get { return _syncState; }
+            set
+            {
+                _syncState = value;
+                SyncStateChanged(value);
+            }
+        }
+
+        static FbSyncState _syncState;
+
         public static void Init(IFacebook facebook)
         {
             Facebook = facebook;
