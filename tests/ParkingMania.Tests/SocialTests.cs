@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GameKit;
+using ParkingMania.Model;
 using ParkingMania.Platform;
+using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.Leaderboards;
 using ParkingMania.SocialNetwork.Platforms;
+using ParkingMania.States.MapMenu;
 using Xunit;
 
 namespace ParkingMania.Tests
@@ -49,6 +53,45 @@ namespace ParkingMania.Tests
             }, () => loaded.Any(ids => ids.Contains("ach_signed_in")));
 
             Assert.DoesNotContain(loaded, ids => ids.Contains("ach_before_sign_in"));
+        }
+
+        /// <summary>
+        /// A level completed while signed in to Game Center reports the player's totals to their
+        /// leaderboards, and the achievement it unlocks.
+        /// </summary>
+        [Fact]
+        public void ALevelCompletedReportsItsScoresAndAchievementToGameCenter()
+        {
+            var menus = new MenuTouches();
+            PlatformServices.GameCenter.AuthenticateWithUI();
+            menus.Frames(10);
+            PMApplication.CarSpendingStats.CoinsCollected = 1000;
+            menus.Controller.StartLevel(1, false);
+            menus.Controller.LevelModel.Finish(LevelResult.Success);
+            menus.Frames(90);
+
+            var levelsPassed = new GKLeaderboard(new[] { GKLocalPlayer.LocalPlayer.PlayerID }) { Identifier = "LevelsPassed" };
+            Assert.True(levelsPassed.LoadScoresAsync().Result.Single().Value >= 1);
+            GKAchievement[] reported = null;
+            GKAchievement.LoadAchievements((achievements, e) => reported = achievements);
+            menus.Frames(1);
+            Assert.Contains(reported, a => a.Identifier == "pm.coins_1000");
+        }
+
+        /// <summary>
+        /// An achievement Game Center has of the player (reached on another device) unlocks here
+        /// once the player signs in.
+        /// </summary>
+        [Fact]
+        public void AnAchievementGameCenterHasUnlocksTheLocalOneAtSignIn()
+        {
+            var menus = new MenuDriver();
+            new GKAchievement("pm.night_5") { PercentComplete = 100 }.ReportAchievement(e => { });
+            var night = GCS.AchievementService.Achievements.Single(a => a.Id == "night_5");
+            Assert.False(night.IsUnlocked);
+            PlatformServices.GameCenter.AuthenticateWithUI();
+            menus.Frames(10);
+            Assert.True(night.IsUnlocked);
         }
 
         [Fact]

@@ -227,6 +227,7 @@ namespace ParkingMania.States
             achievements.CheckAchievement(AchievementType.NightLevelsFinished, PMApplication.LevelsData.AllLevels.Count(l => l.IsNight && l.IsCompleted));
             GCS.RankService.CheckRank();
             GCS.ObjectiveService.CheckObjectives();
+            _SubmitScores();
         }
 
         private void _OnLeaveRequested()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -13,8 +14,10 @@ using ParkingMania.Parts;
 using ParkingMania.Platform;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
+using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.GameContent;
+using ParkingMania.Services.Leaderboards;
 using ParkingMania.Services.Replays;
 using ParkingMania.States.MapMenu;
 using ParkingMania.States.Menu;
@@ -129,6 +132,7 @@ namespace ParkingMania.States
             {
                 stats.MultiplayerMatchesWon++;
                 race.Mode.GiveReward();
+                _SubmitScores();
             }
             else
                 stats.MultiplayerMatchesLose++;
@@ -154,6 +158,27 @@ namespace ParkingMania.States
             window.ExitClicked += _LeaveLevel;
             window.UploadClicked += () => _UploadReplay(replay);
             LayoutManager.Instance.AddWindow(window);
+        }
+
+        /// <summary>
+        /// The player's totals after a level or a race won, each on its leaderboard of Game
+        /// Center; the stars are the player's score on Facebook.
+        /// </summary>
+        private static void _SubmitScores()
+        {
+            var levels = PMApplication.LevelsData;
+            var stats = PMApplication.CarSpendingStats;
+            var scores = new Dictionary<LeaderboardType, int>
+            {
+                { LeaderboardType.LevelsPassed, levels.CompletedLevelsNumber },
+                { LeaderboardType.StarsEarned, GCS.RankService.TotalStars },
+                { LeaderboardType.MedalsEarned, levels.AllLevels.Count(l => l.IsMedal) },
+                { LeaderboardType.CoinsEarned, stats.CoinsCollected },
+                { LeaderboardType.CupsWin, stats.MultiplayerMatchesWon },
+            };
+            foreach (var score in scores)
+                PlatformServices.GameCenter.SubmitScore(GameCenter.TypeToLbID(score.Key), (uint)score.Value);
+            FacebookPublish.PublishScore(GCS.RankService.TotalStars);
         }
 
         private static RaceCompleteInfoPlate _AddRacePlate(LevelWinWindow window, bool isCurrentUser, bool isWin, string name, Car car, int side)

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Ixrivan.Engine;
+using ParkingMania.Platform;
+using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Store;
 using ParkingMania.Services.SaveGame;
 
@@ -19,6 +21,15 @@ namespace ParkingMania.Services.GameContent
 
         public AchievementService(){
             _achieves = AchievementFactory.CreateAchievements(this);
+            PlatformServices.GameCenter.AchievementsLoaded += _OnAchievementsLoaded;
+        }
+
+        /// <summary>
+        /// The achievements Game Center has of the player unlock here too.
+        /// </summary>
+        void _OnAchievementsLoaded(IEnumerable<string> leaderboardIds) {
+            foreach (var id in leaderboardIds)
+                UnlockAchievementByLeaderboardId(id);
         }
 
         public event Action<Achievement> AchievementUnlocked;
@@ -32,6 +43,7 @@ namespace ParkingMania.Services.GameContent
 
         public void Dispose() {
             AchievementUnlocked = null;
+            PlatformServices.GameCenter.AchievementsLoaded -= _OnAchievementsLoaded;
         }
 
         public void OnLoad(ILoader loader) {
@@ -77,8 +89,13 @@ namespace ParkingMania.Services.GameContent
             _achieves.ForEach(a => a.IsUnlocked = false);
         }
 
+        /// <summary>
+        /// An achievement unlocked is reported to Game Center and published on Facebook.
+        /// </summary>
         void _Unlock(Achievement achievement) {
             achievement.IsUnlocked = true;
+            PlatformServices.GameCenter.SubmitAchievement(achievement.LeaderboardId);
+            FacebookPublish.PublishAchievement(achievement);
             AchievementUnlocked?.Invoke(achievement);
             if (achievement.Reward != null)
                 achievement.Reward.Give();

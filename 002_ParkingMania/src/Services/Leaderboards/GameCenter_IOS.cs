@@ -72,7 +72,7 @@ namespace ParkingMania.Services.Leaderboards
         /// <summary>
         /// Game Center names its leaderboards after their type.
         /// </summary>
-        static string TypeToLbID(LeaderboardType type)
+        internal static string TypeToLbID(LeaderboardType type)
         {
             return type.ToString();
         }
