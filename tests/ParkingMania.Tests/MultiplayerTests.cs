@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -9,6 +10,7 @@ using ParkingMania.Menu.GameMpWindows;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Model;
 using ParkingMania.Parts;
+using ParkingMania.Services;
 using ParkingMania.Services.Multiplayer;
 using ParkingMania.Services.Replays;
 using ParkingMania.States;
@@ -36,10 +38,11 @@ namespace ParkingMania.Tests
         /// <summary>
         /// An opponent's replay of level 1, of the updates' length, where the server finds it.
         /// </summary>
-        private static void _WriteOpponent(int length)
+        private static void _WriteOpponent(int length, ulong facebookId = 0)
         {
             var replay = new Replay();
             replay.Init(MultiplayerMode.SpeedRace, 1, "default");
+            replay.FacebookId = facebookId;
             for (int i = 0; i < length; i++)
                 replay.Add(new Placement { Position = new Vector2(i, 0) });
             Directory.CreateDirectory(PmConstants.ReplaysFolder);
@@ -83,12 +86,14 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
-        /// Slower than the opponent's replay is a loss: the fee is gone, no reward comes.
+        /// Slower than the opponent's replay is a loss: the fee is gone, no reward comes. The
+        /// opponent, who drove as a Facebook user, is shown with the user's picture, downloaded
+        /// from Facebook's graph.
         /// </summary>
         [Fact]
         public void ARaceParkedAfterTheOpponentIsLost()
         {
-            _WriteOpponent(2);
+            _WriteOpponent(2, 4343);
             int lost = PMApplication.CarSpendingStats.MultiplayerMatchesLose;
             _ChooseSpeedRace();
             for (int i = 0; i < 300 && Controller.LevelModel == null; i++)
@@ -99,6 +104,13 @@ namespace ParkingMania.Tests
             Assert.NotNull(_menus.Find<LevelWinWindow>(w => true));
             Assert.Equal(1000 - MultiplayerMode.SpeedRace.EnterFee, PMApplication.StoreData.Coins);
             Assert.Equal(lost + 1, PMApplication.CarSpendingStats.MultiplayerMatchesLose);
+
+            var rival = MenuTouches.FindAll<RaceCompleteInfoPlate>(_menus.Find<LevelWinWindow>(w => true))[1];
+            var placeholder = GE.ImageManager[AtlasDescriptor.FRIENDS_DEFAULT_PICTURE_NAME];
+            Func<Image> avatar = () => rival.Children.OfType<Image>().Single(i => i.Width == 0.6f * 294.0f);
+            for (int i = 0; i < 120 && avatar().Picture == placeholder; i++)
+                _menus.Frames(1);
+            Assert.NotSame(placeholder, avatar().Picture);
         }
 
         /// <summary>

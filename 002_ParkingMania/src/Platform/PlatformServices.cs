@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using MultiplayerServer;
 using ParkingMania.Services;
@@ -54,6 +56,11 @@ namespace ParkingMania.Platform
         public static ILeaderboard GameCenter { get; private set; }
 
         /// <summary>
+        /// The friends Game Center gave at the player's last sign-in, with their scores.
+        /// </summary>
+        public static List<Friend> GameCenterFriends { get; private set; } = new List<Friend>();
+
+        /// <summary>
         /// The multiplayer server's client (through HttpUtils); its stand-in answers the server's
         /// address from the replays of PmConstants.ReplaysFolder.
         /// </summary>
@@ -75,6 +82,7 @@ namespace ParkingMania.Platform
             Terms = new TermsIOS();
             PopTheOffer = new PopTheOfferIOS();
             GameCenter = LeaderboardFactory.Create(FriendType.GameCenter);
+            GameCenter.FriendListReceived += friends => GameCenterFriends = friends.ToList();
             GoogleManager.Init(LeaderboardFactory.Create(FriendType.GoogleGames));
             var facebook = new FacebookIOS();
             // The game's Facebook app id is not among its files; the desktop's Facebook needs none.

@@ -83,6 +83,7 @@ namespace ParkingMania.States
             var cars = GCS.CarService;
             _replay = new Replay();
             _replay.Init(_race == null ? null : _race.Mode, levelNum, cars.CurrentCar == cars.Cars[0] ? "default" : cars.CurrentCar.Name);
+            _replay.GameCenterId = (PlatformServices.GameCenter as GameCenter)?.LocalPlayerId;
         }
 
         /// <summary>
@@ -145,8 +146,8 @@ namespace ParkingMania.States
             var time = TimeSpan.FromSeconds(replay.Length * Consts.IXRIVAN_STORYBOARD_UPDATE_TIME);
             var opponentTime = TimeSpan.FromSeconds(opponent.Length * Consts.IXRIVAN_STORYBOARD_UPDATE_TIME);
             var cars = GCS.CarService.Cars;
-            var player = _AddRacePlate(window, true, isWin, LocalizationService.GetText("you"), GCS.CarService.CurrentCar, -1);
-            var rival = _AddRacePlate(window, false, !isWin, LocalizationService.GetText("mp_opponent"), cars.FirstOrDefault(c => c.Name == opponent.Car) ?? cars[0], 1);
+            var player = _AddRacePlate(window, true, isWin, new FriendFake(LocalizationService.GetText("you")), GCS.CarService.CurrentCar, -1);
+            var rival = _AddRacePlate(window, false, !isWin, opponent.Player(PlatformServices.GameCenterFriends, LocalizationService.GetText("mp_opponent")), cars.FirstOrDefault(c => c.Name == opponent.Car) ?? cars[0], 1);
             if (isParked)
                 player.SetTime(isWin ? time : time - opponentTime, !isWin);
             rival.SetTime(isWin ? opponentTime - time : opponentTime, isWin);
@@ -181,10 +182,10 @@ namespace ParkingMania.States
             FacebookPublish.PublishScore(GCS.RankService.TotalStars);
         }
 
-        private static RaceCompleteInfoPlate _AddRacePlate(LevelWinWindow window, bool isCurrentUser, bool isWin, string name, Car car, int side)
+        private static RaceCompleteInfoPlate _AddRacePlate(LevelWinWindow window, bool isCurrentUser, bool isWin, Friend user, Car car, int side)
         {
             var plate = new RaceCompleteInfoPlate(isCurrentUser, isWin);
-            plate.Setup(new FriendFake(name), car, isWin);
+            plate.Setup(user, car, isWin);
             window.AddChild(plate);
             plate.PlaceInCenterOfParent();
             plate.Position += new Vector2(side * (plate.Width / 2 + 2 * MenuPresets.ButtonsTitleOffset), -MenuPresets.ButtonsTitleOffset);

@@ -9,6 +9,8 @@ using Newtonsoft.Json;
 using Ixrivan.Engine.Services;
 using Newtonsoft.Json.Schema;
 using Newtonsoft.Json.Linq;
+using System.Linq;
+using ParkingMania.Services.Friends;
 
 namespace ParkingMania.Services.Replays
 {
@@ -100,6 +102,18 @@ namespace ParkingMania.Services.Replays
         /// The car the replay was driven in ("default" for the level's own).
         /// </summary>
         public String Car { get { return CarName; } }
+
+        /// <summary>
+        /// Who drove the replay: the friend of its Game Center id among the friends, else the
+        /// Facebook user of its Facebook id, else a player of the name.
+        /// </summary>
+        public Friend Player(IEnumerable<Friend> friends, String name)
+        {
+            var friend = friends.OfType<FriendGameCenter>().FirstOrDefault(f => f.GcId == GameCenterId);
+            if (friend != null)
+                return friend;
+            return FacebookId != 0 ? new FriendFacebook(FacebookId) : (Friend)new FriendFake(name);
+        }
 
         /// <summary>
         /// CloseOutput is false so disposing the JSON writer leaves the underlying writer and

@@ -96,7 +96,7 @@ namespace ParkingMania.Views.Multiplayer.MpMatchmaking
             }
             _enemy.SetDefaultAvatar();
             var cars = GCS.CarService;
-            _enemy.SetupWithCarAndName(LocalizationService.GetText("mp_opponent"), cars.Cars.FirstOrDefault(c => c.Name == opponent.Car) ?? cars.Cars[0]);
+            _enemy.SetupWithCar(opponent.Player(PlatformServices.GameCenterFriends, LocalizationService.GetText("mp_opponent")), cars.Cars.FirstOrDefault(c => c.Name == opponent.Car) ?? cars.Cars[0]);
             GE.SchedulerService.Add(TimeSpan.FromSeconds(SHOW_OPPONENT_SECONDS), () =>
             {
                 if (Parent == null)
