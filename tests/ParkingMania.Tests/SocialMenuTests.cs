@@ -71,15 +71,35 @@ namespace ParkingMania.Tests
             Assert.Equal(new[] { sync, sync, sync, GE.ImageManager["cloud_img_check"] }, shown);
         }
 
+        /// <summary>
+        /// The achievements and leaderboards buttons of the social window, each as wide as its
+        /// text, lie side by side apart.
+        /// </summary>
         [Fact]
-        public void GameCenterButtonOfTheSocialWindowSignsInFirst()
+        public void TheSocialWindowsGameCenterButtonsLieApart()
+        {
+            _menus.OpenFromOptions("social");
+            var row = MenuTouches.Find<Window>(MenuTouches.Find<SocialWindow>(), w => w.Name == "GameCenter");
+            var buttons = MenuTouches.FindAll<SlicedButton>(row);
+            Assert.True(buttons[0].RenderNode.WorldBounds.MaxX < buttons[1].RenderNode.WorldBounds.MinX);
+            Assert.True(buttons[1].RenderNode.WorldBounds.MaxX <= row.RenderNode.WorldBounds.MaxX);
+        }
+
+        /// <summary>
+        /// The Game Center screen asked for opens once the sign-in it needs has succeeded (it
+        /// closes at once on the desktop, and the game is no longer in its menu).
+        /// </summary>
+        [Fact]
+        public void GameCenterButtonOfTheSocialWindowSignsInThenOpensItsScreen()
         {
             _menus.OpenFromOptions("social");
             var social = MenuTouches.Find<SocialWindow>();
             Assert.False(PlatformServices.GameCenter.IsAuthenticated);
+            GamePage.Instance.IsInMenu = true;
             _menus.Click(MenuTouches.FindAll<SlicedButton>(MenuTouches.Find<Window>(social, row => row.Name == "GameCenter"))[0]);
             _menus.Frames(20);
             Assert.True(PlatformServices.GameCenter.IsAuthenticated);
+            Assert.False(GamePage.Instance.IsInMenu);
         }
     }
 }

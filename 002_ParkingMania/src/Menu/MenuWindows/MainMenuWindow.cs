@@ -420,18 +420,7 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _GameCenterButtonClicked(ButtonBase button)
         {
-            _OpenGameCenterLeaderboards();
-        }
-
-        /// <summary>
-        /// Signs the player in to Game Center first where needed.
-        /// </summary>
-        private async void _OpenGameCenterLeaderboards()
-        {
-            var gameCenter = PlatformServices.GameCenter;
-            await gameCenter.AuthenticateWithUI();
-            if (gameCenter.IsAuthenticated)
-                gameCenter.ShowLeaderboardUI();
+            SocialWindow.OpenGameCenter(gameCenter => gameCenter.ShowLeaderboardUI());
         }
 
         private void _OptionsGooglePlusButtonClicked(ButtonBase button)

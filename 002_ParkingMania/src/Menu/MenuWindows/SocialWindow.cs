@@ -68,9 +68,11 @@ namespace ParkingMania.Menu.MenuWindows
             if (ServicesAvailability.IsGameCenterAvailable)
             {
                 var gameCenter = new Window("GameCenter");
-                gameCenter.Size = new Vector2(2 * GAME_CENTER_BUTTON_SIZE.X + MenuPresets.ButtonsTitleOffset, GAME_CENTER_BUTTON_SIZE.Y);
-                _CreateGameCenterButton(gameCenter, "achievements", WindowHAlign.Left, leaderboard => leaderboard.ShowAchievementsUI());
-                _CreateGameCenterButton(gameCenter, "leaderboards", WindowHAlign.Right, leaderboard => leaderboard.ShowLeaderboardUI());
+                var achievements = _CreateGameCenterButton(gameCenter, "achievements", leaderboard => leaderboard.ShowAchievementsUI());
+                var leaderboards = _CreateGameCenterButton(gameCenter, "leaderboards", leaderboard => leaderboard.ShowLeaderboardUI());
+                // A button is as wide as its text where the text is wider.
+                leaderboards.X = achievements.Right + MenuPresets.ButtonsTitleOffset;
+                gameCenter.Size = new Vector2(leaderboards.Right, GAME_CENTER_BUTTON_SIZE.Y);
                 _buttons.Add(gameCenter);
             }
             var y = title.Bottom + MenuPresets.ButtonsTitleOffset;
@@ -96,24 +98,39 @@ namespace ParkingMania.Menu.MenuWindows
         /// <summary>
         /// A button of Game Center's screens; the player signs in first where needed.
         /// </summary>
-        private static void _CreateGameCenterButton(Window row, string text, WindowHAlign hAlign, Action<ILeaderboard> show)
+        private static SlicedButton _CreateGameCenterButton(Window row, string text, Action<ILeaderboard> show)
         {
             var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.ControlsButtonNormalColor, MenuPresets.ControlsButtonPressedColor,
                                           GAME_CENTER_BUTTON_SIZE, MenuPresets.SlicedButtonOffset, text, MenuPresets.Font25);
             button.HorizontalAlignment = HorizontalAlignment.Center;
             button.VerticalAlignment = VerticalAlignment.Center;
             button.NormalTextColor = Color.White;
-            button.Clicked += _ => _OpenGameCenter(show);
+            button.Clicked += _ => OpenGameCenter(show);
             row.AddChild(button);
-            button.SetPosition(0, 0, hAlign, WindowVAlign.Top);
+            return button;
         }
 
-        private static async void _OpenGameCenter(Action<ILeaderboard> show)
+        /// <summary>
+        /// Shows a screen of Game Center; a player not signed in signs in first, and the screen
+        /// opens once the sign-in has succeeded.
+        /// </summary>
+        internal static void OpenGameCenter(Action<ILeaderboard> show)
         {
             var gameCenter = PlatformServices.GameCenter;
-            await gameCenter.AuthenticateWithUI();
             if (gameCenter.IsAuthenticated)
+            {
                 show(gameCenter);
+                return;
+            }
+            Action<LBError> signedIn = null;
+            signedIn = error =>
+            {
+                gameCenter.AuthenticationChanged -= signedIn;
+                if (gameCenter.IsAuthenticated)
+                    show(gameCenter);
+            };
+            gameCenter.AuthenticationChanged += signedIn;
+            gameCenter.AuthenticateWithUI();
         }
 
         /// <summary>
