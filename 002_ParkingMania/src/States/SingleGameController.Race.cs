@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -13,8 +14,10 @@ using ParkingMania.Parts;
 using ParkingMania.Platform;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
+using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
 using ParkingMania.Services.GameContent;
+using ParkingMania.Services.Leaderboards;
 using ParkingMania.Services.Replays;
 using ParkingMania.States.MapMenu;
 using ParkingMania.States.Menu;
@@ -80,6 +83,7 @@ namespace ParkingMania.States
             var cars = GCS.CarService;
             _replay = new Replay();
             _replay.Init(_race == null ? null : _race.Mode, levelNum, cars.CurrentCar == cars.Cars[0] ? "default" : cars.CurrentCar.Name);
+            _replay.GameCenterId = (PlatformServices.GameCenter as GameCenter)?.LocalPlayerId;
         }
 
         /// <summary>
@@ -129,6 +133,7 @@ namespace ParkingMania.States
             {
                 stats.MultiplayerMatchesWon++;
                 race.Mode.GiveReward();
+                _SubmitScores();
             }
             else
                 stats.MultiplayerMatchesLose++;
@@ -141,8 +146,8 @@ namespace ParkingMania.States
             var time = TimeSpan.FromSeconds(replay.Length * Consts.IXRIVAN_STORYBOARD_UPDATE_TIME);
             var opponentTime = TimeSpan.FromSeconds(opponent.Length * Consts.IXRIVAN_STORYBOARD_UPDATE_TIME);
             var cars = GCS.CarService.Cars;
-            var player = _AddRacePlate(window, true, isWin, LocalizationService.GetText("you"), GCS.CarService.CurrentCar, -1);
-            var rival = _AddRacePlate(window, false, !isWin, LocalizationService.GetText("mp_opponent"), cars.FirstOrDefault(c => c.Name == opponent.Car) ?? cars[0], 1);
+            var player = _AddRacePlate(window, true, isWin, new FriendFake(LocalizationService.GetText("you")), GCS.CarService.CurrentCar, -1);
+            var rival = _AddRacePlate(window, false, !isWin, opponent.Player(PlatformServices.GameCenterFriends, LocalizationService.GetText("mp_opponent")), cars.FirstOrDefault(c => c.Name == opponent.Car) ?? cars[0], 1);
             if (isParked)
                 player.SetTime(isWin ? time : time - opponentTime, !isWin);
             rival.SetTime(isWin ? opponentTime - time : opponentTime, isWin);
@@ -156,10 +161,31 @@ namespace ParkingMania.States
             LayoutManager.Instance.AddWindow(window);
         }
 
-        private static RaceCompleteInfoPlate _AddRacePlate(LevelWinWindow window, bool isCurrentUser, bool isWin, string name, Car car, int side)
+        /// <summary>
+        /// The player's totals after a level or a race won, each on its leaderboard of Game
+        /// Center; the stars are the player's score on Facebook.
+        /// </summary>
+        private static void _SubmitScores()
+        {
+            var levels = PMApplication.LevelsData;
+            var stats = PMApplication.CarSpendingStats;
+            var scores = new Dictionary<LeaderboardType, int>
+            {
+                { LeaderboardType.LevelsPassed, levels.CompletedLevelsNumber },
+                { LeaderboardType.StarsEarned, GCS.RankService.TotalStars },
+                { LeaderboardType.MedalsEarned, levels.AllLevels.Count(l => l.IsMedal) },
+                { LeaderboardType.CoinsEarned, stats.CoinsCollected },
+                { LeaderboardType.CupsWin, stats.MultiplayerMatchesWon },
+            };
+            foreach (var score in scores)
+                PlatformServices.GameCenter.SubmitScore(GameCenter.TypeToLbID(score.Key), (uint)score.Value);
+            FacebookPublish.PublishScore(GCS.RankService.TotalStars);
+        }
+
+        private static RaceCompleteInfoPlate _AddRacePlate(LevelWinWindow window, bool isCurrentUser, bool isWin, Friend user, Car car, int side)
         {
             var plate = new RaceCompleteInfoPlate(isCurrentUser, isWin);
-            plate.Setup(new FriendFake(name), car, isWin);
+            plate.Setup(user, car, isWin);
             window.AddChild(plate);
             plate.PlaceInCenterOfParent();
             plate.Position += new Vector2(side * (plate.Width / 2 + 2 * MenuPresets.ButtonsTitleOffset), -MenuPresets.ButtonsTitleOffset);
