@@ -103,3 +103,15 @@ namespace XmnFuse
         }
     }
 }
+
+// The binding's iOS namespace, which the game's analytics hooks (FuseEvents) import.
+namespace Fuse.iOS
+{
+    /// <summary>
+    /// The platform the binding serves.
+    /// </summary>
+    public static class FusePlatform
+    {
+        public const string Name = "iOS";
+    }
+}

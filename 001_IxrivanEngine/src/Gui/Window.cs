@@ -284,6 +284,14 @@ namespace Ixrivan.Engine.Gui
             child.Parent = this;
         }
 
+        /// <summary>
+        /// The element becomes a child, as with AddChild.
+        /// </summary>
+        public void AddElement(Window element)
+        {
+            AddChild(element);
+        }
+
         public void RemoveChild(Window child)
         {
             if (child.Parent == this)

@@ -37,6 +37,20 @@ namespace Ixrivan.Engine.Gui.Element
 			}
 		}
 
+		/// <summary>
+		/// The picture fills the image's size as a repeating pattern of itself instead of being
+		/// stretched to it.
+		/// </summary>
+		public bool Repeat
+		{
+			set
+			{
+				_repeat = value;
+				if (_sprite != null)
+					_sprite.Repeat = value;
+			}
+		}
+
 		public bool IsFixedSize
 		{
 			set
@@ -86,6 +100,7 @@ namespace Ixrivan.Engine.Gui.Element
 				{
 					_sprite = new FrameSprite(_picture);
 					_sprite.Color = Color;
+					_sprite.Repeat = _repeat;
 					AddRenderNode(_sprite);
 					// A fixed-size image keeps its current DisplaySize and applies it again to the
 					// new sprite.
@@ -147,5 +162,6 @@ namespace Ixrivan.Engine.Gui.Element
 		FrameSprite _sprite;
 		AtlasImage _picture;
 		bool _isFixedSize;
+		bool _repeat;
 	}
 }

@@ -319,11 +319,17 @@ namespace ParkingMania.Menu.MenuWindows
 				AddChild(description);
 				description.SetPosition(0, SCRATCH_OFFSET, WindowHAlign.Center, WindowVAlign.Top);
 				var target = new Vector2((Width - _rewardWnd.Width * reward.FinishScale) / 2, description.Bottom + SCRATCH_OFFSET / 2);
+				// The reward lands on its shadow, under everything else on the ticket.
+				_shadow = new TileWindow("lottery/shadow.png");
+				AddChild(_shadow);
+				_shadow.SendToBack();
+				_shadow.Position = target + new Vector2(SHADOW_OFFSET, SHADOW_OFFSET);
 				_rewardWnd.RunAnimationAction(new ScaleTo(REWARD_MOVE_TIME, reward.FinishScale));
 				_rewardWnd.RunAnimationAction(new MoveToEasing(_rewardWnd, target, REWARD_MOVE_TIME, () => _OnRewardMovedFinished(_rewardWnd, reward.Type)));
 			}
 
 			private const float REWARD_MOVE_TIME = 0.6f;
+			private const float SHADOW_OFFSET = 12;
 
 			//================================================================================
 			private void _OnRewardMovedFinished(Window img, RewardType rewardType)
@@ -334,6 +340,7 @@ namespace ParkingMania.Menu.MenuWindows
 			private Label _help;
 			private List<ScratchImage> _images;
 			private Window _rewardWnd;
+			private TileWindow _shadow;
 			/// <summary>
 			/// Particle effect played when a reward is revealed.
 			/// </summary>

@@ -56,6 +56,12 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         public bool IsFlippedXY { get { return _spriteEffects == (SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically); } }
 
         /// <summary>
+        /// Draws the frame at its own size over and over across the bounds, row by row, instead
+        /// of stretching it; the last column and row are cut at the bounds. Not rotated.
+        /// </summary>
+        public bool Repeat { get; set; }
+
+        /// <summary>
         /// Throws if no image has been set.
         /// </summary>
         protected override void UpdateBounding()
@@ -67,6 +73,18 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         {
             if (_atlasImage == null)
                 return;
+
+            if (Repeat)
+            {
+                var frame = _atlasImage.Rectangle;
+                var bounds = WorldBounds;
+                for (var y = bounds.MinY; y < bounds.MaxY; y += frame.Height)
+                    for (var x = bounds.MinX; x < bounds.MaxX; x += frame.Width)
+                        renderContext.SpriteBatch.Draw(_atlasImage.Texture, new Vector2(x, y),
+                            new Rectangle(frame.X, frame.Y, (int)System.Math.Min(frame.Width, bounds.MaxX - x), (int)System.Math.Min(frame.Height, bounds.MaxY - y)),
+                            _color * _alpha, 0f, Vector2.Zero, 1f, _spriteEffects, 0f);
+                return;
+            }
 
             // The frame is stretched to the world bounds. Rotation is applied around the top-left
             // corner, because the origin is zero.
