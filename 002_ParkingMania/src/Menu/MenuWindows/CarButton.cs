@@ -32,11 +32,11 @@ namespace ParkingMania.Menu.MenuWindows
                 // A locked car still gets a disabled select button, because the shine image and
                 // the unlock handler both expect _selectBtn to exist.
                 _selectBtn = _CreateSelectButton();
-                AddChild(_selectBtn);
+                AddElement(_selectBtn);
 
                 _buyBtn = new Button(BUY_IMAGE_NAME, null, "BuyCar");
                 _buyBtn.Clicked += _OnBuyButtonClicked;
-                AddChild(_buyBtn);
+                AddElement(_buyBtn);
                 _buyBtn.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Bottom);
                 _priceLabel = new LocalPriceLabel(MenuPresets.Font25, "" + Car.Price);
                 _buyBtn.AddChild(_priceLabel);
@@ -46,13 +46,13 @@ namespace ParkingMania.Menu.MenuWindows
             {
                 _selectBtn = _CreateSelectButton();
                 _selectBtn.Clicked += _OnSelectButtonClicked;
-                AddChild(_selectBtn);
+                AddElement(_selectBtn);
             }
 
 
             // The shine is parented to the select button so it moves and hides with it.
             _shadow = new Image("shine", "shine");
-            _selectBtn.AddChild(_shadow);
+            _selectBtn.AddElement(_shadow);
             _shadow.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Bottom);
 
             _carImg = new Image(ImageName(car));

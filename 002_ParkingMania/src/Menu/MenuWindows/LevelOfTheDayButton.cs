@@ -30,13 +30,16 @@ namespace ParkingMania.Menu.MenuWindows
             _badge.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Left, WindowVAlign.Center);
             _levelNum = new Label(MenuPresets.Font28, string.Format(LocalizationService.GetText("lotd_level"), lp.Num));
             _bonus = new Label(MenuPresets.Font23, LocalizationService.GetText(lp.IsFinished ? "lotd_finished" : "lotd_bonus"));
-            _price = new Label(MenuPresets.Font28, lp.IsFinished ? string.Empty : "+" + lp.Reward);
-            foreach (var label in new[] { _levelNum, _bonus, _price })
+            foreach (var label in new[] { _levelNum, _bonus })
             {
                 label.NormalTextColor = Color.White;
                 label.DisabledTextColor = Color.LightGray;
                 AddChild(label);
             }
+            // The coins the level pays, with the coin; none once it is finished.
+            _price = new LocalPriceLabel(MenuPresets.Font28, "+" + lp.Reward);
+            _price.IsVisible = !lp.IsFinished;
+            AddChild(_price);
             _levelNum.SetPosition(_badge.Right + MenuPresets.SlicedButtonOffset, 16, WindowHAlign.Left, WindowVAlign.Top);
             _bonus.SetPosition(_badge.Right + MenuPresets.SlicedButtonOffset, 16, WindowHAlign.Left, WindowVAlign.Bottom);
             _price.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
@@ -55,7 +58,7 @@ namespace ParkingMania.Menu.MenuWindows
         Image _badge;
         Label _levelNum;
         Label _bonus;
-        Label _price;
+        LocalPriceLabel _price;
 
         public LevelPackLevelOfTheDay Pack { get; private set; }
     }

@@ -24,9 +24,7 @@ namespace ParkingMania.Menu.MenuWindows
             number.DisabledTextColor = Color.LightGray;
             AddChild(number);
             number.PlaceInCenterOfParent();
-            _price = new Label(MenuPresets.Font18, string.Empty);
-            _price.NormalTextColor = Color.White;
-            _price.DisabledTextColor = Color.LightGray;
+            _price = new PriceLabel(MenuPresets.Font18, string.Empty);
             AddChild(_price);
         }
 
@@ -35,11 +33,11 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public void UpdatePrice(string price)
         {
-            _price.Text = Pack.IsBought ? string.Empty : price;
+            _price.UpdatePrice(Pack.IsBought ? string.Empty : price);
             _price.SetPosition(0, 8, WindowHAlign.Center, WindowVAlign.Bottom);
         }
 
-        private Label _price;
+        private PriceLabel _price;
 
         public LevelPackIAP Pack { get; private set; }
     }

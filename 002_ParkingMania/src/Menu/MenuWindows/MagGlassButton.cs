@@ -19,7 +19,7 @@ namespace ParkingMania.Menu.MenuWindows
             // Shown at half scale, centred on the button.
             _square = new Image("inApp");
             _square.FixedSize = _square.Size * 0.5f;
-            AddChild(_square);
+            AddElement(_square);
             _square.PlaceInCenterOfParent();
 
             _text = new Label(GuiManager.DEFAULT_FONT, 'x' + PMApplication.StoreData.MagGlasses.ToString());
@@ -27,7 +27,7 @@ namespace ParkingMania.Menu.MenuWindows
             // Puts the label at the image's top-right corner, half a width right and half a height
             // up.
             _text.Scale = 1.3f;
-            AddChild(_text);
+            AddElement(_text);
             _text.Position = new Vector2(_square.X + _square.Width / 2, _square.Y - _square.Height / 2);
         }
 

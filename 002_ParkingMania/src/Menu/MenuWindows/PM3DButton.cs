@@ -17,7 +17,7 @@ namespace ParkingMania.Menu.MenuWindows
             _white = new Image("white");
             Width = _white.Width;
             Height = _white.Height;
-            AddChild(_white);
+            AddElement(_white);
             // _fadeIn goes to 0 and _fadeOut back to 0.14; _fadeOut's callback starts the next
             // _Blink, looping the pulse.
             _fadeIn = new FadeTo(0.14f, 0);

@@ -68,7 +68,7 @@ namespace ParkingMania.Menu.MenuWindows
             Size = SIZE;
             _bg = new SlicedImage(MenuPresets.SlicedButtonName, SIZE, MenuPresets.SlicedButtonOffset, MenuPresets.InfoImageColor);
             _bg.Size = SIZE;
-            AddChild(_bg);
+            AddElement(_bg);
 
             // Added before the avatar so the avatar is drawn inside it.
             _border = new Image("login-dialog-bg-line.png");
@@ -94,11 +94,11 @@ namespace ParkingMania.Menu.MenuWindows
 
             _userName = new Label(PLAYER_NAME_FONT, string.Empty);
             _userName.NormalTextColor = Color.White;
-            AddChild(_userName);
+            AddElement(_userName);
 
             _subs = new SlicedImage(MenuPresets.SlicedButtonName, new Vector2(60, 60), MenuPresets.SlicedButtonOffset, MenuPresets.GreenButtonNormalColor);
             _subs.Size = new Vector2(60, 60);
-            AddChild(_subs);
+            AddElement(_subs);
             // Pins the badge 10 units inside the background's corner.
             _subs.SetPosition(10, 10, WindowHAlign.Right, WindowVAlign.Bottom);
             _subs.IsVisible = false;
@@ -295,4 +295,73 @@ namespace ParkingMania.Menu.MenuWindows
         //========================================================================
     }
     //================================================================================
+
+    //================================================================================
+    public class LocalPriceLabel : PriceLabel
+    {
+        /// <summary>
+        /// A price shown with a coin icon, for prices in game currency.
+        /// </summary>
+        public LocalPriceLabel(string fontName, string price)
+            : base(fontName, price)
+        {
+            _coin = new Image(COIN_IMAGE_NAME);
+            AddChild(_coin);
+            UpdatePrice(price);
+        }
+
+        /// <summary>
+        /// Overridden so the coin icon can be repositioned next to the new text.
+        /// </summary>
+        public override void UpdatePrice(string price)
+        {
+            base.UpdatePrice(price);
+            if (_coin == null)
+                return;
+            _coin.Position = new Vector2(_priceLabel.Width + COIN_OFFSET, (_priceLabel.Height - _coin.Height) / 2);
+            Size = new Vector2(_coin.Right, Math.Max(_priceLabel.Height, _coin.Height));
+        }
+
+        /// <summary>
+        /// Write-only; tints the price text but not the coin.
+        /// </summary>
+        public Color Color
+        {
+            set { _priceLabel.NormalTextColor = value; }
+        }
+
+
+        private Image _coin;
+        private const string COIN_IMAGE_NAME = "ui/icon_coin.png";
+        private const float COIN_OFFSET = 10;
+        //========================================================================
+    }
+    //================================================================================
+    public class PriceLabel : Window
+    {
+        /// <summary>
+        /// Base price display; the price string is shown as given.
+        /// </summary>
+        public PriceLabel(string fontName, string price)
+        {
+            _priceLabel = new Label(fontName, price);
+            _priceLabel.NormalTextColor = Color.White;
+            AddChild(_priceLabel);
+            Size = _priceLabel.Size;
+        }
+
+        /// <summary>
+        /// The label takes the size of the new text.
+        /// </summary>
+        public virtual void UpdatePrice(string price)
+        {
+            _priceLabel.Text = price;
+            Size = _priceLabel.Size;
+        }
+
+        /// <summary>
+        /// Protected so subclasses can tint or reposition the text.
+        /// </summary>
+        protected Label _priceLabel;
+    }
 }
