@@ -1,4 +1,5 @@
 using System.Linq;
+using Fuse;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Menu.MenuWindows;
@@ -9,7 +10,7 @@ using Xunit;
 namespace ParkingMania.Tests
 {
     /// <summary>
-    /// The lottery as the main menu's options open it.
+    /// The lottery as the car shop's ticket button opens it.
     /// </summary>
     public class LotteryTests
     {
@@ -31,8 +32,7 @@ namespace ParkingMania.Tests
         [Fact]
         public void ScratchedTicketPaysOneRewardTheFirstFreeThenForTickets()
         {
-            _menus.OpenFromOptions("lottery");
-            var lottery = MenuTouches.Find<LotteryWindow>();
+            var lottery = _menus.OpenLottery();
             var goods = _Goods();
 
             _menus.Click(_BuyButton(lottery));
@@ -45,6 +45,7 @@ namespace ParkingMania.Tests
             var won = _Goods().Zip(goods, (now, before) => now - before).ToArray();
             Assert.Equal(1, won.Count(n => n > 0));
             Assert.Contains(won.Sum(), new[] { 5, 3 });
+            Assert.Single(MenuTouches.FindAll<RectangleColored>(lottery));
 
             _menus.Click(_BuyButton(lottery));
             var notEnough = MenuTouches.Find<NotEnoughTicketsWindow>();
@@ -55,6 +56,26 @@ namespace ParkingMania.Tests
             _menus.Click(_BuyButton(lottery));
             Assert.Equal(1, PMApplication.StoreData.Tickets);
             Assert.DoesNotContain(areas[0], MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage"));
+        }
+
+        /// <summary>
+        /// Switched off by the game's configuration, the car shop shows no ticket button.
+        /// </summary>
+        [Fact]
+        public void CarShopHasNoLotteryWhileTheConfigurationSwitchesItOff()
+        {
+            FuseGameConfiguration.Values["LOTTERY_IN_CAR_SHOP"] = "0";
+            try
+            {
+                _menus.Click(_menus.Button("multiplayer"));
+                _menus.Click(MenuTouches.Find<SelectCarImage>());
+                Assert.Equal("CarStoreMenuWindow", _menus.CurrentMenu.Name);
+                Assert.Null(MenuTouches.Find<TicketButton>(_menus.CurrentMenu));
+            }
+            finally
+            {
+                FuseGameConfiguration.Values.Remove("LOTTERY_IN_CAR_SHOP");
+            }
         }
     }
 }

@@ -68,6 +68,18 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
+        /// From the main menu's Multiplayer to the car shop, whose ticket button opens the
+        /// lottery.
+        /// </summary>
+        public LotteryWindow OpenLottery()
+        {
+            Click(Button("multiplayer"));
+            Click(Find<SelectCarImage>());
+            Click(Find<TicketButton>(CurrentMenu));
+            return Find<LotteryWindow>();
+        }
+
+        /// <summary>
         /// A touch pressed at from, moved to to and released there.
         /// </summary>
         public void Drag(Vector2 from, Vector2 to)

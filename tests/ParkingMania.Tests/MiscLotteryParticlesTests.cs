@@ -29,8 +29,7 @@ namespace ParkingMania.Tests
         [Fact]
         public void RevealedRewardLetsGoldenTicketsFallUntilTheLotteryCloses()
         {
-            _menus.OpenFromOptions("lottery");
-            var lottery = MenuTouches.Find<LotteryWindow>();
+            var lottery = _menus.OpenLottery();
             var buy = MenuTouches.FindAll<SlicedButton>(lottery).Single(button => button.Parent.Name == "Buttons" && button.X > 0);
             _menus.Click(buy);
             Assert.DoesNotContain(_Nodes(lottery.RenderNode), _IsParticles);

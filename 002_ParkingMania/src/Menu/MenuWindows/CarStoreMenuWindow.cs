@@ -4,6 +4,8 @@ using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Services.GameContent;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
+using ParkingMania.Platforms.Profile.Lottery;
+using ParkingMania.Windows.GameWindows;
 using ParkingMania.Menu.Blockers;
 using ParkingMania.Platform;
 using ParkingMania.Services.Store;
@@ -19,10 +21,12 @@ namespace ParkingMania.Menu.MenuWindows
   public class CarStoreMenuWindow : MenuWindowWithSubstrate
   {
     private ScrollWindow _scroll;
+    private TicketButton _ticketButton;
     private bool _isSomethingBought;
     private bool _exitShop;
     private bool _wasInBank;
     private List<CarButton> _carButtons;
+    private LotteryWindow _lottery;
 
     private List<CarStoreImage> _storeImages = new List<CarStoreImage>();
     private BankButton _bankBtn;
@@ -30,7 +34,8 @@ namespace ParkingMania.Menu.MenuWindows
     private const int COLUMNS = 3;
 
     /// <summary>
-    /// The cars, three to a row, and the coins of the player, whose button leads to the bank.
+    /// The cars, three to a row, and the coins of the player, whose button leads to the bank;
+    /// beside it the tickets, whose button opens the lottery while it is available.
     /// </summary>
     public override bool OnLoad()
     {
@@ -41,6 +46,11 @@ namespace ParkingMania.Menu.MenuWindows
       _bankBtn.Clicked += _BankButtonClicked;
       _upStripe.AddChild(_bankBtn);
       _bankBtn.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+      _ticketButton = new TicketButton();
+      _ticketButton.Clicked += _TicketButtonClicked;
+      _upStripe.AddChild(_ticketButton);
+      _ticketButton.SetPosition(_bankBtn.Width + 2 * MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+      BackMenuButtonClicked += () => _BackButtonClicked(this);
       GCS.CarService.CurrentCarChanged += _OnCurrentCarChanged;
       Shown += _Shown;
       Hidden += _Hidden;
@@ -54,6 +64,7 @@ namespace ParkingMania.Menu.MenuWindows
         button.Dispose();
       foreach (var image in _storeImages)
         image.Dispose();
+      _ticketButton.Dispose();
       base.OnUnload();
     }
 
@@ -77,14 +88,16 @@ namespace ParkingMania.Menu.MenuWindows
     public override void OnUpdate(GameTime gameTime)
     {
       _bankBtn.Update(gameTime);
+      _ticketButton.Update(gameTime.TotalGameTime);
     }
 
     /// <summary>
     /// While the cars are shown, a car the coins do not buy offers coins, and a car bought in
-    /// the store unlocks.
+    /// the store unlocks; the ticket button shows while the lottery is available.
     /// </summary>
     private void _Shown(Window window)
     {
+      _ticketButton.IsVisible = _IsLotteryVisible;
       GCS.CarService.NotEnoughCoins += _OnNotEnoughCoins;
       EasyBuy.EasyBuyAccepted += _OnEasyBuyAccepted;
       Store.Instance.PurchaseReceived += _PurchaseReceived;
@@ -107,7 +120,28 @@ namespace ParkingMania.Menu.MenuWindows
         image._OnCurrentCarChanged();
     }
 
+    /// <summary>
+    /// Reads the lottery service each time; the value is not cached.
+    /// </summary>
+    private bool _IsLotteryVisible
+    {
+      get
+      {
+        return GCS.LotteryService.IsLotteryAvailableInCarShop;
+      }
+    }
+
     #region listeners
+
+    /// <summary>
+    /// The shop is left, with the lottery opened from it.
+    /// </summary>
+    private void _BackButtonClicked(Window window)
+    {
+      _exitShop = true;
+      if (_lottery != null)
+        _lottery.Close();
+    }
 
     private void _BankButtonClicked(Window window)
     {
@@ -169,6 +203,22 @@ namespace ParkingMania.Menu.MenuWindows
       _isSomethingBought = true;
       GCS.CarService.CurrentCar = car;
       PMApplication.Save("car");
+    }
+
+    /// <summary>
+    /// The lottery opens over the shop.
+    /// </summary>
+    private void _TicketButtonClicked(Window window)
+    {
+      _lottery = new LotteryWindow();
+      _lottery.WindowClosed += _OnLotteryClosed;
+      LayoutManager.Instance.AddWindow(_lottery);
+    }
+
+    private void _OnLotteryClosed(Window window)
+    {
+      _lottery.WindowClosed -= _OnLotteryClosed;
+      _lottery = null;
     }
 
     /// <summary>

@@ -272,7 +272,6 @@ namespace ParkingMania.Menu.MenuWindows
             _optionsGooglePlusColumns.Add(new List<Window>
             {
                 _CreateMenuButton("ui/icon_stickers.png", "stickers", () => new StickerBookMenuWindow()),
-                _CreateLotteryButton(),
             });
 
             _RepositionOptionsButtons(_optionsGooglePlusWindow, _optionsGooglePlusColumns, _optionsGooglePlusButton.Position);
@@ -285,16 +284,6 @@ namespace ParkingMania.Menu.MenuWindows
         {
             var button = _CreateOptionsButton(_optionsGooglePlusWindow, image, text);
             button.Clicked += _ => RaiseNextMenuButtonClicked(createMenu());
-            return button;
-        }
-
-        /// <summary>
-        /// The lottery opens over the main menu.
-        /// </summary>
-        private SlicedButtonWithImage _CreateLotteryButton()
-        {
-            var button = _CreateOptionsButton(_optionsGooglePlusWindow, "ui/icon_lottery.png", "lottery");
-            button.Clicked += _ => LayoutManager.Instance.AddWindow(new LotteryWindow());
             return button;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ParkingMania.Platforms.Profile.Lottery;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.SaveGame;
 
@@ -58,6 +59,14 @@ namespace ParkingMania.Services.GameContent
             private set;
         }
         /// <summary>
+        /// Whether the car shop offers the lottery.
+        /// </summary>
+        public static ILotteryService LotteryService
+        {
+            get;
+            private set;
+        }
+        /// <summary>
         /// Reads the content and creates every service; the start code then loads their saved
         /// state and calls OnLoaded.
         /// </summary>
@@ -75,6 +84,7 @@ namespace ParkingMania.Services.GameContent
             SignInRewardsService = new SignInRewardsService();
             SignInRewardsService.Init();
             DailyTasksService = new DailyTasksService();
+            LotteryService = new LotteryService();
             _InitMultiplayer();
         }
 
