@@ -34,6 +34,10 @@ namespace ParkingMania.Tests
         {
             var lottery = _menus.OpenLottery();
             var goods = _Goods();
+            _menus.Click(MenuTouches.Find<TicketButton>(lottery));
+            var offer = MenuTouches.Find<Window>(window => window.Name == "WatchAdForTicketWindow");
+            _menus.Click(MenuTouches.FindAll<SlicedButton>(offer)[0]);
+            Assert.Null(offer.Parent);
 
             _menus.Click(_BuyButton(lottery));
             Assert.Equal(0, PMApplication.StoreData.Tickets);

@@ -1,6 +1,7 @@
 using System.Linq;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States.MapMenu;
@@ -114,6 +115,28 @@ namespace ParkingMania.Tests
             Assert.Contains(MenuTouches.FindAll<Label>(notEnough), label => label.Text.Contains("7"));
             _menus.Click(MenuTouches.FindAll<SlicedButton>(notEnough)[0]);
             Assert.Null(notEnough.Parent);
+            Assert.NotNull(MenuTouches.Find<Window>(window => window.Name == "WatchAdForTicketWindow"));
+        }
+
+        /// <summary>
+        /// The shop's ticket button offers tickets to fewer than five, and leads to the bank
+        /// from five.
+        /// </summary>
+        [Fact]
+        public void ShopTicketButtonOffersTicketsUnderFiveAndLeadsToTheBankFromFive()
+        {
+            PMApplication.StoreData.Tickets = 4;
+            _menus.OpenFromOptions("stickers");
+            _menus.Click(MenuTouches.Find<SlicedButton>(button => button.Name == "StickerShop"));
+            var shop = _menus.Controller.CurrentMenu;
+            _menus.Click(MenuTouches.Find<TicketButton>(shop));
+            var offer = MenuTouches.Find<Window>(window => window.Name == "WatchAdForTicketWindow");
+            _menus.Click(MenuTouches.Find<SlicedButton>(offer, button => MenuDriver.ShownText(button) == LocalizationService.GetText("back")));
+            Assert.Null(offer.Parent);
+
+            PMApplication.StoreData.Tickets = 5;
+            _menus.Click(MenuTouches.Find<TicketButton>(shop));
+            Assert.IsType<BankMenuWindow>(_menus.Controller.CurrentMenu);
         }
 
         [Fact]

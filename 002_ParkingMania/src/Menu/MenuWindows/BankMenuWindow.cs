@@ -23,6 +23,8 @@ namespace ParkingMania.Menu.MenuWindows
     const int FreePackIndex = 2;
     ScrollWindow _scroll;
     private BankCoinpackImage _ticketpackImage;
+    private TicketButton _ticketButton;
+    private WatchAdForTicketHandler _watchAdHandler;
 
     private InAppUIBlocker _blocker = new InAppUIBlocker();
 
@@ -38,7 +40,7 @@ namespace ParkingMania.Menu.MenuWindows
 
     /// <summary>
     /// The coin packs of the bank's four slots and the ticket pack in a row, and the coins of
-    /// the player in the top stripe.
+    /// the player in the top stripe, beside the tickets, whose button offers tickets for an ad.
     /// </summary>
     public override bool OnLoad()
     {
@@ -55,9 +57,15 @@ namespace ParkingMania.Menu.MenuWindows
       _bankBtn.IsHandlingInput = false;
       _upStripe.AddChild(_bankBtn);
       _bankBtn.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+      _ticketButton = new TicketButton();
+      _upStripe.AddChild(_ticketButton);
+      _ticketButton.SetPosition(_bankBtn.Width + 2 * MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
+      _watchAdHandler = new WatchAdForTicketHandler(_ticketButton.Position);
+      _ticketButton.Clicked += _ => _watchAdHandler.Handle();
 
       Store.Instance.ProductInfoReceived += _ProductInfoReceived;
       Shown += _OnShown;
+      Hidden += _OnHidden;
       _UpdatePrices();
       return true;
     }
@@ -75,6 +83,9 @@ namespace ParkingMania.Menu.MenuWindows
     public override void OnUnload()
     {
       _blocker.Unblock();
+      _OnHidden(this);
+      _watchAdHandler.Dispose();
+      _ticketButton.Dispose();
       base.OnUnload();
     }
 
@@ -84,11 +95,18 @@ namespace ParkingMania.Menu.MenuWindows
     private void _OnShown(Window window)
     {
       Store.Instance.RequestPrices();
+      _watchAdHandler.Subsrcribe();
+    }
+
+    private void _OnHidden(Window window)
+    {
+      _watchAdHandler.Unsubscribe();
     }
 
     public override void OnUpdate(GameTime gameTime)
     {
       _bankBtn.Update(gameTime);
+      _ticketButton.Update(gameTime.TotalGameTime);
     }
 
     /// <summary>

@@ -25,6 +25,7 @@ namespace ParkingMania.Menu.MenuWindows
     private BoosterType _boosterToPurchase;
     private OpenBoosterWindow _openBoosterWindow;
     private BoosterType _boosterBought;
+    private WatchAdForTicketHandler _watchAdHandler;
     private bool _isForStickerShop = false;
     #endregion //fields
 
@@ -39,6 +40,7 @@ namespace ParkingMania.Menu.MenuWindows
       _dialog = new BuyBoosterDialog(isForStickerShop);
       _dialog.YesClicked += _OnDialogYesClicked;
       _dialog.NoClicked += _OnDialogNoClicked;
+      _watchAdHandler = new WatchAdForTicketHandler(ticketButtonPos);
     }
     #endregion //ctor
 
@@ -84,11 +86,21 @@ namespace ParkingMania.Menu.MenuWindows
     public void Subscribe()
     {
       GCS.StickerBookService.NotEnoughTickets += _OnNotEnoughTickets;
+      _watchAdHandler.Subsrcribe();
     }
 
     public void Unsubscribe()
     {
       GCS.StickerBookService.NotEnoughTickets -= _OnNotEnoughTickets;
+      _watchAdHandler.Unsubscribe();
+    }
+
+    /// <summary>
+    /// Tickets are offered for an ad, or to buy.
+    /// </summary>
+    public void OfferTickets()
+    {
+      _watchAdHandler.Handle();
     }
 
     private void _OnBoosterBought(BoosterType type)
@@ -118,10 +130,14 @@ namespace ParkingMania.Menu.MenuWindows
       LayoutManager.Instance.AddWindow(_infoWindow);
     }
 
+    /// <summary>
+    /// Told that the tickets are too few, the player is offered tickets.
+    /// </summary>
     private void _OnInfoWindowClosed(Window window)
     {
       _infoWindow.WindowClosed -= _OnInfoWindowClosed;
       _infoWindow = null;
+      OfferTickets();
     }
 
     /// <summary>
@@ -141,6 +157,7 @@ namespace ParkingMania.Menu.MenuWindows
     public void Dispose()
     {
       Unsubscribe();
+      _watchAdHandler.Dispose();
       _dialog.YesClicked -= _OnDialogYesClicked;
       _dialog.NoClicked -= _OnDialogNoClicked;
     }

@@ -37,9 +37,12 @@ namespace ParkingMania.Menu.MenuWindows
 			_CreateStartWindow();
 			_CreateButtonsWnd();
 			_ticketButton = new TicketButton();
-			_ticketButton.IsHandlingInput = false;
 			AddChild(_ticketButton);
 			_ticketButton.SetPosition(MenuPresets.MainMenuButtonsOffset, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Right, WindowVAlign.Top);
+			// The ticket button offers tickets for an ad while the lottery is open.
+			_watchAdHandler = new WatchAdForTicketHandler(_ticketButton.Position);
+			_watchAdHandler.Subsrcribe();
+			_ticketButton.Clicked += _ => _watchAdHandler.Handle();
 			// The window is made again each time it opens: closed, it lets go of its ticket.
 			WindowClosed += _ => Dispose();
 		}
@@ -192,6 +195,8 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			// The ticket owns its scratch images and particles, so they are released through it.
 			_DisposeLotteryTicket();
+			_watchAdHandler.Unsubscribe();
+			_watchAdHandler.Dispose();
 			_ticketButton.Dispose();
 		}
 
@@ -201,6 +206,7 @@ namespace ParkingMania.Menu.MenuWindows
 		private TicketButton _ticketButton;
 		private LotteryTicket _lotteryTicket;
 		private SlicedButton _tryAgainBtn;
+		private WatchAdForTicketHandler _watchAdHandler;
 		/// <summary>
 		/// True when the current ticket costs nothing.
 		/// </summary>

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using ParkingMania.Platform;
 using System.Linq;
 using ParkingMania.States.Game;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -80,7 +81,7 @@ namespace ParkingMania.Menu.MenuWindows
 		}
 		
 		/// <summary>
-		/// While the window is shown the touch dispatcher skips the ticket button.
+		/// While the window is shown its ticket button answers.
 		/// </summary>
 		void _OnShown (Window window)
 		{
@@ -89,16 +90,16 @@ namespace ParkingMania.Menu.MenuWindows
 			if(_ticketButton == null)
 				return;
 			
-			_ticketButton.IsHandlingInput = false;
+			_ticketButton.Clicked += _OnTicketButtonClicked;
 		}
 		
 		/// <summary>
-		/// Reverses the skip set in _OnShown.
+		/// Reverses what _OnShown set.
 		/// </summary>
 		void _OnHidden (Window window)
 		{
 			_buyBoosterHandler.Unsubscribe();
-			_ticketButton.IsHandlingInput = true;
+			_ticketButton.Clicked -= _OnTicketButtonClicked;
 		}
 		
 		/// <summary>
@@ -133,6 +134,15 @@ namespace ParkingMania.Menu.MenuWindows
 		void _OnBoosterBought(BoosterType type)
 		{
 			_RefreshScroll();
+		}
+		
+		void _OnTicketButtonClicked(Window window)
+		{
+			// Five or more tickets open the ticket set window; fewer offer an ad for tickets.
+			if(PMApplication.StoreData.Tickets >= 5)
+				RaiseNextMenuButtonClicked(new BankMenuWindow());
+			else
+				_buyBoosterHandler.OfferTickets();
 		}
 		
 		void _RefreshScroll()
