@@ -8,12 +8,15 @@ using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Model;
 using ParkingMania.Model.LevelModels;
 using ParkingMania.Parts;
+using ParkingMania.Platform;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
+using ParkingMania.Services.Store;
 using ParkingMania.States;
 using ParkingMania.States.Game;
 using ParkingMania.States.MapMenu;
 using ParkingMania.Windows.GameWindows;
+using StoreKit;
 using Xunit;
 
 namespace ParkingMania.Tests
@@ -166,6 +169,27 @@ namespace ParkingMania.Tests
             _Update(model, 1);
             Assert.Equal(1, hits);
             Assert.Equal(848, model.CurrentCar.Body.Position.Y, 0);
+        }
+
+        /// <summary>
+        /// The double coins bought while a level is played pay the coins collected there once
+        /// more.
+        /// </summary>
+        [Fact]
+        public void DoubleCoinsBoughtDuringALevelPayItsCoinsAgain()
+        {
+            var content = _Content();
+            content.Entities.Add(_Entity(LevelEntityType.Bonus, "coin", "coin", 500, 900));
+            FinesManager fines;
+            var model = _Start(content, 99, out fines);
+            _Drive(model, 40);
+            _Update(model, 2.5f);
+            var coins = PMApplication.StoreData.Coins;
+
+            AppStoreStandIn.PayNextPayment(ProductId.DoubleCoins.ToString());
+            PlatformServices.Store.RequestPayment(ProductId.DoubleCoins.ToString());
+            _Frames(() => PMApplication.StoreData.DoubleCoinsBought, 1);
+            Assert.Equal(coins + 100, PMApplication.StoreData.Coins);
         }
 
         [Fact]

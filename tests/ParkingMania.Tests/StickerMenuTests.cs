@@ -139,6 +139,19 @@ namespace ParkingMania.Tests
             Assert.IsType<BankMenuWindow>(_menus.Controller.CurrentMenu);
         }
 
+        /// <summary>
+        /// With one piece of the book left to stick, the shop sells three boosters.
+        /// </summary>
+        [Fact]
+        public void ShopSellsThreeBoostersForEachPieceLeftToStick()
+        {
+            var pieces = GCS.StickerBookService.BigStickers.SelectMany(b => b.Stickers).ToList();
+            pieces.ForEach(piece => piece.IsOpened = piece != pieces[0]);
+            _menus.OpenFromOptions("stickers");
+            _menus.Click(MenuTouches.Find<SlicedButton>(button => button.Name == "StickerShop"));
+            Assert.Equal(3, MenuTouches.FindAll<SlicedButton>(_menus.Controller.CurrentMenu, button => button.Name == "Buy").Count);
+        }
+
         [Fact]
         public void OwnedBoosterOpensWithoutTicketsAndItsTileSellsAgain()
         {

@@ -9,5 +9,10 @@ namespace ParkingMania.Model
         /// A debugging mode in which the car's collisions count as traffic collisions.
         /// </summary>
         public static bool IsNoCollide = false;
+
+        /// <summary>
+        /// Whether this version shows ads (Content/Data/GameInfo.json's adsSupported).
+        /// </summary>
+        public static bool IsAdsSupported { get { return Ixrivan.Engine.GameVersion.Instance.GameInfo["adsSupported"] == "true"; } }
     }
 }

@@ -164,6 +164,11 @@ namespace ParkingMania.Model
         public int CoinsLeftCount { get { return _coinsLeftCount; } }
 
         /// <summary>
+        /// The money of the coins collected.
+        /// </summary>
+        public int CoinsMoney { get; private set; }
+
+        /// <summary>
         /// The money of the level's objectives done.
         /// </summary>
         public int ObjectivesMoney
@@ -490,6 +495,7 @@ namespace ParkingMania.Model
             if (bonus.ObjectPrefab == ObjectPrefab.Coin)
             {
                 _coinsLeftCount--;
+                CoinsMoney += (int)bonus.InitParams.GetParam<float>(bonus, EntityParams.Cost);
                 PMApplication.CarSpendingStats.CoinsCollected += (int)bonus.InitParams.GetParam<float>(bonus, EntityParams.Cost);
                 CoinsLeftChanged();
             }

@@ -114,6 +114,12 @@ namespace ParkingMania.Menu.MenuWindows
 					_scrollItems.Add(new BuyBoosterImage(type));
 			}
 			
+			var profile = GCS.StickerBookService;
+			// Caps the list at three items per sticker slot; with StickersToStick 2 at most 6
+			// items remain.
+			while(_scrollItems.Count > (3 * profile.StickersToStick) )
+				_scrollItems.RemoveAt(_scrollItems.Count - 1);
+			
 			var cell = BuyBoosterImage.SIZE + new Vector2(MenuPresets.HorizontalScrollOffset, MenuPresets.HorizontalScrollOffset);
 			for(int i = 0; i < _scrollItems.Count; i++)
 				_scrollItems[i].Position = new Vector2(i % COLUMNS_NUM * cell.X, i / COLUMNS_NUM * cell.Y);
@@ -178,7 +184,7 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			get
 			{
-				return _scrollItems[0];
+				return _scrollItems.FirstOrDefault();
 			}
 		}
 	}

@@ -179,6 +179,11 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnBuyButtonClicked(ProductId id)
 		{
+			// An unknown id returns before the payment window opens.
+			InApp product = Store.Instance.GetProduct(id);
+			if(product == null)
+				return;
+			
 			_blocker.Block();
 			PlatformServices.Store.RequestPayment(id.ToString());
 			PlatformServices.Fuse.RegisterEvent("StartCheckout", "Item", id.ToString(), null);

@@ -169,7 +169,7 @@ namespace ParkingMania.Menu.MenuWindows
 			// has ads and one is there.
 			if(!_info.LevelPack.IsBought)
 			{
-				if(PlatformServices.Fuse.IsAdAvailableForZone(VIDEO_ZONE_UNLOCK_LEVEL))
+				if(GameInfo.IsAdsSupported && PlatformServices.Fuse.IsAdAvailableForZone(VIDEO_ZONE_UNLOCK_LEVEL))
 					_adsBtn.IsVisible = !PMApplication.StoreData.RemoveAdsBought;
 				else
 					_adsBtn.IsVisible = false;

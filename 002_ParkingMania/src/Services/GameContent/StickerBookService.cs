@@ -91,6 +91,11 @@ namespace ParkingMania.Services.GameContent
             return GCS.CarService.BoosterService.TakeBooster(type) ? _Open(type) : null;
         }
 
+        /// <summary>
+        /// The pieces of the book not stuck yet.
+        /// </summary>
+        public int StickersToStick { get { return BigStickers.Sum(b => b.Stickers.Count(s => !s.IsOpened)); } }
+
         public int CompletedBigStickersNum { get { return BigStickers.Count(b => b.IsOpened); } }
 
         public int CompletedCollectionsNum

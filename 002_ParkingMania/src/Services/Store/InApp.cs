@@ -3,6 +3,7 @@ using Fuse;
 using System.Collections.Generic;
 using ParkingMania.States;
 using Ixrivan.Engine.Services;
+using ParkingMania.Parts;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States.MapMenu;
 
@@ -102,6 +103,10 @@ namespace ParkingMania.Services.Store
 
         public override void PurchaseSuccessful()
         {
+            // Pays the extra share of the current level money: with multiplier 3 and 100 money,
+            // 200 more coins.
+            var level = LevelService.Instance;
+            if(Multiplier > 1 && level != null) PMApplication.StoreData.Coins += level.LevelModel.CoinsMoney * (Multiplier - 1);
             PMApplication.StoreData.DoubleCoinsBought = true;
             PMApplication.StoreData.CoinsMultiplier = Multiplier;
         }
@@ -206,6 +211,8 @@ namespace ParkingMania.Services.Store
         public override void PurchaseSuccessful()
         {
             GCS.CarService.UnlockCarByProductId(ProductId);
+            if (GameView.Instance != null)
+                GameView.Instance.DeliverCar(GCS.CarService.Cars.Find(c => c.Type == CarType.InAppCar && c.StoreId == ProductId));
         }
     }
 

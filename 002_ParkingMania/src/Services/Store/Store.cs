@@ -78,12 +78,21 @@ namespace ParkingMania.Services.Store
         }
 
         /// <summary>
+        /// The in-app object of a product the game sells; null for any other id.
+        /// </summary>
+        public InApp GetProduct(ProductId id)
+        {
+            InApp inApp;
+            return _inApps.TryGetValue(id, out inApp) ? inApp : null;
+        }
+
+        /// <summary>
         /// The product's in-app object gives what it brings; the save keeps it.
         /// </summary>
         void _Unlock(ProductId id)
         {
-            InApp inApp;
-            if (!_inApps.TryGetValue(id, out inApp))
+            var inApp = GetProduct(id);
+            if (inApp == null)
                 return;
             inApp.PurchaseSuccessful();
             PMApplication.Save("purchase");

@@ -5,7 +5,11 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services.Render2D.Scenes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Ixrivan.Engine.Services.Render2D.Nodes;
+using ParkingMania.Model;
+using ParkingMania.Parts;
 using ParkingMania.Services.Data;
+using ParkingMania.Services.GameContent;
 
 namespace ParkingMania.States
 {
@@ -66,6 +70,24 @@ namespace ParkingMania.States
         public void Update(GameTime gameTime, Vector2 target)
         {
             SlaveController.Update((float)gameTime.ElapsedGameTime.TotalMilliseconds, target);
+        }
+
+        /// <summary>
+        /// A car bought while the level is played is delivered to it: the car the player drives
+        /// there takes the bought car's picture and colour.
+        /// </summary>
+        public void DeliverCar(Car car)
+        {
+            var level = LevelService.Instance;
+            if (car == null || level == null || level.LevelModel.CurrentCar == null)
+                return;
+            var data = car.Data;
+            var sprite = level.LevelModel.CurrentCar.Bunch.Component<BunchSprite>();
+            var frame = sprite.Node as FrameSprite;
+            var image = Space.LoadImage(data.Image, new Rectangle(data.ImageRectangleX, data.ImageRectangleY, data.ImageRectangleWidth, data.ImageRectangleHeight));
+            if (frame != null && image != null)
+                frame.Image = image;
+            sprite.Color = LevelModel.CarTint(data.CarColor);
         }
 
         public void Dispose()
