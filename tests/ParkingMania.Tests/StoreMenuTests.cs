@@ -30,6 +30,15 @@ namespace ParkingMania.Tests
             return _menus.CurrentMenu;
         }
 
+        /// <summary>
+        /// The car store, from the multiplayer menu's car.
+        /// </summary>
+        private void _OpenCarStore()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            _menus.Click(_menus.Find<SelectCarImage>(image => image.IsVisible));
+        }
+
         private StoreImage _Tile(ProductId id)
         {
             return _menus.Find<StoreImage>(tile => tile.IsVisible && tile.Children.OfType<Label>().Any(label => label.Text == "product_" + id));
@@ -129,8 +138,7 @@ namespace ParkingMania.Tests
         public void CarBoughtWithEnoughCoinsIsChosenAndTooFewOfferTheCoinPack()
         {
             PMApplication.StoreData.Coins = 3000;
-            _OpenStore();
-            _menus.Click(_menus.Find<SelectCarImage>(image => true));
+            _OpenCarStore();
             Assert.Equal("CarStoreMenuWindow", _menus.CurrentMenu.Name);
             var jeep = GCS.CarService.GetCarById("jeep");
             var sport = GCS.CarService.GetCarById("sport");
@@ -152,8 +160,7 @@ namespace ParkingMania.Tests
         [Fact]
         public void GoldenCarPaidAfterItsConfirmationIsUnlockedAndChosen()
         {
-            _OpenStore();
-            _menus.Click(_menus.Find<SelectCarImage>(image => true));
+            _OpenCarStore();
             _menus.Click(_menus.Button("buy"));
             var confirmation = _menus.Find<BuyGoldenCarWindow>(window => true);
 

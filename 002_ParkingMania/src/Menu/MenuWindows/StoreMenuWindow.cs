@@ -36,8 +36,6 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		ExtraCarsStoreImage _extraCarsImage;
 		
-		SelectCarImage _selectCarImage;
-		
 		InAppUIBlocker _blocker = new InAppUIBlocker();
 		
 		/// <summary>
@@ -54,12 +52,10 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			foreach(StoreImage item in _scrollItems)
 				item.Dispose();
-			_selectCarImage.Dispose();
 		}
 		
 		/// <summary>
-		/// The store, its bank button in the top stripe and the car of the player, who goes to
-		/// the cars from there.
+		/// The store and its bank button in the top stripe.
 		/// </summary>
 		public override bool OnLoad()
 		{
@@ -74,11 +70,6 @@ namespace ParkingMania.Menu.MenuWindows
 			_upStripe.AddChild(_bankBtn);
 			_bankBtn.SetPosition(MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
 			_bankBtn.Clicked += BankButtonClicked;
-			
-			_selectCarImage = new SelectCarImage();
-			_selectCarImage.EnterButtonClicked += _OnEnterCarStoreClicked;
-			_upStripe.AddChild(_selectCarImage);
-			_selectCarImage.SetPosition(_bankBtn.Width + 2 * MenuPresets.SlicedButtonOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
 			Shown += _Shown;
 			Hidden += _Hidden;
 			return true;
@@ -203,11 +194,6 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			_wasInBank = true;
 			RaiseNextMenuButtonClicked(new BankMenuWindow());
-		}
-		
-		void _OnEnterCarStoreClicked()
-		{
-			RaiseNextMenuButtonClicked(new CarStoreMenuWindow());
 		}
 		
 		/// <summary>
