@@ -30,6 +30,15 @@ namespace ParkingMania.Tests
             return _menus.CurrentMenu;
         }
 
+        /// <summary>
+        /// The car store, from the multiplayer menu's car.
+        /// </summary>
+        private void _OpenCarStore()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            _menus.Click(_menus.Find<SelectCarImage>(image => image.IsVisible));
+        }
+
         private StoreImage _Tile(ProductId id)
         {
             return _menus.Find<StoreImage>(tile => tile.IsVisible && tile.Children.OfType<Label>().Any(label => label.Text == "product_" + id));
@@ -106,6 +115,22 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
+        /// The bank's ticket button offers tickets; the ad watched gives one.
+        /// </summary>
+        [Fact]
+        public void BankTicketButtonGivesATicketForTheAdWatched()
+        {
+            var tickets = PMApplication.StoreData.Tickets;
+            _OpenStore();
+            _menus.Click(_menus.Find<BankButton>(button => button.IsVisible));
+            _menus.Click(_menus.Find<TicketButton>(button => button.IsVisible));
+            _menus.Click(_menus.Button<SlicedButton>("watch_ad_ticket"));
+            _menus.Frames(150);
+            Assert.Equal(tickets + 1, PMApplication.StoreData.Tickets);
+            Assert.Null(_menus.Find<Window>(window => window.Name == "WatchAdForTicketWindow"));
+        }
+
+        /// <summary>
         /// A car the coins buy is bought and chosen; one they do not buy offers the coin pack
         /// that does, whose payment is then asked for.
         /// </summary>
@@ -113,8 +138,7 @@ namespace ParkingMania.Tests
         public void CarBoughtWithEnoughCoinsIsChosenAndTooFewOfferTheCoinPack()
         {
             PMApplication.StoreData.Coins = 3000;
-            _OpenStore();
-            _menus.Click(_menus.Find<SelectCarImage>(image => true));
+            _OpenCarStore();
             Assert.Equal("CarStoreMenuWindow", _menus.CurrentMenu.Name);
             var jeep = GCS.CarService.GetCarById("jeep");
             var sport = GCS.CarService.GetCarById("sport");
@@ -136,8 +160,7 @@ namespace ParkingMania.Tests
         [Fact]
         public void GoldenCarPaidAfterItsConfirmationIsUnlockedAndChosen()
         {
-            _OpenStore();
-            _menus.Click(_menus.Find<SelectCarImage>(image => true));
+            _OpenCarStore();
             _menus.Click(_menus.Button("buy"));
             var confirmation = _menus.Find<BuyGoldenCarWindow>(window => true);
 

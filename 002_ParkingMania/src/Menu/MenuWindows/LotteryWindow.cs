@@ -37,9 +37,12 @@ namespace ParkingMania.Menu.MenuWindows
 			_CreateStartWindow();
 			_CreateButtonsWnd();
 			_ticketButton = new TicketButton();
-			_ticketButton.IsHandlingInput = false;
 			AddChild(_ticketButton);
 			_ticketButton.SetPosition(MenuPresets.MainMenuButtonsOffset, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Right, WindowVAlign.Top);
+			// The ticket button offers tickets for an ad while the lottery is open.
+			_watchAdHandler = new WatchAdForTicketHandler(_ticketButton.Position);
+			_watchAdHandler.Subsrcribe();
+			_ticketButton.Clicked += _ => _watchAdHandler.Handle();
 			// The window is made again each time it opens: closed, it lets go of its ticket.
 			WindowClosed += _ => Dispose();
 		}
@@ -192,6 +195,8 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			// The ticket owns its scratch images and particles, so they are released through it.
 			_DisposeLotteryTicket();
+			_watchAdHandler.Unsubscribe();
+			_watchAdHandler.Dispose();
 			_ticketButton.Dispose();
 		}
 
@@ -201,6 +206,7 @@ namespace ParkingMania.Menu.MenuWindows
 		private TicketButton _ticketButton;
 		private LotteryTicket _lotteryTicket;
 		private SlicedButton _tryAgainBtn;
+		private WatchAdForTicketHandler _watchAdHandler;
 		/// <summary>
 		/// True when the current ticket costs nothing.
 		/// </summary>
@@ -319,11 +325,17 @@ namespace ParkingMania.Menu.MenuWindows
 				AddChild(description);
 				description.SetPosition(0, SCRATCH_OFFSET, WindowHAlign.Center, WindowVAlign.Top);
 				var target = new Vector2((Width - _rewardWnd.Width * reward.FinishScale) / 2, description.Bottom + SCRATCH_OFFSET / 2);
+				// The reward lands on its shadow, under everything else on the ticket.
+				_shadow = new TileWindow("lottery/shadow.png");
+				AddChild(_shadow);
+				_shadow.SendToBack();
+				_shadow.Position = target + new Vector2(SHADOW_OFFSET, SHADOW_OFFSET);
 				_rewardWnd.RunAnimationAction(new ScaleTo(REWARD_MOVE_TIME, reward.FinishScale));
 				_rewardWnd.RunAnimationAction(new MoveToEasing(_rewardWnd, target, REWARD_MOVE_TIME, () => _OnRewardMovedFinished(_rewardWnd, reward.Type)));
 			}
 
 			private const float REWARD_MOVE_TIME = 0.6f;
+			private const float SHADOW_OFFSET = 12;
 
 			//================================================================================
 			private void _OnRewardMovedFinished(Window img, RewardType rewardType)
@@ -334,6 +346,7 @@ namespace ParkingMania.Menu.MenuWindows
 			private Label _help;
 			private List<ScratchImage> _images;
 			private Window _rewardWnd;
+			private TileWindow _shadow;
 			/// <summary>
 			/// Particle effect played when a reward is revealed.
 			/// </summary>

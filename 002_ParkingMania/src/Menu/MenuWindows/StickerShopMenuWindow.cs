@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using ParkingMania.Platform;
 using System.Linq;
 using ParkingMania.States.Game;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -80,7 +81,7 @@ namespace ParkingMania.Menu.MenuWindows
 		}
 		
 		/// <summary>
-		/// While the window is shown the touch dispatcher skips the ticket button.
+		/// While the window is shown its ticket button answers.
 		/// </summary>
 		void _OnShown (Window window)
 		{
@@ -89,16 +90,16 @@ namespace ParkingMania.Menu.MenuWindows
 			if(_ticketButton == null)
 				return;
 			
-			_ticketButton.IsHandlingInput = false;
+			_ticketButton.Clicked += _OnTicketButtonClicked;
 		}
 		
 		/// <summary>
-		/// Reverses the skip set in _OnShown.
+		/// Reverses what _OnShown set.
 		/// </summary>
 		void _OnHidden (Window window)
 		{
 			_buyBoosterHandler.Unsubscribe();
-			_ticketButton.IsHandlingInput = true;
+			_ticketButton.Clicked -= _OnTicketButtonClicked;
 		}
 		
 		/// <summary>
@@ -112,6 +113,12 @@ namespace ParkingMania.Menu.MenuWindows
 				if (type != BoosterType.Any)
 					_scrollItems.Add(new BuyBoosterImage(type));
 			}
+			
+			var profile = GCS.StickerBookService;
+			// Caps the list at three items per sticker slot; with StickersToStick 2 at most 6
+			// items remain.
+			while(_scrollItems.Count > (3 * profile.StickersToStick) )
+				_scrollItems.RemoveAt(_scrollItems.Count - 1);
 			
 			var cell = BuyBoosterImage.SIZE + new Vector2(MenuPresets.HorizontalScrollOffset, MenuPresets.HorizontalScrollOffset);
 			for(int i = 0; i < _scrollItems.Count; i++)
@@ -133,6 +140,15 @@ namespace ParkingMania.Menu.MenuWindows
 		void _OnBoosterBought(BoosterType type)
 		{
 			_RefreshScroll();
+		}
+		
+		void _OnTicketButtonClicked(Window window)
+		{
+			// Five or more tickets open the ticket set window; fewer offer an ad for tickets.
+			if(PMApplication.StoreData.Tickets >= 5)
+				RaiseNextMenuButtonClicked(new BankMenuWindow());
+			else
+				_buyBoosterHandler.OfferTickets();
 		}
 		
 		void _RefreshScroll()
@@ -168,7 +184,7 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			get
 			{
-				return _scrollItems[0];
+				return _scrollItems.FirstOrDefault();
 			}
 		}
 	}
