@@ -6,6 +6,7 @@ using Ixrivan.Engine.Services;
 using Ixrivan.Engine.Services.Localization;
 using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Animation;
+using Ixrivan.Engine.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services.Controller;
 using Ixrivan.Engine.Services.Input;
@@ -55,6 +56,7 @@ namespace Ixrivan.Engine
 
         public static DebugService DebugService { get; private set; }
         public static BunchService BunchService { get; private set; }
+        public static SoundService Sound { get; private set; }
 
         /// <summary>
         /// Stores the game instance; call this before anything reads GE.Game. A second call
@@ -75,6 +77,7 @@ namespace Ixrivan.Engine
             LocalizationService = new LocalizationService();
             DebugService = new DebugService();
             BunchService = new BunchService();
+            Sound = new SoundService();
             RenderService = new RenderService2D();
             AnimationStorage = new AnimationStorage(game);
             // The UI system updates the animation manager after its windows.
@@ -122,6 +125,7 @@ namespace Ixrivan.Engine
             LocalizationService = null;
             DebugService = null;
             BunchService = null;
+            Sound = null;
         }
     }
 }

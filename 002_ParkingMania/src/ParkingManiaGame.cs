@@ -106,6 +106,7 @@ namespace ParkingMania
             ParkingMania.Platform.PlatformServices.Create();
             ParkingMania.States.MapMenu.PMApplication.Init();
             GE.LocalizationService.Locale = ParkingMania.States.MapMenu.PMApplication.Preferences.Locale;
+            GE.Sound.IsSoundEnabled = () => ParkingMania.States.MapMenu.PMApplication.Preferences.SoundsEnabled;
             base.Initialize();
             ReloadMenuController();
         }

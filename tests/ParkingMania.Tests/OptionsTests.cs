@@ -8,6 +8,7 @@ using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
 using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Platform;
 using ParkingMania.Services;
@@ -36,6 +37,17 @@ namespace ParkingMania.Tests
             Assert.False(PMApplication.Preferences.MusicEnabled);
             PMApplication.Init();
             Assert.False(PMApplication.Preferences.MusicEnabled);
+        }
+
+        [Fact]
+        public void SoundTurnedOffInTheOptionsKeepsTheEffectsSilentUntilTurnedOn()
+        {
+            _menus.OpenOptions();
+            _menus.Click(_menus.Button("sound"));
+            Assert.Equal(SoundState.Stopped, GE.Sound.PlaySfx("blockout", 0.5f).State);
+
+            _menus.Click(_menus.Button("sound"));
+            Assert.Equal(SoundState.Playing, GE.Sound.PlaySfx("blockout", 0.5f).State);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Audio;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Store;
 using ParkingMania.Model;
@@ -179,6 +180,7 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnBuyButtonClicked(ProductId id)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			_blocker.Block();
 			PlatformServices.Store.RequestPayment(id.ToString());
 			PlatformServices.Fuse.RegisterEvent("StartCheckout", "Item", id.ToString(), null);
@@ -186,6 +188,7 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		void _OnRestoreButtonClicked(ProductId id)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			_blocker.Block();
 			Store.Instance.RestorePurchases();
 			PlatformServices.Fuse.RegisterEvent("RestorePurchases", "Item", id.ToString(), null);

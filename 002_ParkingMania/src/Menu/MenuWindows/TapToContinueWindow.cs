@@ -1,4 +1,5 @@
 using Ixrivan.Engine;
+using Ixrivan.Engine.Audio;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Parts;
@@ -61,6 +62,7 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			if (touch.State != TouchState.Released)
 				return;
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			Close ();
 			LevelService.Instance.LevelModel.Resume ();
 		}

@@ -1,6 +1,8 @@
 using System;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Audio;
+using Ixrivan.Engine;
 using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Platform;
 using ParkingMania.Services.GameContent;
@@ -224,6 +226,7 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		void _OnBuyLevelpackButtonClicked(Window button)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			LevelPackIAP pack = _info.LevelPack;
 			BuyLevelPackClicked (pack.StoreId);
 			_Close();
@@ -233,6 +236,8 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		void _OnBackButtonClicked(Window button)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
+			
 			// Tells listeners about the parent before the modal window closes.
 			WindowClosed (Parent);
 			_Close();
@@ -240,6 +245,7 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		void _OnAdsButtonClicked (Window window)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			WatchAdClickedForLevel (_info.LevelNum);
 			_Close();
 		}

@@ -69,10 +69,12 @@ namespace ParkingMania.Services.Particles
 
         public override void Dispose()
         {
-            // Base Dispose runs first. The raindrops are then unregistered.
+            // Base Dispose runs first. The raindrops are then unregistered, and the SUMMARY_RAIN
+            // looping sound is stopped.
             base.Dispose();
             if (_raindrops != null)
                 _raindrops.Dispose();
+            Ixrivan.Engine.GE.Sound.StopLoopingSound("summary_rain");
         }
     }
 }

@@ -44,6 +44,11 @@ namespace ParkingMania.States.Game
 			if(levelModel.LevelData.LevelOfTheDayCoins > 0)
 				_awardLOTD = levelModel.LevelData.LevelOfTheDayCoins * 20/100;
 
+			int objectivesAndCoins = AwardObjectivesAndCoins;
+			// Victory music plays only on a win with nothing awarded and music enabled.
+			if(levelModel.Result == LevelResult.Success && objectivesAndCoins == 0 && _awardLOTD == 0 && PMApplication.Preferences.MusicEnabled)
+				Ixrivan.Engine.GE.Sound.ForcePlayMusic("music_victory.ogg");
+
 			MedalType = starsCount >= 3 ? (isMedal ? LevelScoreMedalType.FIRST_PLACE : LevelScoreMedalType.GOLD_MEDAL)
 				: starsCount == 2 ? LevelScoreMedalType.SILVER_MEDAL : LevelScoreMedalType.BRONZE_MEDAL;
 			FirstPlaceMedalType = MedalType;
