@@ -137,6 +137,23 @@ namespace ParkingMania.Tests
         }
 
         [Fact]
+        public void WithFiveLevelsPassedPackSixOpensAndItsLevelLoads()
+        {
+            for (int i = 1; i <= 5; i++)
+                PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, false, true));
+            GCS.ObjectiveService.CheckObjectives();
+            _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
+            _Click(_Find<UIHelpWindow>(GE.UiSystem.CurrentRoot, w => true));
+            var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
+            _Click(levels.LevelButtons.OfType<LevelpackObjectiveButton>().Single(b => b.Pack.Num == 6));
+
+            var model = Controller.LevelModel;
+            Assert.Equal(6, model.LevelNum);
+            Assert.Equal(3, model.CoinsTotalCount);
+            Assert.Single(model.TrafficLights);
+        }
+
+        [Fact]
         public void ALevelChosenFromTheLevelChoiceIsDrivenIntoItsPlaceAndPays()
         {
             GCS.DailyTasksService.Tasks.Clear();
