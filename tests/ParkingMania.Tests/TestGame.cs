@@ -5,6 +5,7 @@ using System.Threading;
 using Foundation;
 using Ixrivan.Engine;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using ParkingMania.Services.SaveGame;
 using ParkingMania_iOS;
@@ -28,6 +29,9 @@ namespace ParkingMania.Tests
             typeof(UIApplication).GetProperty("SharedApplication").SetValue(null, application);
             typeof(MainThread).GetProperty("Thread").SetValue(null, Thread.CurrentThread);
             TakeUiThread();
+            // A game an earlier test disposed (InputTests' does) has shut MonoGame's sound down
+            // for the process; it starts again as at a first start.
+            typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.OpenALSoundController").GetMethod("EnsureInitialized", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
             SaveGameService.Instance.Folder = Directory.CreateTempSubdirectory("ParkingMania.Tests").FullName;
             Game = new ParkingManiaGame();
             Game.RunOneFrame();
