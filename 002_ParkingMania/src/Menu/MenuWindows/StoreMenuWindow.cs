@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Audio;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.Store;
 using ParkingMania.Model;
@@ -170,6 +171,7 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnBuyButtonClicked(ProductId id)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			// An unknown id returns before the payment window opens.
 			InApp product = Store.Instance.GetProduct(id);
 			if(product == null)
@@ -182,6 +184,7 @@ namespace ParkingMania.Menu.MenuWindows
 		
 		void _OnRestoreButtonClicked(ProductId id)
 		{
+			GE.Sound.PlaySfx ("blockout", 0.5f);
 			_blocker.Block();
 			Store.Instance.RestorePurchases();
 			PlatformServices.Fuse.RegisterEvent("RestorePurchases", "Item", id.ToString(), null);
