@@ -287,10 +287,16 @@ namespace ParkingMania.Tests
             Assert.Equal(1, medal.Progress);
         }
 
+        /// <summary>
+        /// With no life left, a crash offers lives: one bought with coins counts for the daily
+        /// task and the achievement and goes on as a life does; none bought, the level is lost.
+        /// </summary>
         [Fact]
-        public void ACrashTakesALifeAndTheCarBackToItsStartThenEndsTheLevelWhenNoneIsLeft()
+        public void ACrashTakesALifeAndTheCarBackToItsStartThenOffersLivesAndEndsTheLevelWhenNoneIsBought()
         {
             PMApplication.StoreData.Lives = 1;
+            PMApplication.StoreData.Coins = 150;
+            var task = _TaskOf<DailyTaskBuyCarLives>();
             Controller.StartLevel(1, false);
             var model = Controller.LevelModel;
             GE.UiSystem.CurrentRoot.Children.OfType<TapToContinueWindow>().Single().Close();
@@ -301,18 +307,34 @@ namespace ParkingMania.Tests
             var accelerator = throttle.Children.OfType<Ixrivan.Engine.Gui.Element.Image>().First(i => i.Picture == GE.ImageManager["controls/standard/acc"]);
             var bounds = accelerator.RenderNode.WorldBounds;
             var low = new Vector2((bounds.MinX + bounds.MaxX) / 2, bounds.MinY + bounds.Height * 0.95f);
+            // Near full speed into the north wall, past the place, until the state.
+            Action<Func<bool>> crash = done =>
+            {
+                GE.UiSystem.InjectTouch(1, Ixrivan.Engine.Services.Input.TouchState.Pressed, low);
+                _Frames(() => model.State == LevelState.Crash, 12);
+                GE.UiSystem.InjectTouch(1, Ixrivan.Engine.Services.Input.TouchState.Released, low);
+                _Frames(done, 3);
+            };
 
-            // Near full speed into the north wall, past the place.
-            GE.UiSystem.InjectTouch(1, Ixrivan.Engine.Services.Input.TouchState.Pressed, low);
-            _Frames(() => model.State == LevelState.Crash, 12);
-            GE.UiSystem.InjectTouch(1, Ixrivan.Engine.Services.Input.TouchState.Released, low);
-            _Frames(() => model.State == LevelState.Active, 3);
+            crash(() => model.State == LevelState.Active);
             Assert.Equal(0, PMApplication.StoreData.Lives);
             Assert.Equal(start, model.CurrentCar.Body.Position);
 
-            GE.UiSystem.InjectTouch(1, Ixrivan.Engine.Services.Input.TouchState.Pressed, low);
-            _Frames(() => model.State == LevelState.Finished, 15);
-            GE.UiSystem.InjectTouch(1, Ixrivan.Engine.Services.Input.TouchState.Released, low);
+            crash(() => _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot) != null);
+            var buy = MenuDriver.Centre(((IGuiMenu)_Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot)).GuiMenuItem);
+            GE.UiSystem.InjectTouch(2, Ixrivan.Engine.Services.Input.TouchState.Pressed, buy);
+            GE.UiSystem.InjectTouch(2, Ixrivan.Engine.Services.Input.TouchState.Released, buy);
+            _Frames(() => model.State == LevelState.Active, 1);
+            Assert.Equal(0, PMApplication.StoreData.Coins);
+            Assert.Equal(0, PMApplication.StoreData.Lives);
+            Assert.True(task.IsCompleted());
+            Assert.True(GCS.AchievementService.Achievements.Single(a => a.Id == "extra_life").IsUnlocked);
+            Assert.Equal(start, model.CurrentCar.Body.Position);
+
+            crash(() => _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot) != null);
+            _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot).OnBackKeyPressed();
+            _Frames(() => model.State == LevelState.Finished, 1);
+            Assert.Null(_Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot));
             Assert.Equal(LevelResult.Failure, model.Result);
             _Frames(() => GE.UiSystem.CurrentRoot.Children.OfType<LevelCompleteWindow>().Any(), 3);
             Assert.False(PMApplication.LevelsData[1].IsCompleted);

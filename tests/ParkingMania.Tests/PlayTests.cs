@@ -136,6 +136,37 @@ namespace ParkingMania.Tests
             Assert.True(input.Throttle < -0.5f);
         }
 
+        /// <summary>
+        /// The magnifier shows the whole level for a glass the player has, and the car's part
+        /// when pressed again; with no glass, one is bought with coins on yes.
+        /// </summary>
+        [Fact]
+        public void TheMagnifierShowsTheWholeLevelForAGlassOwnedOrBought()
+        {
+            var store = PMApplication.StoreData;
+            store.MagGlasses = 1;
+            store.Coins = 250;
+            _StartWithControls(ControlsType.RotatingWheel, ThrottleType.Standard);
+            var camera = GameView.Instance.Scene.Camera;
+            float carsPart = camera.LocalBounds.Height;
+            var magnifier = _Find<MagGlassButton>(GE.UiSystem.CurrentRoot, w => true);
+            // Level 1 is 1400 by 1000.
+            Func<bool> isWholeLevel = () => camera.LocalBounds.Width >= 1400 && camera.LocalBounds.Height >= 1000;
+
+            _Click(magnifier);
+            Assert.Equal(0, store.MagGlasses);
+            Assert.True(isWholeLevel());
+            _Click(magnifier);
+            Assert.Equal(carsPart, camera.LocalBounds.Height);
+
+            _Click(magnifier);
+            Assert.True(Controller.LevelModel.IsPaused);
+            _Click(((IGuiMenu)_Find<BuyMagGlassDialog>(GE.UiSystem.CurrentRoot, w => true)).GuiMenuItem);
+            Assert.Equal(150, store.Coins);
+            Assert.False(Controller.LevelModel.IsPaused);
+            Assert.True(isWholeLevel());
+        }
+
         [Fact]
         public void ALevelChosenFromTheLevelChoiceIsDrivenIntoItsPlaceAndPays()
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Ixrivan.Engine;
@@ -188,30 +187,6 @@ namespace ParkingMania.Tests
 
             Assert.Equal(0, PMApplication.StoreData.Lives);
             Assert.NotNull(_FailureShown());
-        }
-
-        /// <summary>
-        /// A magnifier owned is used up; without one, it is bought with coins once the player
-        /// says yes.
-        /// </summary>
-        [Fact]
-        public void MagnifierIsUsedWhenOwnedElseBoughtWithCoins()
-        {
-            var store = PMApplication.StoreData;
-            store.MagGlasses = 1;
-            store.Coins = 250;
-            var handler = new MagGlassHandler();
-            var used = new List<bool>();
-            handler.MagGlassUsed = used.Add;
-
-            handler.Handle();
-            Assert.Equal(0, store.MagGlasses);
-            handler.Handle();
-            _menus.Click(((IGuiMenu)_menus.Find<BuyMagGlassDialog>(dialog => true)).GuiMenuItem);
-
-            Assert.Equal(new[] { true, true }, used);
-            Assert.Equal(150, store.Coins);
-            Assert.Null(_menus.Find<BuyMagGlassDialog>(dialog => true));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
 using ParkingMania.Gui.Hints;
@@ -11,6 +12,7 @@ using ParkingMania.Services.Controls;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Particles;
+using ParkingMania.Services.Store;
 using ParkingMania.States.Game;
 using ParkingMania.States.MapMenu;
 using ParkingMania.Windows.GameWindows;
@@ -20,8 +22,9 @@ namespace ParkingMania.States
     /// <summary>
     /// Playing a level: the main menu's Play shows the level choice, a level chosen there is
     /// played on a screen of its own over its view; it opens with its pack and objectives (tap to
-    /// continue) and the start counter, and ends, parked, out of time or crashed with no lives
-    /// left, with the level complete window, which goes back to the level choice. A completed
+    /// continue) and the start counter, and ends, parked, out of time or crashed with no life
+    /// left and none bought, with the level complete window, which goes back to the level
+    /// choice. The magnifier shows the whole level. A completed
     /// level pays its awards less its fines, counts for the daily tasks, finishes the level of the
     /// day, and may bring achievements, a rank and objectives.
     /// </summary>
@@ -40,6 +43,8 @@ namespace ParkingMania.States
         private FinesManager _finesManager;
         private CameraController _cameraController;
         private CarInputController _carInputController;
+        private MagGlassHandler _magGlassHandler;
+        private bool _isMagGlassAsked;
         private ParticlesSparks _sparks;
         private bool _isLevelOfTheDay;
 
@@ -85,6 +90,11 @@ namespace ParkingMania.States
             _gameScreen.LeaveRequested += _OnLeaveRequested;
             _carInputController = new CarInputController(_levelModel, _gameScreen);
             _levelModel.CarInputController = _carInputController;
+            _carInputController.MagGlassButtonClicked += _OnMagGlassButtonClicked;
+            _magGlassHandler = new MagGlassHandler();
+            _magGlassHandler.MagGlassUsed = _OnMagGlassUsed;
+            // Lives are bought for a level, their price growing with each.
+            PMApplication.StoreData.LivesBought = 0;
             _levelModel.StateChanged += _OnLevelStateChanged;
             _levelModel.NewObjective += _OnNewObjective;
             _levelModel.ObjectiveComplete += _OnObjectiveComplete;
@@ -116,7 +126,7 @@ namespace ParkingMania.States
             if (_levelModel == null)
                 return true;
             _RecordReplay();
-            if (_levelModel.CurrentCar != null)
+            if (_levelModel.CurrentCar != null && _cameraController.IsZoomed)
                 _gameView.Update(gameTime, _levelModel.CurrentCar.Body.Position);
             _cameraController.OnCameraMoved();
             _gameScreen.Update(gameTime.ElapsedGameTime);
@@ -157,7 +167,7 @@ namespace ParkingMania.States
         }
 
         /// <summary>
-        /// A life takes the car back to its start; with none left the level is lost.
+        /// A life takes the car back to its start; with none left lives are offered.
         /// </summary>
         private void _AfterCrash()
         {
@@ -166,13 +176,56 @@ namespace ParkingMania.States
             var bank = PMApplication.StoreData;
             if (bank.Lives <= 0)
             {
-                _levelModel.Finish(LevelResult.Failure);
+                var dialog = new BuyLifesDialog("BuyLifes", "buy_life", ProductId.Life);
+                dialog.YesClicked += _OnBuyLifesDialogClosed;
+                dialog.NoClicked += _OnBuyLifesDialogClosed;
+                LayoutManager.Instance.AddWindow(dialog);
                 return;
             }
             bank.Lives--;
             _gameScreen.Message = null;
             _levelModel.ContinueAfterCrash();
             _carInputController.IsActive = true;
+        }
+
+        /// <summary>
+        /// A life bought goes on as a life does; without one the level is lost.
+        /// </summary>
+        private void _OnBuyLifesDialogClosed(Window dialog)
+        {
+            dialog.Hide();
+            GE.UiSystem.HideModal(dialog);
+            if (PMApplication.StoreData.Lives > 0)
+                _AfterCrash();
+            else
+                _levelModel.Finish(LevelResult.Failure);
+        }
+
+        /// <summary>
+        /// The magnifier shows the whole level, for a glass the player has or buys (the level
+        /// waits for the answer); pressed again, it shows the car's part again.
+        /// </summary>
+        private void _OnMagGlassButtonClicked(Window button)
+        {
+            if (_levelModel.State != LevelState.Active || _levelModel.IsPaused)
+                return;
+            if (!_cameraController.IsZoomed)
+            {
+                _cameraController.IsZoomed = true;
+                return;
+            }
+            _isMagGlassAsked = true;
+            _magGlassHandler.Handle();
+            if (_isMagGlassAsked)
+                _levelModel.Pause();
+        }
+
+        private void _OnMagGlassUsed(bool isUsed)
+        {
+            _isMagGlassAsked = false;
+            _levelModel.Resume();
+            _cameraController.IsZoomed = !isUsed;
+            _carInputController.MagGlassBtn.Refresh();
         }
 
         private void _CompleteLevel()
@@ -250,6 +303,7 @@ namespace ParkingMania.States
             GCS.AchievementService.AchievementUnlocked -= _OnAchievementUnlocked;
             _levelModel.StateChanged -= _OnLevelStateChanged;
             _carInputController.Dispose();
+            _magGlassHandler.Dispose();
             _sparks.Dispose();
             _levelModel.Weather.Dispose();
             _cameraController.Dispose();

@@ -119,6 +119,10 @@ namespace ParkingMania.Menu.MenuWindows
       PMApplication.CarSpendingStats.TotalMoneySpent += cost;
       PMApplication.Save("life");
       PlatformServices.Fuse.RegisterEvent("LifeBought", "Item", _id.ToString(), null);
+      var livesBought = new DailyTasksVisitorLivesBought();
+      livesBought.Setup(1);
+      GCS.DailyTasksService.Visit(livesBought);
+      GCS.AchievementService.CheckAchievement(AchievementType.ExtraLifeBought, store.LivesBought);
       _UpdatePrice();
       YesClicked(this);
     }

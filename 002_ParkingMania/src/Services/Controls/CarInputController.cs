@@ -162,6 +162,13 @@ namespace ParkingMania.Services.Controls
             _AddKeyHandlers(KEYS_BRAKE, InputAction.Brake);
             _AddKeyHandlers(KEYS_WHEELRIGHT, InputAction.WheelRight);
             _AddKeyHandlers(KEYS_WHEELLEFT, InputAction.WheelLeft);
+            _AddKeyHandlers(new List<Keys> { Keys.M }, InputAction.MagGlass);
+
+            MagGlassBtn = new MagGlassButton();
+            parentWnd.AddChild(MagGlassBtn);
+            MagGlassBtn.SetPosition(MARGIN, 0, WindowHAlign.Right, WindowVAlign.Center);
+            MagGlassBtn.Clicked += _OnMagClassButtonClicked;
+            _UpdateMagGlass();
 
             ApplyPreferences();
             IsActive = false;
@@ -200,7 +207,7 @@ namespace ParkingMania.Services.Controls
 
         public event Action ThrottleChanged = delegate { };
 
-        public ButtonBase MagGlassBtn { get; private set; }
+        public MagGlassButton MagGlassBtn { get; private set; }
 
         public event Action<XnaWindow> MagGlassButtonClicked = delegate { };
 
@@ -319,6 +326,10 @@ namespace ParkingMania.Services.Controls
                 case InputAction.WheelLeft:
                     _isKeyLeftDown = isPressed;
                     break;
+                case InputAction.MagGlass:
+                    if (isPressed)
+                        _OnMagClassButtonClicked(MagGlassBtn);
+                    return;
                 default:
                     return;
             }
@@ -399,8 +410,7 @@ namespace ParkingMania.Services.Controls
         }
 
         /// <summary>
-        /// MagGlassBtn is never assigned in this class, so calling this leaves it null and the call
-        /// throws.
+        /// The magnifier button is enabled while the magnifier can be used.
         /// </summary>
         private void _UpdateMagGlass()
         {
@@ -409,6 +419,7 @@ namespace ParkingMania.Services.Controls
 
         void _OnMagClassButtonClicked(XnaWindow window)
         {
+            MagGlassButtonClicked(window);
         }
 
         #endregion

@@ -93,12 +93,17 @@ namespace ParkingMania.States
                 _view = view;
             }
 
+            /// <summary>
+            /// How many times the view's size the camera shows.
+            /// </summary>
+            public float Zoom { get; set; } = 1;
+
             public Vector2 Position
             {
                 get { return _position; }
                 set
                 {
-                    var size = ViewSize;
+                    var size = ViewSize * Zoom;
                     var bounds = _view.Bounds;
                     _position = value;
                     if (bounds.Width > size.X)
