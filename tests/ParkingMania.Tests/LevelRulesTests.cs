@@ -277,7 +277,8 @@ namespace ParkingMania.Tests
             Assert.Equal(0, medal.Progress);
             Assert.Equal(0, handling.Progress);
 
-            GCS.DailyTasksService.Visit(new DailyTasksVisitorLevelCompleted(_Completed(level.LevelNum, handling.Handling, false, medal.TargetMedalType)));
+            // The best result counts for a lesser medal's task.
+            GCS.DailyTasksService.Visit(new DailyTasksVisitorLevelCompleted(_Completed(level.LevelNum, handling.Handling, false, LevelScoreMedalType.FIRST_PLACE)));
             Assert.True(level.IsCompleted());
             Assert.Equal(1, medal.Progress);
             Assert.Equal(0, handling.Progress);

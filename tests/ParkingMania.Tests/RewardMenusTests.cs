@@ -117,14 +117,30 @@ namespace ParkingMania.Tests
             Assert.Null(MenuTouches.Find<InfoImage>());
         }
 
-        [Fact]
-        public void OpenDailyTaskOfABoosterLeadsToTheStickerShop()
+        /// <summary>
+        /// An open task's row tells what it holds, and its Go leads where it is done: the level
+        /// choice (at the level of the day for its task), the sticker shop or the car shop.
+        /// </summary>
+        [Theory]
+        [InlineData(DailyTaskType.CollectCoins, "LevelsMenuWindow", "Collect 1 coins")]
+        [InlineData(DailyTaskType.CompleteLOTD, "LevelsMenuWindow", "Complete the level of the day")]
+        [InlineData(DailyTaskType.OpenBooster, "StickerShopMenuWindow", "Open 1 boosters")]
+        [InlineData(DailyTaskType.ParkColor, "CarStoreMenuWindow", "Park 1 black cars")]
+        public void OpenDailyTaskLeadsToItsMenu(DailyTaskType type, string place, string text)
         {
-            var task = _TaskOf<DailyTaskOpenBooster>();
+            var task = DailyTask.Create(type);
+            task.NumToComplete = 1;
+            task.Reward = new RewardMoney(10);
+            GCS.DailyTasksService.Tasks.Clear();
+            GCS.DailyTasksService.Tasks.Add(task);
             _menus.OpenFromOptions("daily_tasks");
-            var row = MenuTouches.FindAll<Window>(_menus.Controller.CurrentMenu, w => w.Name == "DailyTask")[GCS.DailyTasksService.Tasks.IndexOf(task)];
+            var row = MenuTouches.Find<Window>(_menus.Controller.CurrentMenu, w => w.Name == "DailyTask");
+            Assert.Contains(MenuTouches.FindAll<Label>(row), label => label.Text == text);
             _menus.Click(row.Children.OfType<SlicedButton>().Single());
-            Assert.IsType<StickerShopMenuWindow>(_menus.Controller.CurrentMenu);
+            var menu = _menus.Controller.CurrentMenu;
+            Assert.Equal(place, menu.GetType().Name);
+            if (menu is LevelsMenuWindow)
+                Assert.Equal(type == DailyTaskType.CompleteLOTD, menu.GuiMenuItem.GetType().Name == "LevelOfTheDayButton");
         }
     }
 }

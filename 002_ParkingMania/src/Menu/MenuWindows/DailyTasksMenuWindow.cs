@@ -9,6 +9,7 @@ using Ixrivan.Engine.Animation;
 using ParkingMania.Services.Store;
 using ParkingMania.Services.Economy;
 using Ixrivan.Engine.Services.Localization;
+using ParkingMania.States.MapMenu;
 
 namespace ParkingMania.Menu.MenuWindows
 {
@@ -91,12 +92,19 @@ namespace ParkingMania.Menu.MenuWindows
     }
 
     /// <summary>
-    /// The booster tasks open the sticker shop.
+    /// The tasks' menus: the level choice (at the level to play next, or at the level of the
+    /// day, as no level's button has number 0), the sticker shop and the car shop.
     /// </summary>
     private void _OnMenuOpen(string menuName)
     {
-      if (menuName == "Boosters")
+      if (menuName == "MapMenu")
+        StartSingleplayerGame(PMApplication.LevelsData.HighestCompletedLevelNumber + 1);
+      else if (menuName == "MapMenu?LOTD")
+        StartSingleplayerGame(0);
+      else if (menuName == "Boosters")
         RaiseNextMenuButtonClicked(new StickerShopMenuWindow());
+      else if (menuName == "Garage/BuyCars")
+        RaiseNextMenuButtonClicked(new CarStoreMenuWindow());
     }
 
     private void _OnStartLevel(int levelNum)
@@ -120,7 +128,7 @@ namespace ParkingMania.Menu.MenuWindows
         var isCompleted = dt.IsCompleted();
         AddChild(new SlicedImage(MenuPresets.SlicedButtonName, Size, MenuPresets.SlicedButtonOffset,
                                  isCompleted ? MenuPresets.DailyTaskDoneImagerColor : MenuPresets.DailyTaskUndoneImageColor));
-        var description = new Label(MenuPresets.Font25, string.Format(LocalizationService.GetText("daily_task_" + dt.Type), dt.NumToComplete));
+        var description = new Label(MenuPresets.Font25, string.Format(LocalizationService.GetText("daily_task_" + dt.Type), dt.NumToComplete, dt.Detail));
         description.NormalTextColor = MenuPresets.DarkFontColor;
         AddChild(description);
         description.SetPosition(MenuPresets.ButtonsTitleOffset, MenuPresets.ButtonsTitleOffset / 2, WindowHAlign.Left, WindowVAlign.Top);

@@ -41,6 +41,11 @@ namespace ParkingMania.Services.GameContent
         public abstract void Accept(IDailyTaskVisitor visitor);
 
         /// <summary>
+        /// What the task's text names besides its count: its level, medal, colour or kind.
+        /// </summary>
+        public virtual string Detail { get { return null; } }
+
+        /// <summary>
         /// Draws the task's own parameters when it is generated; the template may fix them.
         /// </summary>
         protected internal virtual void Setup(JObject template, Random random)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Ixrivan.Engine.Services.Localization;
 using Newtonsoft.Json.Linq;
 using ParkingMania.Model.LevelModels;
 using ParkingMania.Services.Data;
@@ -27,6 +28,7 @@ namespace ParkingMania.Services.GameContent
         public DailyTaskCompleteLevel() : base(DailyTaskType.CompleteLevel) { }
         public int LevelNum { get; private set; }
         public override void Accept(IDailyTaskVisitor visitor) { visitor.Visit(this); }
+        public override string Detail { get { return LevelNum.ToString(); } }
 
         protected internal override void Setup(JObject template, Random random)
         {
@@ -70,6 +72,7 @@ namespace ParkingMania.Services.GameContent
         public int LevelNum { get; private set; }
         public LevelScoreMedalType TargetMedalType { get; private set; }
         public override void Accept(IDailyTaskVisitor visitor) { visitor.Visit(this); }
+        public override string Detail { get { return LocalizationService.GetText("medal_" + TargetMedalType); } }
 
         protected internal override void Setup(JObject template, Random random)
         {
@@ -134,6 +137,7 @@ namespace ParkingMania.Services.GameContent
         public DailyTaskParkColor() : base(DailyTaskType.ParkColor) { }
         public CarColor Color { get; private set; }
         public override void Accept(IDailyTaskVisitor visitor) { visitor.Visit(this); }
+        public override string Detail { get { return LocalizationService.GetText("color_" + Color); } }
 
         protected internal override void Setup(JObject template, Random random)
         {
@@ -167,6 +171,7 @@ namespace ParkingMania.Services.GameContent
         public DailyTaskParkSubType() : base(DailyTaskType.ParkSubType) { }
         public CarSubType SubType { get; private set; }
         public override void Accept(IDailyTaskVisitor visitor) { visitor.Visit(this); }
+        public override string Detail { get { return LocalizationService.GetText("car_kind_" + SubType); } }
 
         protected internal override void Setup(JObject template, Random random)
         {
