@@ -131,7 +131,7 @@ namespace ParkingMania.Tests
         }
 
         [Fact]
-        public void TheLevelOfTheDayPicksAnIncompletePackAndPaysItsShareOnce()
+        public void TheLevelOfTheDayPicksAnIncompletePackAndCountsItsBonusOnce()
         {
             CompleteLevels(10);
             var lotd = GCS.LevelOfThDayService;
@@ -146,11 +146,10 @@ namespace ParkingMania.Tests
 
             int reward = lotd.Reward;
             Assert.Equal(GCS.LevelPackService.GetPackByNum(lotd.CurrentLevelOfTheDay + 1).Difficulty * 25 / 100, reward);
-            lotd.Finish();
-            lotd.Finish();
+            lotd.Finish(3);
+            lotd.Finish(3);
             Assert.True(lotd.Pack.IsFinished);
-            Assert.Equal(reward, PMApplication.StoreData.Coins);
-            Assert.Equal(reward, PMApplication.CarSpendingStats.TotalLOTDBonus);
+            Assert.Equal(3, PMApplication.CarSpendingStats.TotalLOTDBonus);
             Assert.Equal(1, lotd.LevelsFinishedNum);
             Assert.Equal(1, GCS.ObjectiveService.GetProgress(ObjectiveType.LevelOfTheDayPassed));
         }

@@ -167,16 +167,26 @@ namespace ParkingMania.Tests
             Assert.True(isWholeLevel());
         }
 
+        /// <summary>
+        /// Level 1, played as the level of the day, is the fifth perfect level and the first
+        /// done beside a hard one (level 31): their achievements are told by name and paid with
+        /// the level's award, the day's bonus once; its stars bring a rank, told back on the
+        /// level choice.
+        /// </summary>
         [Fact]
         public void ALevelChosenFromTheLevelChoiceIsDrivenIntoItsPlaceAndPays()
         {
             GCS.DailyTasksService.Tasks.Clear();
+            GCS.LevelOfThDayService.CurrentLevelOfTheDay = 0;
+            for (int i = 2; i <= 5; i++)
+                PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, true, true));
+            PMApplication.LevelsData.AddOneLevel(new LevelData(31, 1, false, true));
             int coins = PMApplication.StoreData.Coins;
             _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
             // The first time, the help points at the level of the day; a touch takes it away.
             _Click(_Find<UIHelpWindow>(GE.UiSystem.CurrentRoot, w => true));
-            _Click(levels.LevelButtons.OfType<LevelpackObjectiveButton>().First(b => b.Pack.Num == 1));
+            _Click(_Find<SlicedButton>(levels, b => b.GetType().Name == "LevelOfTheDayButton"));
 
             var model = Controller.LevelModel;
             Assert.Equal(1, model.LevelNum);
@@ -201,8 +211,11 @@ namespace ParkingMania.Tests
             Assert.True(model.IsObjectiveFinished(0));
             var complete = (LevelCompleteWindow)null;
             _FramesUntil(() => (complete = _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true)) != null, 2);
-            // 5 percent of the coins' 60 and 20 percent of the objective's 50, no fines.
-            Assert.Equal(coins + 13, PMApplication.StoreData.Coins);
+            // 5 percent of the coins' 60 and 20 percent of the objective's 50, no fines, and
+            // the achievements' 300 and 200 (the day's share of its 2 is none).
+            Assert.Equal(coins + 513, PMApplication.StoreData.Coins);
+            Assert.True(GCS.LevelOfThDayService.IsFinished);
+            Assert.NotNull(_Find<Label>(GE.UiSystem.CurrentRoot, l => l.Text == "Five perfect levels" || l.Text == "Hard level"));
             var level = PMApplication.LevelsData[1];
             Assert.True(level.IsCompleted);
             Assert.Equal(3, level.Stars);
@@ -212,6 +225,10 @@ namespace ParkingMania.Tests
             Assert.Null(Controller.LevelModel);
             Assert.Same(levels, Controller.CurrentMenu);
             Assert.True(levels.IsVisible);
+            var rank = _Find<InfoImage>(GE.UiSystem.CurrentRoot, w => true);
+            Assert.NotNull(_Find<Label>(rank, l => l.Text == "Careful Parker"));
+            _Click(_Find<SlicedButton>(rank, b => true));
+            Assert.Null(_Find<InfoImage>(GE.UiSystem.CurrentRoot, w => true));
         }
     }
 }

@@ -97,7 +97,7 @@ namespace ParkingMania.Tests
             GCS.CarService.SetCurrentCarById("jeep");
             GCS.AchievementService.UnlockAchievementById("hard_level");
             GCS.AchievementService.IncreaseRewardAchCount(RewardType.Ticket, 3);
-            GCS.LevelOfThDayService.Finish();
+            GCS.LevelOfThDayService.Finish(0);
             int levelOfTheDay = GCS.LevelOfThDayService.CurrentLevelOfTheDay;
             GCS.SignInRewardsService.GiveReward(GCS.SignInRewardsService.CurrentReward);
             var coins = new DailyTasksVisitorCoinsCollected();

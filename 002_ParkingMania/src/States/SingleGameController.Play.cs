@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
@@ -23,8 +24,8 @@ namespace ParkingMania.States
     /// Playing a level: the main menu's Play shows the level choice, a level chosen there is
     /// played on a screen of its own over its view; it opens with its pack and objectives (tap to
     /// continue) and the start counter, and ends, parked, out of time or crashed with no life
-    /// left and none bought, with the level complete window, which goes back to the level
-    /// choice. The magnifier shows the whole level. A completed
+    /// left and none bought, with the level complete window, which goes back to the level choice
+    /// (where a rank reached is told). The magnifier shows the whole level. A completed
     /// level pays its awards less its fines, counts for the daily tasks, finishes the level of the
     /// day, and may bring achievements, a rank and objectives.
     /// </summary>
@@ -47,6 +48,8 @@ namespace ParkingMania.States
         private bool _isMagGlassAsked;
         private ParticlesSparks _sparks;
         private bool _isLevelOfTheDay;
+        private readonly List<Rank> _ranksAdvanced = new List<Rank>();
+        private readonly InfoWindowsQueue _infoQueue = new InfoWindowsQueue();
 
         /// <summary>
         /// The level being played, or null.
@@ -271,13 +274,16 @@ namespace ParkingMania.States
             GCS.DailyTasksService.Visit(coinsVisitor);
             GCS.DailyTasksService.Visit(new DailyTasksVisitorLevelCompleted(info));
             if (_isLevelOfTheDay)
-                GCS.LevelOfThDayService.Finish();
+                GCS.LevelOfThDayService.Finish(info.AwardLOTD);
             var achievements = GCS.AchievementService;
             achievements.CheckAchievement(AchievementType.LevelsCompleted, PMApplication.LevelsData.CompletedLevelsNumber);
             achievements.CheckAchievement(AchievementType.CoinsCollected, stats.CoinsCollected);
             achievements.CheckAchievement(AchievementType.TrailersParked, stats.TrailersParked);
             achievements.CheckAchievement(AchievementType.CollideWithNonMovingCars, stats.StaticCarCollisions);
             achievements.CheckAchievement(AchievementType.NightLevelsFinished, PMApplication.LevelsData.AllLevels.Count(l => l.IsNight && l.IsCompleted));
+            // A perfect level has the medal over its three stars; the in-app packs hold the hard ones.
+            achievements.CheckAchievement(AchievementType.FiveStarLevelsCompleted, PMApplication.LevelsData.AllLevels.Count(l => l.IsMedal));
+            achievements.CheckAchievement(AchievementType.HardLevelCompleted, GCS.LevelPackService.Levels.Count(p => p.Type == LevelPackType.IAP && p.IsComplete));
             GCS.RankService.CheckRank();
             GCS.ObjectiveService.CheckObjectives();
         }
@@ -316,6 +322,24 @@ namespace ParkingMania.States
             _LeaveRace();
             GE.UiSystem.CurrentRoot = _root;
             _EnterCurrentMenu();
+            _ShowRanksAdvanced();
+        }
+
+        /// <summary>
+        /// A rank reached in a level is told once the player is back on a menu.
+        /// </summary>
+        private void _OnRankAdvanced(Rank rank)
+        {
+            _ranksAdvanced.Add(rank);
+            if (_levelModel == null)
+                _ShowRanksAdvanced();
+        }
+
+        private void _ShowRanksAdvanced()
+        {
+            foreach (var rank in _ranksAdvanced)
+                _infoQueue.Add(new RankAdvancedWindow(rank));
+            _ranksAdvanced.Clear();
         }
 
         private void _OnNewObjective(int index)

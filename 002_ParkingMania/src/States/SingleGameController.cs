@@ -5,6 +5,7 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Services.Controller;
 using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
+using ParkingMania.Services.GameContent;
 
 namespace ParkingMania.States
 {
@@ -25,6 +26,7 @@ namespace ParkingMania.States
 		public SingleGameController()
 			: base("SingleGameController")
 		{
+			GCS.RankService.RankAdvanced += _OnRankAdvanced;
 		}
 
 		public MenuWindow CurrentMenu { get { return _menus.Count > 0 ? _menus.Peek() : null; } }
@@ -54,7 +56,11 @@ namespace ParkingMania.States
 			}
 			GE.UiSystem.CurrentRoot = _root;
 			if (_menus.Count == 0)
+			{
+				// The rank catches up with the stars of the save, and tells a rank reached.
+				GCS.RankService.CheckRank();
 				ShowMenu(_CreateMainMenu());
+			}
 			else
 				_EnterCurrentMenu();
 		}
@@ -66,6 +72,7 @@ namespace ParkingMania.States
 
 		protected override void OnUnload()
 		{
+			GCS.RankService.RankAdvanced -= _OnRankAdvanced;
 			while (_menus.Count > 0)
 				_UnloadMenu(_menus.Pop());
 		}

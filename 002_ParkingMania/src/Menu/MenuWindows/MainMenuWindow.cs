@@ -110,16 +110,13 @@ namespace ParkingMania.Menu.MenuWindows
             GCS.RankService.CheckRank();
         }
 
-        private readonly InfoWindowsQueue _infoQueue = new InfoWindowsQueue();
-
         private RankImage _rankImage;
 
         /// <summary>
-        /// The rank reached is told in its window and shown by the rank image.
+        /// The rank reached is shown by the rank image (the menus' controller tells it).
         /// </summary>
         private void _OnRankAdvanced(Rank rank)
         {
-            _infoQueue.Add(new RankAdvancedWindow(rank));
             _rankImage.Refresh();
         }
 

@@ -96,13 +96,12 @@ namespace ParkingMania.Services.GameContent
         }
 
         /// <summary>
-        /// After the load: objectives done unlock their cars, the rank catches up with the stars,
-        /// and a new day brings new daily tasks.
+        /// After the load: objectives done unlock their cars, and a new day brings new daily
+        /// tasks (the rank catches up with the stars once the menus are there to tell it).
         /// </summary>
         public static void OnLoaded(DateTime now)
         {
             ObjectiveService.CheckObjectives();
-            RankService.CheckRank();
             DailyTasksService.CheckNewDay(now);
         }
     }

@@ -57,18 +57,16 @@ namespace ParkingMania.Services.GameContent
         }
 
         /// <summary>
-        /// The level of the day completed: pays its share of the pack's difficulty in coins, once
-        /// a day.
+        /// The level of the day completed, once a day; its bonus, paid with the level's award, is
+        /// counted.
         /// </summary>
-        public void Finish()
+        public void Finish(int bonus)
         {
             if (IsFinished)
                 return;
             IsFinished = true;
             LevelsFinishedNum++;
-            int reward = Reward;
-            PMApplication.CarSpendingStats.TotalLOTDBonus += reward;
-            new RewardMoney(reward).Give();
+            PMApplication.CarSpendingStats.TotalLOTDBonus += bonus;
             GCS.AchievementService.CheckAchievement(AchievementType.LevelOfTheDayCompleted, LevelsFinishedNum);
             GCS.ObjectiveService.CheckObjectives();
         }
