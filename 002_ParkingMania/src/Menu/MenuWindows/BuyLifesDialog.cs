@@ -29,8 +29,8 @@ namespace ParkingMania.Menu.MenuWindows
     private SlicedButton _backBtn;
     private SlicedImage _plate;
 
-    private static readonly Vector2 PLATE_SIZE = new Vector2(1100, 700);
-    private static readonly Vector2 BUTTON_SIZE = new Vector2(330, 150);
+    private static readonly Vector2 PLATE_SIZE = new Vector2(1500, 700);
+    private static readonly Vector2 BUTTON_SIZE = new Vector2(420, 150);
     private const float BKG_ALPHA = 0.6f;
     /// <summary>
     /// The ad zone whose video gives a life.
