@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -133,6 +134,22 @@ namespace ParkingMania.Tests
             PMApplication.StoreData.RemoveAdsBought = true;
             _menus.Click(tickets);
             Assert.Null(_menus.Find<Window>(w => w.Name == "WatchAdForTicketWindow"));
+        }
+
+        /// <summary>
+        /// A ticket won for an ad shows on the ticket button at once.
+        /// </summary>
+        [Fact]
+        public void ATicketWonForAnAdShowsOnTheTicketButton()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            var tickets = _menus.Find<TicketButton>(b => b.IsVisible);
+            int before = PMApplication.StoreData.Tickets;
+            _menus.Click(tickets);
+            _menus.Click(_menus.Button("watch_ad_ticket"));
+            _menus.Frames(150);
+            Assert.Equal(before + 1, PMApplication.StoreData.Tickets);
+            Assert.Equal("" + (before + 1), tickets.Children.OfType<Label>().Single().Text);
         }
     }
 }
