@@ -141,6 +141,7 @@ namespace ParkingMania.Tests
         {
             GCS.DailyTasksService.Tasks.Clear();
             int coins = PMApplication.StoreData.Coins;
+            double distance = PMApplication.CarSpendingStats.TotalDistanceDriven;
             _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
             // The first time, the help points at the level of the day; a touch takes it away.
@@ -166,6 +167,7 @@ namespace ParkingMania.Tests
 
             _FramesUntil(() => model.State == LevelState.Finished, 5);
             Assert.Equal(LevelResult.Success, model.Result);
+            Assert.True(PMApplication.CarSpendingStats.TotalDistanceDriven - distance >= start - car.Body.Position.Y);
             Assert.Equal(0, model.CoinsLeftCount);
             Assert.True(model.IsObjectiveFinished(0));
             var complete = (LevelCompleteWindow)null;

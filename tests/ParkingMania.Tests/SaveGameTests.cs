@@ -302,15 +302,17 @@ namespace ParkingMania.Tests
 
         /// <summary>
         /// Two runs of the program's own entry point: a preference changed in the first is there in
-        /// the second, saved when the game exits.
+        /// the second, saved when the game exits, and each run counts as a session.
         /// </summary>
         [Fact]
         public void APreferenceChangedInOneRunIsThereInTheNext()
         {
             RunGame(() => PMApplication.Preferences.VibrationEnabled = false);
             bool vibration = true;
-            RunGame(() => vibration = PMApplication.Preferences.VibrationEnabled);
+            int sessions = 0;
+            RunGame(() => { vibration = PMApplication.Preferences.VibrationEnabled; sessions = PMApplication.CarSpendingStats.SessionsNum; });
             Assert.False(vibration);
+            Assert.Equal(2, sessions);
         }
     }
 }

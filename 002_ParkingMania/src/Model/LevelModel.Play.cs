@@ -255,9 +255,12 @@ namespace ParkingMania.Model
                     CurrentCar.Drive(_carInputController.Throttle, _carInputController.WheelAngle, dt);
                 if (TrafficService != null)
                     TrafficService.DriveCars();
+                var carFrom = CurrentCar != null ? CurrentCar.Body.Position : Vector2.Zero;
                 int steps = IsDoubleTimestep ? 2 : 1;
                 for (int i = 0; i < steps && _state == LevelState.Active; i++)
                     Space.World.Step(dt / steps);
+                if (CurrentCar != null)
+                    PMApplication.CarSpendingStats.TotalDistanceDriven += Vector2.Distance(carFrom, CurrentCar.Body.Position);
                 if (TrafficService != null)
                     TrafficService.Update(gameTime);
                 _CheckParked(dt);

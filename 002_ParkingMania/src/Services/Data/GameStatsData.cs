@@ -54,7 +54,7 @@ namespace ParkingMania.Services.Data
 
         public string MatchmakingString;
 
-        public int SessionsNum { set { _sessionsNum = value; } }
+        public int SessionsNum { get { return _sessionsNum; } set { _sessionsNum = value; } }
 
         /// <summary>
         /// What the rewards have given.

@@ -49,6 +49,7 @@ namespace ParkingMania.States.MapMenu
             service.Load(_saveables);
             if (service.IsNewSave)
                 _LoadLegacySave(Path.Combine(service.Folder, LEGACY_FILENAME));
+            CarSpendingStats.SessionsNum++;
             GCS.OnLoaded(DateTime.Now);
         }
 
