@@ -314,5 +314,28 @@ namespace ParkingMania.Tests
             Assert.False(vibration);
             Assert.Equal(2, sessions);
         }
+
+        /// <summary>
+        /// An item of another type than its own gives its default and counts as not loaded; the
+        /// other items load.
+        /// </summary>
+        [Fact]
+        public void AnItemOfTheWrongTypeGivesItsDefault()
+        {
+            byte[] plain = Encoding.UTF8.GetBytes("{\"data\":{\"MusicEnabled\":\"abc\",\"SoundsEnabled\":false,\"TotalDistanceDriven\":\"far\",\"Level1\":\"abc\"}}");
+            using (var file = File.Create(SaveFile))
+                new CryptStream(file, CryptMode.Crypt, SaveGameJsonSaver.XOR_KEY).Write(plain, 0, plain.Length);
+
+            PMApplication.Init();
+
+            Assert.False(SaveGameService.Instance.IsNewSave);
+            Assert.True(PMApplication.Preferences.MusicEnabled);
+            Assert.False(PMApplication.Preferences.SoundsEnabled);
+            Assert.Equal(0, PMApplication.CarSpendingStats.TotalDistanceDriven);
+            Assert.False(PMApplication.LevelsData[1].IsCompleted);
+            bool music;
+            Assert.False(SaveGameLoaders.Default.LoadItem("MusicEnabled", out music, false));
+            Assert.False(music);
+        }
     }
 }

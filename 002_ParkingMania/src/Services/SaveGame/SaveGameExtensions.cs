@@ -66,8 +66,9 @@ namespace ParkingMania.Services.SaveGame
             else if (type == typeof(double))
             {
                 string s;
-                if (loader.LoadItem(itemName, out s, null))
-                    value = double.Parse(s, CultureInfo.InvariantCulture);
+                double d;
+                if (loader.LoadItem(itemName, out s, null) && double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                    value = d;
             }
             else if (type == typeof(DateTime))
             {

@@ -70,18 +70,25 @@ namespace ParkingMania.Services.SaveGame
         public bool LoadItem(string itemName, out JObject value, JObject defaultValue) { return _LoadItem(itemName, out value, defaultValue); }
 
         /// <summary>
-        /// Inside a subtree that is missing every item gives its default.
+        /// Inside a subtree that is missing every item gives its default, and so does an item
+        /// that is not of the type asked for.
         /// </summary>
         private bool _LoadItem<T>(string itemName, out T value, T defaultValue)
         {
             JToken token = _loadedData == null ? null : _loadedData[itemName];
+            value = defaultValue;
             if (token == null || token.Type == JTokenType.Null)
+                return false;
+            try
             {
-                value = defaultValue;
+                value = token.ToObject<T>();
+                return true;
+            }
+            catch (Exception e)
+            {
+                _logger.Error("item {0} is not a {1}: {2}", itemName, typeof(T).Name, e.Message);
                 return false;
             }
-            value = token.ToObject<T>();
-            return true;
         }
 
         public void OnLoadCompleted()
@@ -110,7 +117,7 @@ namespace ParkingMania.Services.SaveGame
             // Only one level of parent is tracked here; LeaveSubtree recovers deeper levels
             // through JObject.Parent.
             _loadedDataRoot = _loadedData;
-            _loadedData = (JObject)obj;
+            _loadedData = obj as JObject;
         }
 
         public void LeaveSubtree()
