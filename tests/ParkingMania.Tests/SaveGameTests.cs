@@ -289,6 +289,8 @@ namespace ParkingMania.Tests
             Assert.Equal(5, PMApplication.CarSpendingStats.TrailersParked);
             Assert.Equal(9, PMApplication.CarSpendingStats.StaticCarCollisions);
             Assert.True(PMApplication.StoreData.GoldenCarBought);
+            Assert.True(GCS.CarService.GetCarById("golden").IsUnlocked);
+            Assert.Equal(2, PMApplication.StoreData.Lives);
             Assert.True(PMApplication.StoreData.RemoveAdsBought);
             Assert.Equal((int)LevelPackAvailableType.Available, GCS.LevelPackService.GetPackByNum(31).AvailableType);
             Assert.Equal((int)LevelPackAvailableType.Locked, GCS.LevelPackService.GetPackByNum(36).AvailableType);

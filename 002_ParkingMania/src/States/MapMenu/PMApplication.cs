@@ -82,6 +82,9 @@ namespace ParkingMania.States.MapMenu
             CarSpendingStats.TrailersParked = (int)data.parkedTrailersCount;
             CarSpendingStats.StaticCarCollisions = (int)data.carsCollideCount;
             StoreData.GoldenCarBought = data.hasGoldenCar;
+            if (data.hasGoldenCar)
+                GCS.CarService.UnlockCarByProductId(ProductId.GoldenCar);
+            StoreData.Lives += data.extraLivesNum;
             StoreData.RemoveAdsBought = data.isAdsStopped;
             if (data.hasLevelPack1)
                 GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack1);
