@@ -5,6 +5,7 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Localization;
 using Microsoft.Xna.Framework;
+using ParkingMania.Menu.Blockers;
 using ParkingMania.Platform;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
@@ -28,6 +29,7 @@ namespace ParkingMania.Menu.MenuWindows
         private readonly List<ButtonBase> _levelButtons = new List<ButtonBase>();
         private LevelOfTheDayButton _levelOfTheDayButton;
         private bool _isLeft;
+        private InAppUIBlocker _blocker = new InAppUIBlocker();
 
         /// <summary>
         /// levelNum is the level to begin with.
@@ -202,10 +204,12 @@ namespace ParkingMania.Menu.MenuWindows
         }
 
         /// <summary>
-        /// The billing answers through the store's PurchaseReceived.
+        /// The payment is asked for with the menu blocked until it ends; the billing answers
+        /// through the store's PurchaseReceived.
         /// </summary>
         private void _OnBuyLevelPackClicked(ProductId productId)
         {
+            _blocker.Block();
             PlatformServices.Store.RequestPayment(productId.ToString());
         }
 

@@ -6,6 +6,7 @@ using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Gui;
+using ParkingMania.Menu.Blockers;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Store;
 using ParkingMania.States.Game;
@@ -472,10 +473,13 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _BuyAllButtonClicked()
         {
+            _blocker.Block();
             PlatformServices.Store.RequestPayment(ProductId.All.ToString());
         }
 
         private SpecialOfferWindow _specialOfferWindow;
+
+        private InAppUIBlocker _blocker = new InAppUIBlocker();
 
         private Button _specialOfferButton;
 

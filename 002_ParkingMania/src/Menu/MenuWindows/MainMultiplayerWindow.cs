@@ -4,6 +4,7 @@ using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Animation;
 using ParkingMania.Gui;
+using ParkingMania.Menu.Blockers;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States.Game;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// namespaces.
         /// </summary>
         private ParkingMania.States.Menu.MultiplayerMenuSettings _multiplayerMenuSettings;
+        private InAppUIBlocker _blocker = new InAppUIBlocker();
 
 
         /// <summary>
@@ -77,8 +79,10 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         private void _OnEasyBuyAccepted(bool isAccepted, ProductId iapToBuy)
         {
-            if (isAccepted)
-                PlatformServices.Store.RequestPayment(iapToBuy.ToString());
+            if (!isAccepted)
+                return;
+            _blocker.Block();
+            PlatformServices.Store.RequestPayment(iapToBuy.ToString());
         }
 
 

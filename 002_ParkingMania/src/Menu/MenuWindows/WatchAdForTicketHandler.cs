@@ -2,6 +2,7 @@ using System;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
+using ParkingMania.Menu.Blockers;
 using ParkingMania.Platform;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
@@ -22,6 +23,7 @@ namespace ParkingMania.Menu.MenuWindows
 
 		private readonly Vector2 _ticketButtonPos;
 		private WatchAdForTicketWindow _window;
+		private InAppUIBlocker _blocker = new InAppUIBlocker();
 
 		public WatchAdForTicketHandler (Vector2 ticketButtonPos)
 		{
@@ -83,6 +85,7 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		void _OnBuyTicketsButtonClicked()
 		{
+			_blocker.Block();
 			PlatformServices.Store.RequestPayment(ProductId.TicketPack.ToString());
 		}
 
