@@ -51,6 +51,12 @@ namespace ParkingMania.Tests
                 Assert.Equal("Musique", MenuDriver.ShownText(music));
                 Assert.True(_menus.Button<LanguageButton>("lang_fr").IsChecked);
                 Assert.False(_menus.Button<LanguageButton>("lang_en").IsChecked);
+                // The quit dialog, made at the start, asks in French too.
+                _menus.CurrentMenu.OnBackKeyPressed();
+                _menus.CurrentMenu.OnBackKeyPressed();
+                _menus.Game.RenderScenes();
+                var quit = _menus.Find<QuitGameWindow>(window => window.IsVisible);
+                Assert.Contains(LocalizationService.GetText("quit_caution"), MenuTouches.FindAll<Label>(quit).Select(MenuDriver.ShownText));
                 PMApplication.Init();
                 Assert.Equal(Locale.fr, PMApplication.Preferences.Locale);
             }

@@ -1,6 +1,5 @@
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
-using Ixrivan.Engine.Services.Localization;
 using ParkingMania.Platform;
 using Microsoft.Xna.Framework;
 using ParkingMania.Gui;
@@ -13,7 +12,7 @@ namespace ParkingMania.Menu.MenuWindows
     public class QuitGameWindow : YesNoMenuWindowWithCaution
     {
         public QuitGameWindow()
-            : base(LocalizationService.GetText("quit_caution"), "QuitGameWindow")
+            : base("quit_caution", "QuitGameWindow")
         {
             Shown += _OnShown;
             Hidden += _OnHidden;
