@@ -254,6 +254,7 @@ namespace ParkingMania.Services.Controls
             _dragWheelWnd.IsVisible = preferences.ControlType == ControlsType.DraggingWheel;
             _touchWheelControl = preferences.ControlType == ControlsType.RotatingWheel ? (IWheelControl)_rotWheel
                 : preferences.ControlType == ControlsType.DraggingWheel ? (IWheelControl)_steeringWheel : _accelWheel;
+            _accelWheel.Precision = preferences.AccelerometerPrecision;
             _throttleWnd = preferences.ThrottleType == ThrottleType.Drag ? (XnaWindow)_dragThrottle : _standardThrottle;
             _standardThrottle.IsVisible = _throttleWnd == _standardThrottle;
             _dragThrottle.IsVisible = _throttleWnd == _dragThrottle;
