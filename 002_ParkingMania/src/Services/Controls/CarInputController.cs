@@ -212,6 +212,7 @@ namespace ParkingMania.Services.Controls
             GE.InputService.RemoveGamepadButtonHandler(_gamepadInputWindow);
             GE.InputService.GamepadStateChanged -= _OnGamepadStateChanged;
             _gamepadInput.ThrottleValueChanged -= _OnGamepadThrottleChanged;
+            _gamepadInput.Dispose();
             _rotWheel.Dispose();
             _steeringWheel.Dispose();
             _accelWheel.Dispose();
@@ -330,8 +331,6 @@ namespace ParkingMania.Services.Controls
         public void Update(TimeSpan elapsed)
         {
             float seconds = (float)elapsed.TotalSeconds;
-            if (GE.InputService.IsGamepadConnected)
-                _gamepadInput.Update(elapsed);
             if (_touchWheelControl == _rotWheel)
                 _rotWheel.Update(elapsed);
             else if (_touchWheelControl == _steeringWheel)

@@ -24,6 +24,15 @@ namespace ParkingMania.Services.Controls
             remove { _throttleChanged -= value; }
         }
 
+        /// <summary>
+        /// The pad's sticks and triggers reach the listeners when they move, so a pad at rest
+        /// leaves the other controls alone.
+        /// </summary>
+        public GamepadInput()
+        {
+            GamepadManager.Pad.ValueChanged += _OnGamepadAxisChanged;
+        }
+
         public bool IsPressed
         {
             // A gamepad never reports itself as pressed.
