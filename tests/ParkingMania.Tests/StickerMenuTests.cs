@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -37,27 +38,40 @@ namespace ParkingMania.Tests
             return book;
         }
 
+        private static bool _Shows(Window window, string text)
+        {
+            return MenuTouches.Find<Label>(window, label => label.Text == text) != null;
+        }
+
         /// <summary>
         /// Taps the stub, waits for the booster to open, drags each piece onto its big sticker
-        /// and taps the window closed.
+        /// and taps the window closed; the hint to drag never shows with the big sticker's
+        /// completion nor beside Tap to continue. Returns the texts of the infos told.
         /// </summary>
-        private void _OpenTheBooster(OpenBoosterWindow window)
+        private List<string> _OpenTheBooster(OpenBoosterWindow window)
         {
             _menus.Frames(20);
             _menus.Click(MenuTouches.Find<ClosableModalWindow>(stub => stub.Name == "ClickStub"));
             for (int i = 0; i < 100 && !window.IsFinished; i++)
             {
                 _menus.Frames(10);
+                Assert.False(_Shows(window, "drag_sticker") && _Shows(window, "big_sticker_completed"));
                 var bigSticker = MenuTouches.Find<BigStickerImage>(window);
                 var top = MenuTouches.Find<StickerImage>(window, image => image.Alpha == 1);
                 if (bigSticker != null && top != null)
                     _menus.Drag(MenuTouches.Centre(top), MenuTouches.Centre(bigSticker));
             }
             Assert.True(window.IsFinished);
+            Assert.False(_Shows(window, "drag_sticker"));
+            var infos = new List<string>();
             for (var info = MenuTouches.Find<InfoImage>(); info != null; info = MenuTouches.Find<InfoImage>())
+            {
+                infos.AddRange(MenuTouches.FindAll<Label>(info).Select(label => label.Text));
                 _menus.Click(MenuTouches.Find<SlicedButton>(info));
+            }
             _menus.Click(window);
             Assert.Null(window.Parent);
+            return infos;
         }
 
         [Fact]
@@ -82,25 +96,32 @@ namespace ParkingMania.Tests
             Assert.Equal(stillClosed, _ClosedPiecesShown(book));
         }
 
+        /// <summary>
+        /// The last piece of a big sticker completes it (the booster may bring the last piece of
+        /// another too), and the achievement that unlocks is told by its name.
+        /// </summary>
         [Fact]
         public void LastPieceDraggedOntoItsBigStickerCompletesIt()
         {
-            var bigSticker = GCS.StickerBookService.BigStickers.First(b => b.Type == StickerType.Offroad);
-            foreach (var piece in GCS.StickerBookService.BigStickers.Where(b => b.Type == StickerType.Offroad).SelectMany(b => b.Stickers))
-                piece.IsOpened = piece != bigSticker.Stickers[0];
+            var offroad = GCS.StickerBookService.BigStickers.Where(b => b.Type == StickerType.Offroad).ToList();
+            var bigSticker = offroad[0];
+            foreach (var piece in offroad.SelectMany(b => b.Stickers))
+                piece.IsOpened = piece != bigSticker.Stickers[0] && piece != offroad[1].Stickers[0];
             var completed = 0;
             GCS.StickerBookService.BigStickerCompleted += b => completed += b == bigSticker ? 1 : 0;
             PMApplication.StoreData.Tickets = 7 * 5;
+            var infos = new List<string>();
             for (int i = 0; i < 5 && completed == 0; i++)
             {
                 _BuyInTheShop(BoosterType.Offroad);
-                _OpenTheBooster(MenuTouches.Find<OpenBoosterWindow>());
+                infos.AddRange(_OpenTheBooster(MenuTouches.Find<OpenBoosterWindow>()));
                 _menus.Controller.CurrentMenu.OnBackKeyPressed();
                 _menus.Controller.CurrentMenu.OnBackKeyPressed();
                 _menus.Frames(5);
             }
             Assert.Equal(1, completed);
             Assert.True(bigSticker.IsOpened);
+            Assert.Contains("big_stickers_1", infos);
         }
 
         [Fact]

@@ -231,7 +231,8 @@ namespace ParkingMania.Menu.MenuWindows
 
         /// <summary>
         /// The big sticker the piece belongs to shows beside the stickers, with the pieces of this
-        /// booster still covered; the stickers move left to make room once.
+        /// booster still covered; the stickers move left to make room once. The hint to drag shows
+        /// until the first piece is placed.
         /// </summary>
         private void _ShowLeftPart(Sticker s)
         {
@@ -252,6 +253,9 @@ namespace ParkingMania.Menu.MenuWindows
             _bigStickerImage.SetPosition(_stickersWnd.Width / 2 - BigStickerImage.SIZE.X / 2 + STICKERS_OFFSET * 2, 0, WindowHAlign.Center, WindowVAlign.Center);
             _bigStickerImage.AnimationFinished += _OnStickerCollectionImageAnimationFinished;
             _bigStickerImage.StickerCollectionOpenAnimationStarted += _OnStickerCollectionOpenAnimationStarted;
+            _hint.Hide();
+            if (!_isFirstNonconsumableSticker)
+                return;
             _dragSticker.Show();
             _dragSticker.Alpha = 0;
             _hintFadeIn = new FadeTo(ANIM_TIME, 1);
@@ -438,15 +442,13 @@ namespace ParkingMania.Menu.MenuWindows
         private readonly List<InfoImage> _achievementInfos = new List<InfoImage>();
 
         /// <summary>
-        /// An achievement the stickers unlock is told over the window once they are all out.
+        /// An achievement the stickers unlock is told, by its name, over the window once they are
+        /// all out.
         /// </summary>
         void _OnAchievementUnlocked(Achievement ach)
         {
             var info = new InfoImage();
-            var label = new Label(MenuPresets.Font28, "achievement_unlocked");
-            label.NormalTextColor = Color.White;
-            info.AddChild(label);
-            label.SetPosition(0, MenuPresets.ButtonsTitleOffset, WindowHAlign.Center, WindowVAlign.Top);
+            MenuDialogs.AddLines(info, new[] { "achievement_unlocked", ach.Id });
             _achievementInfos.Add(info);
         }
 
