@@ -88,7 +88,10 @@ namespace ParkingMania.Tests
 
             Assert.True(PMApplication.StoreData.RemoveAdsBought);
             Assert.False(_BuyButton(_Tile(ProductId.AdsRemoval)).IsVisible);
-            Assert.IsType<ExtraCarsStoreImage>(_Tile(ProductId.GoldenCar));
+            var extraCars = Assert.IsType<ExtraCarsStoreImage>(_Tile(ProductId.GoldenCar));
+            // Its price covers no text of the tile.
+            var price = extraCars.Children.OfType<LocalPriceLabel>().Single().RenderNode.WorldBounds;
+            Assert.DoesNotContain(extraCars.Children.OfType<Label>(), label => label.RenderNode.WorldBounds.Intersects(price));
         }
 
         [Fact]

@@ -21,7 +21,8 @@ namespace ParkingMania.Menu.MenuWindows
         }
 
         /// <summary>
-        /// The tile of the cars sold in the store: the picture of the cars and their price.
+        /// The tile of the cars sold in the store: the picture of the cars, and their price beside
+        /// the buy button.
         /// </summary>
         public ExtraCarsStoreImage(ProductId id)
             : base(id)
@@ -31,7 +32,7 @@ namespace ParkingMania.Menu.MenuWindows
             _carsImage.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Top);
             _priceLabel = new LocalPriceLabel(MenuPresets.Font25, string.Empty);
             AddChild(_priceLabel);
-            _priceLabel.SetPosition(0, _buyBtn.Height + 2 * MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Bottom);
+            _priceLabel.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset + (_buyBtn.Height - _priceLabel.Height) / 2, WindowHAlign.Left, WindowVAlign.Bottom);
         }
 
         protected override void _OnPurchaseReceivedInternal(ProductId id)
@@ -48,7 +49,7 @@ namespace ParkingMania.Menu.MenuWindows
             if (_id == ProductId.GoldenCar)
             {
                 // Only set 1 re-centres the price; the other set keeps its own layout.
-                _priceLabel.SetX(0f, WindowHAlign.Center);
+                _priceLabel.SetX((Width - _buyBtn.Width - MenuPresets.SlicedButtonOffset - _priceLabel.Width) / 2, WindowHAlign.Left);
             }
         }
     }
