@@ -11,8 +11,15 @@ namespace ParkingMania.Menu.MenuWindows
   /// Debug menu that reacts to changes in the Facebook session; it must be disposed to stop
   /// listening.
   /// </summary>
-  public class DebugDeveloperMenuWindow : ClosableModalWindow, IDisposable
+  public class DebugDeveloperMenuWindow : ClosableModalWindow, IDisposable, IBackKeyHandler
   {
+    public DebugDeveloperMenuWindow()
+      : base("DebugDeveloperMenuWindow", DebugMenuWindow.WINDOW_BKG_ALPHA)
+    {
+      DebugMenuWindow.AddTitle(this, "Developer");
+      DebugMenuWindow.AddButton(this, "back", 1).Clicked += RaiseWindowClosed;
+    }
+
     public void Dispose()
     {
     }

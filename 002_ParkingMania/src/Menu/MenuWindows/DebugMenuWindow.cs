@@ -13,25 +13,47 @@ namespace ParkingMania.Menu.MenuWindows
         private static readonly Vector2 BUTTON_SIZE = new Vector2(600, 140);
         private const float BKG_ALPHA = 0.8f;
 
+        /// <summary>
+        /// The debug windows it opens hide it.
+        /// </summary>
+        internal const float WINDOW_BKG_ALPHA = 1f;
+
         public DebugMenuWindow()
             : base("DebugMenuWindow", BKG_ALPHA)
         {
-            _AddButton("Achievements", 0).Clicked += _ => LayoutManager.Instance.AddWindow(new DebugAchievementsWindow());
-            _AddButton("Ads", 1).Clicked += _ => LayoutManager.Instance.AddWindow(new DebugAdsMenuWindow());
-            _AddButton("Developer", 2).Clicked += _ => LayoutManager.Instance.AddWindow(new DebugDeveloperMenuWindow());
-            _AddButton("back", 3).Clicked += RaiseWindowClosed;
+            AddButton(this, "Achievements", 0).Clicked += _ => LayoutManager.Instance.AddWindow(new DebugAchievementsWindow());
+            AddButton(this, "Ads", 1).Clicked += _ => LayoutManager.Instance.AddWindow(new DebugAdsMenuWindow());
+            AddButton(this, "Developer", 2).Clicked += _ => LayoutManager.Instance.AddWindow(new DebugDeveloperMenuWindow());
+            AddButton(this, "back", 3).Clicked += RaiseWindowClosed;
         }
 
-        private SlicedButton _AddButton(string text, int row)
+        /// <summary>
+        /// A button of a debug window, in its row from the top, in the middle or on a side.
+        /// </summary>
+        internal static SlicedButton AddButton(Window window, string text, int row, WindowHAlign hAlign = WindowHAlign.Center)
         {
             var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.BlueButtonNormalColor, MenuPresets.BlueButtonPressedColor,
                                           BUTTON_SIZE, MenuPresets.SlicedButtonOffset, text, MenuPresets.Font25);
             button.HorizontalAlignment = HorizontalAlignment.Center;
             button.VerticalAlignment = VerticalAlignment.Center;
             button.NormalTextColor = Color.White;
-            AddChild(button);
-            button.SetPosition(0, MenuPresets.ButtonsTitleOffset + row * (BUTTON_SIZE.Y + MenuPresets.MainMenuButtonsOffset), WindowHAlign.Center, WindowVAlign.Top);
+            button.DisabledTextColor = Color.White;
+            window.AddChild(button);
+            button.SetPosition(hAlign == WindowHAlign.Center ? 0 : MenuPresets.ButtonsTitleOffset,
+                               MenuPresets.ButtonsTitleOffset + row * (BUTTON_SIZE.Y + MenuPresets.MainMenuButtonsOffset), hAlign, WindowVAlign.Top);
             return button;
+        }
+
+        /// <summary>
+        /// The title of a debug window, on the row of its first button.
+        /// </summary>
+        internal static Label AddTitle(Window window, string title)
+        {
+            var label = new Label(MenuPresets.Font28, title);
+            label.NormalTextColor = Color.White;
+            window.AddChild(label);
+            label.SetPosition(0, MenuPresets.ButtonsTitleOffset + (BUTTON_SIZE.Y - label.Height) / 2, WindowHAlign.Center, WindowVAlign.Top);
+            return label;
         }
     }
 }

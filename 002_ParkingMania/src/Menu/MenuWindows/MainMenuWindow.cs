@@ -163,7 +163,7 @@ namespace ParkingMania.Menu.MenuWindows
             if (DebugDefines.DEBUG_MENU_ENABLED)
             {
                 _debugBtn = _CreateButton(wnd, "Debug", MenuPresets.BlueButtonNormalColor, MenuPresets.BlueButtonPressedColor, MENU_BUTTON_SIZE, MenuPresets.Font25);
-                _debugBtn.SetPosition(0, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Center, WindowVAlign.Top);
+                _debugBtn.SetPosition(0, _playBtn.Y - MenuPresets.MainMenuButtonsOffset - _debugBtn.Height, WindowHAlign.Center, WindowVAlign.Top);
                 _debugBtn.Clicked += _DebugButtonClicked;
             }
         }
