@@ -167,7 +167,8 @@ namespace ParkingMania.Tests
 
             _FramesUntil(() => model.State == LevelState.Finished, 5);
             Assert.Equal(LevelResult.Success, model.Result);
-            Assert.True(PMApplication.CarSpendingStats.TotalDistanceDriven - distance >= start - car.Body.Position.Y);
+            // At least the straight way from the start, up to the rounding of its steps.
+            Assert.True(PMApplication.CarSpendingStats.TotalDistanceDriven - distance > start - car.Body.Position.Y - 1);
             Assert.Equal(0, model.CoinsLeftCount);
             Assert.True(model.IsObjectiveFinished(0));
             var complete = (LevelCompleteWindow)null;
