@@ -146,5 +146,36 @@ namespace ParkingMania.Tests
             _menus.Click(tickets);
             Assert.Null(_menus.Find<Window>(w => w.Name == "WatchAdForTicketWindow"));
         }
+
+        /// <summary>
+        /// A ticket won for an ad shows on the ticket button at once.
+        /// </summary>
+        [Fact]
+        public void ATicketWonForAnAdShowsOnTheTicketButton()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            var tickets = _menus.Find<TicketButton>(b => b.IsVisible);
+            int before = PMApplication.StoreData.Tickets;
+            _menus.Click(tickets);
+            _menus.Click(_menus.Button("watch_ad_ticket"));
+            _menus.Frames(150);
+            Assert.Equal(before + 1, PMApplication.StoreData.Tickets);
+            Assert.Equal("" + (before + 1), tickets.Children.OfType<Label>().Single().Text);
+        }
+
+        /// <summary>
+        /// Buy tickets asks for the payment with the menu blocked, and the refused payment says so.
+        /// </summary>
+        [Fact]
+        public void TicketsBoughtFromTheOfferEndUnpaidAndShowTheFailure()
+        {
+            _menus.Click(_menus.Button("multiplayer"));
+            _menus.Click(_menus.Find<TicketButton>(b => b.IsVisible));
+            _menus.Click(_menus.Button("buy_tickets"));
+            _menus.Frames(60);
+            var failure = _menus.Find<BlockerWindow>(w => w.IsVisible);
+            Assert.Equal(LocalizationService.GetText("purchase_failed"), failure.Children.OfType<Label>().Single().Text);
+            Assert.Null(_menus.Find<Window>(w => w.Name == "InAppUIBlockerWindow"));
+        }
     }
 }

@@ -199,6 +199,7 @@ namespace ParkingMania.Tests
                 PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, true, true));
             PMApplication.LevelsData.AddOneLevel(new LevelData(31, 1, false, true));
             int coins = PMApplication.StoreData.Coins;
+            double distance = PMApplication.CarSpendingStats.TotalDistanceDriven;
             _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
             // The first time, the help points at the level of the day; a touch takes it away.
@@ -224,6 +225,8 @@ namespace ParkingMania.Tests
 
             _FramesUntil(() => model.State == LevelState.Finished, 5);
             Assert.Equal(LevelResult.Success, model.Result);
+            // At least the straight way from the start, up to the rounding of its steps.
+            Assert.True(PMApplication.CarSpendingStats.TotalDistanceDriven - distance > start - car.Body.Position.Y - 1);
             Assert.Equal(0, model.CoinsLeftCount);
             Assert.True(model.IsObjectiveFinished(0));
             var complete = (LevelCompleteWindow)null;

@@ -289,6 +289,8 @@ namespace ParkingMania.Tests
             Assert.Equal(5, PMApplication.CarSpendingStats.TrailersParked);
             Assert.Equal(9, PMApplication.CarSpendingStats.StaticCarCollisions);
             Assert.True(PMApplication.StoreData.GoldenCarBought);
+            Assert.True(GCS.CarService.GetCarById("golden").IsUnlocked);
+            Assert.Equal(2, PMApplication.StoreData.Lives);
             Assert.True(PMApplication.StoreData.RemoveAdsBought);
             Assert.Equal((int)LevelPackAvailableType.Available, GCS.LevelPackService.GetPackByNum(31).AvailableType);
             Assert.Equal((int)LevelPackAvailableType.Locked, GCS.LevelPackService.GetPackByNum(36).AvailableType);
@@ -302,15 +304,40 @@ namespace ParkingMania.Tests
 
         /// <summary>
         /// Two runs of the program's own entry point: a preference changed in the first is there in
-        /// the second, saved when the game exits.
+        /// the second, saved when the game exits, and each run counts as a session.
         /// </summary>
         [Fact]
         public void APreferenceChangedInOneRunIsThereInTheNext()
         {
             RunGame(() => PMApplication.Preferences.VibrationEnabled = false);
             bool vibration = true;
-            RunGame(() => vibration = PMApplication.Preferences.VibrationEnabled);
+            int sessions = 0;
+            RunGame(() => { vibration = PMApplication.Preferences.VibrationEnabled; sessions = PMApplication.CarSpendingStats.SessionsNum; });
             Assert.False(vibration);
+            Assert.Equal(2, sessions);
+        }
+
+        /// <summary>
+        /// An item of another type than its own gives its default and counts as not loaded; the
+        /// other items load.
+        /// </summary>
+        [Fact]
+        public void AnItemOfTheWrongTypeGivesItsDefault()
+        {
+            byte[] plain = Encoding.UTF8.GetBytes("{\"data\":{\"MusicEnabled\":\"abc\",\"SoundsEnabled\":false,\"TotalDistanceDriven\":\"far\",\"Level1\":\"abc\"}}");
+            using (var file = File.Create(SaveFile))
+                new CryptStream(file, CryptMode.Crypt, SaveGameJsonSaver.XOR_KEY).Write(plain, 0, plain.Length);
+
+            PMApplication.Init();
+
+            Assert.False(SaveGameService.Instance.IsNewSave);
+            Assert.True(PMApplication.Preferences.MusicEnabled);
+            Assert.False(PMApplication.Preferences.SoundsEnabled);
+            Assert.Equal(0, PMApplication.CarSpendingStats.TotalDistanceDriven);
+            Assert.False(PMApplication.LevelsData[1].IsCompleted);
+            bool music;
+            Assert.False(SaveGameLoaders.Default.LoadItem("MusicEnabled", out music, false));
+            Assert.False(music);
         }
     }
 }

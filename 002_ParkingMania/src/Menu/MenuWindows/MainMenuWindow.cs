@@ -6,6 +6,7 @@ using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using ParkingMania.Gui;
+using ParkingMania.Menu.Blockers;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Store;
 using ParkingMania.States.Game;
@@ -164,7 +165,7 @@ namespace ParkingMania.Menu.MenuWindows
             if (DebugDefines.DEBUG_MENU_ENABLED)
             {
                 _debugBtn = _CreateButton(wnd, "Debug", MenuPresets.BlueButtonNormalColor, MenuPresets.BlueButtonPressedColor, MENU_BUTTON_SIZE, MenuPresets.Font25);
-                _debugBtn.SetPosition(0, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Center, WindowVAlign.Top);
+                _debugBtn.SetPosition(0, _playBtn.Y - MenuPresets.MainMenuButtonsOffset - _debugBtn.Height, WindowHAlign.Center, WindowVAlign.Top);
                 _debugBtn.Clicked += _DebugButtonClicked;
             }
         }
@@ -452,10 +453,13 @@ namespace ParkingMania.Menu.MenuWindows
 
         private void _BuyAllButtonClicked()
         {
+            _blocker.Block();
             PlatformServices.Store.RequestPayment(ProductId.All.ToString());
         }
 
         private SpecialOfferWindow _specialOfferWindow;
+
+        private InAppUIBlocker _blocker = new InAppUIBlocker();
 
         private Button _specialOfferButton;
 

@@ -219,6 +219,7 @@ namespace ParkingMania.Services.Controls
             GE.InputService.RemoveGamepadButtonHandler(_gamepadInputWindow);
             GE.InputService.GamepadStateChanged -= _OnGamepadStateChanged;
             _gamepadInput.ThrottleValueChanged -= _OnGamepadThrottleChanged;
+            _gamepadInput.Dispose();
             _rotWheel.Dispose();
             _steeringWheel.Dispose();
             _accelWheel.Dispose();
@@ -261,6 +262,7 @@ namespace ParkingMania.Services.Controls
             _dragWheelWnd.IsVisible = preferences.ControlType == ControlsType.DraggingWheel;
             _touchWheelControl = preferences.ControlType == ControlsType.RotatingWheel ? (IWheelControl)_rotWheel
                 : preferences.ControlType == ControlsType.DraggingWheel ? (IWheelControl)_steeringWheel : _accelWheel;
+            _accelWheel.Precision = preferences.AccelerometerPrecision;
             _throttleWnd = preferences.ThrottleType == ThrottleType.Drag ? (XnaWindow)_dragThrottle : _standardThrottle;
             _standardThrottle.IsVisible = _throttleWnd == _standardThrottle;
             _dragThrottle.IsVisible = _throttleWnd == _dragThrottle;
@@ -340,8 +342,6 @@ namespace ParkingMania.Services.Controls
         public void Update(TimeSpan elapsed)
         {
             float seconds = (float)elapsed.TotalSeconds;
-            if (GE.InputService.IsGamepadConnected)
-                _gamepadInput.Update(elapsed);
             if (_touchWheelControl == _rotWheel)
                 _rotWheel.Update(elapsed);
             else if (_touchWheelControl == _steeringWheel)

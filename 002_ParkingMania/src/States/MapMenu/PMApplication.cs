@@ -49,6 +49,7 @@ namespace ParkingMania.States.MapMenu
             service.Load(_saveables);
             if (service.IsNewSave)
                 _LoadLegacySave(Path.Combine(service.Folder, LEGACY_FILENAME));
+            CarSpendingStats.SessionsNum++;
             GCS.OnLoaded(DateTime.Now);
         }
 
@@ -81,6 +82,9 @@ namespace ParkingMania.States.MapMenu
             CarSpendingStats.TrailersParked = (int)data.parkedTrailersCount;
             CarSpendingStats.StaticCarCollisions = (int)data.carsCollideCount;
             StoreData.GoldenCarBought = data.hasGoldenCar;
+            if (data.hasGoldenCar)
+                GCS.CarService.UnlockCarByProductId(ProductId.GoldenCar);
+            StoreData.Lives += data.extraLivesNum;
             StoreData.RemoveAdsBought = data.isAdsStopped;
             if (data.hasLevelPack1)
                 GCS.LevelPackService.UnlockPackByProductId(ProductId.LevelPack1);
