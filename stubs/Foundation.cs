@@ -77,18 +77,17 @@ namespace Foundation
 
     public class NSDictionary : NSObject
     {
-        readonly List<NSObject> _keys = new List<NSObject>();
         readonly List<NSObject> _values = new List<NSObject>();
 
+        /// <summary>
+        /// Only the values are read back; the key is not kept.
+        /// </summary>
         public static NSDictionary FromObjectAndKey(NSObject obj, NSObject key)
         {
             var dictionary = new NSDictionary();
-            dictionary._keys.Add(key);
             dictionary._values.Add(obj);
             return dictionary;
         }
-
-        public NSObject[] Keys { get { return _keys.ToArray(); } }
 
         public NSObject[] Values { get { return _values.ToArray(); } }
     }
@@ -114,11 +113,11 @@ namespace Foundation
 
     public class NSUrl : NSObject
     {
-        public NSUrl(string urlString) { AbsoluteString = urlString; }
+        readonly string _urlString;
 
-        public string AbsoluteString { get; }
+        public NSUrl(string urlString) { _urlString = urlString; }
 
-        public override string ToString() { return AbsoluteString; }
+        public override string ToString() { return _urlString; }
     }
 
     public class NSDate : NSObject
@@ -153,39 +152,23 @@ namespace Foundation
 
     public class NSNotification : NSObject
     {
-        public NSNotification(NSString name) { Name = name; }
-
-        public NSString Name { get; }
     }
 
     /// <summary>
-    /// Observers by notification name. Nothing on the desktop posts the application's
-    /// notifications (it never goes to the background).
+    /// Nothing on the desktop posts the application's notifications (it never goes to the
+    /// background), so an observer is never called.
     /// </summary>
     public class NSNotificationCenter : NSObject
     {
-        readonly List<Observer> _observers = new List<Observer>();
-
         public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
 
         public NSObject AddObserver(NSString name, Action<NSNotification> handler)
         {
-            var observer = new Observer { Name = name, Handler = handler };
-            lock (_observers)
-                _observers.Add(observer);
-            return observer;
+            return new NSObject();
         }
 
         public void RemoveObserver(NSObject observer)
         {
-            lock (_observers)
-                _observers.Remove(observer as Observer);
-        }
-
-        class Observer : NSObject
-        {
-            public NSString Name;
-            public Action<NSNotification> Handler;
         }
     }
 

@@ -100,7 +100,7 @@ namespace GameKit
             PlayerID = GKLocalPlayer.LocalPlayer.PlayerID;
         }
 
-        public string LeaderboardIdentifier { get; }
+        internal string LeaderboardIdentifier { get; }
 
         public string PlayerID { get; }
 

@@ -156,8 +156,6 @@ namespace StoreKit
         public string TransactionIdentifier { get; }
 
         public SKPaymentTransactionState TransactionState { get; internal set; }
-
-        public NSError Error { get; internal set; }
     }
 
     public class SKPaymentTransactionObserver : NSObject
@@ -205,14 +203,9 @@ namespace StoreKit
             {
                 _Update(transaction);
                 if (AppStoreStandIn.TakePaid(payment.ProductIdentifier))
-                {
                     transaction.TransactionState = SKPaymentTransactionState.Purchased;
-                }
                 else
-                {
                     transaction.TransactionState = SKPaymentTransactionState.Failed;
-                    transaction.Error = new NSError("Payment not authorized");
-                }
                 _Update(transaction);
             });
         }

@@ -45,11 +45,6 @@ namespace UIKit
 
         public int ApplicationIconBadgeNumber { get; set; }
 
-        public UILocalNotification[] ScheduledLocalNotifications
-        {
-            get { lock (_scheduled) return _scheduled.ToArray(); }
-        }
-
         public void ScheduleLocalNotification(UILocalNotification notification)
         {
             lock (_scheduled)
@@ -125,18 +120,14 @@ namespace UIKit
     {
         public void PresentViewController(UIViewController viewController, bool animated, Action completionHandler)
         {
-            viewController.PresentingViewController = this;
             viewController.OnPresented();
             completionHandler?.Invoke();
         }
 
         public void DismissViewController(bool animated, Action completionHandler)
         {
-            PresentingViewController = null;
             completionHandler?.Invoke();
         }
-
-        public UIViewController PresentingViewController { get; private set; }
 
         /// <summary>
         /// What the controller does once it is on screen; on the desktop nobody looks at it.
