@@ -87,7 +87,7 @@ namespace Ixrivan.Engine.Gui
         public RootWindow CurrentRoot
         {
             get { return _currentRoot; }
-            // Throws if value is null. Assigning a root whose RootParent is already current does
+            // Throws if value is null. Assigning a root whose Root is already current does
             // nothing. Otherwise the value is updated, the old tree is detached, the new tree is
             // revived, and modals and gesture captures are cleared.
             set

@@ -24,7 +24,7 @@ namespace Ixrivan.Engine.Gui.Element
 		public Color DisabledColor { get; set; }
 
 		/// <summary>
-		/// Also switches the sprite to DisplaySize mode, so it is drawn at this size instead of its
+		/// Also fixes the sprite's bounds at this size, so it is drawn at this size instead of its
 		/// original size.
 		/// </summary>
 		public Vector2 FixedSize
@@ -68,7 +68,7 @@ namespace Ixrivan.Engine.Gui.Element
 				_sprite.Color = Color;
 				AddRenderNode(_sprite);
 				// When the sprite is flipped on both axes, width and height swap. A 40x20 region
-				// gives a DisplaySize of 20x40.
+				// gives a Size of 20x40.
 				Size = _sprite.IsFlippedXY ? new Vector2(_sprite.Height, _sprite.Width) : new Vector2(_sprite.Width, _sprite.Height);
 			}
 		}
@@ -102,7 +102,7 @@ namespace Ixrivan.Engine.Gui.Element
 					_sprite.Color = Color;
 					_sprite.Repeat = _repeat;
 					AddRenderNode(_sprite);
-					// A fixed-size image keeps its current DisplaySize and applies it again to the
+					// A fixed-size image keeps its current Size and applies it again to the
 					// new sprite.
 					if (_isFixedSize)
 					{

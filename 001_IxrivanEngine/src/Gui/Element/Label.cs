@@ -171,7 +171,7 @@ namespace Ixrivan.Engine.Gui.Element
 				_textSprite.ExtraLineOffset = 0;
 				_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
 				_textSprite.Font = _fontName;
-				// Wrap width comes from the size before this update. DisplaySize is then replaced
+				// Wrap width comes from the size before this update. Size is then replaced
 				// by the text size at the end.
 				_textSprite.MaxSymbolWidth = Size.X;
 				_textSprite.LocaleText = _text;

@@ -52,7 +52,7 @@ namespace Ixrivan.Engine.Gui.Element
 		}
 
 		/// <summary>
-		/// Builds the new sprite at the current DisplaySize with zero offset.
+		/// Builds the new sprite at the current Size with zero offset.
 		/// </summary>
 		AtlasImage Image
 		{

@@ -130,8 +130,8 @@ namespace ParkingMania.Menu.MenuWindows
         {
             base.Show();
 
-            // Each Show schedules a new 0.8 s repeating timer. Missed ticks are dropped instead of
-            // bunching up after a stall.
+            // Each Show schedules a new 0.8 s repeating timer. Ticks missed in a stall fire one
+            // per update.
             _timer = GE.SchedulerService.AddLooped(
                     TimeSpan.FromSeconds(0.8f),
                     0,

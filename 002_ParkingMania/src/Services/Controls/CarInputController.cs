@@ -107,8 +107,8 @@ namespace ParkingMania.Services.Controls
         #endregion
 
         /// <summary>
-        /// minY is stored as the lowest screen Y the controls use. The other arguments are not used
-        /// here.
+        /// minY is stored as the lowest screen Y the controls use. pauseButtonRightBottom is not
+        /// used here.
         /// </summary>
         public CarInputController(
             LevelModel levelModel,

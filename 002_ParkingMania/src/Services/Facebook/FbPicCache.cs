@@ -25,7 +25,7 @@ namespace ParkingMania.Services.Facebook
 
     /// <summary>
     /// Serves friends' profile pictures one request at a time from a FIFO queue, checking memory,
-    /// then the on-disk atlas, then downloading. Each picture is PIC_SIZE x PIC_SIZE (64x64).
+    /// then the picture's file on disk, then downloading. Each picture is PIC_SIZE x PIC_SIZE (64x64).
     /// </summary>
     public class FbPicCache
     {
@@ -125,8 +125,8 @@ namespace ParkingMania.Services.Facebook
 
                     //Should read pic from the file now
                     var pic2 = await _ReadPicFromFileAsync(_currentRequest.FacebookId);
-                    // The file and the atlas texture are released right after reading. The image
-                    // stays in _pictures, so later requests are served from memory.
+                    // The file is deleted right after reading. The image stays in _pictures, so
+                    // later requests are served from memory.
                     await _DeletePicFileAsync( _currentRequest.FacebookId ) ;
 
                     if( pic2 == null ) {

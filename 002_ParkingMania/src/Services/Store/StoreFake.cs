@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace ParkingMania.Services.Store
 {
     /// <summary>
-    /// Test store: prices and restores complete at once, and every purchase reports PaymentError.
+    /// Test store: prices and restores complete at once, and every purchase fails with PaymentInvalid.
     /// </summary>
     internal class StoreFake: IStore
     {
