@@ -29,7 +29,7 @@ namespace ParkingMania.Tests
         [Fact]
         public void AfterAStartTheServicesHoldTheShippedContent()
         {
-            RunGame(() => { });
+            RunningGame.Run(() => { }, () => true);
             Assert.Equal(6, GCS.CarService.CarsNum);
             Assert.Equal(1, GCS.CarService.CarsUnlockedNum);
             Assert.Equal("sedan", GCS.CarService.CurrentCar.Id);
@@ -155,13 +155,13 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
-        /// Draws new tasks until one of the type is among them.
+        /// Draws new tasks until one of the type, that the condition takes, is among them.
         /// </summary>
-        static T TaskOf<T>() where T : DailyTask
+        internal static T TaskOf<T>(Func<T, bool> condition = null) where T : DailyTask
         {
-            for (int i = 0; i < 500; i++)
+            for (int i = 0; i < 1000; i++)
             {
-                var task = GCS.DailyTasksService.Tasks.OfType<T>().FirstOrDefault();
+                var task = GCS.DailyTasksService.Tasks.OfType<T>().FirstOrDefault(t => condition == null || condition(t));
                 if (task != null)
                     return task;
                 GCS.DailyTasksService.Generate();

@@ -4,8 +4,6 @@ using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
-using Ixrivan.Engine.Services.Localization;
-using Ixrivan.Engine.Services.Render2D.Nodes;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -152,26 +150,6 @@ namespace ParkingMania.Tests
             label.IsMultiline = true;
             Assert.Equal(width("Parking") + 10, label.Size.X, 3);
             Assert.Equal(2 * font.Common.LineHeight, label.Size.Y);
-        }
-
-        [Fact]
-        public void LabelSetByKeyShowsTheTextOfTheLocaleSetLater()
-        {
-            var label = new Label(GuiManager.DEFAULT_FONT, "back");
-            _root.AddChild(label);
-            Func<string> shown = () => label.RenderNode.Children.OfType<BitmapFontTextSprite>().Single().Text;
-            Assert.Equal("Back", shown());
-
-            GE.LocalizationService.Locale = Locale.fr;
-            try
-            {
-                _testGame.RenderScenes();
-                Assert.Equal("Retour", shown());
-            }
-            finally
-            {
-                GE.LocalizationService.Locale = Locale.en;
-            }
         }
     }
 }

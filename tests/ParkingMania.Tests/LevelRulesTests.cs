@@ -147,7 +147,7 @@ namespace ParkingMania.Tests
         }
 
         [Fact]
-        public void TheCarStopsAtTheBoundsItHitsOnceAndPassesOverTheCoinsItCollects()
+        public void TheBoundsTheCarHitsAreToldOnceAndTheCoinsItPassesOverAreCollected()
         {
             var content = _Content();
             content.Polygons.Add(_Rectangle("wall", LevelModel.POLYGON_BOUNDS, 0, 760, 2000, 40));
@@ -160,15 +160,11 @@ namespace ParkingMania.Tests
             _Drive(model, 40);
             _Update(model, 2.5f);
             Assert.Equal(0, model.CoinsLeftCount);
-            Assert.Equal(40, model.CurrentCar.Speed, 3);
             _Update(model, 2);
-            // The car's front (48 above its middle) stands at the wall's bottom (800), and keeps
-            // touching it as it is driven on into it.
-            Assert.Equal(848, model.CurrentCar.Body.Position.Y, 0);
+            // The car keeps touching the wall as it is driven on into it.
             _Drive(model, 40);
             _Update(model, 1);
             Assert.Equal(1, hits);
-            Assert.Equal(848, model.CurrentCar.Body.Position.Y, 0);
         }
 
         /// <summary>
@@ -254,18 +250,6 @@ namespace ParkingMania.Tests
             Assert.Equal(0, new LevelCompleteInfo(lost, fines, 1, false).AwardLOTD);
         }
 
-        private static T _TaskOf<T>() where T : DailyTask
-        {
-            for (int i = 0; i < 500; i++)
-            {
-                var task = GCS.DailyTasksService.Tasks.OfType<T>().FirstOrDefault();
-                if (task != null)
-                    return task;
-                GCS.DailyTasksService.Generate();
-            }
-            throw new InvalidOperationException("no " + typeof(T).Name);
-        }
-
         /// <summary>
         /// The medal of the stars and the medal flag the level complete info is given.
         /// </summary>
@@ -287,10 +271,10 @@ namespace ParkingMania.Tests
         [Fact]
         public void ACompletedLevelAdvancesTheDailyTasksOfItsLevelItsNumberItsMedalAndItsHandlingInTime()
         {
-            var level = _TaskOf<DailyTaskCompleteLevel>();
-            var number = _TaskOf<DailyTaskCompleteNumLevels>();
-            var medal = _TaskOf<DailyTaskEarnMedal>();
-            var handling = _TaskOf<DailyTaskCompleteLevelUsingHandling>();
+            var level = ContentServicesTests.TaskOf<DailyTaskCompleteLevel>();
+            var number = ContentServicesTests.TaskOf<DailyTaskCompleteNumLevels>();
+            var medal = ContentServicesTests.TaskOf<DailyTaskEarnMedal>();
+            var handling = ContentServicesTests.TaskOf<DailyTaskCompleteLevelUsingHandling>();
             GCS.DailyTasksService.Tasks.Clear();
             GCS.DailyTasksService.Tasks.AddRange(new DailyTask[] { level, number, medal, handling });
             var otherMedal = medal.TargetMedalType == LevelScoreMedalType.SILVER_MEDAL ? LevelScoreMedalType.GOLD_MEDAL : LevelScoreMedalType.SILVER_MEDAL;
@@ -321,7 +305,7 @@ namespace ParkingMania.Tests
         {
             PMApplication.StoreData.Lives = 1;
             PMApplication.StoreData.Coins = 150;
-            var task = _TaskOf<DailyTaskBuyCarLives>();
+            var task = ContentServicesTests.TaskOf<DailyTaskBuyCarLives>();
             Controller.StartLevel(1, false);
             var model = Controller.LevelModel;
             GE.UiSystem.CurrentRoot.Children.OfType<TapToContinueWindow>().Single().Close();

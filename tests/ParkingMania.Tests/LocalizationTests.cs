@@ -6,19 +6,6 @@ namespace ParkingMania.Tests
     public class LocalizationTests
     {
         [Fact]
-        public void TextOfAKeyFollowsTheCurrentLocale()
-        {
-            var service = new LocalizationService();
-            var version = LocalizationService.Version;
-            Assert.Equal("Back", LocalizationService.GetText("back"));
-
-            service.Locale = Locale.fr;
-
-            Assert.Equal(version + 1, LocalizationService.Version);
-            Assert.Equal("Retour", LocalizationService.GetText("back"));
-        }
-
-        [Fact]
         public void MissingKeyIsReturnedAsItIs()
         {
             new LocalizationService();

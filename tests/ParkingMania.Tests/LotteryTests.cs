@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using Fuse;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
+using Ixrivan.Engine.Services.Render2D;
+using Ixrivan.Engine.Services.Render2D.Nodes;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Services.GameContent;
 using ParkingMania.States.MapMenu;
@@ -29,6 +32,19 @@ namespace ParkingMania.Tests
             return MenuTouches.FindAll<SlicedButton>(lottery).Single(button => button.Parent.Name == "Buttons" && button.X > 0);
         }
 
+        private static IEnumerable<RenderNode2D> _Nodes(RenderNode2D node)
+        {
+            return node.Children.SelectMany(_Nodes).Prepend(node);
+        }
+
+        /// <summary>
+        /// The golden tickets that fall over the window once a reward is revealed.
+        /// </summary>
+        private static bool _IsParticles(RenderNode2D node)
+        {
+            return node.Children.Count == 20 && node.Children.All(c => c is FrameSprite);
+        }
+
         [Fact]
         public void ScratchedTicketPaysOneRewardTheFirstFreeThenForTickets()
         {
@@ -44,12 +60,19 @@ namespace ParkingMania.Tests
             Assert.False(PMApplication.Preferences.IsFirstTimeLottery);
             var areas = MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage");
             Assert.Equal(3, areas.Count);
+            Assert.DoesNotContain(_Nodes(lottery.RenderNode), _IsParticles);
             _menus.Scratch(areas[1]);
             _menus.Frames(60);
             var won = _Goods().Zip(goods, (now, before) => now - before).ToArray();
             Assert.Equal(1, won.Count(n => n > 0));
             Assert.Contains(won.Sum(), new[] { 5, 3 });
             Assert.Single(MenuTouches.FindAll<RectangleColored>(lottery));
+            _menus.Frames(40);
+            var particles = _Nodes(lottery.RenderNode).Single(_IsParticles);
+            Assert.True(particles.IsVisible);
+            var ys = particles.Children.Select(c => c.Position.Y).ToArray();
+            _menus.Frames(30);
+            Assert.All(particles.Children.Select(c => c.Position.Y).Zip(ys, (now, before) => now - before), fall => Assert.True(fall > 0));
 
             _menus.Click(_BuyButton(lottery));
             var notEnough = MenuTouches.Find<NotEnoughTicketsWindow>();
@@ -60,6 +83,8 @@ namespace ParkingMania.Tests
             _menus.Click(_BuyButton(lottery));
             Assert.Equal(1, PMApplication.StoreData.Tickets);
             Assert.DoesNotContain(areas[0], MenuTouches.FindAll<Window>(lottery, window => window.Name == "ScratchImage"));
+            // The tickets fall until their lottery ticket goes.
+            Assert.Null(particles.Parent);
         }
 
         /// <summary>

@@ -32,15 +32,18 @@ namespace ParkingMania.Tests
 
         public T Find<T>(Func<T, bool> predicate) where T : Window
         {
-            return _Find(GE.UiSystem.CurrentRoot, predicate);
+            return FindAny(GE.UiSystem.CurrentRoot, predicate);
         }
 
-        private static T _Find<T>(Window window, Func<T, bool> predicate) where T : Window
+        /// <summary>
+        /// The first window of the type under the window that the predicate takes, shown or not.
+        /// </summary>
+        public static T FindAny<T>(Window window, Func<T, bool> predicate) where T : Window
         {
             var found = window as T;
             if (found != null && predicate(found))
                 return found;
-            return window.Children.Select(child => _Find(child, predicate)).FirstOrDefault(child => child != null);
+            return window.Children.Select(child => FindAny(child, predicate)).FirstOrDefault(child => child != null);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ParkingMania.Tests
 {
-    public class MiscStoreInAppTests
+    public class MiscStoreInAppTests : TempSaveFolderTest
     {
         /// <summary>
         /// A level pack paid from the main menu is opened by its in-app object, with no level

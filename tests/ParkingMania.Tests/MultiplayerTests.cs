@@ -123,7 +123,8 @@ namespace ParkingMania.Tests
                 Directory.Delete(PmConstants.ReplaysFolder, true);
             _ChooseSpeedRace();
             _menus.Frames(120);
-            Assert.NotNull(_menus.Find<EnemyMatchWindow>(w => true));
+            var match = _menus.Find<EnemyMatchWindow>(w => true);
+            Assert.NotNull(MenuDriver.FindAny<Label>(match, label => label.Text == LocalizationService.GetText("mp_no_opponent")));
             Assert.Null(Controller.LevelModel);
             Assert.Equal(1000, PMApplication.StoreData.Coins);
         }

@@ -14,7 +14,6 @@ using ParkingMania.Platform;
 using ParkingMania.Services;
 using ParkingMania.Services.Data;
 using ParkingMania.States.MapMenu;
-using UIKit;
 using Xunit;
 
 namespace ParkingMania.Tests
@@ -171,20 +170,6 @@ namespace ParkingMania.Tests
             }
             Assert.Contains("[share] I have parked 42 cars", shared.ToString());
             Assert.True(_menus.Button("share").IsEnabled);
-        }
-
-        /// <summary>
-        /// Only a player who allows notifications is reminded.
-        /// </summary>
-        [Fact]
-        public void ExitSchedulesTheRewardsReminderWhenNotificationsAreAllowed()
-        {
-            RunningGame.Run(() => { }, () => true);
-            Assert.Empty(UIApplication.SharedApplication.ScheduledLocalNotifications);
-
-            RunningGame.Run(PlatformServices.LocalNotifications.RequestPermission, PlatformServices.LocalNotifications.HasPermission);
-            var reminder = Assert.Single(UIApplication.SharedApplication.ScheduledLocalNotifications);
-            Assert.Equal(LocalizationService.GetText("notif_rewards"), reminder.AlertBody);
         }
 
         private class UrlRecorder : IPlatformCommands

@@ -23,29 +23,15 @@ namespace ParkingMania.Tests
     /// </summary>
     public class PlayTests
     {
-        private readonly TestGame _testGame = new TestGame();
+        private readonly MenuDriver _menus = new MenuDriver();
         private int _touchId = 1000;
 
         private SingleGameController Controller { get { return (SingleGameController)GE.ControllerService.Current; } }
-
-        private static T _Find<T>(Window window, Func<T, bool> predicate) where T : Window
-        {
-            var found = window as T;
-            if (found != null && predicate(found))
-                return found;
-            return window.Children.Select(child => _Find(child, predicate)).FirstOrDefault(child => child != null);
-        }
 
         private static Vector2 _Point(Window window, float x, float y)
         {
             var bounds = window.RenderNode.WorldBounds;
             return new Vector2(bounds.MinX + bounds.Width * x, bounds.MinY + bounds.Height * y);
-        }
-
-        private void _Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-                _testGame.Game.RunOneFrame();
         }
 
         /// <summary>
@@ -54,17 +40,8 @@ namespace ParkingMania.Tests
         private void _FramesUntil(Func<bool> done, float seconds)
         {
             for (int i = 0; i < seconds * 60 && !done(); i++)
-                _testGame.Game.RunOneFrame();
+                _menus.Frames(1);
             Assert.True(done());
-        }
-
-        private void _Click(Window window)
-        {
-            var centre = _Point(window, 0.5f, 0.5f);
-            _touchId++;
-            GE.UiSystem.InjectTouch(_touchId, TouchState.Pressed, centre);
-            GE.UiSystem.InjectTouch(_touchId, TouchState.Released, centre);
-            _Frames(20);
         }
 
         /// <summary>
@@ -75,23 +52,23 @@ namespace ParkingMania.Tests
             PMApplication.Preferences.ControlType = controls;
             PMApplication.Preferences.ThrottleType = throttle;
             Controller.StartLevel(1, false);
-            _Find<TapToContinueWindow>(GE.UiSystem.CurrentRoot, w => true).Close();
-            _Find<StartCounter>(GE.UiSystem.CurrentRoot, w => true).ForceClose();
-            _Frames(2);
+            _menus.Find<TapToContinueWindow>(w => true).Close();
+            _menus.Find<StartCounter>(w => true).ForceClose();
+            _menus.Frames(2);
             return Controller.LevelModel.CarInputController;
         }
 
         private void _Drag(Window window, Vector2 from, Vector2 to)
         {
             GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(window, from.X, from.Y));
-            _Frames(1);
+            _menus.Frames(1);
             for (int i = 1; i <= 5; i++)
             {
                 var at = Vector2.Lerp(from, to, i / 5f);
                 GE.UiSystem.InjectTouch(_touchId, TouchState.Moved, _Point(window, at.X, at.Y));
-                _Frames(1);
+                _menus.Frames(1);
             }
-            _Frames(30);
+            _menus.Frames(30);
         }
 
         [Fact]
@@ -100,10 +77,10 @@ namespace ParkingMania.Tests
             var input = _StartWithControls(ControlsType.RotatingWheel, ThrottleType.Drag);
             var root = GE.UiSystem.CurrentRoot;
             // The rotating wheel turned clockwise from its top steers right.
-            _Drag(_Find<Window>(root, w => w.Name == "RotatingWheel"), new Vector2(0.5f, 0.02f), new Vector2(0.98f, 0.5f));
+            _Drag(MenuDriver.FindAny<Window>(root, w => w.Name == "RotatingWheel"), new Vector2(0.5f, 0.02f), new Vector2(0.98f, 0.5f));
             Assert.True(input.WheelAngle > 0.3f);
             // The drag throttle's pedal pushed up drives forward, pulled down reverses.
-            var drag = _Find<DragThrottle>(root, w => true);
+            var drag = MenuDriver.FindAny<DragThrottle>(root, w => true);
             _Drag(drag, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.05f));
             Assert.True(input.Throttle > 0.5f);
             GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(drag, 0.5f, 0.05f));
@@ -111,28 +88,28 @@ namespace ParkingMania.Tests
             Assert.True(input.Throttle < -0.5f);
 
             GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(drag, 0.5f, 0.95f));
-            _Frames(1);
+            _menus.Frames(1);
             Assert.Equal(0, input.Throttle);
             var levelModel = Controller.LevelModel;
             levelModel.Finish(LevelResult.Failure);
-            _FramesUntil(() => _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true) != null, 3);
-            _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true).Close();
+            _FramesUntil(() => _menus.Find<LevelCompleteWindow>(w => true) != null, 3);
+            _menus.Find<LevelCompleteWindow>(w => true).Close();
 
             input = _StartWithControls(ControlsType.DraggingWheel, ThrottleType.Standard);
             root = GE.UiSystem.CurrentRoot;
             // The slider's knob dragged right steers right.
-            _Drag(_Find<Window>(root, w => w.Name == "DragWheel"), new Vector2(0.5f, 0.5f), new Vector2(0.95f, 0.5f));
+            _Drag(MenuDriver.FindAny<Window>(root, w => w.Name == "DragWheel"), new Vector2(0.5f, 0.5f), new Vector2(0.95f, 0.5f));
             Assert.True(input.WheelAngle > 0.5f);
             // With the gear box, the accelerator drives forward in drive and back in reverse.
-            var standard = _Find<StandardThrottle>(root, w => true);
-            var accelerator = _Find<Image>(standard, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
+            var standard = MenuDriver.FindAny<StandardThrottle>(root, w => true);
+            var accelerator = MenuDriver.FindAny<Image>(standard, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
             GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
-            _Frames(2);
+            _menus.Frames(2);
             Assert.True(input.Throttle > 0.5f);
             GE.UiSystem.InjectTouch(_touchId, TouchState.Released, _Point(accelerator, 0.5f, 0.9f));
-            _Click(_Find<GearBoxButton>(standard, w => true));
+            _menus.Click(MenuDriver.FindAny<GearBoxButton>(standard, w => true));
             GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
-            _Frames(2);
+            _menus.Frames(2);
             Assert.True(input.Throttle < -0.5f);
         }
 
@@ -149,22 +126,39 @@ namespace ParkingMania.Tests
             _StartWithControls(ControlsType.RotatingWheel, ThrottleType.Standard);
             var camera = GameView.Instance.Scene.Camera;
             float carsPart = camera.LocalBounds.Height;
-            var magnifier = _Find<MagGlassButton>(GE.UiSystem.CurrentRoot, w => true);
+            var magnifier = _menus.Find<MagGlassButton>(w => true);
             // Level 1 is 1400 by 1000.
             Func<bool> isWholeLevel = () => camera.LocalBounds.Width >= 1400 && camera.LocalBounds.Height >= 1000;
 
-            _Click(magnifier);
+            _menus.Click(magnifier);
             Assert.Equal(0, store.MagGlasses);
             Assert.True(isWholeLevel());
-            _Click(magnifier);
+            _menus.Click(magnifier);
             Assert.Equal(carsPart, camera.LocalBounds.Height);
 
-            _Click(magnifier);
+            _menus.Click(magnifier);
             Assert.True(Controller.LevelModel.IsPaused);
-            _Click(((IGuiMenu)_Find<BuyMagGlassDialog>(GE.UiSystem.CurrentRoot, w => true)).GuiMenuItem);
+            _menus.Click(((IGuiMenu)_menus.Find<BuyMagGlassDialog>(w => true)).GuiMenuItem);
             Assert.Equal(150, store.Coins);
             Assert.False(Controller.LevelModel.IsPaused);
             Assert.True(isWholeLevel());
+        }
+
+        [Fact]
+        public void WithFiveLevelsPassedPackSixOpensAndItsLevelLoads()
+        {
+            for (int i = 1; i <= 5; i++)
+                PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, false, true));
+            GCS.ObjectiveService.CheckObjectives();
+            _menus.Click(MenuDriver.FindAny<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
+            _menus.Click(_menus.Find<UIHelpWindow>(w => true));
+            var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
+            _menus.Click(levels.LevelButtons.OfType<LevelpackObjectiveButton>().Single(b => b.Pack.Num == 6));
+
+            var model = Controller.LevelModel;
+            Assert.Equal(6, model.LevelNum);
+            Assert.Equal(3, model.CoinsTotalCount);
+            Assert.Single(model.TrafficLights);
         }
 
         /// <summary>
@@ -173,23 +167,6 @@ namespace ParkingMania.Tests
         /// the level's award, the day's bonus once; its stars bring a rank, told back on the
         /// level choice.
         /// </summary>
-        [Fact]
-        public void WithFiveLevelsPassedPackSixOpensAndItsLevelLoads()
-        {
-            for (int i = 1; i <= 5; i++)
-                PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, false, true));
-            GCS.ObjectiveService.CheckObjectives();
-            _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
-            _Click(_Find<UIHelpWindow>(GE.UiSystem.CurrentRoot, w => true));
-            var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
-            _Click(levels.LevelButtons.OfType<LevelpackObjectiveButton>().Single(b => b.Pack.Num == 6));
-
-            var model = Controller.LevelModel;
-            Assert.Equal(6, model.LevelNum);
-            Assert.Equal(3, model.CoinsTotalCount);
-            Assert.Single(model.TrafficLights);
-        }
-
         [Fact]
         public void ALevelChosenFromTheLevelChoiceIsDrivenIntoItsPlaceAndPays()
         {
@@ -200,22 +177,22 @@ namespace ParkingMania.Tests
             PMApplication.LevelsData.AddOneLevel(new LevelData(31, 1, false, true));
             int coins = PMApplication.StoreData.Coins;
             double distance = PMApplication.CarSpendingStats.TotalDistanceDriven;
-            _Click(_Find<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
+            _menus.Click(MenuDriver.FindAny<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
             // The first time, the help points at the level of the day; a touch takes it away.
-            _Click(_Find<UIHelpWindow>(GE.UiSystem.CurrentRoot, w => true));
-            _Click(_Find<SlicedButton>(levels, b => b.GetType().Name == "LevelOfTheDayButton"));
+            _menus.Click(_menus.Find<UIHelpWindow>(w => true));
+            _menus.Click(MenuDriver.FindAny<SlicedButton>(levels, b => b.GetType().Name == "LevelOfTheDayButton"));
 
             var model = Controller.LevelModel;
             Assert.Equal(1, model.LevelNum);
-            _Frames(160);
-            _Click(_Find<TapToContinueWindow>(GE.UiSystem.CurrentRoot, w => true));
+            _menus.Frames(160);
+            _menus.Click(_menus.Find<TapToContinueWindow>(w => true));
             _FramesUntil(() => model.State == LevelState.Active, 5);
 
             // The accelerator, pressed low, until the car is its rolling way (some 90) below its
             // place's middle (480); then it rolls in.
-            var throttle = _Find<StandardThrottle>(GE.UiSystem.CurrentRoot, w => true);
-            var accelerator = _Find<Image>(throttle, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
+            var throttle = _menus.Find<StandardThrottle>(w => true);
+            var accelerator = MenuDriver.FindAny<Image>(throttle, i => i.Picture == GE.ImageManager["controls/standard/acc"]);
             var car = model.CurrentCar;
             float start = car.Body.Position.Y;
             GE.UiSystem.InjectTouch(++_touchId, TouchState.Pressed, _Point(accelerator, 0.5f, 0.9f));
@@ -230,25 +207,25 @@ namespace ParkingMania.Tests
             Assert.Equal(0, model.CoinsLeftCount);
             Assert.True(model.IsObjectiveFinished(0));
             var complete = (LevelCompleteWindow)null;
-            _FramesUntil(() => (complete = _Find<LevelCompleteWindow>(GE.UiSystem.CurrentRoot, w => true)) != null, 2);
+            _FramesUntil(() => (complete = _menus.Find<LevelCompleteWindow>(w => true)) != null, 2);
             // 5 percent of the coins' 60 and 20 percent of the objective's 50, no fines, and
             // the achievements' 300 and 200 (the day's share of its 2 is none).
             Assert.Equal(coins + 513, PMApplication.StoreData.Coins);
             Assert.True(GCS.LevelOfThDayService.IsFinished);
-            Assert.NotNull(_Find<Label>(GE.UiSystem.CurrentRoot, l => l.Text == "Five perfect levels" || l.Text == "Hard level"));
+            Assert.NotNull(_menus.Find<Label>(l => l.Text == "Five perfect levels" || l.Text == "Hard level"));
             var level = PMApplication.LevelsData[1];
             Assert.True(level.IsCompleted);
             Assert.Equal(3, level.Stars);
             Assert.True(level.IsMedal);
 
-            _Click(((IGuiMenu)complete).GuiMenuItem);
+            _menus.Click(((IGuiMenu)complete).GuiMenuItem);
             Assert.Null(Controller.LevelModel);
             Assert.Same(levels, Controller.CurrentMenu);
             Assert.True(levels.IsVisible);
-            var rank = _Find<InfoImage>(GE.UiSystem.CurrentRoot, w => true);
-            Assert.NotNull(_Find<Label>(rank, l => l.Text == "Careful Parker"));
-            _Click(_Find<SlicedButton>(rank, b => true));
-            Assert.Null(_Find<InfoImage>(GE.UiSystem.CurrentRoot, w => true));
+            var rank = _menus.Find<InfoImage>(w => true);
+            Assert.NotNull(MenuDriver.FindAny<Label>(rank, l => l.Text == "Careful Parker"));
+            _menus.Click(MenuDriver.FindAny<SlicedButton>(rank, b => true));
+            Assert.Null(_menus.Find<InfoImage>(w => true));
         }
     }
 }

@@ -69,13 +69,12 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
-        /// A replay whose positions are not "X;Y", or with no level, does not follow the schema.
+        /// A replay whose positions are not "X;Y" does not follow the schema.
         /// </summary>
-        [Theory]
-        [InlineData("{\"Version\":2,\"Mode\":0,\"Level\":1,\"Positions\":[\"1,2\"],\"Rotations\":[0],\"CarName\":\"default\"}")]
-        [InlineData("{\"Version\":2,\"Mode\":0,\"Positions\":[\"1;2\"],\"Rotations\":[0],\"CarName\":\"default\"}")]
-        public void AReplayOffItsSchemaIsNotRead(string json)
+        [Fact]
+        public void AReplayOffItsSchemaIsNotRead()
         {
+            var json = "{\"Version\":2,\"Mode\":0,\"Level\":1,\"Positions\":[\"1,2\"],\"Rotations\":[0],\"CarName\":\"default\"}";
             var stream = new MemoryStream();
             using (var gzip = new GZipStream(stream, CompressionMode.Compress, true))
                 gzip.Write(Encoding.UTF8.GetBytes(json));

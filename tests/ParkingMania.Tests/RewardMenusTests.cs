@@ -40,25 +40,10 @@ namespace ParkingMania.Tests
             Assert.Null(MenuTouches.Find<RewardGivenWindow>());
         }
 
-        /// <summary>
-        /// Draws new tasks until one of the type, that the condition takes, is among them.
-        /// </summary>
-        private static T _TaskOf<T>(Func<T, bool> condition = null) where T : DailyTask
-        {
-            for (int i = 0; i < 1000; i++)
-            {
-                var task = GCS.DailyTasksService.Tasks.OfType<T>().FirstOrDefault(t => condition == null || condition(t));
-                if (task != null)
-                    return task;
-                GCS.DailyTasksService.Generate();
-            }
-            throw new InvalidOperationException("no " + typeof(T).Name);
-        }
-
         [Fact]
         public void DailyTaskDoneInPlayGivesItsRewardAndItsRowShowsIt()
         {
-            var task = _TaskOf<DailyTaskCollectCoins>();
+            var task = ContentServicesTests.TaskOf<DailyTaskCollectCoins>();
             var coins = PMApplication.StoreData.Coins;
             var collected = new DailyTasksVisitorCoinsCollected();
             collected.Setup(task.NumToComplete);
@@ -81,7 +66,7 @@ namespace ParkingMania.Tests
             for (int i = 1; i <= 40; i++)
                 PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, false, true));
             PMApplication.Preferences.SavedRankType = RankType.RankType06MasterParker;
-            var task = _TaskOf<DailyTaskCompleteLevel>(t => t.LevelNum >= 30);
+            var task = ContentServicesTests.TaskOf<DailyTaskCompleteLevel>(t => t.LevelNum >= 30);
             var mainMenu = Assert.IsType<MainMenuWindow>(_menus.Controller.CurrentMenu);
             var started = 0;
             mainMenu.StartGame += levelNum => started = levelNum;

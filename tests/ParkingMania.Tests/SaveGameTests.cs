@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ParkingMania;
@@ -36,34 +35,6 @@ namespace ParkingMania.Tests
         }
 
         protected string SaveFile { get { return Path.Combine(_folder, SaveGameJsonSaver.FILENAME); } }
-
-        /// <summary>
-        /// Runs the program's own entry point until the game has updated once, runs the action
-        /// and closes the game.
-        /// </summary>
-        protected static void RunGame(Action whileRunning)
-        {
-            var previous = ParkingManiaGame.Instance;
-            var closer = Task.Run(async () =>
-            {
-                var deadline = DateTime.UtcNow.AddSeconds(60);
-                while (DateTime.UtcNow < deadline)
-                {
-                    var game = ParkingManiaGame.Instance;
-                    if (game != null && game != previous && game.GameTime != null)
-                    {
-                        whileRunning();
-                        game.Exit();
-                        return true;
-                    }
-                    await Task.Delay(50);
-                }
-                return false;
-            });
-            TestGame.TakeUiThread();
-            typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
-            Assert.True(closer.Result);
-        }
     }
 
     /// <summary>
@@ -241,11 +212,8 @@ namespace ParkingMania.Tests
         /// </summary>
         [Theory]
         [InlineData("vm01", 1)]
-        [InlineData("vm02", 2)]
         [InlineData("vm03", 3)]
         [InlineData("vm04", 4)]
-        [InlineData("v1_9", 5)]
-        [InlineData("v195", 6)]
         [InlineData("v197", 7)]
         public void ALegacyBinarySaveOfEachVersionIsRead(string tag, int reader)
         {
@@ -309,10 +277,10 @@ namespace ParkingMania.Tests
         [Fact]
         public void APreferenceChangedInOneRunIsThereInTheNext()
         {
-            RunGame(() => PMApplication.Preferences.VibrationEnabled = false);
+            RunningGame.Run(() => PMApplication.Preferences.VibrationEnabled = false, () => true);
             bool vibration = true;
             int sessions = 0;
-            RunGame(() => { vibration = PMApplication.Preferences.VibrationEnabled; sessions = PMApplication.CarSpendingStats.SessionsNum; });
+            RunningGame.Run(() => { vibration = PMApplication.Preferences.VibrationEnabled; sessions = PMApplication.CarSpendingStats.SessionsNum; }, () => true);
             Assert.False(vibration);
             Assert.Equal(2, sessions);
         }

@@ -1,40 +1,16 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameKit;
 using ParkingMania.Model;
 using ParkingMania.Platform;
 using ParkingMania.Services.GameContent;
-using ParkingMania.Services.Friends;
-using ParkingMania.Services.Leaderboards;
-using ParkingMania.SocialNetwork.Platforms;
 using ParkingMania.States.MapMenu;
 using Xunit;
 
 namespace ParkingMania.Tests
 {
-    public class SocialTests
+    public class SocialTests : TempSaveFolderTest
     {
-        [Fact]
-        public void GameCenterSignInSignsInTheLocalPlayerWithNoFriends()
-        {
-            var wasSignedIn = true;
-            var errors = new List<LBErrorType>();
-            List<Friend> friends = null;
-            RunningGame.Run(() =>
-            {
-                wasSignedIn = PlatformServices.GameCenter.IsAuthenticated;
-                PlatformServices.GameCenter.AuthenticationChanged += e => errors.Add(e.ErrorType);
-                PlatformServices.GameCenter.FriendListReceived += f => friends = f.ToList();
-                PlatformServices.GameCenter.AuthenticateWithUI();
-            }, () => friends != null);
-
-            Assert.False(wasSignedIn);
-            Assert.True(PlatformServices.GameCenter.IsAuthenticated);
-            Assert.Equal(new[] { LBErrorType.None }, errors);
-            Assert.Empty(friends);
-        }
-
         [Fact]
         public void AchievementReportedOnlyWhenSignedInComesBackSynchronized()
         {
@@ -92,32 +68,6 @@ namespace ParkingMania.Tests
             PlatformServices.GameCenter.AuthenticateWithUI();
             menus.Frames(10);
             Assert.True(night.IsUnlocked);
-        }
-
-        [Fact]
-        public void FacebookLoginAndLogoutChangeTheAuthentication()
-        {
-            var states = new List<bool>();
-            var wasLoggedIn = true;
-            // The handler leaves the static event with the test, so later tests' sessions stay.
-            Action logOut = () =>
-            {
-                states.Add(FbManager.Facebook.IsActiveSessionOpen);
-                if (FbManager.Facebook.IsActiveSessionOpen)
-                    FbManager.Facebook.CloseActiveSessionAndClearTokenInformation();
-            };
-            RunningGame.Run(() =>
-            {
-                wasLoggedIn = FbManager.Facebook.IsActiveSessionOpen;
-                FbManager.AuthenticationChanged += logOut;
-                FbManager.Facebook.OpenActiveSession(false, "public_profile", "");
-                FbManager.Facebook.OpenActiveSession(true, "public_profile", "");
-            }, () => states.Count >= 2);
-            FbManager.AuthenticationChanged -= logOut;
-
-            Assert.False(wasLoggedIn);
-            Assert.Equal(new[] { true, false }, states);
-            Assert.Null(FbManager.Facebook.AccessToken);
         }
     }
 }

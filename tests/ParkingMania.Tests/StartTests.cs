@@ -1,14 +1,17 @@
-using System;
-using System.Threading.Tasks;
+using Ixrivan.Engine;
+using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services.Input;
 using Xunit;
 using ParkingMania;
+using ParkingMania.Menu.MenuWindows;
+using ParkingMania.States;
 
 // One graphics device and one SDL window at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ParkingMania.Tests
 {
-    public class StartTests
+    public class StartTests : TempSaveFolderTest
     {
         /// <summary>
         /// Runs the program's own entry point (Application.Main, the UIKit stand-in, the
@@ -17,28 +20,27 @@ namespace ParkingMania.Tests
         [Fact]
         public void EntryPointRunsTheGameUntilItExits()
         {
-            var previous = ParkingManiaGame.Instance;
-            var closer = Task.Run(async () =>
-            {
-                var deadline = DateTime.UtcNow.AddSeconds(60);
-                while (DateTime.UtcNow < deadline)
-                {
-                    var game = ParkingManiaGame.Instance;
-                    if (game != null && game != previous && game.GameTime != null && game.GraphicsDevice != null)
-                    {
-                        game.Exit();
-                        return true;
-                    }
-                    await Task.Delay(50);
-                }
-                return false;
-            });
+            RunningGame.Run(() => { }, () => ParkingManiaGame.Instance.GraphicsDevice != null);
 
-            TestGame.TakeUiThread();
-            typeof(ParkingManiaGame).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
-
-            Assert.True(closer.Result);
             Assert.Equal(1024, ParkingManiaGame.Instance.GraphicsDevice.PresentationParameters.BackBufferWidth);
+        }
+
+        /// <summary>
+        /// Yes on the quit dialog, which Back opens on the main menu, ends the game.
+        /// </summary>
+        [Fact]
+        public void YesOnTheQuitDialogEndsTheGame()
+        {
+            var isExiting = false;
+            RunningGame.Run(() =>
+            {
+                GE.Game.Exiting += (sender, args) => isExiting = true;
+                ((SingleGameController)GE.ControllerService.Current).CurrentMenu.OnBackKeyPressed();
+                var quit = MenuDriver.FindAny<QuitGameWindow>(GE.UiSystem.CurrentRoot, window => true);
+                var yes = MenuDriver.Centre(((IGuiMenu)quit).GuiMenuItems[0][0]);
+                GE.UiSystem.InjectTouch(1, TouchState.Pressed, yes);
+                GE.UiSystem.InjectTouch(1, TouchState.Released, yes);
+            }, () => isExiting);
         }
     }
 }

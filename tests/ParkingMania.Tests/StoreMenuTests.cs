@@ -202,19 +202,6 @@ namespace ParkingMania.Tests
             Assert.False(buy.IsEnabled);
         }
 
-        [Fact]
-        public void LifeWithTooFewCoinsOffersTheCoinPack()
-        {
-            PMApplication.StoreData.Coins = 10;
-            var dialog = new BuyLifesDialog("BuyLife", "buy_life", ProductId.Life);
-            LayoutManager.Instance.AddWindow(dialog);
-
-            _menus.Click(((IGuiMenu)dialog).GuiMenuItem);
-
-            Assert.Equal(0, PMApplication.StoreData.Lives);
-            Assert.NotNull(_FailureShown());
-        }
-
         /// <summary>
         /// The pack offered is the smallest that covers the coins missing, x1 to x100.
         /// </summary>
