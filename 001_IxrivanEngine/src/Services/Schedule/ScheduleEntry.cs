@@ -20,9 +20,10 @@ namespace Ixrivan.Engine.Services.Schedule
         protected TimeSpan DueTime { set; get; }
 
         /// <summary>
-        /// Time between two firings of a looped entry; zero for an entry that fires once.
+        /// Time between two firings of a looped entry (zero: at every update); none for an entry
+        /// that fires once.
         /// </summary>
-        protected TimeSpan LoopTime { set; get; }
+        protected TimeSpan? LoopTime { set; get; }
 
         /// <summary>
         /// An entry that is not needed any more is dropped by the scheduler without firing.
@@ -42,8 +43,8 @@ namespace Ixrivan.Engine.Services.Schedule
             ShouldTerminate = !NotNeeded && currentTime >= DueTime;
             if (ShouldTerminate)
             {
-                if (LoopTime > TimeSpan.Zero)
-                    DueTime += LoopTime;
+                if (LoopTime.HasValue)
+                    DueTime += LoopTime.Value;
                 else
                     NotNeeded = true;
                 Terminate();

@@ -23,7 +23,7 @@ namespace ParkingMania.Services.Economy
             _scheduler = GE.SchedulerService;
             _coins = PMApplication.StoreData.Coins;
             _tickets = PMApplication.StoreData.Tickets;
-            _scheduler.AddLooped(TimeSpan.FromTicks(1), 0, _CheckBank);
+            _scheduler.AddLooped(TimeSpan.Zero, 0, _CheckBank);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace ParkingMania.Services.Particles
             if (levelModel != null)
                 _levelModel.Updated += _OnUpdated;
             else
-                _everyUpdate = GE.SchedulerService.AddLooped(TimeSpan.FromTicks(1), 0, () => _OnUpdated(ParkingManiaGame.Instance.GameTime));
+                _everyUpdate = GE.SchedulerService.AddLooped(TimeSpan.Zero, 0, () => _OnUpdated(ParkingManiaGame.Instance.GameTime));
         }
 
         private ScheduleEntry _everyUpdate;
