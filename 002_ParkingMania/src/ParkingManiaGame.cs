@@ -103,7 +103,6 @@ namespace ParkingMania
             TaskScheduler.UnobservedTaskException += _OnTaskSchedulerUnobservedTaskException;
             GE.Initialize(this);
             RecalcAndApplyPlatformPreferences();
-            ParkingMania.Platform.PlatformServices.Create();
             ParkingMania.States.MapMenu.PMApplication.Init();
             GE.LocalizationService.Locale = ParkingMania.States.MapMenu.PMApplication.Preferences.Locale;
             GE.Sound.IsSoundEnabled = () => ParkingMania.States.MapMenu.PMApplication.Preferences.SoundsEnabled;

@@ -15,7 +15,8 @@ using ParkingMania.States.MapMenu;
 namespace ParkingMania.Tests
 {
     /// <summary>
-    /// Points the save at a folder of the test's own while it runs.
+    /// Points the save at a folder of the test's own while it runs, with the host that the
+    /// program's start (PMApplication.Init) creates the platform services in.
     /// </summary>
     public abstract class TempSaveFolderTest : IDisposable
     {
@@ -24,11 +25,12 @@ namespace ParkingMania.Tests
 
         protected TempSaveFolderTest()
         {
+            TestGame.StartHost();
             Directory.CreateDirectory(_folder);
             SaveGameService.Instance.Folder = _folder;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             SaveGameService.Instance.Folder = _userFolder;
             Directory.Delete(_folder, true);

@@ -11,6 +11,15 @@ namespace ParkingMania.Tests
 {
     public class SocialTests : TempSaveFolderTest
     {
+        /// <summary>
+        /// The achievements reported here leave the Game Center stand-in with the test.
+        /// </summary>
+        public override void Dispose()
+        {
+            GKAchievement.ResetAchievements(null);
+            base.Dispose();
+        }
+
         [Fact]
         public void AchievementReportedOnlyWhenSignedInComesBackSynchronized()
         {

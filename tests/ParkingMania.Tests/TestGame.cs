@@ -24,10 +24,7 @@ namespace ParkingMania.Tests
     {
         public TestGame()
         {
-            var application = (UIApplication)Activator.CreateInstance(typeof(UIApplication), true);
-            typeof(UIApplication).GetProperty("Delegate").SetValue(application, new AppDelegate());
-            typeof(UIApplication).GetProperty("SharedApplication").SetValue(null, application);
-            typeof(MainThread).GetProperty("Thread").SetValue(null, Thread.CurrentThread);
+            StartHost();
             TakeUiThread();
             // A game an earlier test disposed (InputTests' does) has shut MonoGame's sound down
             // for the process; it starts again as at a first start.
@@ -38,6 +35,18 @@ namespace ParkingMania.Tests
         }
 
         public ParkingManiaGame Game { get; private set; }
+
+        /// <summary>
+        /// The application and its AppDelegate on this thread, as UIApplication.Main makes them
+        /// before the delegate runs the game: what the platform services are created in.
+        /// </summary>
+        public static void StartHost()
+        {
+            var application = (UIApplication)Activator.CreateInstance(typeof(UIApplication), true);
+            typeof(UIApplication).GetProperty("Delegate").SetValue(application, new AppDelegate());
+            typeof(UIApplication).GetProperty("SharedApplication").SetValue(null, application);
+            typeof(MainThread).GetProperty("Thread").SetValue(null, Thread.CurrentThread);
+        }
 
         /// <summary>
         /// The test runner may run a test on another thread than the last: MonoGame takes the

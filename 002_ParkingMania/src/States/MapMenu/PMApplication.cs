@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Ixrivan.Engine.Services;
 using Newtonsoft.Json.Linq;
+using ParkingMania.Platform;
 using ParkingMania.Services.Data;
 using ParkingMania.Services.GameContent;
 using ParkingMania.Services.SaveGame;
@@ -12,7 +13,8 @@ using ParkingMania.Services.Store;
 namespace ParkingMania.States.MapMenu
 {
     /// <summary>
-    /// The player's data. Init creates it and loads it from the save before the menus are built;
+    /// The player's data. Init creates the platform services, which the content services use,
+    /// then the data, and loads it from the save before the menus are built;
     /// Save writes it at the game's save points and on exit.
     /// </summary>
     public static class PMApplication
@@ -33,6 +35,7 @@ namespace ParkingMania.States.MapMenu
 
         public static void Init()
         {
+            PlatformServices.Create();
             var service = SaveGameService.Instance;
             service.Init();
 
