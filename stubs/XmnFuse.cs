@@ -108,10 +108,9 @@ namespace XmnFuse
 namespace Fuse.iOS
 {
     /// <summary>
-    /// The platform the binding serves.
+    /// The platform the binding serves; nothing of it is called.
     /// </summary>
     public static class FusePlatform
     {
-        public const string Name = "iOS";
     }
 }

@@ -341,6 +341,16 @@ namespace ParkingMania.Tests
             Assert.Equal(start, model.CurrentCar.Body.Position);
 
             crash(() => _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot) != null);
+            // Short of coins, the coin pack offered and accepted is asked for once.
+            int payments = 0;
+            PlatformServices.Store.TransactionFailed += e => payments++;
+            buy = MenuDriver.Centre(((IGuiMenu)_Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot)).GuiMenuItem);
+            GE.UiSystem.InjectTouch(3, Ixrivan.Engine.Services.Input.TouchState.Pressed, buy);
+            GE.UiSystem.InjectTouch(3, Ixrivan.Engine.Services.Input.TouchState.Released, buy);
+            _Frames(() => payments > 0, 1);
+            for (int i = 0; i < 30; i++)
+                _testGame.Game.RunOneFrame();
+            Assert.Equal(1, payments);
             _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot).OnBackKeyPressed();
             _Frames(() => model.State == LevelState.Finished, 1);
             Assert.Null(_Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot));

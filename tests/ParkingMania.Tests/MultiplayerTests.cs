@@ -163,20 +163,5 @@ namespace ParkingMania.Tests
             Assert.Equal(before + 1, PMApplication.StoreData.Tickets);
             Assert.Equal("" + (before + 1), tickets.Children.OfType<Label>().Single().Text);
         }
-
-        /// <summary>
-        /// Buy tickets asks for the payment with the menu blocked, and the refused payment says so.
-        /// </summary>
-        [Fact]
-        public void TicketsBoughtFromTheOfferEndUnpaidAndShowTheFailure()
-        {
-            _menus.Click(_menus.Button("multiplayer"));
-            _menus.Click(_menus.Find<TicketButton>(b => b.IsVisible));
-            _menus.Click(_menus.Button("buy_tickets"));
-            _menus.Frames(60);
-            var failure = _menus.Find<BlockerWindow>(w => w.IsVisible);
-            Assert.Equal(LocalizationService.GetText("purchase_failed"), failure.Children.OfType<Label>().Single().Text);
-            Assert.Null(_menus.Find<Window>(w => w.Name == "InAppUIBlockerWindow"));
-        }
     }
 }

@@ -181,7 +181,10 @@ namespace ParkingMania.Tests
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
             // The first time, the help points at the level of the day; a touch takes it away.
             _menus.Click(_menus.Find<UIHelpWindow>(w => true));
-            _menus.Click(MenuDriver.FindAny<SlicedButton>(levels, b => b.GetType().Name == "LevelOfTheDayButton"));
+            var dayButton = MenuDriver.FindAny<SlicedButton>(levels, b => b.GetType().Name == "LevelOfTheDayButton");
+            int dayBonus = int.Parse(MenuDriver.FindAny<Label>(dayButton, l => l.Text.StartsWith("+")).Text.Substring(1));
+            Assert.True(dayBonus > 0);
+            _menus.Click(dayButton);
 
             var model = Controller.LevelModel;
             Assert.Equal(1, model.LevelNum);
@@ -209,10 +212,13 @@ namespace ParkingMania.Tests
             var complete = (LevelCompleteWindow)null;
             _FramesUntil(() => (complete = _menus.Find<LevelCompleteWindow>(w => true)) != null, 2);
             // 5 percent of the coins' 60 and 20 percent of the objective's 50, no fines, and
-            // the achievements' 300 and 200 (the day's share of its 2 is none).
-            Assert.Equal(coins + 513, PMApplication.StoreData.Coins);
+            // the achievements' 300 and 200, and the day's bonus its button showed, told too.
+            Assert.Equal(coins + 513 + dayBonus, PMApplication.StoreData.Coins);
+            Assert.NotNull(MenuDriver.FindAny<Label>(complete, l => l.Text == "Level of the day: " + dayBonus));
             Assert.True(GCS.LevelOfThDayService.IsFinished);
-            Assert.NotNull(_menus.Find<Label>(l => l.Text == "Five perfect levels" || l.Text == "Hard level"));
+            // Unlocked together, the achievements are told one after the other.
+            Assert.NotNull(_menus.Find<Label>(l => l.Text == "Five perfect levels"));
+            _FramesUntil(() => _menus.Find<Label>(l => l.Text == "Hard level") != null, 6);
             var level = PMApplication.LevelsData[1];
             Assert.True(level.IsCompleted);
             Assert.Equal(3, level.Stars);

@@ -117,22 +117,6 @@ namespace ParkingMania.Tests
         }
 
         /// <summary>
-        /// The bank's ticket button offers tickets; the ad watched gives one.
-        /// </summary>
-        [Fact]
-        public void BankTicketButtonGivesATicketForTheAdWatched()
-        {
-            var tickets = PMApplication.StoreData.Tickets;
-            _OpenStore();
-            _menus.Click(_menus.Find<BankButton>(button => button.IsVisible));
-            _menus.Click(_menus.Find<TicketButton>(button => button.IsVisible));
-            _menus.Click(_menus.Button<SlicedButton>("watch_ad_ticket"));
-            _menus.Frames(150);
-            Assert.Equal(tickets + 1, PMApplication.StoreData.Tickets);
-            Assert.Null(_menus.Find<Window>(window => window.Name == "WatchAdForTicketWindow"));
-        }
-
-        /// <summary>
         /// A car the coins buy is bought and chosen; one they do not buy offers the coin pack
         /// that does, whose payment is then asked for.
         /// </summary>

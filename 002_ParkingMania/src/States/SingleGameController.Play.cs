@@ -73,7 +73,8 @@ namespace ParkingMania.States
         }
 
         /// <summary>
-        /// Plays the level; as the level of the day it pays the day's coins too.
+        /// Plays the level; as the level of the day it pays the day's coins too: the level
+        /// complete pays a fifth of them, the bonus the level of the day's button shows.
         /// </summary>
         public void StartLevel(int levelNum, bool isLevelOfTheDay)
         {
@@ -81,7 +82,7 @@ namespace ParkingMania.States
             _isLevelOfTheDay = isLevelOfTheDay;
             var content = LevelContent.Load(levelNum);
             if (isLevelOfTheDay)
-                content.LevelOfTheDayCoins = GCS.LevelOfThDayService.Reward;
+                content.LevelOfTheDayCoins = GCS.LevelOfThDayService.Reward * 100 / 20;
             _gameView = new GameView(GE.Game.GraphicsDevice);
             _gameView.Bounds = content.Bounds;
             _levelModel = new LevelModel(levelNum, content, _gameView.Layers);

@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 
 namespace Ixrivan.Engine.Gui.Element
@@ -19,7 +17,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 		public new ChildList Children { get; private set; }
 
-		public class ChildList : IEnumerable<Window>
+		public class ChildList
 		{
 			readonly Window _owner;
 
@@ -31,16 +29,6 @@ namespace Ixrivan.Engine.Gui.Element
 			public void Add(Window child)
 			{
 				_owner.AddChild(child);
-			}
-
-			public IEnumerator<Window> GetEnumerator()
-			{
-				return ((Window)_owner).Children.GetEnumerator();
-			}
-
-			IEnumerator IEnumerable.GetEnumerator()
-			{
-				return GetEnumerator();
 			}
 		}
 	}

@@ -21,8 +21,8 @@ namespace ParkingMania.Menu.MenuWindows
         }
 
         /// <summary>
-        /// The tile of the cars sold in the store: the picture of the cars, and their price beside
-        /// the buy button.
+        /// The tile of the cars sold in the store: the picture of the cars beside the title, and
+        /// their price beside the buy button.
         /// </summary>
         public ExtraCarsStoreImage(ProductId id)
             : base(id)
@@ -30,6 +30,7 @@ namespace ParkingMania.Menu.MenuWindows
             _carsImage = new Image(_ImageName);
             AddChild(_carsImage);
             _carsImage.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Right, WindowVAlign.Top);
+            _SetTitleWidth(_carsImage.X - MenuPresets.SlicedButtonOffset);
             _priceLabel = new LocalPriceLabel(MenuPresets.Font25, string.Empty);
             AddChild(_priceLabel);
             _priceLabel.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset + (_buyBtn.Height - _priceLabel.Height) / 2, WindowHAlign.Left, WindowVAlign.Bottom);

@@ -37,8 +37,15 @@ namespace ParkingMania.Menu.MenuWindows
             HorizontalAlignment = HorizontalAlignment.Center;
             VerticalAlignment = VerticalAlignment.Center;
 
-            // A locked pack tells what opens it, a completed one its stars.
+            // A locked pack tells what opens it, a completed one its stars; a text wider than the
+            // button takes more lines, and the number goes up to make room.
             var info = new Label(MenuPresets.Font18, isOpen ? new string('*', level.Stars) : description);
+            if (info.Width > Size.X)
+            {
+                info.Size = new Vector2(Size.X, 0);
+                info.IsMultiline = true;
+                VerticalAlignment = VerticalAlignment.Top;
+            }
             info.NormalTextColor = Color.White;
             info.DisabledTextColor = Color.LightGray;
             AddChild(info);

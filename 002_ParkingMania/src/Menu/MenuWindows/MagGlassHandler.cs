@@ -32,7 +32,6 @@ namespace ParkingMania.Menu.MenuWindows
     public MagGlassHandler()
     {
       _price = GameConfigParam.GetInt(PRICE_PARAM).internalVal;
-      EasyBuy.EasyBuyAccepted += _OnEasyBuyAccepted;
     }
 
 
@@ -62,7 +61,7 @@ namespace ParkingMania.Menu.MenuWindows
     #region listeners
     /// <summary>
     /// The magnifier is bought with the coins of the bank and used; short of coins, the player
-    /// is offered the coin pack that buys it.
+    /// is offered the coin pack that buys it, and the handler hears the answer to its offer.
     /// </summary>
     private void _DialogYesClicked(Window window)
     {
@@ -70,6 +69,7 @@ namespace ParkingMania.Menu.MenuWindows
       var store = PMApplication.StoreData;
       if (store.Coins < _price)
       {
+        EasyBuy.EasyBuyAccepted += _OnEasyBuyAccepted;
         EasyBuy.RequestBuyClosestMoneyIap(store.Coins, _price);
         MagGlassUsed(false);
         return;
@@ -92,6 +92,7 @@ namespace ParkingMania.Menu.MenuWindows
     /// </summary>
     private void _OnEasyBuyAccepted(bool isAccepted, ProductId iapToBuy)
     {
+      EasyBuy.EasyBuyAccepted -= _OnEasyBuyAccepted;
       if (!isAccepted)
         return;
       _blocker.Block();

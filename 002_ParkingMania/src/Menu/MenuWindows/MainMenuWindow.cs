@@ -31,7 +31,7 @@ namespace ParkingMania.Menu.MenuWindows
         private const string FB_PAGE_URL = "https://facebook.example/parkingmania";
         private static readonly Vector2 PLAY_BUTTON_SIZE = new Vector2(640, 220);
         private static readonly Vector2 MENU_BUTTON_SIZE = new Vector2(460, 160);
-        private static readonly Vector2 ICON_BUTTON_SIZE = new Vector2(260, 220);
+        private static readonly Vector2 ICON_BUTTON_SIZE = new Vector2(330, 220);
 
         public MainMenuWindow()
             : base("MainMenuWindow")

@@ -61,7 +61,8 @@ namespace ParkingMania.Menu.MenuWindows
       shareButton.NormalTextColor = Color.White;
       shareButton.Clicked += _ => _OnShareButtonClicked();
       AddChild(shareButton);
-      shareButton.SetPosition(MenuPresets.ButtonsTitleOffset, MenuPresets.ButtonsTitleOffset, WindowHAlign.Right, WindowVAlign.Bottom);
+      // Beside the plate's OK button, in the middle of its bottom.
+      shareButton.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.ButtonsTitleOffset, WindowHAlign.Right, WindowVAlign.Bottom);
       Shown += _OnShown;
     }
 

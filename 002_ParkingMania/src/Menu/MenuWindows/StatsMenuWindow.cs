@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -152,7 +153,8 @@ namespace ParkingMania.Menu.MenuWindows
         }
 
         /// <summary>
-        /// A row whose value is stamped, as the rank is.
+        /// A row whose value is stamped, as the rank is: the stamp ends the row, the value stands
+        /// before it as a sum before its coin.
         /// </summary>
         private void _AddStatsValueWithStamp(string name, string value)
         {
@@ -160,8 +162,8 @@ namespace ParkingMania.Menu.MenuWindows
             var row = _scroll[name];
             var stamp = new Image(STAMP_IMAGE_NAME);
             row.AddChild(stamp);
-            stamp.SendToBack();
             stamp.SetPosition(0, 0, WindowHAlign.Right, WindowVAlign.Center);
+            row.Children.OfType<Label>().Last().SetPosition(stamp.Width + MenuPresets.BangeNumOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
         }
 
         private SlicedButtonWithImage _shareButton;

@@ -41,6 +41,7 @@ namespace ParkingMania.Menu.MenuWindows
             _title.NormalTextColor = MenuPresets.BankImageColor;
             AddChild(_title);
             _title.SetPosition(_image.Right + MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Top);
+            _SetTitleWidth(SIZE.X - MenuPresets.SlicedButtonOffset);
 
             _description = new Label(MenuPresets.Font18, "product_" + id + "_text");
             _description.Size = new Vector2(SIZE.X - 2 * MenuPresets.SlicedButtonOffset, 0);
@@ -65,6 +66,15 @@ namespace ParkingMania.Menu.MenuWindows
 
             Store.Instance.ProductInfoReceived += _OnProductInfoReceived;
             Store.Instance.PurchaseReceived += _OnPurchaseReceived;
+        }
+
+        /// <summary>
+        /// The title breaks into lines that end before right, the right edge of its room.
+        /// </summary>
+        protected void _SetTitleWidth(float right)
+        {
+            _title.Size = new Vector2(right - _title.X, 0);
+            _title.IsMultiline = true;
         }
 
         /// <summary>

@@ -15,8 +15,8 @@ namespace ParkingMania.Menu.MenuWindows
         private class WatchAdForTicketWindow : ClosableModalWindow, IDisposable, IGuiMenu
         {
             private const float BKG_ALPHA = 0.6f;
-            private static readonly Vector2 PLATE_SIZE = new Vector2(1300, 700);
-            private static readonly Vector2 BUTTON_SIZE = new Vector2(380, 150);
+            private static readonly Vector2 PLATE_SIZE = new Vector2(1450, 700);
+            private static readonly Vector2 BUTTON_SIZE = new Vector2(420, 150);
 
             public event Action BuyTicketsButtonClicked;
             public event Action AdsButtonClicked;

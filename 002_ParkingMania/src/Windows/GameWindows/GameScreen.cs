@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -31,6 +32,8 @@ namespace ParkingMania.Windows.GameWindows
         private readonly Image _hintImage;
         private readonly Label _hintLabel;
         private int _finesReceived;
+        private Hint _hint;
+        private readonly Queue<Hint> _hintsWaiting = new Queue<Hint>();
         private float _hintSecondsLeft;
         private float _messageSecondsLeft = float.PositiveInfinity;
 
@@ -76,10 +79,17 @@ namespace ParkingMania.Windows.GameWindows
         }
 
         /// <summary>
-        /// Shows the hint for its cooldown, in seconds.
+        /// Shows the hint for its cooldown, in seconds. One of the kind being shown (achievements
+        /// unlocked together) waits for its end; another kind takes its place.
         /// </summary>
         public void ShowHint(Hint hint)
         {
+            if (_hintSecondsLeft > 0 && _hint.PictureName == hint.PictureName)
+            {
+                _hintsWaiting.Enqueue(hint);
+                return;
+            }
+            _hint = hint;
             _hintImage.Picture = GE.ImageManager[hint.PictureName];
             _hintImage.IsVisible = true;
             _hintLabel.Text = hint.HintInfo;
@@ -99,6 +109,8 @@ namespace ParkingMania.Windows.GameWindows
             _finesLabel.SetPosition(MARGIN, _coinsLabel.Bottom + MARGIN / 2, WindowHAlign.Right, WindowVAlign.Top);
             _hintSecondsLeft -= (float)elapsed.TotalSeconds;
             _messageSecondsLeft -= (float)elapsed.TotalSeconds;
+            if (_hintSecondsLeft <= 0 && _hintsWaiting.Count > 0)
+                ShowHint(_hintsWaiting.Dequeue());
             if (_messageSecondsLeft <= 0)
                 _messageLabel.Text = string.Empty;
             if (_hintSecondsLeft <= 0)
