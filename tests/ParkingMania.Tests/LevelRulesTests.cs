@@ -306,6 +306,14 @@ namespace ParkingMania.Tests
             PMApplication.StoreData.Lives = 1;
             PMApplication.StoreData.Coins = 150;
             var task = ContentServicesTests.TaskOf<DailyTaskBuyCarLives>();
+            // Windows that earlier tests' games left shown still hear the coin-pack offers: an
+            // offer accepted before the level tells how many payments they ask.
+            int payments = 0;
+            PlatformServices.Store.TransactionFailed += e => payments++;
+            typeof(CoinPackMoney).Assembly.GetType("ParkingMania.Services.Store.EasyBuy").GetMethod("RequestBuyClosestMoneyIap").Invoke(null, new object[] { 0, 1 });
+            for (int i = 0; i < 30; i++)
+                _testGame.Game.RunOneFrame();
+            int othersPayments = payments;
             Controller.StartLevel(1, false);
             var model = Controller.LevelModel;
             GE.UiSystem.CurrentRoot.Children.OfType<TapToContinueWindow>().Single().Close();
@@ -342,15 +350,14 @@ namespace ParkingMania.Tests
 
             crash(() => _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot) != null);
             // Short of coins, the coin pack offered and accepted is asked for once.
-            int payments = 0;
-            PlatformServices.Store.TransactionFailed += e => payments++;
+            payments = 0;
             buy = MenuDriver.Centre(((IGuiMenu)_Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot)).GuiMenuItem);
             GE.UiSystem.InjectTouch(3, Ixrivan.Engine.Services.Input.TouchState.Pressed, buy);
             GE.UiSystem.InjectTouch(3, Ixrivan.Engine.Services.Input.TouchState.Released, buy);
-            _Frames(() => payments > 0, 1);
+            _Frames(() => payments > othersPayments, 1);
             for (int i = 0; i < 30; i++)
                 _testGame.Game.RunOneFrame();
-            Assert.Equal(1, payments);
+            Assert.Equal(othersPayments + 1, payments);
             _Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot).OnBackKeyPressed();
             _Frames(() => model.State == LevelState.Finished, 1);
             Assert.Null(_Find<BuyLifesDialog>(GE.UiSystem.CurrentRoot));
