@@ -1,4 +1,3 @@
-using System.Linq;
 using Ixrivan.Engine.Animation;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
@@ -127,6 +126,23 @@ namespace ParkingMania.Menu.MenuWindows
         private void _AddStatsValue(string name, string value,
                                     bool withCoinImage = false)
         {
+            _AddStatsRow(name, value, withCoinImage ? COIN_IMAGE_NAME : null);
+        }
+
+        /// <summary>
+        /// A row whose value is stamped, as the rank is: the stamp ends the row, the value stands
+        /// before it as a sum before its coin.
+        /// </summary>
+        private void _AddStatsValueWithStamp(string name, string value)
+        {
+            _AddStatsRow(name, value, STAMP_IMAGE_NAME);
+        }
+
+        /// <summary>
+        /// The row of the name and the value, ended by the image when there is one.
+        /// </summary>
+        private void _AddStatsRow(string name, string value, string imageName)
+        {
             var row = new Window(name);
             row.Size = new Vector2((_ScrollNodeWidth - COLUMNS_OFFSET) / 2, ROW_HEIGHT);
             _scroll.AddChild(row);
@@ -139,31 +155,17 @@ namespace ParkingMania.Menu.MenuWindows
             nameLabel.SetPosition(0, 0, WindowHAlign.Left, WindowVAlign.Center);
 
             var right = 0f;
-            if (withCoinImage)
+            if (imageName != null)
             {
-                var coin = new Image(COIN_IMAGE_NAME);
-                row.AddChild(coin);
-                coin.SetPosition(0, 0, WindowHAlign.Right, WindowVAlign.Center);
-                right = coin.Width + MenuPresets.BangeNumOffset;
+                var image = new Image(imageName);
+                row.AddChild(image);
+                image.SetPosition(0, 0, WindowHAlign.Right, WindowVAlign.Center);
+                right = image.Width + MenuPresets.BangeNumOffset;
             }
             var valueLabel = new Label(MenuPresets.Font23, value);
             valueLabel.NormalTextColor = MenuPresets.BankImageColor;
             row.AddChild(valueLabel);
             valueLabel.SetPosition(right, 0, WindowHAlign.Right, WindowVAlign.Center);
-        }
-
-        /// <summary>
-        /// A row whose value is stamped, as the rank is: the stamp ends the row, the value stands
-        /// before it as a sum before its coin.
-        /// </summary>
-        private void _AddStatsValueWithStamp(string name, string value)
-        {
-            _AddStatsValue(name, value);
-            var row = _scroll[name];
-            var stamp = new Image(STAMP_IMAGE_NAME);
-            row.AddChild(stamp);
-            stamp.SetPosition(0, 0, WindowHAlign.Right, WindowVAlign.Center);
-            row.Children.OfType<Label>().Last().SetPosition(stamp.Width + MenuPresets.BangeNumOffset, 0, WindowHAlign.Right, WindowVAlign.Center);
         }
 
         private SlicedButtonWithImage _shareButton;
