@@ -215,6 +215,8 @@ namespace ParkingMania.Tests
             // the achievements' 300 and 200, and the day's bonus its button showed, told too.
             Assert.Equal(coins + 513 + dayBonus, PMApplication.StoreData.Coins);
             Assert.NotNull(MenuDriver.FindAny<Label>(complete, l => l.Text == "Level of the day: " + dayBonus));
+            // With the day's line, the total still shows whole above OK.
+            Assert.True(MenuDriver.FindAny<Label>(complete, l => l.Text.StartsWith("Total: ")).Bottom < ((IGuiMenu)complete).GuiMenuItem.Y);
             Assert.True(GCS.LevelOfThDayService.IsFinished);
             // Unlocked together, the achievements are told one after the other.
             Assert.NotNull(_menus.Find<Label>(l => l.Text == "Five perfect levels"));

@@ -15,7 +15,7 @@ namespace ParkingMania.Windows.GameWindows
     /// </summary>
     public class LevelCompleteWindow : ClosableModalWindow, IGuiMenu
     {
-        private static readonly Vector2 PLATE_SIZE = new Vector2(1100, 900);
+        private static readonly Vector2 PLATE_SIZE = new Vector2(1100, 1000);
         private static readonly Vector2 BUTTON_SIZE = new Vector2(400, 150);
         private readonly SlicedButton _okButton;
 
