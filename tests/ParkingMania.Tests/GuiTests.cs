@@ -151,5 +151,29 @@ namespace ParkingMania.Tests
             Assert.Equal(width("Parking") + 10, label.Size.X, 3);
             Assert.Equal(2 * font.Common.LineHeight, label.Size.Y);
         }
+
+        private class CopiedLabel : Label
+        {
+            public void CopyTo(Label clone)
+            {
+                CloneParamsTo(clone);
+            }
+        }
+
+        [Fact]
+        public void LabelWithoutTextAndImageWithoutPictureKeepTheirSettings()
+        {
+            var label = new CopiedLabel();
+            label.TextAlignmentH = HorizontalAlignment.Center;
+            var clone = new Label();
+            label.CopyTo(clone);
+            clone.Text = "Ok";
+            Assert.Equal("Ok", clone.Text);
+
+            var image = new Image();
+            image.FixedSize = new Vector2(40, 30);
+            image.Picture = GE.ImageManager["ui/menu_sliced_element.png"];
+            Assert.Equal(new Vector2(40, 30), image.Size);
+        }
     }
 }

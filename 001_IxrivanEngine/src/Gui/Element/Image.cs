@@ -33,7 +33,8 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				Size = value;
 				IsFixedSize = true;
-				_sprite.LocalBounds = new BoundingBox2D(0, 0, Size.X, Size.Y);
+				if (_sprite != null)
+					_sprite.LocalBounds = new BoundingBox2D(0, 0, Size.X, Size.Y);
 			}
 		}
 
@@ -56,7 +57,8 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_isFixedSize = value;
-				_sprite.LocalBounds = _isFixedSize ? new BoundingBox2D(0, 0, Size.X, Size.Y) : new BoundingBox2D(0, 0, _picture.Width, _picture.Height);
+				if (_sprite != null)
+					_sprite.LocalBounds = _isFixedSize ? new BoundingBox2D(0, 0, Size.X, Size.Y) : new BoundingBox2D(0, 0, _picture.Width, _picture.Height);
 			}
 		}
 

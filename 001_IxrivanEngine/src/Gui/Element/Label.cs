@@ -70,8 +70,8 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_textAlignH = value;
-				// Needs non-empty Text first, because the sprite is null until then.
-				_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
+				// With no sprite yet, the alignment is only stored and is used once text is set.
+				_textSprite?.SetTextAlignment(_textAlignH, _textAlignV);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace Ixrivan.Engine.Gui.Element
 			set
 			{
 				_textAlignV = value;
-				_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
+				_textSprite?.SetTextAlignment(_textAlignH, _textAlignV);
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			_textAlignH = textAlignH;
 			_textAlignV = textAlignV;
-			_textSprite.SetTextAlignment(_textAlignH, _textAlignV);
+			_textSprite?.SetTextAlignment(_textAlignH, _textAlignV);
 		}
 
 		public bool IsMultiline
@@ -206,7 +206,7 @@ namespace Ixrivan.Engine.Gui.Element
 			cloneLabel.DisabledTextColor = _disabledTextColor;
 			cloneLabel.IsMultiline = _isMultiline;
 			// Text is copied first so the clone's sprite exists before the font and alignment
-			// setters that need it.
+			// setters that apply to it.
 			if (_textSprite != null && _textSprite.IsScrollingEnabled)
 			{
 				cloneLabel.EnableVerticalScrolling();
