@@ -86,6 +86,8 @@ namespace Ixrivan.Engine.Gui
 
         public void Dispose()
         {
+            if (IsTextureOwned)
+                Texture.Dispose();
         }
 
 		/// <summary>

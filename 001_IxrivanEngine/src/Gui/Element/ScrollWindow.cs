@@ -127,6 +127,10 @@ namespace Ixrivan.Engine.Gui.Element
 
 		void _RevealSelectedNode()
 		{
+			if (_scrollingNodesList.Count == 0)
+			{
+				return;
+			}
 			if (_type == ScrollWindowType.Horizontal)
 			{
 				_scrollingNodes.AnchorPoint = new Vector2(SelectedNode.AnchorPoint.X, 0.5f);
@@ -302,7 +306,7 @@ namespace Ixrivan.Engine.Gui.Element
 				_selectedCursor = false;
 			}
 
-			if (_isScrolling)
+			if (_isScrolling && !_touchID.HasValue)
 			{
 				// With a coefficient of 40, a velocity of 2000 becomes 50, then 1.25, then 0.03.
 				// It stops below 0.01 on the fourth frame.
@@ -430,8 +434,8 @@ namespace Ixrivan.Engine.Gui.Element
 					_SelectNearestNode();
 				}
 
-				// Only the magnitude is kept, so the stored sign is 1, or 0 when the sum is 0.
-				_velocity = Math.Abs(totalSum) * VELOCITY_COEF;
+				// The sign follows the swipe's direction, or is 0 when the sum is 0.
+				_velocity = totalSum * VELOCITY_COEF;
 				_lastVelocitySign = Math.Sign(_velocity);
 			}
 		}

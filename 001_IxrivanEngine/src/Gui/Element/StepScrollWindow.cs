@@ -112,7 +112,7 @@ namespace Ixrivan.Engine.Gui.Element
 			}
 
 			// An empty list hides the cursor row. Otherwise the old cursors are deleted, one
-			// cursor is added and the count is stored.
+			// cursor is added per page and the count is stored.
 			if (_numPages != _scrollingNodesList.Count)
 			{
 				if (_scrollingNodesList.Count == 0)
@@ -125,8 +125,12 @@ namespace Ixrivan.Engine.Gui.Element
 					{
 						_scrollCursorsWnd.RemoveChild(v);
 					}
+					_scrollCursors.Clear();
 
-					AddScrollCursor();
+					for (int i = 0; i < _scrollingNodesList.Count; ++i)
+					{
+						AddScrollCursor();
+					}
 
 					_numPages = _scrollingNodesList.Count;
 				}
@@ -139,7 +143,9 @@ namespace Ixrivan.Engine.Gui.Element
 
 		public void ClearScroll()
 		{
+			_scrollingNodesList.ForEach(node => _scrollingNodes.RemoveChild(node));
 			_scrollingNodesList.Clear();
+			_scrollCursors.Clear();
 			_numPages = 0;
 			_currentPage = 0;
 			_prevPage = 0;
