@@ -145,7 +145,6 @@ namespace Ixrivan.Engine.Gui.Element
 		{
 			_scrollingNodesList.ForEach(node => _scrollingNodes.RemoveChild(node));
 			_scrollingNodesList.Clear();
-			_scrollCursors.Clear();
 			_numPages = 0;
 			_currentPage = 0;
 			_prevPage = 0;
