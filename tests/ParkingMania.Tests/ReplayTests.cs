@@ -1,8 +1,11 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using Ixrivan.Engine;
+using Ixrivan.Engine.Components;
 using Ixrivan.Engine.Gui;
 using Ixrivan.Engine.Gui.Element;
 using Ixrivan.Engine.Services.Input;
@@ -10,6 +13,7 @@ using Microsoft.Xna.Framework;
 using ParkingMania.Menu.MenuWindows;
 using ParkingMania.Model;
 using ParkingMania.Services.Controls;
+using ParkingMania.Services.GameContent;
 using ParkingMania.Services.Replays;
 using ParkingMania.States;
 using ParkingMania.Windows.GameWindows;
@@ -80,6 +84,57 @@ namespace ParkingMania.Tests
                 gzip.Write(Encoding.UTF8.GetBytes(json));
             stream.Position = 0;
             Assert.Null(Replay.Deserialize(stream));
+        }
+
+        /// <summary>
+        /// A replay written where the decimal separator is a comma is read where it is a point,
+        /// and the other way round.
+        /// </summary>
+        [Fact]
+        public void AReplayIsReadTheSameUnderAnyCulture()
+        {
+            var replay = new Replay();
+            replay.Positions.Add(new Vector2(12.5f, -3.25f));
+            replay.Rotations.Add(0.5f);
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                foreach (var (writer, reader) in new[] { ("fr-FR", ""), ("", "fr-FR") })
+                {
+                    var stream = new MemoryStream();
+                    CultureInfo.CurrentCulture = new CultureInfo(writer);
+                    replay.Serialize(stream);
+                    stream.Position = 0;
+                    CultureInfo.CurrentCulture = new CultureInfo(reader);
+                    Assert.Equal(replay.Positions, Replay.Deserialize(stream).Positions);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        /// <summary>
+        /// A traffic car made where the decimal separator is a comma faces its path's first angle.
+        /// </summary>
+        [Fact]
+        public void ATrafficCarFacesItsPathsAngleUnderACommaCulture()
+        {
+            Controller.StartLevel(3, false);
+            var path = new Services.Path { Angles = new List<float> { 22.5f } };
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                path.CreateCarsPool(GCSContentLoader.CarsData.GetCarsOfType("traffic"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal(MathHelper.ToRadians(22.5f), path.CreateCar().Component<Physics>().Body.Rotation, 4);
+            path.Dispose();
         }
     }
 }

@@ -309,5 +309,29 @@ namespace ParkingMania.Tests
             Assert.False(SaveGameLoaders.Default.LoadItem("MusicEnabled", out music, false));
             Assert.False(music);
         }
+
+        /// <summary>
+        /// The defaults collector mirrors the subtrees it is led through, an array element's too,
+        /// and comes back out of each to the node it entered it from.
+        /// </summary>
+        [Fact]
+        public void TheDefaultsCollectorComesBackOutOfEachSubtree()
+        {
+            var collector = new SaveGameDefaultsCollector(new SaveGameDefaultLoader());
+            var root = collector.Defaults;
+            collector.EnterSubtree("Level1");
+            collector.Load("Stars", 3);
+            collector.LeaveSubtree();
+            collector.EnterSubtree("Car0", 0);
+            collector.Load("Unlocked", true);
+            collector.LeaveSubtree();
+            collector.Load("Coins", 500);
+
+            Assert.Same(root, collector.Defaults);
+            Assert.Equal(3, (int)root["Level1"]["Stars"]);
+            Assert.Equal(0, (int)root["Car0"][SaveGameJsonLoader250.ARRAY_ELEMENT]);
+            Assert.True((bool)root["Car0"]["Unlocked"]);
+            Assert.Equal(500, (int)root["Coins"]);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using Ixrivan.Engine.Attributes;
 using Ixrivan.Engine.Components;
@@ -82,7 +83,7 @@ namespace ParkingMania.Services
             trafficCarEntity.Layer = LevelLayer.Main;
             trafficCarEntity.ReplaceParts(
                 new Name { Target = carData.Name },
-                Placement.ParsePlacement("0,0," + Angles[0] + "," + carData.BoardSize.ToString()));
+                Placement.ParsePlacement("0,0," + Angles[0].ToString(CultureInfo.InvariantCulture) + "," + carData.BoardSize.ToString()));
 
             trafficCarEntity.AddParts(carData.TrafficCarData);
 

@@ -10,6 +10,7 @@ using Ixrivan.Engine.Services;
 using Newtonsoft.Json.Schema;
 using Newtonsoft.Json.Linq;
 using System.Linq;
+using System.Globalization;
 using ParkingMania.Services.Friends;
 
 namespace ParkingMania.Services.Replays
@@ -89,7 +90,7 @@ namespace ParkingMania.Services.Replays
             foreach (String position in json["Positions"].Values<String>())
             {
                 String[] xy = position.Split(';');
-                replay.Positions.Add(new Vector2(Single.Parse(xy[0]), Single.Parse(xy[1])));
+                replay.Positions.Add(new Vector2(Single.Parse(xy[0], CultureInfo.InvariantCulture), Single.Parse(xy[1], CultureInfo.InvariantCulture)));
             }
             replay.Rotations.AddRange(json["Rotations"].Values<Single>());
             replay.CarName = (String)json["CarName"];
@@ -142,9 +143,9 @@ namespace ParkingMania.Services.Replays
                 jsonWriter.WriteStartArray();
                 for (Int32 i = 0; i < Positions.Count; ++i)
                 {
-                    // Each position is one "X;Y" string, for example "12.5;-3". String.Format uses
-                    // the current culture, so the decimal separator follows device settings.
-                    String formatted = String.Format("{0};{1}", Positions[i].X, Positions[i].Y);
+                    // Each position is one "X;Y" string, for example "12.5;-3", with a point
+                    // whatever the device's culture.
+                    String formatted = String.Format(CultureInfo.InvariantCulture, "{0};{1}", Positions[i].X, Positions[i].Y);
                     jsonWriter.WriteValue(formatted);
                 }
                 jsonWriter.WriteEndArray();

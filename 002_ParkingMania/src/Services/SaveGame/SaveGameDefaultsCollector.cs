@@ -39,10 +39,10 @@ namespace ParkingMania.Services.SaveGame
         {
             var obj = new JObject();
             // For array elements the new node goes under an existing object of the same name if
-            // there is one, otherwise under a fresh detached JObject.
+            // there is one, otherwise under the current node.
             JObject parent = arrayElement == -1 ? Defaults : 
                                                   Defaults[itemName] != null ? (JObject)Defaults[itemName] :
-                                                                               new JObject();
+                                                                               Defaults;
             parent[itemName] = obj;
             // Each node records its array index, -1 for plain subtrees, so the JSON loader can
             // check it on load.
