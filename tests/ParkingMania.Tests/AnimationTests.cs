@@ -31,5 +31,14 @@ namespace ParkingMania.Tests
             Assert.Equal(0.2f, window.Alpha, 3);
             Assert.Equal(1, finished);
         }
+
+        [Fact]
+        public void DisposedStorageLetsItsAnimationsGo()
+        {
+            var storage = new AnimationStorage(null);
+            storage.Add("fade", new AnimationBase<float>(TimeSpan.FromSeconds(1), MathHelper.Lerp));
+            storage.Dispose();
+            Assert.Null(storage.Get<float>("fade"));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using Ixrivan.Engine.Geometry;
 using Ixrivan.Engine.Gui;
+using Ixrivan.Engine.Services.Render2D;
 using Ixrivan.Engine.Services.Render2D.Nodes;
 using Ixrivan.Engine.Services.Render2D.Scenes;
 using Microsoft.Xna.Framework;
@@ -31,7 +32,7 @@ namespace ParkingMania.Tests
         }
 
         [Fact]
-        public void SlicedSpriteKeepsItsCornersAtTheirSize()
+        public void SlicedSpriteKeepsItsCornersAtTheirSizeAndFillSpriteFillsItsParent()
         {
             var device = _testGame.Game.GraphicsDevice;
             var scene = new BasicRenderScene2D("sliced", device);
@@ -39,6 +40,11 @@ namespace ParkingMania.Tests
             var sprite = new SlicedSprite(new AtlasImage(_NinePatchTexture()), new Vector2(200, 100), 10);
             sprite.Position = new Vector2(20, 20);
             scene.RTree.Insert(sprite);
+            // The box is at 300,20 - 400,70 in the world, off the screen by its local bounds.
+            var holder = new RenderNode2D(new BoundingBox2D(600, 300, 600, 300));
+            var box = new RenderNode2D(new BoundingBox2D(-300, -280, -200, -230)) { Parent = holder };
+            new FillSprite { Color = Color.Red, Parent = box };
+            scene.RTree.Insert(box);
 
             Color[] pixels;
             using (var target = new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight))
@@ -59,6 +65,34 @@ namespace ParkingMania.Tests
             Assert.Equal(Color.Lime, at(22, 40));
             Assert.Equal(Color.Blue, at(120, 70));
             Assert.Equal(Color.Black, at(222, 122));
+            Assert.Equal(Color.Red, at(305, 25));
+            Assert.Equal(Color.Red, at(395, 65));
+            Assert.Equal(Color.Black, at(405, 30));
+            Assert.Equal(Color.Black, at(310, 75));
+        }
+
+        [Fact]
+        public void ChildTakesItsParentsPlaceTurnAndDepthAsTheyChange()
+        {
+            var parent = new RenderNode2D(new BoundingBox2D(10, 10, 20, 20));
+            var child = new RenderNode2D(new BoundingBox2D(5, 5, 6, 6)) { Parent = parent, Depth = 3 };
+            var turned = new RenderNode2D { Parent = parent, TransformInheritance = TransformInheritance.RotScaleOnly };
+            Assert.Equal(15f, child.WorldBounds.MinX);
+            Assert.Equal(0f, turned.WorldRotation);
+
+            parent.Position = new Vector2(100, 10);
+            parent.Rotation = 1;
+            Assert.Equal(1f, turned.WorldRotation);
+            Assert.Equal(105f, child.WorldBounds.MinX);
+            // The parent has no depth of its own.
+            Assert.Equal(3f, child.WorldDepth);
+        }
+
+        [Fact]
+        public void FrameSpriteFlipsOnBothAxesTogether()
+        {
+            var sprite = new FrameSprite { FlipHorizontally = true, FlipVertically = true };
+            Assert.True(sprite.IsFlippedXY);
         }
     }
 }

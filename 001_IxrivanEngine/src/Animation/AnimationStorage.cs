@@ -39,11 +39,11 @@ namespace Ixrivan.Engine.Animation
 
         #region Destructors
         /// <summary>
-        /// Clear runs only on the finalizer path (disposing false), not on an explicit Dispose.
+        /// An explicit Dispose lets the stored animations go.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (!disposing)
+            if (disposing)
             {
                 Clear();
             }

@@ -245,7 +245,7 @@ namespace Ixrivan.Engine.Services.Render2D
 
             if (_parent != null)
             {
-                if (_parent._isWorldMatrixNew)
+                if (_parent._worldBoundsDirty)
                     _parent.RecalcWorldParameters();
 
                 _isWorldMatrixNew = true;
@@ -293,10 +293,10 @@ namespace Ixrivan.Engine.Services.Render2D
                     _worldBoundingBox.MaxX = _localBoundingBox.MaxX;
                     _worldBoundingBox.MaxY = _localBoundingBox.MaxY;
                 }
-                // Depth multiplies down the chain. A parent depth of 0 gives 0 for every child
-                // that inherits depth.
+                // Depth adds up down the chain, so a child with no depth of its own is drawn at
+                // its parent's.
                 if ((_transformInheritance & TransformInheritance.DEPTH) != 0)
-                    _worldDepth = _parent._worldDepth * _depth;
+                    _worldDepth = _parent._worldDepth + _depth;
                 else
                     _worldDepth = _depth;
             }
@@ -335,7 +335,8 @@ namespace Ixrivan.Engine.Services.Render2D
             _InvalidateWorldBounds(notifyParents);
             _InvalidateNodeBounds(notifyParents);
 
-            // Passing true only trips the assert. Children are never invalidated.
+            // Passing true only trips the assert; the children's world bounds are invalidated
+            // with this node's.
             Debug.Assert(!notifyChildren, "Children update not supported for now");
         }
 
@@ -370,7 +371,7 @@ namespace Ixrivan.Engine.Services.Render2D
         /// </summary>
         private void _RecalcWorldDepth(float parentDepth)
         {
-            _worldDepth = (_transformInheritance & TransformInheritance.DEPTH) != 0 ? parentDepth * _depth : _depth;
+            _worldDepth = (_transformInheritance & TransformInheritance.DEPTH) != 0 ? parentDepth + _depth : _depth;
             // Propagate to children
             foreach (var node in _children)
                 node._RecalcWorldDepth(_worldDepth);

@@ -25,8 +25,8 @@ namespace ParkingMania.Services.Data
             private RenderNode2D _node;
 
             /// <summary>
-            /// The layer's node hangs under parent with a depth of 1: world depths multiply down
-            /// the chain, so its nodes keep the depths LevelLayers gives them.
+            /// The layer's node hangs under parent, both of no depth: world depths add up down the
+            /// chain, so its nodes keep the depths LevelLayers gives them.
             /// </summary>
             public Layer (LevelLayer layer, RenderNode2D parent)
             {
@@ -34,7 +34,6 @@ namespace ParkingMania.Services.Data
                 Depth = (int)layer * LAYER_DISTANCE;
                 _node = new RenderNode2D();
                 _node.Name = _layer.ToString();
-                _node.Depth = 1f;
                 _node.Parent = parent;
             }
 
@@ -92,7 +91,6 @@ namespace ParkingMania.Services.Data
             _tree = scene.RTree;
             _treeNodes = new List<RenderNode2D>();
             _treeNodesParent = new RenderNode2D(new BoundingBox2D(0, 0, LEVEL_EXTENT, LEVEL_EXTENT));
-            _treeNodesParent.Depth = 1f;
             _maxDepthsInTreeLayers = new float[(int)LevelLayer.Count];
             for (var layer = 0; layer < (int)LevelLayer.Count; layer++)
             {

@@ -37,7 +37,6 @@ namespace ParkingMania.Services.Particles
             _sprite = new FrameSprite();
             _sprite.Parent = parent;
             _sprite.Image = Ixrivan.Engine.GE.ImageManager[imageName];
-            _sprite.Depth = 1;
             _size = new Vector2(_sprite.Width, _sprite.Height);
         }
 

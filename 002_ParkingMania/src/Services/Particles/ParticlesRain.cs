@@ -34,8 +34,7 @@ namespace ParkingMania.Services.Particles
             // The mask takes the node size at Init and does not follow later size changes.
             _rainMask = new FrameSpriteIgnoredCamera(Ixrivan.Engine.GE.ImageManager["rain_mask.png"])
             {
-                LocalBounds = new Ixrivan.Engine.Geometry.BoundingBox2D(0, 0, _node.Width, _node.Height),
-                Depth = 1
+                LocalBounds = new Ixrivan.Engine.Geometry.BoundingBox2D(0, 0, _node.Width, _node.Height)
             };
             _rainMask.Parent = _node;
         }

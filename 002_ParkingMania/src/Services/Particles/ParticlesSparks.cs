@@ -37,7 +37,6 @@ namespace ParkingMania.Services.Particles
                 Sprite.Parent = parent;
                 Sprite.Image = Ixrivan.Engine.GE.ImageManager["spark.png"];
                 Sprite.SetAlignment(HorizontalAlignment.Center, VerticalAlignment.Center);
-                Sprite.Depth = 1;
             }
 
             public bool IsVisible

@@ -45,8 +45,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         public int FrameCount { get { return _frames.Count; } }
         public AtlasImage CurrentFrame { get { return _frames.Count == 0 ? null : _frames[_animationFrame]; } }
 
-        public bool FlipHorizontally { set { _spriteEffects = value ? SpriteEffects.FlipHorizontally : SpriteEffects.None; } }
-        public bool FlipVertically { set { _spriteEffects = value ? SpriteEffects.FlipVertically : SpriteEffects.None; } }
+        public bool FlipHorizontally { set { _spriteEffects = value ? _spriteEffects | SpriteEffects.FlipHorizontally : _spriteEffects & ~SpriteEffects.FlipHorizontally; } }
+        public bool FlipVertically { set { _spriteEffects = value ? _spriteEffects | SpriteEffects.FlipVertically : _spriteEffects & ~SpriteEffects.FlipVertically; } }
 
         public float Alpha { set { _alpha = value; } }
         public Color Color { set { _color = value; } }

@@ -60,9 +60,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             // With no texture, the source rectangle is back-buffer sized over the one-pixel white
             // texture.
             var size = _texture != null ? new Vector2(_texture.Width, _texture.Height) : new Vector2(w, h);
-            // The scale divides size by the parent's width on both axes, so a parent with zero
-            // width gives an infinite scale.
-            renderContext.SpriteBatch.Draw(_texture ?? AGame.TextureWhitePixel, Parent.WorldBounds.MinPoint, new Rectangle(0, 0, (int)size.X, (int)size.Y), _color * _alpha, 0, Vector2.Zero, size / Parent.WorldBounds.Width, SpriteEffects.None, 0);
+            // The scale stretches that rectangle over the parent's width and height.
+            renderContext.SpriteBatch.Draw(_texture ?? AGame.TextureWhitePixel, Parent.WorldBounds.MinPoint, new Rectangle(0, 0, (int)size.X, (int)size.Y), _color * _alpha, 0, Vector2.Zero, new Vector2(Parent.WorldBounds.Width, Parent.WorldBounds.Height) / size, SpriteEffects.None, 0);
         }
     }
 }

@@ -42,11 +42,10 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         }
 
         /// <summary>
-        /// The flip setters overwrite each other, so only the last one set applies. Both flips
-        /// cannot be on together.
+        /// Each flip setter turns its own axis on or off, so both flips can be on together.
         /// </summary>
-        public bool FlipHorizontally { set { _spriteEffects = value ? SpriteEffects.FlipHorizontally : SpriteEffects.None; } }
-        public bool FlipVertically { set { _spriteEffects = value ? SpriteEffects.FlipVertically : SpriteEffects.None; } }
+        public bool FlipHorizontally { set { _spriteEffects = value ? _spriteEffects | SpriteEffects.FlipHorizontally : _spriteEffects & ~SpriteEffects.FlipHorizontally; } }
+        public bool FlipVertically { set { _spriteEffects = value ? _spriteEffects | SpriteEffects.FlipVertically : _spriteEffects & ~SpriteEffects.FlipVertically; } }
         public float Alpha { set { _alpha = value; } }
         public Color Color { set { _color = value; } }
 

@@ -12,10 +12,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
     {
         private Mesh _mesh;
         private static BasicEffect _effect;
-        /// <summary>
-        /// Defaults to 0, so the mesh is fully transparent until Alpha is set.
-        /// </summary>
-        private float _alpha;
+        private float _alpha = 1;
 
         public MeshSprite() { }
 
@@ -37,8 +34,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         protected internal override void Render(RenderContext renderContext)
         {
             _effect.World = Matrix.CreateRotationZ(WorldRotation) * Matrix.CreateTranslation(WorldBounds.MinX, WorldBounds.MinY, 0f);
-            // CreateRotationZ takes radians, so 45 here is read as 45 radians.
-            _effect.View = Matrix.CreateRotationZ(45);
+            _effect.View = Matrix.CreateRotationZ(MathHelper.ToRadians(45));
             // A fixed 200 x 200 view volume centred on the origin, independent of the screen size.
             _effect.Projection = Matrix.CreateOrthographicOffCenter(-100, 100, -100, 100, -100, 100);
             _effect.VertexColorEnabled = true;
@@ -46,17 +42,18 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             _effect.AmbientLightColor = Color.White.ToVector3();
             _effect.Alpha = _alpha;
 
-            // Specular and lighting settings stay on the shared effect once enabled. They are not
-            // reset here, so they carry over into later draws.
+            // The effect is shared, so each mesh sets its own specular and lighting.
             if (_mesh.Shininess > 0)
             {
                 _effect.SpecularColor = Color.White.ToVector3();
                 _effect.SpecularPower = _mesh.Shininess;
             }
+            else
+                _effect.SpecularColor = Vector3.Zero;
 
+            _effect.LightingEnabled = _mesh.UseLight;
             if (_mesh.UseLight)
             {
-                _effect.LightingEnabled = true;
                 _effect.DirectionalLight0.Direction = new Vector3(1, 1, 1) * -1;
                 _effect.DirectionalLight0.Enabled = true;
             }

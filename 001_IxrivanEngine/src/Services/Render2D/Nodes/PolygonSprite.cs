@@ -109,7 +109,6 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         protected internal override void Render(RenderContext renderContext)
         {
             _effect.World = Matrix.CreateRotationZ(WorldRotation) * Matrix.CreateTranslation(WorldBounds.MinX, WorldBounds.MinY, 0f);
-            // Unlike MeshSprite, this converts 45 degrees to radians.
             _effect.View = Matrix.CreateRotationZ(MathHelper.ToRadians(45));
             _effect.Projection = Matrix.CreateOrthographicOffCenter(-100, 100, -100, 100, -100, 100);
             _effect.VertexColorEnabled = true;

@@ -46,9 +46,8 @@ namespace Ixrivan.Engine.Services.Render2D.Scenes
             Camera = new RenderNode2D();
             Camera.Parent = RootNode;
             Order = 0;
-            // The R-tree indexes nodes by their local bounds, while the search frustum is in world
-            // space.
-            RTree = new RStarTree<RenderNode2D>(node => node.LocalBounds);
+            // The R-tree indexes nodes by their world bounds, the space the camera's frustum is in.
+            RTree = new RStarTree<RenderNode2D>(node => node.WorldBounds);
         }
 
         public void Dispose()
