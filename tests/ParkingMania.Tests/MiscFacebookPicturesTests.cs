@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Ixrivan.Engine.Gui;
+using Microsoft.Xna.Framework;
 using ParkingMania.Services;
+using ParkingMania.Services.Facebook;
 using ParkingMania.Services.Friends;
 using Xunit;
 
@@ -13,7 +17,8 @@ namespace ParkingMania.Tests
         /// <summary>
         /// A Facebook friend's picture is downloaded from the graph (its stand-in gives the blank
         /// placeholder), kept in memory and not on disk; the name of a friend asks the game's
-        /// server, and is empty with no server connected.
+        /// server, and is empty with no server connected. Pictures of friends asked together are
+        /// each read from their own file.
         /// </summary>
         [Fact]
         public void FriendsPictureIsDownloadedOnceAndKept()
@@ -39,6 +44,15 @@ namespace ParkingMania.Tests
             Assert.Equal(64, first.Texture.Width);
             Assert.Same(first, second);
             Assert.False(File.Exists(file));
+
+            var ids = new ulong[] { 4244, 4245 };
+            foreach (var id in ids)
+                File.WriteAllBytes(System.IO.Path.Combine(GameEnvironment.DirOrPackageToRead, GameEnvironment.GetFbPicCachePath(id)), Enumerable.Repeat((byte)id, 64 * 64 * 4).ToArray());
+            var pictures = ids.Select(id => FbPicCache.Instance.GetPicture(id, CancellationToken.None)).ToArray();
+            while (!Task.WaitAll(pictures, 10) && DateTime.UtcNow < deadline.AddSeconds(10))
+                game.RunOneFrame();
+            var pixels = new Color[64 * 64];
+            Assert.All(ids.Zip(pictures), p => { Assert.True(p.Second.IsCompleted); p.Second.Result.Texture.GetData(pixels); Assert.Equal((byte)p.First, pixels[0].R); });
         }
 
         private static AtlasImage _Placeholder()

@@ -1,9 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using GameKit;
+using Ixrivan.Engine.Gui;
 using ParkingMania.Model;
 using ParkingMania.Platform;
+using ParkingMania.Services.Friends;
 using ParkingMania.Services.GameContent;
+using ParkingMania.Services.Leaderboards;
 using ParkingMania.States.MapMenu;
 using Xunit;
 
@@ -77,6 +83,45 @@ namespace ParkingMania.Tests
             PlatformServices.GameCenter.AuthenticateWithUI();
             menus.Frames(10);
             Assert.True(night.IsUnlocked);
+        }
+
+        /// <summary>
+        /// A Game Center player with no photo gets none, asked once and tried again once, whether
+        /// the request is cancelled while its photo loads or others wait behind it; a request
+        /// from another thread loads at the game's next update.
+        /// </summary>
+        [Fact]
+        public void EachRequestForAGameCenterPhotoEndsOnce()
+        {
+            var menus = new MenuDriver();
+            var player = GKLocalPlayer.LocalPlayer;
+            var cache = GcPicCache.Instance;
+            Assert.Null(cache.GetPicture(player, CancellationToken.None).Result);
+
+            var cts = new CancellationTokenSource();
+            var cancelled = _AskOffThread(() => cache.GetPicture(player, cts.Token));
+            cts.Cancel();
+            Assert.Equal(0, Task.WaitAny(cancelled, 5000));
+            menus.Frames(1);
+            Assert.True(cancelled[0].IsCanceled);
+
+            foreach (var skipFirst in new[] { true, false })
+            {
+                new FriendGameCenter(player).Dispose();
+                var queued = _AskOffThread(() => cache.GetPicture(player, CancellationToken.None, skipFirst), () => cache.GetPicture(player, CancellationToken.None, !skipFirst));
+                menus.Frames(1);
+                Assert.True(Task.WaitAll(queued, 5000));
+                Assert.All(queued, t => Assert.Null(t.Result));
+            }
+        }
+
+        private static Task<AtlasImage>[] _AskOffThread(params Func<Task<AtlasImage>>[] asks)
+        {
+            Task<AtlasImage>[] asked = null;
+            var thread = new Thread(() => asked = asks.Select(ask => ask()).ToArray());
+            thread.Start();
+            thread.Join();
+            return asked;
         }
     }
 }

@@ -132,6 +132,8 @@ namespace ParkingMania.Menu.MenuWindows
 
             // Each Show schedules a new 0.8 s repeating timer. Ticks missed in a stall fire one
             // per update.
+            if (_timer != null)
+                _timer.Unschedule();
             _timer = GE.SchedulerService.AddLooped(
                     TimeSpan.FromSeconds(0.8f),
                     0,

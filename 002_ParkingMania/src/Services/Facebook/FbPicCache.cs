@@ -51,6 +51,7 @@ namespace ParkingMania.Services.Facebook
 
         List<Request> _requests;
         Request _currentRequest;
+        bool _workStarted;
 
         ILogger _logger;
 
@@ -74,8 +75,8 @@ namespace ParkingMania.Services.Facebook
         }
 
         /// <summary>
-        /// Worker loop that never exits. Each GetPicture call starts it again, so a new request can
-        /// find more than one loop draining the same queue.
+        /// Worker loop that never exits. The first GetPicture call starts it, so one loop drains
+        /// the queue.
         /// </summary>
         private async Task _AsyncFbPicCacheWork() {
             while( true ) {
@@ -329,7 +330,10 @@ namespace ParkingMania.Services.Facebook
 #pragma warning disable 4014
             var rq = new Request(facebookId, ct, skipCache);
             _requests.Add( rq );
-            _StartAsyncTask( _AsyncFbPicCacheWork );
+            if( !_workStarted ) {
+                _workStarted = true ;
+                _StartAsyncTask( _AsyncFbPicCacheWork );
+            }
 #pragma warning restore 4014
             return await rq.Task;
         }

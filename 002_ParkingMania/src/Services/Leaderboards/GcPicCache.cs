@@ -53,7 +53,7 @@ namespace ParkingMania.Services.Leaderboards
 
             public void SetResult(AtlasImage image)
             {
-                _tcs.SetResult(image);
+                _tcs.TrySetResult(image);
             }
 
             public Task<AtlasImage> Task { get { return _tcs.Task; } }
@@ -82,6 +82,7 @@ namespace ParkingMania.Services.Leaderboards
             }
 
             _currentRequest = _requests[0];
+            var request = _currentRequest;
 
             var player = _currentRequest.Player;
 
@@ -92,6 +93,8 @@ namespace ParkingMania.Services.Leaderboards
             {
                 Game.Instance.InvokeOnMainThread(() =>
                 {
+                    if (_currentRequest != request)
+                        return;
                     var texture = UIKit.UIImage.FromFile(pathPic).CGImage;
 
                     AtlasImage img = null;
@@ -132,6 +135,8 @@ namespace ParkingMania.Services.Leaderboards
 
                 Game.Instance.InvokeOnMainThread(() =>
                 {
+                    if (_currentRequest != request)
+                        return;
                     AtlasImage img;
 
                     try
@@ -182,8 +187,8 @@ namespace ParkingMania.Services.Leaderboards
 
             if (_currentRequest.SkipCache)
             {
-                _requests.RemoveAll(new Predicate<Request>(_fPredWR));
-                foreach (var r in _requests)
+                _requests.Remove(_currentRequest);
+                foreach (var r in _requests.ToArray())
                 {
                     r.SetResult(null);
                 }                    
@@ -193,8 +198,8 @@ namespace ParkingMania.Services.Leaderboards
             }
             else
             {
-                _requests.RemoveAll(new Predicate<Request>(_fPredSR));
-                foreach (var r in _requests)
+                _requests.Remove(_currentRequest);
+                foreach (var r in _requests.ToArray())
                 {
                     r.SetResult(null);
                 }
