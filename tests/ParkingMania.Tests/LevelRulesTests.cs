@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Fuse;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
@@ -248,6 +249,22 @@ namespace ParkingMania.Tests
             lost.Finish(LevelResult.Failure);
             lost.LevelData.LevelOfTheDayCoins = 200;
             Assert.Equal(0, new LevelCompleteInfo(lost, fines, 1, false).AwardLOTD);
+        }
+
+        [Fact]
+        public void WithFewerLevelsOpenThanTheLeastLevelOfTheDayTheLastOpenOneIsIt()
+        {
+            FuseGameConfiguration.Values["LOTD_MIN_LEVEL"] = "5";
+            try
+            {
+                var levelOfTheDay = new LevelOfTheDayService();
+                levelOfTheDay.NewDay();
+                Assert.Equal(4, levelOfTheDay.CurrentLevelOfTheDay);
+            }
+            finally
+            {
+                FuseGameConfiguration.Values.Remove("LOTD_MIN_LEVEL");
+            }
         }
 
         /// <summary>

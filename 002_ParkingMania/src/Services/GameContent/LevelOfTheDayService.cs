@@ -110,7 +110,7 @@ namespace ParkingMania.Services.GameContent
         {
             var packs = (from p in GCS.LevelPackService.Levels where p.AvailableType == (int)LevelPackAvailableType.Available select p).ToList();
             int num = packs.Count;
-            if (num > 1)
+            if (num > MIN_LEVEL_NUM)
                 for (int i = 0; i < 100; i++)
                 {
                     // The index is into the filtered list, so MIN_LEVEL_NUM counts available
