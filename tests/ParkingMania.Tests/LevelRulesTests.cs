@@ -251,6 +251,30 @@ namespace ParkingMania.Tests
             Assert.Equal(0, new LevelCompleteInfo(lost, fines, 1, false).AwardLOTD);
         }
 
+        /// <summary>
+        /// Traffic cars out of the way, driving or parked, go one every other frame.
+        /// </summary>
+        [Fact]
+        public void TrafficCarsOutOfTheWayGoOneAtATimeParkedOnesToo()
+        {
+            var content = _Content();
+            foreach (var path in new[] { new PathEntity { PathPolygonName = "moving", Speed = 120 }, new PathEntity { PathPolygonName = "parked" } })
+            {
+                path.Cartype = "traffic";
+                content.Paths.Add(path);
+                content.Polygons.Add(new PolygonEntity { Name = path.PathPolygonName, Type = "Path", Vertices = { new Vector2(5000, 1000 + path.Speed), new Vector2(7000, 1000 + path.Speed) } });
+            }
+            FinesManager fines;
+            var model = _Start(content, 99, out fines);
+            Func<int> traffic = () => model.Space.World.BodyList.Count(b => b.UserData is Ixrivan.Engine.Components.Bunch && ((Ixrivan.Engine.Components.Bunch)b.UserData).Tag != null);
+            Assert.Equal(4, traffic());
+
+            _Update(model, 3.5f / 60);
+            Assert.Equal(3, traffic());
+            _Update(model, 5.5f / 60);
+            Assert.Equal(0, traffic());
+        }
+
         [Fact]
         public void WithFewerLevelsOpenThanTheLeastLevelOfTheDayTheLastOpenOneIsIt()
         {

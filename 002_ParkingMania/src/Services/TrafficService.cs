@@ -187,7 +187,7 @@ namespace ParkingMania.Services
                         return;
                     }
                     GenerateEntity(_carEntity, carCarData, new Vector2(p1.X + point / len * (p2-p1).X, p1.Y + point / len * (p2-p1).Y), direction, 0);
-                    PlaceCarToPoint(car, _carEntity, path, new Vector2(p1.X + point / len * (p2-p1).X, p1.Y + point / len * (p2-p1).Y));
+                    PlaceCarToPoint(ref car, _carEntity, path, new Vector2(p1.X + point / len * (p2-p1).X, p1.Y + point / len * (p2-p1).Y));
                     break;
                 }
                 else
@@ -216,11 +216,12 @@ namespace ParkingMania.Services
 
         private void DeleteOuterCars()
         {
+            var outerCars = new List<Bunch>();
             foreach (var bunch in _trafficCars)
             {
                 if(!FarseerPhysics.Collision.AABB.TestOverlap(_ExistenceRect, bunch.Rect))
                 {
-                    _trafficCarsToRemove.Add(bunch);
+                    outerCars.Add(bunch);
                 }
             }
             
@@ -236,18 +237,19 @@ namespace ParkingMania.Services
             }
             else
             {
-                if (_deleteOuterCarsIndex < _trafficCarsToRemove.Count)
-                    RemoveCar(_trafficCarsToRemove[_deleteOuterCarsIndex]);
+                if (_deleteOuterCarsIndex < outerCars.Count)
+                    RemoveCar(outerCars[_deleteOuterCarsIndex]);
                 _deleteOuterCarsIndex = -1;
             }
         }
 
-        private void PlaceCarToPoint(Bunch carBunch, LevelEntity carEntity, Path path, Vector2 point)
+        private void PlaceCarToPoint(ref Bunch carBunch, LevelEntity carEntity, Path path, Vector2 point)
         {
-            // Parked cars with speed 0 get a new bunch from the shared entity, replaced only on
-            // the local parameter.
+            // Parked cars with speed 0 get a new bunch from the shared entity in place of the
+            // path's car.
             if (path.Speed == 0.0f)
             {
+                carBunch.Dispose();
                 carBunch = carEntity.EvalBunch(LevelService.Instance.LevelModel.Space);
                 carBunch.Tag = "streettraffic";
             }
