@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Fuse;
 using Ixrivan.Engine;
 using Ixrivan.Engine.Gui;
 using Microsoft.Xna.Framework;
@@ -248,6 +249,46 @@ namespace ParkingMania.Tests
             lost.Finish(LevelResult.Failure);
             lost.LevelData.LevelOfTheDayCoins = 200;
             Assert.Equal(0, new LevelCompleteInfo(lost, fines, 1, false).AwardLOTD);
+        }
+
+        /// <summary>
+        /// Traffic cars out of the way, driving or parked, go one every other frame.
+        /// </summary>
+        [Fact]
+        public void TrafficCarsOutOfTheWayGoOneAtATimeParkedOnesToo()
+        {
+            var content = _Content();
+            foreach (var path in new[] { new PathEntity { PathPolygonName = "moving", Speed = 120 }, new PathEntity { PathPolygonName = "parked" } })
+            {
+                path.Cartype = "traffic";
+                content.Paths.Add(path);
+                content.Polygons.Add(new PolygonEntity { Name = path.PathPolygonName, Type = "Path", Vertices = { new Vector2(5000, 1000 + path.Speed), new Vector2(7000, 1000 + path.Speed) } });
+            }
+            FinesManager fines;
+            var model = _Start(content, 99, out fines);
+            Func<int> traffic = () => model.Space.World.BodyList.Count(b => b.UserData is Ixrivan.Engine.Components.Bunch && ((Ixrivan.Engine.Components.Bunch)b.UserData).Tag != null);
+            Assert.Equal(4, traffic());
+
+            _Update(model, 3.5f / 60);
+            Assert.Equal(3, traffic());
+            _Update(model, 5.5f / 60);
+            Assert.Equal(0, traffic());
+        }
+
+        [Fact]
+        public void WithFewerLevelsOpenThanTheLeastLevelOfTheDayTheLastOpenOneIsIt()
+        {
+            FuseGameConfiguration.Values["LOTD_MIN_LEVEL"] = "5";
+            try
+            {
+                var levelOfTheDay = new LevelOfTheDayService();
+                levelOfTheDay.NewDay();
+                Assert.Equal(4, levelOfTheDay.CurrentLevelOfTheDay);
+            }
+            finally
+            {
+                FuseGameConfiguration.Values.Remove("LOTD_MIN_LEVEL");
+            }
         }
 
         /// <summary>
