@@ -7,6 +7,7 @@ using Ixrivan.Engine;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
+using ParkingMania.Services.Facebook;
 using ParkingMania.Services.SaveGame;
 using ParkingMania_iOS;
 using UIKit;
@@ -30,6 +31,9 @@ namespace ParkingMania.Tests
             // for the process; it starts again as at a first start.
             typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.OpenALSoundController").GetMethod("EnsureInitialized", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
             SaveGameService.Instance.Folder = Directory.CreateTempSubdirectory("ParkingMania.Tests").FullName;
+            // The pictures cache lives as long as the process; the pictures earlier tests' games
+            // were served count against a session's downloads no more, as at a first start.
+            typeof(FbPicCache).GetField("_cacheSkipsCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FbPicCache.Instance, 0);
             Game = new ParkingManiaGame();
             Game.RunOneFrame();
         }
