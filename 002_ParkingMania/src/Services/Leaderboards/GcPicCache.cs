@@ -165,9 +165,6 @@ namespace ParkingMania.Services.Leaderboards
             }
         }
 
-        static Func<Request, bool> _fPredSR = r => r.SkipCache;
-        static Func<Request, bool> _fPredWR = r => !r.SkipCache;
-
         void _NotifyNoImage(GKPlayer player, bool store)
         {
             var tcs = _currentRequest.Task;
@@ -185,28 +182,16 @@ namespace ParkingMania.Services.Leaderboards
 
             _RegisterCacheSkip();
 
-            if (_currentRequest.SkipCache)
+            // Skip-cache or not, the requests behind the failed one end with no photo and the
+            // failed one is tried again.
+            _requests.Remove(_currentRequest);
+            foreach (var r in _requests.ToArray())
             {
-                _requests.Remove(_currentRequest);
-                foreach (var r in _requests.ToArray())
-                {
-                    r.SetResult(null);
-                }                    
-                _requests.Clear();
-                _requests.Add(_currentRequest);
-                _ProcessNextRequest();
+                r.SetResult(null);
             }
-            else
-            {
-                _requests.Remove(_currentRequest);
-                foreach (var r in _requests.ToArray())
-                {
-                    r.SetResult(null);
-                }
-                _requests.Clear();
-                _requests.Add(_currentRequest);
-                _ProcessNextRequest();
-            }
+            _requests.Clear();
+            _requests.Add(_currentRequest);
+            _ProcessNextRequest();
         }
 
         /// <summary>
