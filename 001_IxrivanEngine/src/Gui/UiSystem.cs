@@ -145,8 +145,9 @@ namespace Ixrivan.Engine.Gui
         /// </summary>
         public void InjectTouch(int id, TouchState state, Vector2 location)
         {
-            // Touch objects are pooled. A touch goes back to the pool only once it is released, so
-            // a caller must not keep a reference after sending a Released state.
+            // Touch objects are pooled. A touch goes back to the pool once it is released, or at
+            // once when it is not sent, so a caller must not keep a reference after sending a
+            // Released state.
             Touch touch = TouchPool.Acquire();
 
             touch.Init(id, state, location);
@@ -157,6 +158,8 @@ namespace Ixrivan.Engine.Gui
 
             if (!NavigationSystem.IsHardwareKeyboardConnected) {
                 SendTouchEvent(touch);
+            } else {
+                TouchPool.Release(touch);
             }
         }
 

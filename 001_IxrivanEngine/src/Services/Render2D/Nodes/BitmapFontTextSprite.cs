@@ -341,9 +341,9 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
                     // The height is the line's height, so glyphs keep their place on it.
                     size.Y = _fontFile.Common.LineHeight;
-                    // The last glyph adds no kerning. For example, with "AV", A adds (XAdvance +
-                    // kern) * ScaleX and V adds XAdvance * ScaleX.
-                    if (i < _text.Length - 1) size.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX;
+                    // The last glyph adds no kerning or letter spacing. For example, with "AV", A
+                    // adds (XAdvance + kern) * ScaleX + _lineSpacing and V adds XAdvance * ScaleX.
+                    if (i < _text.Length - 1) size.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX + _lineSpacing;
                     else size.X += fc.XAdvance * fc.ScaleX;
                 }
                 else Logger.LogIf(true, c + " ;" + _fontName + " ;" + _fontFile.FileName);
@@ -408,8 +408,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
                         oP.X -= fc.XOffset * fc.ScaleX;
                         RenderChar(renderContext, fc, oP);
                     }
-                    // Here _lineSpacing works as extra spacing between letters. The measuring pass
-                    // above leaves it out.
+                    // Here _lineSpacing works as extra spacing between letters, as in the
+                    // measuring pass above.
                     oP.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX + _lineSpacing;
                 }
                 else
