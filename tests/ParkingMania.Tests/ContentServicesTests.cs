@@ -45,7 +45,7 @@ namespace ParkingMania.Tests
             Assert.Equal(10, GCS.StickerBookService.BigStickers.Count);
             Assert.Equal(7, GCS.SignInRewardsService.Rewards.Count);
             Assert.Equal(3, GCS.DailyTasksService.Tasks.Select(t => t.Type).Distinct().Count());
-            var lotd = GCS.LevelOfThDayService.Pack;
+            var lotd = GCS.LevelOfTheDayService.Pack;
             Assert.Equal((int)LevelPackAvailableType.Available, GCS.LevelPackService.GetPackByNum(lotd.Num).AvailableType);
             Assert.Equal(GCS.LevelPackService.GetPackByNum(lotd.Num).Difficulty * 25 / 100, lotd.Reward);
         }
@@ -134,7 +134,7 @@ namespace ParkingMania.Tests
         public void TheLevelOfTheDayPicksAnIncompletePackAndCountsItsBonusOnce()
         {
             CompleteLevels(10);
-            var lotd = GCS.LevelOfThDayService;
+            var lotd = GCS.LevelOfTheDayService;
             for (int day = 1; day <= 20; day++)
             {
                 GCS.DailyTasksService.CheckNewDay(DateTime.Now.Date.AddDays(day));

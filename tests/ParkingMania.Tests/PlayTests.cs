@@ -171,7 +171,7 @@ namespace ParkingMania.Tests
         public void ALevelChosenFromTheLevelChoiceIsDrivenIntoItsPlaceAndPays()
         {
             GCS.DailyTasksService.Tasks.Clear();
-            GCS.LevelOfThDayService.CurrentLevelOfTheDay = 0;
+            GCS.LevelOfTheDayService.CurrentLevelOfTheDay = 0;
             for (int i = 2; i <= 5; i++)
                 PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, true, true));
             PMApplication.LevelsData.AddOneLevel(new LevelData(31, 1, false, true));
@@ -217,7 +217,7 @@ namespace ParkingMania.Tests
             Assert.NotNull(MenuDriver.FindAny<Label>(complete, l => l.Text == "Level of the day: " + dayBonus));
             // With the day's line, the total still shows whole above OK.
             Assert.True(MenuDriver.FindAny<Label>(complete, l => l.Text.StartsWith("Total: ")).Bottom < ((IGuiMenu)complete).GuiMenuItem.Y);
-            Assert.True(GCS.LevelOfThDayService.IsFinished);
+            Assert.True(GCS.LevelOfTheDayService.IsFinished);
             // Unlocked together, the achievements are told one after the other.
             Assert.NotNull(_menus.Find<Label>(l => l.Text == "Five perfect levels"));
             _FramesUntil(() => _menus.Find<Label>(l => l.Text == "Hard level") != null, 6);

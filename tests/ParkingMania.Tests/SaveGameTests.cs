@@ -70,8 +70,8 @@ namespace ParkingMania.Tests
             GCS.CarService.SetCurrentCarById("jeep");
             GCS.AchievementService.UnlockAchievementById("hard_level");
             GCS.AchievementService.IncreaseRewardAchCount(RewardType.Ticket, 3);
-            GCS.LevelOfThDayService.Finish(0);
-            int levelOfTheDay = GCS.LevelOfThDayService.CurrentLevelOfTheDay;
+            GCS.LevelOfTheDayService.Finish(0);
+            int levelOfTheDay = GCS.LevelOfTheDayService.CurrentLevelOfTheDay;
             GCS.SignInRewardsService.GiveReward(GCS.SignInRewardsService.CurrentReward);
             var coins = new DailyTasksVisitorCoinsCollected();
             coins.Setup(1);
@@ -117,9 +117,9 @@ namespace ParkingMania.Tests
             Assert.True(GCS.AchievementService.Achievements.Single(a => a.Id == "hard_level").IsUnlocked);
             Assert.Equal(1, GCS.AchievementService.AchievementsUnlockedNum);
             Assert.Equal(3, GCS.AchievementService.GetRewardCount(RewardType.Ticket));
-            Assert.True(GCS.LevelOfThDayService.IsFinished);
-            Assert.Equal(1, GCS.LevelOfThDayService.LevelsFinishedNum);
-            Assert.Equal(levelOfTheDay, GCS.LevelOfThDayService.CurrentLevelOfTheDay);
+            Assert.True(GCS.LevelOfTheDayService.IsFinished);
+            Assert.Equal(1, GCS.LevelOfTheDayService.LevelsFinishedNum);
+            Assert.Equal(levelOfTheDay, GCS.LevelOfTheDayService.CurrentLevelOfTheDay);
             Assert.Equal(1, GCS.SignInRewardsService.GivenRewardsNum);
             Assert.True(GCS.SignInRewardsService.IsTodayRewardGiven);
             Assert.Equal(tasks, GCS.DailyTasksService.Tasks.Select(t => t.Type + "/" + t.NumToComplete + "/" + t.Progress + "/" + t.Reward.Type + t.Reward.Amount).ToList());

@@ -82,7 +82,7 @@ namespace ParkingMania.States
             _isLevelOfTheDay = isLevelOfTheDay;
             var content = LevelContent.Load(levelNum);
             if (isLevelOfTheDay)
-                content.LevelOfTheDayCoins = GCS.LevelOfThDayService.Reward * 100 / 20;
+                content.LevelOfTheDayCoins = GCS.LevelOfTheDayService.Reward * 100 / 20;
             _gameView = new GameView(GE.Game.GraphicsDevice);
             _gameView.Bounds = content.Bounds;
             _levelModel = new LevelModel(levelNum, content, _gameView.Layers);
@@ -275,7 +275,7 @@ namespace ParkingMania.States
             GCS.DailyTasksService.Visit(coinsVisitor);
             GCS.DailyTasksService.Visit(new DailyTasksVisitorLevelCompleted(info));
             if (_isLevelOfTheDay)
-                GCS.LevelOfThDayService.Finish(info.AwardLOTD);
+                GCS.LevelOfTheDayService.Finish(info.AwardLOTD);
             var achievements = GCS.AchievementService;
             achievements.CheckAchievement(AchievementType.LevelsCompleted, PMApplication.LevelsData.CompletedLevelsNumber);
             achievements.CheckAchievement(AchievementType.CoinsCollected, stats.CoinsCollected);

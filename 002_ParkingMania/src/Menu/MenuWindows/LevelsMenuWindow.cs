@@ -110,7 +110,7 @@ namespace ParkingMania.Menu.MenuWindows
         private void _Build()
         {
             _levelOfTheDayButton = new LevelOfTheDayButton();
-            _levelOfTheDayButton.Reconstruct(GCS.LevelOfThDayService.Pack);
+            _levelOfTheDayButton.Reconstruct(GCS.LevelOfTheDayService.Pack);
             _levelOfTheDayButton.Clicked += _OnLevelOfTheDayClicked;
             _levelOfTheDayButton.IsEnabled = LevelContent.Exists(_levelOfTheDayButton.Pack.Num);
             _workingArea.AddChild(_levelOfTheDayButton);

@@ -39,7 +39,7 @@ namespace ParkingMania.Services.GameContent
                 return;
             _day = day;
             Generate();
-            GCS.LevelOfThDayService.NewDay();
+            GCS.LevelOfTheDayService.NewDay();
             GCS.SignInRewardsService.NewDay();
         }
 

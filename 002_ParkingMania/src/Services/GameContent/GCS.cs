@@ -38,7 +38,7 @@ namespace ParkingMania.Services.GameContent
             get;
             private set;
         }
-        public static LevelOfTheDayService LevelOfThDayService
+        public static LevelOfTheDayService LevelOfTheDayService
         {
             get;
             private set;
@@ -79,7 +79,7 @@ namespace ParkingMania.Services.GameContent
             AchievementService = new AchievementService();
             LevelPackService = new LevelPackService();
             RankService = new RankService();
-            LevelOfThDayService = new LevelOfTheDayService();
+            LevelOfTheDayService = new LevelOfTheDayService();
             StickerBookService = new StickerBookService();
             SignInRewardsService = new SignInRewardsService();
             SignInRewardsService.Init();
@@ -101,7 +101,7 @@ namespace ParkingMania.Services.GameContent
             get
             {
                 return new ISaveable[] { ObjectiveService, AchievementService, CarService, LevelPackService,
-                    LevelOfThDayService, StickerBookService, SignInRewardsService, DailyTasksService };
+                    LevelOfTheDayService, StickerBookService, SignInRewardsService, DailyTasksService };
             }
         }
 

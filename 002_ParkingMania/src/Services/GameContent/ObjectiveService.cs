@@ -31,7 +31,7 @@ namespace ParkingMania.Services.GameContent
                 case ObjectiveType.LevelPassed:
                     return PMApplication.LevelsData.CompletedLevelsNumber;
                 case ObjectiveType.LevelOfTheDayPassed:
-                    return GCS.LevelOfThDayService == null ? 0 : GCS.LevelOfThDayService.LevelsFinishedNum;
+                    return GCS.LevelOfTheDayService == null ? 0 : GCS.LevelOfTheDayService.LevelsFinishedNum;
                 default:
                     int count;
                     _counters.TryGetValue(type, out count);
