@@ -13,7 +13,7 @@ namespace ParkingMania.Services
     {
         public static ImagePool OneTimeCache { get; } = new ImagePool();
 
-        public Texture2D GetWithXnaTextureAsync(Func<GraphicsDevice, CGImage> getImage)
+        public Texture2D GetXnaTexture(Func<GraphicsDevice, CGImage> getImage)
         {
             var device = ParkingManiaGame.Instance.GraphicsDevice;
             using (var png = UIImage.FromImage(getImage(device)).AsPNG().AsStream())

@@ -100,7 +100,7 @@ namespace ParkingMania.Services.Leaderboards
                     AtlasImage img = null;
                     if(texture != null)
                     {
-                        img = new AtlasImage(ImagePool.OneTimeCache.GetWithXnaTextureAsync(_ =>  texture));
+                        img = new AtlasImage(ImagePool.OneTimeCache.GetXnaTexture(_ =>  texture));
                     }
 
                     if (img == null)
@@ -147,7 +147,7 @@ namespace ParkingMania.Services.Leaderboards
                         }
 
                         var texture = uiImage.CGImage;
-                        img = new AtlasImage(ImagePool.OneTimeCache.GetWithXnaTextureAsync(_ => texture));
+                        img = new AtlasImage(ImagePool.OneTimeCache.GetXnaTexture(_ => texture));
                         uiImage.AsPNG().Save(pathPic, true);
                     }
                     catch
