@@ -34,7 +34,7 @@ namespace ParkingMania.Services.GameContent
         /// <summary>
         /// A fresh copy of the sign-in rewards on every read, none of them given.
         /// </summary>
-        public static List<Reward> dailyRewards
+        public static List<Reward> DailyRewards
         {
             get { return _dailyRewards.Select(r => (Reward)r.Clone()).ToList(); }
         }

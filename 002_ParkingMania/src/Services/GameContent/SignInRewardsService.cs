@@ -80,7 +80,7 @@ namespace ParkingMania.Services.GameContent
 
         void _InitRewards()
         {
-            Rewards = GCSContentLoader.dailyRewards;
+            Rewards = GCSContentLoader.DailyRewards;
         }
 
         /// <summary>
