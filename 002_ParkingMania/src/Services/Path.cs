@@ -49,8 +49,8 @@ namespace ParkingMania.Services
         {
             _poolCapacity = 2;
             _carsPool = new Queue<Bunch>(_poolCapacity);
-            foreach (var trafficCarType in carDatas)                                    
-                _carsPool.Enqueue(PrepareTrafficCar(trafficCarType));
+            foreach (var carData in carDatas)                                    
+                _carsPool.Enqueue(PrepareTrafficCar(carData));
         }
 
         /// <summary>
