@@ -31,8 +31,7 @@ namespace ParkingMania.Services.GameContent
         {
             get
             {
-                var image = new Image(_imageName);
-                return image;
+                return new Image(_imageName);
             }
         }
         
