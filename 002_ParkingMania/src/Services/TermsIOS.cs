@@ -20,12 +20,12 @@ namespace ParkingMania.Services
             Game.Instance.InvokeOnMainThread(action);
         }
 
-        void CompliteWithSuccess()
+        void CompleteWithSuccess()
         {
             RaiseCriteriaMet();
         }
 
-        void CompliteWithError()
+        void CompleteWithError()
         {
             RaisePendingDialogDisplay();
         }
@@ -61,17 +61,17 @@ namespace ParkingMania.Services
 
             public override void AgeVerificationCriteriaMet(XmnTermsWrapper wrapper)
             {
-                _terms.CompliteWithSuccess();
+                _terms.CompleteWithSuccess();
             }
 
             public override void AgeVerificationCriteriaNotMet(XmnTermsWrapper wrapper)
             {
-                _terms.CompliteWithSuccess();
+                _terms.CompleteWithSuccess();
             }
 
             public override void AgeVerificationPendingDialogDisplay(XmnTermsWrapper wrapper)
             {
-                _terms.CompliteWithError();
+                _terms.CompleteWithError();
             }
         }
     }
