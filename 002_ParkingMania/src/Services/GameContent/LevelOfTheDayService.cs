@@ -115,9 +115,9 @@ namespace ParkingMania.Services.GameContent
                 {
                     // The index is into the filtered list, so MIN_LEVEL_NUM counts available
                     // packs, not level numbers.
-                    int levelInt = Random.Range(MIN_LEVEL_NUM, num);
+                    int index = Random.Range(MIN_LEVEL_NUM, num);
                     
-                    var pack = packs[levelInt];
+                    var pack = packs[index];
                     if (pack.IsComplete == false)
                         return pack.Num - 1;
                 }
