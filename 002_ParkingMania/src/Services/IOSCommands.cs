@@ -40,8 +40,8 @@ namespace ParkingMania.Services
             var positiveButtonCaption = alert.ButtonTitle(0);
             var isNeedNegativeButton = alert.ButtonsCount > 1;
 
-            var b = (int)e.ButtonIndex;
-            var cancel = isNeedNegativeButton && b == 1;
+            var buttonIndex = (int)e.ButtonIndex;
+            var cancel = isNeedNegativeButton && buttonIndex == 1;
             var e1 = new ShowAlertEventArgs(cancel);
             OnFinishShowAlert(e1);
         }
