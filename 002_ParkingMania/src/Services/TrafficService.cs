@@ -75,7 +75,7 @@ namespace ParkingMania.Services
         {
             // The 7-radius fixture is a sensor that detects without colliding.
             _aiSensorBody = FarseerPhysics.Factories.BodyFactory.CreateCircle(LevelModel.Space.World, 5f, 1);
-            FarseerPhysics.Factories.FixtureFactory.AttachCircle(7, 1, _aiSensorBody).IsSensor = true;
+            FarseerPhysics.Factories.FixtureFactory.AttachCircle(SensorRadius, 1, _aiSensorBody).IsSensor = true;
         }
 
         private void UpdateAi(GameTime gameTime)
