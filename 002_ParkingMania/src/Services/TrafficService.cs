@@ -110,7 +110,7 @@ namespace ParkingMania.Services
             Vector2 p1 = Vector2.Zero, p2 = Vector2.Zero;
             // Distance along the path is speed times accumulated time; the loop subtracts segment
             // lengths until it falls inside one.
-            var point = path.Speed * path.CurrentTime / 1000;
+            var distance = path.Speed * path.CurrentTime / 1000;
 
             var i = car.RandomizeTime ? 
                 Random.Range(0, path.Angles.Count - 1) :
@@ -158,13 +158,13 @@ namespace ParkingMania.Services
                 
                 if (i % 2 != 0)
                 {
-                    arcBezier(p1, p2, p1rot, p2rot, (i / 2f)/(path.Angles.Count-1), FINE_MULTIPLIER, point, out direction, out len, out p1, out p2);
+                    arcBezier(p1, p2, p1rot, p2rot, (i / 2f)/(path.Angles.Count-1), FINE_MULTIPLIER, distance, out direction, out len, out p1, out p2);
                     var dir = p2 - p1;
                     // When the curve direction is more than 20 degrees from 270 and at least 90,
                     // the curve is rebuilt with the control vectors swapped.
                     if(Math.Abs(angleIn(direction, dir) - 270) > 20) {
                         if(angleIn(direction, dir) >= 90)
-                            arcBezier(p1, p2, p2rot, p1rot, (i / 2f)/(path.Angles.Count-1), FINE_MULTIPLIER, point, out direction, out len, out p1, out p2);
+                            arcBezier(p1, p2, p2rot, p1rot, (i / 2f)/(path.Angles.Count-1), FINE_MULTIPLIER, distance, out direction, out len, out p1, out p2);
                     }
                 }
 
@@ -173,11 +173,11 @@ namespace ParkingMania.Services
                 if(len < 0)
                     len *= -1;
 
-                // The car sits at point/len along the segment; NaN from a zero-length segment
+                // The car sits at distance/len along the segment; NaN from a zero-length segment
                 // aborts placement before the car is added.
-                if (point <= len)
+                if (distance <= len)
                 {
-                    var result = new Vector2(p1.X + point / len * (p2-p1).X, p1.Y + point / len * (p2-p1).Y);
+                    var result = new Vector2(p1.X + distance / len * (p2-p1).X, p1.Y + distance / len * (p2-p1).Y);
                     if(Single.IsNaN(direction.X) || Single.IsNaN(direction.Y)) {
                         Console.WriteLine("Couldn't create direction vector in bezier(..) method.");
                         return;
@@ -186,15 +186,15 @@ namespace ParkingMania.Services
                         Console.WriteLine("Couldn't count result point in bezier(..) method.");
                         return;
                     }
-                    GenerateEntity(_carEntity, carCarData, new Vector2(p1.X + point / len * (p2-p1).X, p1.Y + point / len * (p2-p1).Y), direction, 0);
-                    PlaceCarToPoint(ref car, _carEntity, path, new Vector2(p1.X + point / len * (p2-p1).X, p1.Y + point / len * (p2-p1).Y));
+                    GenerateEntity(_carEntity, carCarData, new Vector2(p1.X + distance / len * (p2-p1).X, p1.Y + distance / len * (p2-p1).Y), direction, 0);
+                    PlaceCarToPoint(ref car, _carEntity, path, new Vector2(p1.X + distance / len * (p2-p1).X, p1.Y + distance / len * (p2-p1).Y));
                     break;
                 }
                 else
-                    point -= len;
+                    distance -= len;
             }
 
-            // Reached also when point exceeds the whole path, which still adds the car with no
+            // Reached also when distance exceeds the whole path, which still adds the car with no
             // placement.
             path.CurrentTime = 0;
 
