@@ -37,13 +37,11 @@ namespace ParkingMania.Services
         private void AlertButtonClicked(object sender, UIButtonEventArgs e)
         {
             var alert = sender as UIAlertView;
-            var positiveButtonCaption = alert.ButtonTitle(0);
             var isNeedNegativeButton = alert.ButtonsCount > 1;
 
             var buttonIndex = (int)e.ButtonIndex;
             var cancel = isNeedNegativeButton && buttonIndex == 1;
-            var e1 = new ShowAlertEventArgs(cancel);
-            OnFinishShowAlert(e1);
+            OnFinishShowAlert(new ShowAlertEventArgs(cancel));
         }
 
         /// <summary>
