@@ -91,12 +91,6 @@ namespace ParkingMania.Services
         public void ShowAlert(string msg, bool isNeedNegativeButton = false,
             string positiveButtonCaption = "OK", string negativeButtonCaption = "Cancel")
         {
-            // The positive button always comes first. The negative button, when present, is
-            // second.
-            string[] buttons = isNeedNegativeButton
-                ? new string[] { positiveButtonCaption, negativeButtonCaption }
-                : new string[] { positiveButtonCaption };
-            
             // The answer comes back through RaiseAlertOKClicked or RaiseAlertCancelClicked.
             _commands.ShowAlert(msg, isNeedNegativeButton, positiveButtonCaption, negativeButtonCaption);
 
