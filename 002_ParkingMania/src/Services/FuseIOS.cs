@@ -127,9 +127,9 @@ namespace ParkingMania.Services
                 titles = string.Join(",", (from p in products select p.LocalizedTitle));
                 descriptions = string.Join(",", (from p in products select p.LocalizedDescription));
                 localPrices = string.Join(",", (from p in products select p.Price.FloatValue.ToString()));
-                currencyCodes = string.Join(",", (from p in products select (string)(NSString)p.PriceLocale.CurrencyCode));
-                currencySymbols = string.Join(",", (from p in products select (string)(NSString)p.PriceLocale.CurrencySymbol));
-                countryCodes = string.Join(",", (from p in products select (string)(NSString)p.PriceLocale.CountryCode));
+                currencyCodes = string.Join(",", (from p in products select p.PriceLocale.CurrencyCode));
+                currencySymbols = string.Join(",", (from p in products select p.PriceLocale.CurrencySymbol));
+                countryCodes = string.Join(",", (from p in products select p.PriceLocale.CountryCode));
 
 #if DEBUG
                 var invalid = string.Join(",", (from p in response.InvalidProducts select p));
