@@ -68,14 +68,14 @@ namespace ParkingMania.Services.Facebook
             get { return _fbWrapper.GetAccessToken(); }
         }
         
-        void OnSessionOpenned()
+        void OnSessionStateChanged()
         {
             RaiseSessionStateChanged();
         }
 
-        private void _RaiseSessionOpenned(object a, EventArgs b)
+        private void _RaiseSessionStateChanged(object sender, EventArgs e)
         {
-            OnSessionOpenned();
+            OnSessionStateChanged();
         }
 
         class FbWrapperDelegate : XmnFacebookSDKWrapperDelegate
@@ -89,7 +89,7 @@ namespace ParkingMania.Services.Facebook
 
             public override void FacebookSessionStateChanged(XmnFacebookSDKWrapper wrapper)
             {
-                _facebook._RaiseSessionOpenned(this, null);                
+                _facebook._RaiseSessionStateChanged(this, null);                
             }
         }       
     }
