@@ -347,9 +347,9 @@ namespace ParkingMania.Services.Facebook
 
                 // Cancelling only completes the task. The worker then drops the request when it
                 // sees it completed.
-                ct.Register( _CT, false );
+                ct.Register( _OnCancel, false );
             }
-            void _CT() {
+            void _OnCancel() {
                 _tcs.TrySetCanceled() ;
             }
             public ulong FacebookId { get ; private set ; }
