@@ -171,12 +171,11 @@ namespace ParkingMania.Services.Facebook
             if( !File.Exists(path) ) {
                 return null ;
             }
-            var f = await _LoadPictureAsync(await File.ReadAllBytesAsync(path));
-            if (f == null)
+            var pic = await _LoadPictureAsync(await File.ReadAllBytesAsync(path));
+            if (pic == null)
                 return null;
 
-            _logger.LogEvent("Pic for " + facebookId.ToString() + " loaded from file, texture is  " + f.Texture.Width + "x" + f.Texture.Height);
-            var pic = f;
+            _logger.LogEvent("Pic for " + facebookId.ToString() + " loaded from file, texture is  " + pic.Texture.Width + "x" + pic.Texture.Height);
             _pictures[facebookId] = pic ;
             return pic ;
         }
