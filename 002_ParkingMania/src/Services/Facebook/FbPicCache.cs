@@ -269,12 +269,12 @@ namespace ParkingMania.Services.Facebook
                             return false;
                         }
                         var picData = r2.Response;
-                        var silent = (bool)data["is_silhouette"];
+                        var isSilhouette = (bool)data["is_silhouette"];
 
                         byte[] modifiedPicData;
                         // For a silhouette, an all-zero RGBA block of 64*64*4 = 16384 bytes is
                         // saved instead of the picture.
-                        if (silent) {
+                        if (isSilhouette) {
                             modifiedPicData = new byte[PIC_SIZE * PIC_SIZE * 4];
                             for (int i = 0; i < PIC_SIZE * PIC_SIZE * 4; ++i)
                                 modifiedPicData[i] = 0;
