@@ -275,8 +275,7 @@ namespace ParkingMania.Services.Leaderboards
                     {
                         if (e == null)
                         {
-                            var idArr = f;
-                            GKPlayer.LoadPlayers(idArr, (p, e0) =>
+                            GKPlayer.LoadPlayers(f, (p, e0) =>
                                 InvokeOnMainThread(() =>
                                 {
                                     if (e0 == null)
@@ -402,8 +401,7 @@ namespace ParkingMania.Services.Leaderboards
                     _logger.LogInfo("Synchronized ach: " + ach.Identifier);
 #endif
 
-                    var aChId = ach.Identifier;
-                    loadedIds.Add(aChId);
+                    loadedIds.Add(ach.Identifier);
                 }
                 RaiseAchievementsLoaded(loadedIds);
             });
