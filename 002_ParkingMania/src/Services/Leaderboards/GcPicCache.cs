@@ -167,8 +167,6 @@ namespace ParkingMania.Services.Leaderboards
 
         void _NotifyNoImage(GKPlayer player, bool store)
         {
-            var tcs = _currentRequest.Task;
-
             if (_cacheSkipsCount >= MAX_CACHE_SKIPS)
             {
                 if(store)
