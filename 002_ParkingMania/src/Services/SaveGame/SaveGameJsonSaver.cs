@@ -36,10 +36,10 @@ namespace ParkingMania.Services.SaveGame
 
         public int SaverVersion { get { return VERSION; } }
 
-        public void SaveItem(string itemName, int i)
+        public void SaveItem(string itemName, int value)
         {
             _NameCheck(itemName);
-            _savedata[itemName] = i;
+            _savedata[itemName] = value;
         }
 
         /// <summary>
