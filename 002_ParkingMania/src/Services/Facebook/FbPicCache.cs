@@ -154,11 +154,10 @@ namespace ParkingMania.Services.Facebook
         /// the id is never fetched again this session.
         /// </summary>
         private void _NotifyNoImage(ulong facebookId, bool store) {
-            var pic = _noPicture;
             if ( store ) {
-                _pictures[facebookId] = pic ;
+                _pictures[facebookId] = _noPicture ;
             }
-            _currentRequest.SetResult(pic) ;
+            _currentRequest.SetResult(_noPicture) ;
         }
 
 
