@@ -125,12 +125,12 @@ namespace ParkingMania.Services.Facebook
                     }
 
                     //Should read pic from the file now
-                    var pic2 = await _ReadPicFromFileAsync(_currentRequest.FacebookId);
+                    var downloadedPic = await _ReadPicFromFileAsync(_currentRequest.FacebookId);
                     // The file is deleted right after reading. The image stays in _pictures, so
                     // later requests are served from memory.
                     await _DeletePicFileAsync( _currentRequest.FacebookId ) ;
 
-                    if( pic2 == null ) {
+                    if( downloadedPic == null ) {
                         _requests.RemoveAt(0);
                         // A download that cannot be read back gives the placeholder without
                         // caching it, so a later request for this id tries again.
@@ -138,7 +138,7 @@ namespace ParkingMania.Services.Facebook
                         _currentRequest = _requests.FirstOrDefault() ;
                         continue ;
                     } else {
-                        _currentRequest.SetResult( pic2 );
+                        _currentRequest.SetResult( downloadedPic );
                         continue;
                     }
                 }
