@@ -125,12 +125,12 @@ namespace ParkingMania.Services.Facebook
                     }
 
                     //Should read pic from the file now
-                    var pic2 = await _ReadPicFromFileAsync(_currentRequest.FacebookId);
+                    var downloadedPic = await _ReadPicFromFileAsync(_currentRequest.FacebookId);
                     // The file is deleted right after reading. The image stays in _pictures, so
                     // later requests are served from memory.
                     await _DeletePicFileAsync( _currentRequest.FacebookId ) ;
 
-                    if( pic2 == null ) {
+                    if( downloadedPic == null ) {
                         _requests.RemoveAt(0);
                         // A download that cannot be read back gives the placeholder without
                         // caching it, so a later request for this id tries again.
@@ -138,7 +138,7 @@ namespace ParkingMania.Services.Facebook
                         _currentRequest = _requests.FirstOrDefault() ;
                         continue ;
                     } else {
-                        _currentRequest.SetResult( pic2 );
+                        _currentRequest.SetResult( downloadedPic );
                         continue;
                     }
                 }
@@ -154,11 +154,10 @@ namespace ParkingMania.Services.Facebook
         /// the id is never fetched again this session.
         /// </summary>
         private void _NotifyNoImage(ulong facebookId, bool store) {
-            var pic = _noPicture;
             if ( store ) {
-                _pictures[facebookId] = pic ;
+                _pictures[facebookId] = _noPicture ;
             }
-            _currentRequest.SetResult(pic) ;
+            _currentRequest.SetResult(_noPicture) ;
         }
 
 
@@ -171,12 +170,11 @@ namespace ParkingMania.Services.Facebook
             if( !File.Exists(path) ) {
                 return null ;
             }
-            var f = await _LoadPictureAsync(await File.ReadAllBytesAsync(path));
-            if (f == null)
+            var pic = await _LoadPictureAsync(await File.ReadAllBytesAsync(path));
+            if (pic == null)
                 return null;
 
-            _logger.LogEvent("Pic for " + facebookId.ToString() + " loaded from file, texture is  " + f.Texture.Width + "x" + f.Texture.Height);
-            var pic = f;
+            _logger.LogEvent("Pic for " + facebookId.ToString() + " loaded from file, texture is  " + pic.Texture.Width + "x" + pic.Texture.Height);
             _pictures[facebookId] = pic ;
             return pic ;
         }
@@ -270,12 +268,12 @@ namespace ParkingMania.Services.Facebook
                             return false;
                         }
                         var picData = r2.Response;
-                        var silent = (bool)data["is_silhouette"];
+                        var isSilhouette = (bool)data["is_silhouette"];
 
                         byte[] modifiedPicData;
                         // For a silhouette, an all-zero RGBA block of 64*64*4 = 16384 bytes is
                         // saved instead of the picture.
-                        if (silent) {
+                        if (isSilhouette) {
                             modifiedPicData = new byte[PIC_SIZE * PIC_SIZE * 4];
                             for (int i = 0; i < PIC_SIZE * PIC_SIZE * 4; ++i)
                                 modifiedPicData[i] = 0;
@@ -347,9 +345,9 @@ namespace ParkingMania.Services.Facebook
 
                 // Cancelling only completes the task. The worker then drops the request when it
                 // sees it completed.
-                ct.Register( _CT, false );
+                ct.Register( _OnCancel, false );
             }
-            void _CT() {
+            void _OnCancel() {
                 _tcs.TrySetCanceled() ;
             }
             public ulong FacebookId { get ; private set ; }
