@@ -167,7 +167,7 @@ namespace ParkingMania.Services.Controls
             MagGlassBtn = new MagGlassButton();
             parentWnd.AddChild(MagGlassBtn);
             MagGlassBtn.SetPosition(MARGIN, 0, WindowHAlign.Right, WindowVAlign.Center);
-            MagGlassBtn.Clicked += _OnMagClassButtonClicked;
+            MagGlassBtn.Clicked += _OnMagGlassButtonClicked;
             _UpdateMagGlass();
 
             ApplyPreferences();
@@ -330,7 +330,7 @@ namespace ParkingMania.Services.Controls
                     break;
                 case InputAction.MagGlass:
                     if (isPressed)
-                        _OnMagClassButtonClicked(MagGlassBtn);
+                        _OnMagGlassButtonClicked(MagGlassBtn);
                     return;
                 default:
                     return;
@@ -417,7 +417,7 @@ namespace ParkingMania.Services.Controls
             MagGlassBtn.IsEnabled = CanUseMagGlass;
         }
 
-        void _OnMagClassButtonClicked(XnaWindow window)
+        void _OnMagGlassButtonClicked(XnaWindow window)
         {
             MagGlassButtonClicked(window);
         }
