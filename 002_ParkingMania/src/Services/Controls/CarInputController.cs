@@ -454,7 +454,7 @@ namespace ParkingMania.Services.Controls
         #region Gamepad
 
         /// <summary>
-        /// A gamepad that goes leaves the car with its wheel straight and no throttle.
+        /// A gamepad that goes away leaves the car with its wheel straight and no throttle.
         /// </summary>
         private void _OnGamepadStateChanged(bool isConnected)
         {

@@ -132,10 +132,6 @@ namespace ParkingMania.Services.Controls
             }
 
             /// <summary>
-            /// Inset from pos by _offset. X moves right when isOut is true and left when it is
-            /// false, and Y always moves down.
-            /// </summary>
-            /// <summary>
             /// With the gear box enabled the gear is changed by touching it; else the brake
             /// pedal brakes, then reverses.
             /// </summary>
@@ -153,6 +149,10 @@ namespace ParkingMania.Services.Controls
                 return MathHelper.Clamp((touch.Position.Y - bounds.MinY) / bounds.Height, 0, 1);
             }
 
+            /// <summary>
+            /// Inset from pos by _offset. X moves right when isOut is true and left when it is
+            /// false, and Y always moves down.
+            /// </summary>
             private Vector2 _OffsetXywh(Vector2 pos, bool isOut)
             {
                 return new Vector2(pos.X + (isOut ? +_offset : -_offset), pos.Y + _offset);
