@@ -68,7 +68,7 @@ namespace ParkingMania.Services.Controls
                 // Idle keeps the pedal centred. With Size.Y 200 and a pedal 40 high, idle is at 80
                 // and full throttle at 160.
                 _pedalIdleY = (Size.Y - _pedal.Size.Y) / 2;
-                _pedalFullThrottleY = (float)Size.Y - _pedal.Size.Y;
+                _pedalFullThrottleY = Size.Y - _pedal.Size.Y;
                 _pedalFullReverseY = 0;
 
                 // The dead zone is compared against the value as a fraction of

@@ -45,7 +45,7 @@ namespace ParkingMania.Services.Particles
             p.Scale = p.BaseScale;
             // X runs from one cloud width before zero to one width past the node's right edge, and
             // Y runs from 50 to 500. The origin is the sprite's bottom-right corner.
-            p.SetPosition((float)Random.Range(-(int)p.Width, (int)(_node.Width + p.Width)), Random.Range(50f, 500f), Ixrivan.Engine.Gui.HorizontalAlignment.Right, Ixrivan.Engine.Gui.VerticalAlignment.Bottom);
+            p.SetPosition(Random.Range(-(int)p.Width, (int)(_node.Width + p.Width)), Random.Range(50f, 500f), Ixrivan.Engine.Gui.HorizontalAlignment.Right, Ixrivan.Engine.Gui.VerticalAlignment.Bottom);
         }
     }
 }

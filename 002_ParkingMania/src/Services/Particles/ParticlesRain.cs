@@ -49,21 +49,21 @@ namespace ParkingMania.Services.Particles
                 current.Position = new Vector2(current.Position.X - 1.5f * num, current.Position.Y + 3.5f * num);
                 // When a streak passes either limit, it shows a splash and restarts beyond the
                 // right edge at Y -60.
-                if (current.Position.X <= (float)(-(float)current.Width) || current.Position.Y >= (float)((int)_node.Height + (int)current.Height))
+                if (current.Position.X <= -current.Width || current.Position.Y >= (int)_node.Height + (int)current.Height)
                 {
                     // The splash appears within 200 pixels of the node's right edge, 60 pixels
                     // above the node height.
-                    _raindrops.ShowRaindrop(new Vector2(Random.Range((float)_node.Width - 200f, (float)_node.Width), _node.Height - 60));
+                    _raindrops.ShowRaindrop(new Vector2(Random.Range(_node.Width - 200f, _node.Width), _node.Height - 60));
                     // The restart X lies between the node width and the width plus half the
                     // height. For a 1024 by 768 node that is 1024 to 1408.
-                    current.Position = new Vector2(Random.Range((float)_node.Width, (float)((int)_node.Width + (int)_node.Height / 2)), -60f);
+                    current.Position = new Vector2(Random.Range(_node.Width, (int)_node.Width + (int)_node.Height / 2), -60f);
                 }
             }
         }
 
         protected override void _SetupParticle(Particle p)
         {
-            p.Position = new Vector2(Random.Range((float)_node.Width, (float)((int)_node.Width + (int)_node.Height / 2)), -p.Height);
+            p.Position = new Vector2(Random.Range(_node.Width, (int)_node.Width + (int)_node.Height / 2), -p.Height);
         }
 
         public override void Dispose()

@@ -34,14 +34,14 @@ namespace ParkingMania.Services.Particles
                 if (particle.Position.X <= (0f - particle.Width) || particle.Position.Y >= (_node.Height + particle.Height * 4)) {
                     // The respawn X lies between the node width and 1.5 times the width, so 800 to
                     // 1200 for an 800-pixel node. Y is seven heights before zero.
-                    particle.Position = new Vector2((float)Random.Range(_node.Width, _node.Width * 3 / 2), -particle.Height * 7);
+                    particle.Position = new Vector2(Random.Range(_node.Width, _node.Width * 3 / 2), -particle.Height * 7);
                 }
             }
         }
 
         protected override void _SetupParticle(Particle p)
         {
-            p.Position = new Vector2((float)Random.Range(_node.Width, _node.Width * 3 / 2), -p.Height * 7);
+            p.Position = new Vector2(Random.Range(_node.Width, _node.Width * 3 / 2), -p.Height * 7);
         }
     }
 }
