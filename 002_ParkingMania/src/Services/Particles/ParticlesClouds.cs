@@ -31,10 +31,10 @@ namespace ParkingMania.Services.Particles
         {
             // 20 pixels per second at scale 1, so a cloud at scale 0.9 moves 18 pixels per second.
             // Positions are never wrapped back.
-            float val = (float)elapsedSinceLastUpdate.TotalSeconds * 20f;
+            float distance = (float)elapsedSinceLastUpdate.TotalSeconds * 20f;
             foreach (Particle particle in _particles)
             {
-                particle.Position = new Vector2(particle.Position.X + particle.BaseScale * val, particle.Position.Y);
+                particle.Position = new Vector2(particle.Position.X + particle.BaseScale * distance, particle.Position.Y);
             }
         }
 

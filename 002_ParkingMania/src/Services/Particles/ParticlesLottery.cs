@@ -69,7 +69,7 @@ namespace ParkingMania.Services.Particles
 
         protected override void _MoveParticles(TimeSpan elapsedSinceLastUpdate)
         {
-            float val = (float)elapsedSinceLastUpdate.TotalSeconds * 10f;
+            float distance = (float)elapsedSinceLastUpdate.TotalSeconds * 10f;
             foreach (Particle particle in _particles)
             {
                 // Particles past the bottom stay where they are, so each one is enqueued only once
@@ -78,7 +78,7 @@ namespace ParkingMania.Services.Particles
                 {
                     continue;
                 }
-                particle.Position = new Microsoft.Xna.Framework.Vector2(particle.Position.X, particle.Position.Y + val);
+                particle.Position = new Microsoft.Xna.Framework.Vector2(particle.Position.X, particle.Position.Y + distance);
                 if (particle.Position.Y >= _node.Height + particle.Height)
                 {
                     particle.IsVisible = false;

@@ -43,10 +43,10 @@ namespace ParkingMania.Services.Particles
         {
             // Each streak moves 600 pixels per second toward smaller X and 1400 toward larger Y,
             // which is 1.5 and 3.5 times 400.
-            float num = (float)elapsedSinceLastUpdate.TotalSeconds * 400f;
+            float distance = (float)elapsedSinceLastUpdate.TotalSeconds * 400f;
             foreach (Particle current in _particles)
             {
-                current.Position = new Vector2(current.Position.X - 1.5f * num, current.Position.Y + 3.5f * num);
+                current.Position = new Vector2(current.Position.X - 1.5f * distance, current.Position.Y + 3.5f * distance);
                 // When a streak passes either limit, it shows a splash and restarts beyond the
                 // right edge at Y -60.
                 if (current.Position.X <= -current.Width || current.Position.Y >= (int)_node.Height + (int)current.Height)

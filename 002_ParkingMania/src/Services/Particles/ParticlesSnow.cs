@@ -25,10 +25,10 @@ namespace ParkingMania.Services.Particles
 
         protected override void _MoveParticles(TimeSpan elapsedSinceLastUpdate)
         {
-            float val = (float)elapsedSinceLastUpdate.TotalSeconds * 100f;
+            float distance = (float)elapsedSinceLastUpdate.TotalSeconds * 100f;
             foreach (Particle particle in _particles)
             {
-                particle.Position = new Vector2(particle.Position.X - 0.6f * val, particle.Position.Y + 1.2f * val);
+                particle.Position = new Vector2(particle.Position.X - 0.6f * distance, particle.Position.Y + 1.2f * distance);
                 // A flake respawns once it is more than one width before zero or more than four
                 // heights past the node height.
                 if (particle.Position.X <= (0f - particle.Width) || particle.Position.Y >= (_node.Height + particle.Height * 4)) {
