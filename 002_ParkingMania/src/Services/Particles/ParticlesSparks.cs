@@ -236,7 +236,7 @@ namespace ParkingMania.Services.Particles
             CurrentPlayerCarBody = vehicle.Body;
         }
 
-        private void _CreateSparkForBody(FarseerPhysics.Dynamics.Body body, Vector2 pos, Vector2 normal)
+        private void _CreateSparkForBody(FarseerPhysics.Dynamics.Body body, Vector2 pos, Vector2 relativeVelocity)
         {
             var part = body.UserData as GamePart;
             // Contacts with another vehicle produce no sparks.
@@ -247,13 +247,13 @@ namespace ParkingMania.Services.Particles
 
             // One spark per whole unit of relative speed, truncated: 3.7 gives 3, and anything
             // below 1 gives none.
-            int val = (int)normal.Length();
-            for (int i = 0; i < val; ++ i)
+            int sparksNum = (int)relativeVelocity.Length();
+            for (int i = 0; i < sparksNum; ++ i)
             {
                 // Each spark is placed 10 to 19 pixels from the contact point on each axis, toward
                 // the sign of the relative velocity. A zero component gives no offset on that
                 // axis.
-                _CreateSpark(pos + new Vector2((int)Random.Range(10, 20) * (float)Math.Sign(normal.X), (int)Random.Range(10, 20) * (float)Math.Sign(normal.Y)), normal * 0.65f);
+                _CreateSpark(pos + new Vector2((int)Random.Range(10, 20) * (float)Math.Sign(relativeVelocity.X), (int)Random.Range(10, 20) * (float)Math.Sign(relativeVelocity.Y)), relativeVelocity * 0.65f);
             }
         }
 
