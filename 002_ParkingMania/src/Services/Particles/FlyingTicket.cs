@@ -83,9 +83,9 @@ namespace ParkingMania.Services.Particles
         /// Subtracts the received value from the start Y, so a growing value moves the ticket
         /// toward smaller Y.
         /// </summary>
-        private void _Animate(float val)
+        private void _Animate(float offset)
         {
-            _ticketSprite.Position = new Microsoft.Xna.Framework.Vector2(_ticketSprite.Position.X, _startY - val);
+            _ticketSprite.Position = new Microsoft.Xna.Framework.Vector2(_ticketSprite.Position.X, _startY - offset);
         }
 
         /// <summary>
