@@ -219,8 +219,7 @@ namespace ParkingMania.Services.Controls
             private void _OnGearBoxClicked(Window window)
             {
                 // The gear cycles: it steps up until Reverse, then wraps back to Forward.
-                GearBoxState newState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Drive;
-                _gearBoxState = newState;
+                _gearBoxState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Drive;
                 _gearBox.DisabledTexture = _gearBoxState.GetTexture();
                 // The last value is sent again so the listener sees the new gear straight away.
                 // The value is not re-signed for the new gear.

@@ -72,9 +72,8 @@ namespace ParkingMania.Services.Particles
         public void StartFlying()
         {
             var animation = new MoveBy(ANIM_TIME_MS);
-            Action<float> whileAnimating = _Animate;
-            animation.Callback = new Action(_AnimationFinished);
-            animation.UnCallback = whileAnimating;
+            animation.Callback = _AnimationFinished;
+            animation.UnCallback = _Animate;
             animation.Start(null);
             AnimationManager.Instance.Play(animation);
         }
