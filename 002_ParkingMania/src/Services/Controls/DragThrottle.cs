@@ -102,7 +102,7 @@ namespace ParkingMania.Services.Controls
         #region UI Handlers
             private void _OnTouchEvent(Window sender, Touch touch)
             {
-                // Only a touch that starts on the bar is captured. A later BeganHere replaces the
+                // Only a touch that starts on the bar is captured. A later press replaces the
                 // touch that was held before.
                 if (touch.State == TouchState.Pressed)
                 {

@@ -173,7 +173,7 @@ namespace ParkingMania.Services.Controls
 
                 if (_accelCaptureTouch != null)
                 {
-                    // In Forward the accelerator gives a negative value. Touching halfway down the
+                    // In Drive the accelerator gives a negative value. Touching halfway down the
                     // control gives 0.5 * -1 = -0.5.
                     int dir = _gearBoxState == GearBoxState.Drive ? -1 : 1;
                     _accel.Picture = GE.ImageManager["controls/standard/acc_on"];
@@ -218,7 +218,7 @@ namespace ParkingMania.Services.Controls
 
             private void _OnGearBoxClicked(Window window)
             {
-                // The gear cycles: it steps up until Reverse, then wraps back to Forward.
+                // The gear cycles: it steps up until Reverse, then wraps back to Drive.
                 _gearBoxState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Drive;
                 _gearBox.DisabledTexture = _gearBoxState.GetTexture();
                 // The last value is sent again so the listener sees the new gear straight away.
