@@ -31,7 +31,7 @@ namespace ParkingMania.Services.Particles
                 particle.Position = new Vector2(particle.Position.X - 0.6f * distance, particle.Position.Y + 1.2f * distance);
                 // A flake respawns once it is more than one width before zero or more than four
                 // heights past the node height.
-                if (particle.Position.X <= (0f - particle.Width) || particle.Position.Y >= (_node.Height + particle.Height * 4)) {
+                if (particle.Position.X <= -particle.Width || particle.Position.Y >= (_node.Height + particle.Height * 4)) {
                     // The respawn X lies between the node width and 1.5 times the width, so 800 to
                     // 1200 for an 800-pixel node. Y is seven heights before zero.
                     particle.Position = new Vector2(Random.Range(_node.Width, _node.Width * 3 / 2), -particle.Height * 7);
