@@ -132,10 +132,6 @@ namespace ParkingMania.Services.Controls
             }
 
             /// <summary>
-            /// Inset from pos by _offset. X moves right when isOut is true and left when it is
-            /// false, and Y always moves down.
-            /// </summary>
-            /// <summary>
             /// With the gear box enabled the gear is changed by touching it; else the brake
             /// pedal brakes, then reverses.
             /// </summary>
@@ -153,6 +149,10 @@ namespace ParkingMania.Services.Controls
                 return MathHelper.Clamp((touch.Position.Y - bounds.MinY) / bounds.Height, 0, 1);
             }
 
+            /// <summary>
+            /// Inset from pos by _offset. X moves right when isOut is true and left when it is
+            /// false, and Y always moves down.
+            /// </summary>
             private Vector2 _OffsetXywh(Vector2 pos, bool isOut)
             {
                 return new Vector2(pos.X + (isOut ? +_offset : -_offset), pos.Y + _offset);
@@ -173,7 +173,7 @@ namespace ParkingMania.Services.Controls
 
                 if (_accelCaptureTouch != null)
                 {
-                    // In Forward the accelerator gives a negative value. Touching halfway down the
+                    // In Drive the accelerator gives a negative value. Touching halfway down the
                     // control gives 0.5 * -1 = -0.5.
                     int dir = _gearBoxState == GearBoxState.Drive ? -1 : 1;
                     _accel.Picture = GE.ImageManager["controls/standard/acc_on"];
@@ -218,9 +218,8 @@ namespace ParkingMania.Services.Controls
 
             private void _OnGearBoxClicked(Window window)
             {
-                // The gear cycles: it steps up until Reverse, then wraps back to Forward.
-                GearBoxState newState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Drive;
-                _gearBoxState = newState;
+                // The gear cycles: it steps up until Reverse, then wraps back to Drive.
+                _gearBoxState = _gearBoxState < GearBoxState.Reverse ? _gearBoxState + 1 : GearBoxState.Drive;
                 _gearBox.DisabledTexture = _gearBoxState.GetTexture();
                 // The last value is sent again so the listener sees the new gear straight away.
                 // The value is not re-signed for the new gear.

@@ -72,9 +72,8 @@ namespace ParkingMania.Services.Particles
         public void StartFlying()
         {
             var animation = new MoveBy(ANIM_TIME_MS);
-            Action<float> whileAnimating = _Animate;
-            animation.Callback = new Action(_AnimationFinished);
-            animation.UnCallback = whileAnimating;
+            animation.Callback = _AnimationFinished;
+            animation.UnCallback = _Animate;
             animation.Start(null);
             AnimationManager.Instance.Play(animation);
         }
@@ -83,9 +82,9 @@ namespace ParkingMania.Services.Particles
         /// Subtracts the received value from the start Y, so a growing value moves the ticket
         /// toward smaller Y.
         /// </summary>
-        private void _Animate(float val)
+        private void _Animate(float offset)
         {
-            _ticketSprite.Position = new Microsoft.Xna.Framework.Vector2(_ticketSprite.Position.X, _startY - val);
+            _ticketSprite.Position = new Microsoft.Xna.Framework.Vector2(_ticketSprite.Position.X, _startY - offset);
         }
 
         /// <summary>

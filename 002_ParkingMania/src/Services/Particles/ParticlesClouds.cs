@@ -31,10 +31,10 @@ namespace ParkingMania.Services.Particles
         {
             // 20 pixels per second at scale 1, so a cloud at scale 0.9 moves 18 pixels per second.
             // Positions are never wrapped back.
-            float val = (float)elapsedSinceLastUpdate.TotalSeconds * 20f;
+            float distance = (float)elapsedSinceLastUpdate.TotalSeconds * 20f;
             foreach (Particle particle in _particles)
             {
-                particle.Position = new Vector2(particle.Position.X + particle.BaseScale * val, particle.Position.Y);
+                particle.Position = new Vector2(particle.Position.X + particle.BaseScale * distance, particle.Position.Y);
             }
         }
 
@@ -45,7 +45,7 @@ namespace ParkingMania.Services.Particles
             p.Scale = p.BaseScale;
             // X runs from one cloud width before zero to one width past the node's right edge, and
             // Y runs from 50 to 500. The origin is the sprite's bottom-right corner.
-            p.SetPosition((float)Random.Range(-(int)p.Width, (int)(_node.Width + p.Width)), Random.Range(50f, 500f), Ixrivan.Engine.Gui.HorizontalAlignment.Right, Ixrivan.Engine.Gui.VerticalAlignment.Bottom);
+            p.SetPosition(Random.Range(-(int)p.Width, (int)(_node.Width + p.Width)), Random.Range(50f, 500f), Ixrivan.Engine.Gui.HorizontalAlignment.Right, Ixrivan.Engine.Gui.VerticalAlignment.Bottom);
         }
     }
 }

@@ -25,23 +25,23 @@ namespace ParkingMania.Services.Particles
 
         protected override void _MoveParticles(TimeSpan elapsedSinceLastUpdate)
         {
-            float val = (float)elapsedSinceLastUpdate.TotalSeconds * 100f;
+            float distance = (float)elapsedSinceLastUpdate.TotalSeconds * 100f;
             foreach (Particle particle in _particles)
             {
-                particle.Position = new Vector2(particle.Position.X - 0.6f * val, particle.Position.Y + 1.2f * val);
+                particle.Position = new Vector2(particle.Position.X - 0.6f * distance, particle.Position.Y + 1.2f * distance);
                 // A flake respawns once it is more than one width before zero or more than four
                 // heights past the node height.
-                if (particle.Position.X <= (0f - particle.Width) || particle.Position.Y >= (_node.Height + particle.Height * 4)) {
+                if (particle.Position.X <= -particle.Width || particle.Position.Y >= (_node.Height + particle.Height * 4)) {
                     // The respawn X lies between the node width and 1.5 times the width, so 800 to
                     // 1200 for an 800-pixel node. Y is seven heights before zero.
-                    particle.Position = new Vector2((float)Random.Range(_node.Width, _node.Width * 3 / 2), -particle.Height * 7);
+                    particle.Position = new Vector2(Random.Range(_node.Width, _node.Width * 3 / 2), -particle.Height * 7);
                 }
             }
         }
 
         protected override void _SetupParticle(Particle p)
         {
-            p.Position = new Vector2((float)Random.Range(_node.Width, _node.Width * 3 / 2), -p.Height * 7);
+            p.Position = new Vector2(Random.Range(_node.Width, _node.Width * 3 / 2), -p.Height * 7);
         }
     }
 }
