@@ -371,7 +371,7 @@ namespace ParkingMania.Menu.MenuWindows
 				_star.Hide();
 				RewardImage = reward.RewardImage;
 				RewardImage.IsHandlingInput = true;
-				RewardImage.TouchEvent += _OnCatTouchEvent;
+				RewardImage.TouchEvent += _OnRewardImageTouchEvent;
 				AddChild(RewardImage);
 				RewardImage.PlaceInCenterOfParent();
 				_shield = new ErasableImage("lottery/shield.png", ERASE_RADIUS, GE.Game.GraphicsDevice);
@@ -440,7 +440,7 @@ namespace ParkingMania.Menu.MenuWindows
 			/// <summary>
 			/// A tap on a reward shown makes it jump.
 			/// </summary>
-			private void _OnCatTouchEvent(Window sender, Touch touch)
+			private void _OnRewardImageTouchEvent(Window sender, Touch touch)
 			{
 				if (touch.State == TouchState.Pressed)
 					RewardImage.RunAnimationAction(new ScaleTo(GIFT_SCALE_TIME, GIFT_SCALE, a => _OnGiftScaledUp()));
