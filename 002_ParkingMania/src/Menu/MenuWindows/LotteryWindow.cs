@@ -19,6 +19,9 @@ using ParkingMania.States.MapMenu;
 namespace ParkingMania.Menu.MenuWindows
 {
 	//================================================================================
+	/// <summary>
+	/// A scratch-card lottery window; tickets can be bought, earned from an ad, or free.
+	/// </summary>
 	public class LotteryWindow : ClosableModalWindow, IDisposable
 	{
 		private const float BKG_ALPHA = 0.8f;
@@ -52,9 +55,6 @@ namespace ParkingMania.Menu.MenuWindows
 		/// </summary>
 		public static int TicketPrice { get { return GameConfigParam.GetInt("LOTTERY_TICKET_COST").internalVal; } }
 
-		/// <summary>
-		/// A scratch-card lottery window; tickets can be bought, earned from an ad, or free.
-		/// </summary>
 		private void _CreateShineWnd()
 		{
 			_shineWnd = new Image("lottery/shine.png");
