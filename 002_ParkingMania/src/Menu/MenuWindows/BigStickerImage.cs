@@ -25,7 +25,7 @@ namespace ParkingMania.Menu.MenuWindows
         private Action _onAnimationFinished = delegate {};
         private Action _onStickerOpenAnimationStarted = delegate {};
         private Action<Sticker> _clickedClosedStickerToOpen = delegate { };
-        private AnimationAction _stickerPartsFadeIn;
+        private AnimationAction _stickerOpenAnimation;
         private AnimationAction _stickerPartsFadeOut;
         private StickerImage _movingSticker;
 
@@ -125,8 +125,8 @@ namespace ParkingMania.Menu.MenuWindows
                     return;
                 }
                 _onStickerOpenAnimationStarted();
-                _stickerPartsFadeIn = new ScaleTo(ANIM_TIME, 1.1f, b => RunAnimationAction(new ScaleTo(ANIM_TIME, 1, c => _onAnimationFinished())));
-                RunAnimationAction(_stickerPartsFadeIn);
+                _stickerOpenAnimation = new ScaleTo(ANIM_TIME, 1.1f, b => RunAnimationAction(new ScaleTo(ANIM_TIME, 1, c => _onAnimationFinished())));
+                RunAnimationAction(_stickerOpenAnimation);
             });
             rect.RunAnimationAction(_stickerPartsFadeOut);
         }
