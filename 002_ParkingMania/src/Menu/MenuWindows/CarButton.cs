@@ -51,9 +51,9 @@ namespace ParkingMania.Menu.MenuWindows
 
 
             // The shine is parented to the select button so it moves and hides with it.
-            _shadow = new Image("shine", "shine");
-            _selectBtn.AddElement(_shadow);
-            _shadow.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Bottom);
+            _shine = new Image("shine", "shine");
+            _selectBtn.AddElement(_shine);
+            _shine.SetPosition(MenuPresets.SlicedButtonOffset, MenuPresets.SlicedButtonOffset, WindowHAlign.Left, WindowVAlign.Bottom);
 
             _carImg = new Image(ImageName(car));
             _selectBtn.AddChild(_carImg);
@@ -138,7 +138,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         private void Update()
         {
-            _shadow.IsVisible = GCS.CarService.CurrentCar == Car;
+            _shine.IsVisible = GCS.CarService.CurrentCar == Car;
         }
         //========================================================================
 
@@ -146,7 +146,7 @@ namespace ParkingMania.Menu.MenuWindows
         private Button _buyBtn;
 
         private Image _carImg;
-        private Image _shadow;
+        private Image _shine;
         private LocalPriceLabel _priceLabel;
 
     }
