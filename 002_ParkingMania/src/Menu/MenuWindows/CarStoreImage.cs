@@ -183,8 +183,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             // Public so the owning list can refresh every tile when the current car changes
             // elsewhere.
-            bool selItSelected = GCS.CarService.CurrentCar == Car;
-            _selectedImage.IsVisible = selItSelected;
+            _selectedImage.IsVisible = GCS.CarService.CurrentCar == Car;
         }
         //========================================================================
 
