@@ -10,8 +10,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             // The extra image is added as a child, so it draws over the button's normal and
             // pressed states.
-            var i = new Image(image);
-            AddElement(i);
+            AddElement(new Image(image));
         }
     }
 }
