@@ -19,7 +19,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public FbLoginButton(bool isLogoutButtonEnabled, ButtonShape shape)
         {
-            FONT = shape == ButtonShape.Square ? MenuPresets.Font18 : MenuPresets.Font25;
+            _font = shape == ButtonShape.Square ? MenuPresets.Font18 : MenuPresets.Font25;
             Size = shape == ButtonShape.Square ? SQUARE_SIZE : (shape == ButtonShape.RectangleShort ? RECTANGLE_SHORT_SIZE : RECTANGLE_LONG_SIZE);
             _loginButton = _CreateButton("fb_login");
             _loginButton.Clicked += _OnLoginButtonClicked;
@@ -28,7 +28,7 @@ namespace ParkingMania.Menu.MenuWindows
                 _logoutButton = _CreateButton("fb_logout");
                 _logoutButton.Clicked += _OnLogoutButtonClicked;
             }
-            _dotsLabel = new Label(FONT, string.Empty);
+            _dotsLabel = new Label(_font, string.Empty);
             _dotsLabel.NormalTextColor = Color.White;
             AddChild(_dotsLabel);
             _dotsLabel.Hide();
@@ -46,7 +46,7 @@ namespace ParkingMania.Menu.MenuWindows
         private SlicedButton _CreateButton(string text)
         {
             var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.FacebookButtonNormalColor, MenuPresets.FacebookButtonPressedColor,
-                                          Size, MenuPresets.SlicedButtonOffset, text, FONT);
+                                          Size, MenuPresets.SlicedButtonOffset, text, _font);
             button.HorizontalAlignment = HorizontalAlignment.Center;
             button.VerticalAlignment = VerticalAlignment.Center;
             button.NormalTextColor = Color.White;
@@ -184,7 +184,7 @@ namespace ParkingMania.Menu.MenuWindows
             RectangleLong,
         }
 
-        private string FONT = null;
+        private string _font = null;
         /// <summary>
         /// Set while a login is in progress so the animated dots can be shown until it completes.
         /// </summary>

@@ -18,7 +18,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         public GooglePlusLoginButton(bool isLogoutButtonEnabled, ButtonShape shape)
         {
-            FONT = shape == ButtonShape.Square ? MenuPresets.Font18 : MenuPresets.Font25;
+            _font = shape == ButtonShape.Square ? MenuPresets.Font18 : MenuPresets.Font25;
             Size = shape == ButtonShape.Square ? SQUARE_SIZE : (shape == ButtonShape.RectangleShort ? RECTANGLE_SHORT_SIZE : RECTANGLE_LONG_SIZE);
             _loginButton = _CreateButton("google_login");
             _loginButton.Clicked += _OnLoginButtonClicked;
@@ -27,7 +27,7 @@ namespace ParkingMania.Menu.MenuWindows
                 _logoutButton = _CreateButton("google_logout");
                 _logoutButton.Clicked += _OnLogoutButtonClicked;
             }
-            _dotsLabel = new Label(FONT, string.Empty);
+            _dotsLabel = new Label(_font, string.Empty);
             _dotsLabel.NormalTextColor = Color.White;
             AddChild(_dotsLabel);
             _dotsLabel.Hide();
@@ -44,7 +44,7 @@ namespace ParkingMania.Menu.MenuWindows
         private SlicedButton _CreateButton(string text)
         {
             var button = new SlicedButton(MenuPresets.SlicedButtonName, MenuPresets.LevelOpenButtonNormalColor, MenuPresets.LevelOpenButtonPressedColor,
-                                          Size, MenuPresets.SlicedButtonOffset, text, FONT);
+                                          Size, MenuPresets.SlicedButtonOffset, text, _font);
             button.HorizontalAlignment = HorizontalAlignment.Center;
             button.VerticalAlignment = VerticalAlignment.Center;
             button.NormalTextColor = Color.White;
@@ -148,7 +148,7 @@ namespace ParkingMania.Menu.MenuWindows
             RectangleLong,
         }
 
-        private string FONT = null;
+        private string _font = null;
         /// <summary>
         /// Login and logout buttons are swapped in and out as the authentication state changes.
         /// </summary>
