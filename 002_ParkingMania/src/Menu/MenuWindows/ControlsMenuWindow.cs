@@ -30,7 +30,7 @@ namespace ParkingMania.Menu.MenuWindows
     private Window _sensWnd;
     private Button _sensBar;
     private Window _rotWheelDegreesWnd;
-    private Image _sensScroll;
+    private Image _sensKnob;
 
     private Image _degreesSliderImage;
     private Button _degreesBtn;
@@ -153,8 +153,8 @@ namespace ParkingMania.Menu.MenuWindows
       _sensBar.TouchEvent += _SensBarTouchEvent;
       _sensWnd.AddChild(_sensBar);
       _sensBar.SetPosition(0, 0, WindowHAlign.Center, WindowVAlign.Bottom);
-      _sensScroll = new Image("ui/controls_knob.png");
-      _sensBar.AddChild(_sensScroll);
+      _sensKnob = new Image("ui/controls_knob.png");
+      _sensBar.AddChild(_sensKnob);
     }
 
     /// <summary>
@@ -293,7 +293,7 @@ namespace ParkingMania.Menu.MenuWindows
     private void _SetSensitivity(float sensitivity)
     {
       var amount = MathHelper.Clamp((sensitivity - SENSITIVITY_MIN) / (SENSITIVITY_MAX - SENSITIVITY_MIN), 0, 1);
-      _sensScroll.Position = new Vector2(amount * (_sensBar.Width - _sensScroll.Width), (_sensBar.Height - _sensScroll.Height) / 2);
+      _sensKnob.Position = new Vector2(amount * (_sensBar.Width - _sensKnob.Width), (_sensBar.Height - _sensKnob.Height) / 2);
     }
     #endregion //sens
 
