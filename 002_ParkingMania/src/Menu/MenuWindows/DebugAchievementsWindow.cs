@@ -28,7 +28,7 @@ namespace ParkingMania.Menu.MenuWindows
       var viewLeaderboardsBtn = DebugMenuWindow.AddButton(this, "View leaderboards", 2, WindowHAlign.Left);
       viewLeaderboardsBtn.Clicked += _ => _OnViewLeaderboardsBtnClicked(viewLeaderboardsBtn);
       var resetBtn = DebugMenuWindow.AddButton(this, "Reset achievements", 3, WindowHAlign.Left);
-      resetBtn.Clicked += _ => _OnResetGPlusAchsBtnClicked(resetBtn);
+      resetBtn.Clicked += _ => _OnResetAchsBtnClicked(resetBtn);
       _backBtn = DebugMenuWindow.AddButton(this, "back", 4, WindowHAlign.Left);
       _backBtn.Clicked += _BackClicked;
       _CreateAchsScroll();
@@ -39,12 +39,12 @@ namespace ParkingMania.Menu.MenuWindows
       Close();
     }
 
-    private void _OnViewAchsBtnClicked(ButtonBase obj)
+    private void _OnViewAchsBtnClicked(ButtonBase button)
     {
       PlatformServices.GameCenter.ShowAchievementsUI();
     }
 
-    private void _OnViewLeaderboardsBtnClicked(ButtonBase obj)
+    private void _OnViewLeaderboardsBtnClicked(ButtonBase button)
     {
       PlatformServices.GameCenter.ShowLeaderboardUI();
     }
@@ -52,7 +52,7 @@ namespace ParkingMania.Menu.MenuWindows
     /// <summary>
     /// Locks the achievements here and on the platform's service.
     /// </summary>
-    private void _OnResetGPlusAchsBtnClicked(ButtonBase obj)
+    private void _OnResetAchsBtnClicked(ButtonBase button)
     {
       GCS.AchievementService.LockAllAchievements();
       PlatformServices.GameCenter.ResetAchievements();
