@@ -22,7 +22,7 @@ namespace ParkingMania.Menu.MenuWindows
     class InAppUIBlockerWindow : Button
     {
         private Label _text;
-        private Label _dots;
+        private Label _cursor;
 
         private List<string> _loadingSymbols;
         private const double ANIM_TIME_MS = 500;
@@ -55,20 +55,20 @@ namespace ParkingMania.Menu.MenuWindows
             AddChild(_text);
             _text.PlaceInCenterOfParent();
 
-            _dots = new Label(MenuPresets.Font28, null);
-            _dots.Text = "";
-            _dots.NormalTextColor = new Color(110, 110, 110);
-            AddChild(_dots);
-            _dots.Position = new Vector2(_text.Right, _text.Y);
+            _cursor = new Label(MenuPresets.Font28, null);
+            _cursor.Text = "";
+            _cursor.NormalTextColor = new Color(110, 110, 110);
+            AddChild(_cursor);
+            _cursor.Position = new Vector2(_text.Right, _text.Y);
         }
 
         /// <summary>
-        /// After a Hide, Update must not run until the next Show, because _dots has to exist for
+        /// After a Hide, Update must not run until the next Show, because _cursor has to exist for
         /// Update to work.
         /// </summary>
         private void OnHide(Window window)
         {
-            RemoveChild(_dots);
+            RemoveChild(_cursor);
             RemoveChild(_text);
             _text = null;
         }
@@ -84,7 +84,7 @@ namespace ParkingMania.Menu.MenuWindows
             if (_timeSpanMs > ANIM_TIME_MS)
             {
                 _timeSpanMs = 0;
-                _dots.Text = _loadingSymbols[(_index++) % _loadingSymbols.Count];
+                _cursor.Text = _loadingSymbols[(_index++) % _loadingSymbols.Count];
             }
         }
 
