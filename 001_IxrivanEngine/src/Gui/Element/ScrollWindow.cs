@@ -428,7 +428,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 				// A summed delta under 50 in magnitude snaps straight to the nearest node instead
 				// of flinging.
-				if (Math.Abs(totalSum) < 50)
+				if (Math.Abs(totalSum) < TOUCH_HISTORY_MIN_SUM_TO_SCROLL)
 				{
 					_isScrolling = false;
 					_SelectNearestNode();

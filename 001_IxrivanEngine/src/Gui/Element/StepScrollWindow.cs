@@ -262,7 +262,7 @@ namespace Ixrivan.Engine.Gui.Element
 			_isTouched = false;
 			_firstElementWidth = _scrollingNodesList[0].Size.X;
 			// The threshold is 20% of the first node's width. A 320-wide node gives 64.
-			float _firstElementProcent = _firstElementWidth * 0.2f;
+			float _firstElementProcent = _firstElementWidth * _screeProcentToMoveToNextPage;
 
 			// An inner window moved right past the threshold is left where it is.
 			if (_scrollingNodes.Position.X > _firstElementProcent)
