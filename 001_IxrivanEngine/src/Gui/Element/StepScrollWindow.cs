@@ -192,7 +192,7 @@ namespace Ixrivan.Engine.Gui.Element
 				return;
 			}
 
-			_currentPage = -(int)(System.Math.Sign(_scrollingNodesList[0].Position.X));
+			_currentPage = -System.Math.Sign(_scrollingNodesList[0].Position.X);
 			// Pages outside 0 to _numPages - 1 stop here.
 			if (_currentPage >= _numPages || _currentPage < 0)
 			{
