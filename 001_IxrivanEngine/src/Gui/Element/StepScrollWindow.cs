@@ -262,10 +262,10 @@ namespace Ixrivan.Engine.Gui.Element
 			_isTouched = false;
 			_firstElementWidth = _scrollingNodesList[0].Size.X;
 			// The threshold is 20% of the first node's width. A 320-wide node gives 64.
-			float _firstElementProcent = _firstElementWidth * _screeProcentToMoveToNextPage;
+			float threshold = _firstElementWidth * _screeProcentToMoveToNextPage;
 
 			// An inner window moved right past the threshold is left where it is.
-			if (_scrollingNodes.Position.X > _firstElementProcent)
+			if (_scrollingNodes.Position.X > threshold)
 			{
 				return;
 			}
@@ -278,7 +278,7 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				// If the first node is within the threshold of 0, the panel moves back one page
 				// right. Otherwise it moves one page left.
-				if (System.Math.Abs(_scrollingNodesList[0].Position.X) < _firstElementProcent)
+				if (System.Math.Abs(_scrollingNodesList[0].Position.X) < threshold)
 				{
 					MoveRight(_scrollingNodes.Position.X, _firstElementWidth);
 				}
