@@ -310,7 +310,7 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				// With a coefficient of 40, a velocity of 2000 becomes 50, then 1.25, then 0.03.
 				// It stops below 0.01 on the fourth frame.
-				_velocity = (_velocity * 1) / VELOCITY_COEF;
+				_velocity = _velocity / VELOCITY_COEF;
 
 				if (Math.Abs(_velocity) < 0.01f)
 				{
