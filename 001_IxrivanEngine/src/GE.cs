@@ -31,8 +31,8 @@ namespace Ixrivan.Engine
         public static Game Game { get { return s_game; } private set { s_game = value; } }
 
         /// <summary>
-        /// Service properties have private setters and Initialize assigns only Game, so each of
-        /// these reads null until something inside this class sets it.
+        /// Service properties have private setters: Initialize creates each of these and Dispose
+        /// sets them back to null, so they read null before Initialize and after Dispose.
         /// </summary>
         public static RenderService2D RenderService { get; private set; }
         public static UiSystem UiSystem { get; private set; }
