@@ -255,7 +255,7 @@ namespace Ixrivan.Engine.Gui
 
             // The render tree is rebuilt before the root updates; the root's update assigns the
             // depths of its windows, its modal windows on top.
-            this.BuildWindowDepths();
+            this.AttachCurrentRootRenderNode();
             this.CurrentRoot.Update(this.TotalGameTime);
             NavigationSystem.Update(gameTime);
 
@@ -273,7 +273,7 @@ namespace Ixrivan.Engine.Gui
             base.Draw(gameTime);
         }
 
-        private void BuildWindowDepths()
+        private void AttachCurrentRootRenderNode()
         {
             // The render tree holds the current root's tree alone; the root keeps its modal
             // windows as its topmost children.
