@@ -89,7 +89,7 @@ namespace Ixrivan.Engine.Gui
                     value._children.Add(this);
                     value._InvalidateChildrenDepth();
                 }
-                _UpdateRenderNodePosition();
+                _UpdateRenderNodeBounds();
             }
         }
 
@@ -112,7 +112,7 @@ namespace Ixrivan.Engine.Gui
         public float CenterY { get { return _position.Y + Height / 2; } }
         public float Width { get { return _size.X; } set { Size = new Vector2(value, _size.Y); } }
         public float Height { get { return _size.Y; } set { Size = new Vector2(_size.X, value); } }
-        public Vector2 Position { get { return _position; } set { _position = value; _UpdateRenderNodePosition(); } }
+        public Vector2 Position { get { return _position; } set { _position = value; _UpdateRenderNodeBounds(); } }
         public float RotationInDegrees { get { return _rotationInDegrees; } set { _rotationInDegrees = value; _windowRenderNode.RotationInDegrees = value; } }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace Ixrivan.Engine.Gui
             }
         }
 
-        public Vector2 Size { get { return _size; } set { _size = value; _UpdateRenderNodePosition(); OnSizeChanged(); } }
+        public Vector2 Size { get { return _size; } set { _size = value; _UpdateRenderNodeBounds(); OnSizeChanged(); } }
 
         /// <summary>
         /// Position in fractions of the parent's size: setting it moves the window's top-left
@@ -171,7 +171,7 @@ namespace Ixrivan.Engine.Gui
         /// <summary>
         /// The render node's box is the window's box, its size times Scale.
         /// </summary>
-        private void _UpdateRenderNodePosition()
+        private void _UpdateRenderNodeBounds()
         {
             _windowRenderNode.LocalBounds = new BoundingBox2D(_position.X, _position.Y, _position.X + _size.X * _scale, _position.Y + _size.Y * _scale);
         }
@@ -181,7 +181,7 @@ namespace Ixrivan.Engine.Gui
         /// </summary>
         public void ApplyScale()
         {
-            _UpdateRenderNodePosition();
+            _UpdateRenderNodeBounds();
         }
 
         public Color Color { get { return _color; } set { _color = value; OnColorChanged(); } }
@@ -199,7 +199,7 @@ namespace Ixrivan.Engine.Gui
         /// Unlike the other setters, Scale is virtual. The window's render node takes the window's
         /// size times the scale.
         /// </summary>
-        public virtual float Scale { get { return _scale; } set { _scale = value; _UpdateRenderNodePosition(); } }
+        public virtual float Scale { get { return _scale; } set { _scale = value; _UpdateRenderNodeBounds(); } }
         public float EffectiveAlpha { get { return Parent == null ? _alpha : _alpha * Parent.EffectiveAlpha; } }
 
         /// <summary>
