@@ -310,7 +310,7 @@ namespace Ixrivan.Engine.Gui.Element
 			{
 				// With a coefficient of 40, a velocity of 2000 becomes 50, then 1.25, then 0.03.
 				// It stops below 0.01 on the fourth frame.
-				_velocity = (_velocity * 1) / VELOCITY_COEF;
+				_velocity = _velocity / VELOCITY_COEF;
 
 				if (Math.Abs(_velocity) < 0.01f)
 				{
@@ -428,7 +428,7 @@ namespace Ixrivan.Engine.Gui.Element
 
 				// A summed delta under 50 in magnitude snaps straight to the nearest node instead
 				// of flinging.
-				if (Math.Abs(totalSum) < 50)
+				if (Math.Abs(totalSum) < TOUCH_HISTORY_MIN_SUM_TO_SCROLL)
 				{
 					_isScrolling = false;
 					_SelectNearestNode();
