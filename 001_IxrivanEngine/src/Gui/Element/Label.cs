@@ -179,7 +179,7 @@ namespace Ixrivan.Engine.Gui.Element
 				if (_isMultiline)
 				{
 					// Lines break only on the two-character sequence backslash followed by n.
-					_textSprite.OnlyTokens = new[]
+					_textSprite.LineBreakTokens = new[]
 					{
 						"\\n"
 					};
@@ -189,7 +189,7 @@ namespace Ixrivan.Engine.Gui.Element
 					// Single-line text turns scrolling off on every update, even if it was enabled
 					// earlier.
 					_textSprite.IsScrollingEnabled = false;
-					_textSprite.OnlyTokens = null;
+					_textSprite.LineBreakTokens = null;
 				}
 				Size = new Vector2(_textSprite.Width, _textSprite.Height);
 			}

@@ -91,7 +91,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
         /// Tokens of the text that break the line, such as the two characters \n. Setting them
         /// turns the sprite multiline, wrapping at MaxSymbolWidth; null makes it single-line.
         /// </summary>
-        public string[] OnlyTokens
+        public string[] LineBreakTokens
         {
             set
             {
