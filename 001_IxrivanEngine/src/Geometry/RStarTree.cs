@@ -72,7 +72,7 @@ namespace Ixrivan.Engine.Geometry
             /// </summary>
             public void Remove(ITreeNode node, IEnumerable<Tuple<Node, int>> pathToNode)
             {
-                var x = _dataItems[pathToNode.First().Item2];
+                var child = _dataItems[pathToNode.First().Item2];
 
                 if (node is LeafNode) {
                     var leaf = (LeafNode)node;
@@ -80,10 +80,10 @@ namespace Ixrivan.Engine.Geometry
                     if (leaf.MoveObjects.Count > 0) {
                         while (leaf.MoveObjects.Count != 0) {
                             var obj = leaf.MoveObjects.Pop();
-                            var items = pathToNode.Any();
+                            var hasPath = pathToNode.Any();
 
-                            if (!items) {
-                                x.ChooseLeafAndRemove(obj);
+                            if (!hasPath) {
+                                child.ChooseLeafAndRemove(obj);
                             } else {
                                 ChooseLeafAndRemove(obj);
                             }
@@ -92,9 +92,9 @@ namespace Ixrivan.Engine.Geometry
                     Debug.WriteLine("removing leaf");
                     leaf.Remove(leaf.Objects);
                 } else if (node is Node) {
-                    var not = (Node)node;
+                    var innerNode = (Node)node;
                     Debug.WriteLine("removing node");
-                    not.Remove(not.Objects);
+                    innerNode.Remove(innerNode.Objects);
                 }
 
                 // Region bounds are recomputed bottom-up, starting with the deepest node unless it
@@ -108,10 +108,10 @@ namespace Ixrivan.Engine.Geometry
 
                 // Every other node on the path is unioned with the regions of all path nodes
                 // except the last one.
-                var items1 = pathToNode.Where(pathNode => pathNode.Item1 != pathToNode.Last().Item1);
+                var upperPath = pathToNode.Where(pathNode => pathNode.Item1 != pathToNode.Last().Item1);
 
-                foreach (var item in items1) {
-                    item.Item1.UnionRegions(items1.Select(i => i.Item1));
+                foreach (var item in upperPath) {
+                    item.Item1.UnionRegions(upperPath.Select(i => i.Item1));
                     item.Item1.AdjustDimensions();
                 }
 
@@ -124,7 +124,7 @@ namespace Ixrivan.Engine.Geometry
                             pathNode.MoveNext();
 
                             if (pathNode.Current != null && !pathNode.Current.Item1.NodeUnderflow) {
-                                pathNode.Current.Item1.UnionRegions(items1.Select(i => i.Item1));
+                                pathNode.Current.Item1.UnionRegions(upperPath.Select(i => i.Item1));
                                 pathNode.Current.Item1.AdjustDimensions();
                                 Debug.WriteLine("reinserting from node");
                                 pathNode.Current.Item1.ReInsert(pathNode.Current);
