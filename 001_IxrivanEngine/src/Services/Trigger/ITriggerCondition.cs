@@ -3,10 +3,13 @@ namespace Ixrivan.Engine.Services.Trigger
     public interface ITriggerCondition
     {
         /// <summary>
-        /// Complexity presumably orders how costly evaluation is.
+        /// Whether the condition holds now.
         /// </summary>
         bool IsTrue { get; }
 
+        /// <summary>
+        /// How costly the condition is to check; a trigger checks the least complex first.
+        /// </summary>
         int Complexity { get; }
     }
 }
