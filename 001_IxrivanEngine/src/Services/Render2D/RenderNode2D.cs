@@ -177,11 +177,11 @@ namespace Ixrivan.Engine.Services.Render2D
             {
                 // Rebuilds the direction (-sin, cos) and measures its angle from +Y, which
                 // normalises the angle. For example, 90 degrees gives the vector (-1, 0).
-                var _angle = MathHelper.ToRadians(value);
-                var angleCos = (float)Math.Cos(_angle);
-                var angleSin = (float)Math.Sin(_angle);
-                var turnAngle = new Vector2(-angleSin, angleCos);
-                var rotation = GeomUtils.GetAngleBetween(Vector2.UnitY, turnAngle);
+                var angle = MathHelper.ToRadians(value);
+                var angleCos = (float)Math.Cos(angle);
+                var angleSin = (float)Math.Sin(angle);
+                var direction = new Vector2(-angleSin, angleCos);
+                var rotation = GeomUtils.GetAngleBetween(Vector2.UnitY, direction);
                 Rotation = rotation;
             }
         }
