@@ -181,8 +181,7 @@ namespace Ixrivan.Engine.Services.Render2D
                 var angleCos = (float)Math.Cos(angle);
                 var angleSin = (float)Math.Sin(angle);
                 var direction = new Vector2(-angleSin, angleCos);
-                var rotation = GeomUtils.GetAngleBetween(Vector2.UnitY, direction);
-                Rotation = rotation;
+                Rotation = GeomUtils.GetAngleBetween(Vector2.UnitY, direction);
             }
         }
 
