@@ -36,20 +36,20 @@ namespace Ixrivan.Engine.Geometry
                     };
                     // Pop removes one object per pass, so the loop runs until the stack is empty.
                     while (objToAdd.Count != 0) {
-                        var obj1 = objToAdd.Pop();
+                        var next = objToAdd.Pop();
 
-                        var leaf1 = ChooseLeaf(obj1);
+                        var path = ChooseLeaf(next);
 
                         // The last tuple of the ChooseLeaf path is the deepest node; dispatch
                         // depends on whether it is a leaf or an inner node.
-                        if (leaf1.Last().Item1 is LeafNode) {
-                            var leaf11 = (LeafNode)leaf1.Last().Item1;
+                        if (path.Last().Item1 is LeafNode) {
+                            var target = (LeafNode)path.Last().Item1;
                             Debug.WriteLine("adding leaf");
-                            leaf11.Add(obj1, leaf1);
-                        } else if (leaf1.Last().Item1 is Node) {
-                            var leaf11 = (Node)leaf1.Last().Item1;
+                            target.Add(next, path);
+                        } else if (path.Last().Item1 is Node) {
+                            var target = (Node)path.Last().Item1;
                             Debug.WriteLine("adding node");
-                            leaf11.Add(obj1, leaf1);
+                            target.Add(next, path);
                         }
                     }
                 } else {
