@@ -385,7 +385,7 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
             // Start point = box minimum + half the box + offset. For example, with a box of MinX 0
             // and width 100, CENTER and text width 40 give 0 + 50 - 20 = 30.
-            var oP = new Vector2(bounds.MinX, bounds.MinY) + parentSize * 0.5f + pos;
+            var penPosition = new Vector2(bounds.MinX, bounds.MinY) + parentSize * 0.5f + pos;
 
             i = 0;
             while (i < _text.Length)
@@ -399,18 +399,18 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
 
                     if (i != 0)
                     {
-                        RenderChar(renderContext, fc, oP);
+                        RenderChar(renderContext, fc, penPosition);
                     }
                     else
                     {
                         // The first glyph is moved back by its XOffset, which RenderChar adds
                         // back, so the first glyph's ink starts exactly at the aligned edge.
-                        oP.X -= fc.XOffset * fc.ScaleX;
-                        RenderChar(renderContext, fc, oP);
+                        penPosition.X -= fc.XOffset * fc.ScaleX;
+                        RenderChar(renderContext, fc, penPosition);
                     }
                     // Here _lineSpacing works as extra spacing between letters, as in the
                     // measuring pass above.
-                    oP.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX + _lineSpacing;
+                    penPosition.X += (fc.XAdvance + (kerning?.Amount ?? 0)) * fc.ScaleX + _lineSpacing;
                 }
                 else
                 {
