@@ -67,8 +67,8 @@ namespace Ixrivan.Engine.Services.Render2D.Nodes
             var scale = new Vector2(WorldBounds.Width / texture.Width, WorldBounds.Height / texture.Height);
             // Only the alpha channel is multiplied by _alpha. The RGB values are not
             // premultiplied.
-            var clearColorVec4 = new Vector4(_color.R / 255f, _color.G / 255f, _color.B / 255f, (_color.A / 255f) * _alpha);
-            renderContext.SpriteBatch.Draw(texture, new Vector2(WorldBounds.MinX, WorldBounds.MinY), null, new Color(clearColorVec4), 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
+            var tint = new Vector4(_color.R / 255f, _color.G / 255f, _color.B / 255f, (_color.A / 255f) * _alpha);
+            renderContext.SpriteBatch.Draw(texture, new Vector2(WorldBounds.MinX, WorldBounds.MinY), null, new Color(tint), 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
         }
     }
 }
