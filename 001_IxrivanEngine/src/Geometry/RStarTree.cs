@@ -54,13 +54,13 @@ namespace Ixrivan.Engine.Geometry
                     }
                 } else {
                     if (leaf is LeafNode) {
-                        var leaf1 = (LeafNode)leaf;
+                        var target = (LeafNode)leaf;
                         Debug.WriteLine("adding leaf");
-                        leaf1.Add(obj);
+                        target.Add(obj);
                     } else if (leaf is Node) {
-                        var leaf1 = (Node)leaf;
+                        var target = (Node)leaf;
                         Debug.WriteLine("adding node");
-                        leaf1.Add(obj);
+                        target.Add(obj);
                     }
                 }
             }
