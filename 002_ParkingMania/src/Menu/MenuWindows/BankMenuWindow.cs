@@ -95,7 +95,7 @@ namespace ParkingMania.Menu.MenuWindows
     private void _OnShown(Window window)
     {
       Store.Instance.RequestPrices();
-      _watchAdHandler.Subsrcribe();
+      _watchAdHandler.Subscribe();
     }
 
     private void _OnHidden(Window window)

@@ -86,7 +86,7 @@ namespace ParkingMania.Menu.MenuWindows
     public void Subscribe()
     {
       GCS.StickerBookService.NotEnoughTickets += _OnNotEnoughTickets;
-      _watchAdHandler.Subsrcribe();
+      _watchAdHandler.Subscribe();
     }
 
     public void Unsubscribe()

@@ -41,7 +41,7 @@ namespace ParkingMania.Menu.MenuWindows
 			_ticketButton.SetPosition(MenuPresets.MainMenuButtonsOffset, MenuPresets.MainMenuButtonsOffset, WindowHAlign.Right, WindowVAlign.Top);
 			// The ticket button offers tickets for an ad while the lottery is open.
 			_watchAdHandler = new WatchAdForTicketHandler(_ticketButton.Position);
-			_watchAdHandler.Subsrcribe();
+			_watchAdHandler.Subscribe();
 			_ticketButton.Clicked += _ => _watchAdHandler.Handle();
 			// The window is made again each time it opens: closed, it lets go of its ticket.
 			WindowClosed += _ => Dispose();

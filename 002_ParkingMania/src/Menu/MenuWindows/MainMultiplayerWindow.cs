@@ -65,7 +65,7 @@ namespace ParkingMania.Menu.MenuWindows
 
         void _OnShown(Window window)
         {
-            _watchAdHandler.Subsrcribe();
+            _watchAdHandler.Subscribe();
             EasyBuy.EasyBuyAccepted += _OnEasyBuyAccepted;
    		}
 

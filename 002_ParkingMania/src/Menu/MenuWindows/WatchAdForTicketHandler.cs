@@ -48,7 +48,7 @@ namespace ParkingMania.Menu.MenuWindows
 		/// <summary>
 		/// Pair each call with Unsubscribe; every extra call adds one more ticket per video.
 		/// </summary>
-		public void Subsrcribe()
+		public void Subscribe()
 		{
 			PlatformServices.Fuse.RewardedVideoWatched += _OnRewardedVideoWatched;
 			Store.Instance.PurchaseReceived += _OnPurchaseReceived;
