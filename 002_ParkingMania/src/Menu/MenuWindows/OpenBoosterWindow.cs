@@ -306,7 +306,7 @@ namespace ParkingMania.Menu.MenuWindows
                 return;
             }
             if (_bigStickerImage != null && _stickerContainer.CountQueue > 0 && _stickerContainer.Peek().ContainsPoint(touch.Position))
-                _ProcessNonConcumableSticker(_stickerContainer.Peek(), touch);
+                _ProcessNonConsumableSticker(_stickerContainer.Peek(), touch);
         }
 
         private void _ProcessConsumableSticker(Image sticker)
@@ -315,7 +315,7 @@ namespace ParkingMania.Menu.MenuWindows
             _stickerBox.Animate(sticker);
         }
 
-        private void _ProcessNonConcumableSticker(StickerImage sticker, Touch touch)
+        private void _ProcessNonConsumableSticker(StickerImage sticker, Touch touch)
         {
             _isStickerDragging = true;
             _dragStart = sticker.Position;
