@@ -115,7 +115,7 @@ namespace ParkingMania.Menu.MenuWindows
             foreach (var objective in Car.Objectives)
             {
                 var label = new Label(MenuPresets.Font18, string.Format(LocalizationService.GetText("objective_" + objective.Type), objective.Amount));
-                label.NormalTextColor = objective.IsDone ? MenuPresets.DailyTaskDoneImagerColor : Color.White;
+                label.NormalTextColor = objective.IsDone ? MenuPresets.DailyTaskDoneImageColor : Color.White;
                 AddChild(label);
                 label.SetPosition(0, startHeight, WindowHAlign.Center, WindowVAlign.Top);
                 startHeight = label.Bottom;

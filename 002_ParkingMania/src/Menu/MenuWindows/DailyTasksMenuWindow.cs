@@ -127,7 +127,7 @@ namespace ParkingMania.Menu.MenuWindows
         Size = TASK_SIZE;
         var isCompleted = dt.IsCompleted();
         AddChild(new SlicedImage(MenuPresets.SlicedButtonName, Size, MenuPresets.SlicedButtonOffset,
-                                 isCompleted ? MenuPresets.DailyTaskDoneImagerColor : MenuPresets.DailyTaskUndoneImageColor));
+                                 isCompleted ? MenuPresets.DailyTaskDoneImageColor : MenuPresets.DailyTaskUndoneImageColor));
         var description = new Label(MenuPresets.Font25, string.Format(LocalizationService.GetText("daily_task_" + dt.Type), dt.NumToComplete, dt.Detail));
         description.NormalTextColor = MenuPresets.DarkFontColor;
         AddChild(description);

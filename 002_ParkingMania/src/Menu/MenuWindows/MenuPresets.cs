@@ -46,7 +46,7 @@ namespace ParkingMania.Menu.MenuWindows
 		public static readonly Color OptionsButtonPressedColor = new Color(203, 249, 111, 215);
 		
 		public static readonly Color DailyTaskUndoneImageColor = new Color(255, 255, 255);
-		public static readonly Color DailyTaskDoneImagerColor = new Color(51, 195, 155);
+		public static readonly Color DailyTaskDoneImageColor = new Color(51, 195, 155);
 		
 		public static readonly Color WatchAdButtonNormalColor = new Color(24, 185, 169);
 		public static readonly Color WatchAdButtonPressedColor = new Color(29, 69, 196);
