@@ -7,7 +7,7 @@ namespace ParkingMania.Menu.MenuWindows
 {
     class OptionCheckButton : SlicedCheckButton
     {
-        private Image _image;
+        private Image _checkedImage;
         private Image _notCheckedImage;
         /// <summary>
         /// Zero, so no extra shift.
@@ -29,9 +29,9 @@ namespace ParkingMania.Menu.MenuWindows
             AddChild(label);
             label.SetPosition(MenuPresets.ButtonsTitleOffset, 0, WindowHAlign.Left, WindowVAlign.Center);
 
-            _image = new Image(CHECKED_IMAGE_NAME);
+            _checkedImage = new Image(CHECKED_IMAGE_NAME);
             _notCheckedImage = new Image(NOT_CHECKED_IMAGE_NAME);
-            foreach (var image in new[] { _image, _notCheckedImage })
+            foreach (var image in new[] { _checkedImage, _notCheckedImage })
             {
                 AddChild(image);
                 image.SetPosition(MenuPresets.ButtonsTitleOffset + _offset, 0, WindowHAlign.Right, WindowVAlign.Center);
@@ -45,7 +45,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         protected override void OnCheckedChanged()
         {
-            _image.IsVisible = IsChecked;
+            _checkedImage.IsVisible = IsChecked;
             _notCheckedImage.IsVisible = !IsChecked;
             base.OnCheckedChanged();
         }
