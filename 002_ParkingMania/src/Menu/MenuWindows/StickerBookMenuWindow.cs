@@ -123,10 +123,10 @@ namespace ParkingMania.Menu.MenuWindows
 		{
 			// Each click creates a new handler window, which is set up with the sticker before
 			// being shown modally.
-			var smw = new StickerClickHandlerWnd();
-            smw.SetupSticker(s);
-			smw.BuyBoosterClicked += _buyBoosterHandler.Handle;
-			smw.ShowModal();
+			var handlerWnd = new StickerClickHandlerWnd();
+            handlerWnd.SetupSticker(s);
+			handlerWnd.BuyBoosterClicked += _buyBoosterHandler.Handle;
+			handlerWnd.ShowModal();
 		}
 		
 		
