@@ -125,7 +125,7 @@ namespace ParkingMania.Menu.MenuWindows
 		public static readonly float MainMenuButtonsOffset = 20;
         public static readonly float StickerShopButtonOffset = 10;
 		public static readonly float InGameBottomButtonsOffset = 25;
-		public static readonly float BangeNumOffset = 10;
+		public static readonly float BadgeNumOffset = 10;
 		
 		public static readonly int StickerBackgroundLineThickness = 13;
 		

@@ -160,7 +160,7 @@ namespace ParkingMania.Menu.MenuWindows
                 var image = new Image(imageName);
                 row.AddChild(image);
                 image.SetPosition(0, 0, WindowHAlign.Right, WindowVAlign.Center);
-                right = image.Width + MenuPresets.BangeNumOffset;
+                right = image.Width + MenuPresets.BadgeNumOffset;
             }
             var valueLabel = new Label(MenuPresets.Font23, value);
             valueLabel.NormalTextColor = MenuPresets.BankImageColor;

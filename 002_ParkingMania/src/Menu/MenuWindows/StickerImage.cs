@@ -42,12 +42,12 @@ namespace ParkingMania.Menu.MenuWindows
 				_corner.FixedSize = new Vector2(bounds.X / 4, bounds.X / 4);
 				_corner.Position = new Vector2(bounds.X * 3 / 4, 0);
 				
-				Label _bangeText = new Label(MenuPresets.Font18, "new");
-				_bangeText.NormalTextColor = Color.White;
+				Label badgeText = new Label(MenuPresets.Font18, "new");
+				badgeText.NormalTextColor = Color.White;
 				// Tilts the text to match the diagonal corner.
-				_bangeText.RotationInDegrees = 335;
-				_corner.AddChild(_bangeText);
-				_bangeText.PlaceInCenterOfParent();
+				badgeText.RotationInDegrees = 335;
+				_corner.AddChild(badgeText);
+				badgeText.PlaceInCenterOfParent();
 
 				AddChild(_corner);
 			}
