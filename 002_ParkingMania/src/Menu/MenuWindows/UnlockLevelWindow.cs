@@ -109,7 +109,7 @@ namespace ParkingMania.Menu.MenuWindows
 			
 			AddChild (_adsBtn);
 			
-			_buyPackBtn = _NewButton("ui/menu_sliced_element.png", 
+			_buyPackBtn = _NewButton(MenuPresets.SlicedButtonName, 
 			                               new Rectangle((int)(WidthInPixelsAt60HD - (WidthInPixelsAt60HD * 0.64) - 10),
 			                                             (int)(HeightInPixelsAt60HD * 0.25),
 			                                             (int)(WidthInPixelsAt60HD * 0.65),
@@ -125,7 +125,7 @@ namespace ParkingMania.Menu.MenuWindows
 			_buyPackBtn.Clicked += _OnBuyLevelpackButtonClicked;
 			AddChild (_buyPackBtn);
 			
-			_backBtn = _NewButton("ui/menu_sliced_element.png",
+			_backBtn = _NewButton(MenuPresets.SlicedButtonName,
 			                            new Rectangle(-10,
 			                                          (int)(HeightInPixelsAt60HD - (HeightInPixelsAt60HD * 0.22)),
 			                                          (int)(WidthInPixelsAt60HD * 0.302),
