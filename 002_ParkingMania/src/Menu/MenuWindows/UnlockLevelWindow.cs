@@ -64,7 +64,7 @@ namespace ParkingMania.Menu.MenuWindows
 			                           new Rectangle(0,
 			                                         0, 
 			                                         WidthInPixelsAt60HD / 2, 
-			                                         (int)(HeightInPixelsAt60HD / 9)),
+			                                         HeightInPixelsAt60HD / 9),
 			                           LocalizationService.GetText("want"), 
 			                           Color.White);
 			
