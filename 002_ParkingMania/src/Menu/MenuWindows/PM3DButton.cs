@@ -18,12 +18,12 @@ namespace ParkingMania.Menu.MenuWindows
             Width = _white.Width;
             Height = _white.Height;
             AddElement(_white);
-            // _fadeOut goes to 0 and _fadeIn back to 0.14; _fadeIn's callback starts the next
+            // _fadeIn goes to 0 and _fadeOut back to 0.14; _fadeOut's callback starts the next
             // _Blink, looping the pulse.
-            _fadeOut = new FadeTo(0.14f, 0);
-            _fadeIn = new FadeTo(0.31f, 0.14f, (e) => _Blink());
+            _fadeIn = new FadeTo(0.14f, 0);
+            _fadeOut = new FadeTo(0.31f, 0.14f, (e) => _Blink());
 
-            // Starts at alpha 0.14, matching _fadeIn's target, so the first blink does not jump.
+            // Starts at alpha 0.14, matching _fadeOut's target, so the first blink does not jump.
             _white.Alpha = 0.14f;
             _Blink();
         }
@@ -55,7 +55,7 @@ namespace ParkingMania.Menu.MenuWindows
 
         //========================================================================
         /// <summary>
-        /// After a pause the flash dims out in _fadeOut's time, then _fadeIn brings it back.
+        /// After a pause the flash dims out in _fadeIn's time, then _fadeOut brings it back.
         /// </summary>
         void _Blink()
         {
@@ -63,8 +63,8 @@ namespace ParkingMania.Menu.MenuWindows
                 return;
             _timer = GE.SchedulerService.Add(BLINK_PAUSE, () =>
             {
-                _white.RunAnimationAction(_fadeOut);
-                _timer = GE.SchedulerService.Add(TimeSpan.FromSeconds(0.14), () => _white.RunAnimationAction(_fadeIn));
+                _white.RunAnimationAction(_fadeIn);
+                _timer = GE.SchedulerService.Add(TimeSpan.FromSeconds(0.14), () => _white.RunAnimationAction(_fadeOut));
             });
         }
         //========================================================================
