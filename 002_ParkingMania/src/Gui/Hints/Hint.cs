@@ -10,7 +10,7 @@ namespace ParkingMania.Gui.Hints
 		static string ACHIEV_UNLOCKED_PIC_NAME = "ach_unlecked_mini.png";
 
 		/// <summary>
-		/// Cooldowns of 15 and 5, given as CooldownMS values.
+		/// Cooldowns of 15 and 5, given as CooldownSeconds values.
 		/// </summary>
 		static readonly float NEW_OBJECTIVE_COOLDOWN = 15;
 		static readonly float DONE_OBJECTIVE_COOLDOWN = 5;
@@ -19,11 +19,11 @@ namespace ParkingMania.Gui.Hints
 		/// <summary>
 		/// Private, so only code inside the class builds hints.
 		/// </summary>
-		private Hint(string picName, string hintInfo, float cooldownMs)
+		private Hint(string picName, string hintInfo, float cooldownSeconds)
 		{
 			PictureName = picName;
 			HintInfo = hintInfo;
-			CooldownMS = cooldownMs;
+			CooldownSeconds = cooldownSeconds;
 		}
 
 		public static Hint NewObjective(string text)
@@ -43,6 +43,6 @@ namespace ParkingMania.Gui.Hints
 
 		public string PictureName { get; private set; }
 		public string HintInfo { get; private set; }
-		public float CooldownMS { get; private set; }
+		public float CooldownSeconds { get; private set; }
 	}
 }

@@ -95,7 +95,7 @@ namespace ParkingMania.Windows.GameWindows
             _hintLabel.Text = hint.HintInfo;
             _hintImage.SetPosition(MARGIN, _levelLabel.Bottom + MARGIN, WindowHAlign.Left, WindowVAlign.Top);
             _hintLabel.SetPosition(_hintImage.Right + MARGIN / 2, _hintImage.Y + (_hintImage.Height - _hintLabel.Height) / 2, WindowHAlign.Left, WindowVAlign.Top);
-            _hintSecondsLeft = hint.CooldownMS;
+            _hintSecondsLeft = hint.CooldownSeconds;
         }
 
         public void Update(TimeSpan elapsed)
