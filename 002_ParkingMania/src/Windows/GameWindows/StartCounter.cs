@@ -17,10 +17,10 @@ namespace ParkingMania.Windows.GameWindows
     /// Count images kept as a stack, so they are shown in the reverse of the order they are pushed.
     /// </summary>
     private Stack<Image> _countItems;
-    private FadeTo _fade1;
-    private ScaleTo _scale1;
-    private FadeTo _fade2;
-    private ScaleTo _scale2;
+    private FadeTo _fadeIn;
+    private ScaleTo _scaleIn;
+    private FadeTo _fadeOut;
+    private ScaleTo _scaleOut;
 
     /// <summary>
     /// Each number grows in, stays this long and shrinks out.
@@ -67,21 +67,21 @@ namespace ParkingMania.Windows.GameWindows
       img.PlaceInCenterOfParent();
       img.Alpha = 0;
       img.Scale = 2;
-      _fade1 = new FadeTo(STEP_SECONDS, 1);
-      _scale1 = new ScaleTo(STEP_SECONDS, 1, a => GE.SchedulerService.Add(System.TimeSpan.FromSeconds(STAY_SECONDS), _SecondSection));
-      img.RunAnimationAction(_fade1);
-      img.RunAnimationAction(_scale1);
+      _fadeIn = new FadeTo(STEP_SECONDS, 1);
+      _scaleIn = new ScaleTo(STEP_SECONDS, 1, a => GE.SchedulerService.Add(System.TimeSpan.FromSeconds(STAY_SECONDS), _SecondSection));
+      img.RunAnimationAction(_fadeIn);
+      img.RunAnimationAction(_scaleIn);
     }
 
     private void _SecondSection()
     {
-      var img = (Image)_scale1.Target;
+      var img = (Image)_scaleIn.Target;
       if (img.Parent != this)
         return;
-      _fade2 = new FadeTo(STEP_SECONDS, 0);
-      _scale2 = new ScaleTo(STEP_SECONDS, 0.5f, a => _LastSection(img));
-      img.RunAnimationAction(_fade2);
-      img.RunAnimationAction(_scale2);
+      _fadeOut = new FadeTo(STEP_SECONDS, 0);
+      _scaleOut = new ScaleTo(STEP_SECONDS, 0.5f, a => _LastSection(img));
+      img.RunAnimationAction(_fadeOut);
+      img.RunAnimationAction(_scaleOut);
     }
 
     private void _LastSection(Image img)
