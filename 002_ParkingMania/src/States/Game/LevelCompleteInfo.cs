@@ -73,7 +73,7 @@ namespace ParkingMania.States.Game
 			get
 			{
 				var coinsBunches = _levelModel.Coins.Values.Where(b => b.ObjectPrefab == ObjectPrefab.Coin);
-				var coinsCollectedBunches = coinsBunches.Where(b => b.InitParams.GetParam<bool>(b, "is-collected"));
+				var coinsCollectedBunches = coinsBunches.Where(b => b.InitParams.GetParam<bool>(b, EntityParams.IsCollected));
 				// Each coin adds its Cost parameter, cut to an int.
 				return coinsCollectedBunches.Sum(bunch => (int)bunch.InitParams.GetParam<float>(bunch, EntityParams.Cost));
 			}
