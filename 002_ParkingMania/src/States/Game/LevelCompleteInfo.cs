@@ -158,7 +158,7 @@ namespace ParkingMania.States.Game
 			get
 			{
 				// The level-of-the-day part is run through the script again on each read.
-				return (int)((AwardObjectivesAndCoins + AwardLOTD));
+				return AwardObjectivesAndCoins + AwardLOTD;
 			}
 		}
 		
