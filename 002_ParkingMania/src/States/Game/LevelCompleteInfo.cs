@@ -157,7 +157,6 @@ namespace ParkingMania.States.Game
 		{
 			get
 			{
-				// The level-of-the-day part is run through the script again on each read.
 				return AwardObjectivesAndCoins + AwardLOTD;
 			}
 		}
