@@ -50,7 +50,7 @@ namespace ParkingMania.Services.GameContent
 
         public override void Visit(DailyTaskEarnMedal task)
         {
-            if (LevelCompleteInfo.FirstPlaceMedalType < task.TargetMedalType)
+            if (LevelCompleteInfo.LastMedalType < task.TargetMedalType)
                 return;
             task.UpdateProgress(_info.LevelNum, 1);
         }

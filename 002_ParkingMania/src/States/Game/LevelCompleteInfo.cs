@@ -51,7 +51,7 @@ namespace ParkingMania.States.Game
 
 			MedalType = starsCount >= 3 ? (isMedal ? LevelScoreMedalType.FIRST_PLACE : LevelScoreMedalType.GOLD_MEDAL)
 				: starsCount == 2 ? LevelScoreMedalType.SILVER_MEDAL : LevelScoreMedalType.BRONZE_MEDAL;
-			FirstPlaceMedalType = MedalType;
+			LastMedalType = MedalType;
 		}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace ParkingMania.States.Game
 		/// <summary>
 		/// The medal of the level completed last.
 		/// </summary>
-		public static LevelScoreMedalType FirstPlaceMedalType { get; private set; }
+		public static LevelScoreMedalType LastMedalType { get; private set; }
 
 		public bool IsMedal { get; private set; }
 		
