@@ -31,6 +31,6 @@ namespace ParkingMania.Parts
 
         public Bunch CarBunch { get { return LevelModel.CurrentPlayerCarBunch; } }
 
-        public Space LevelEntity { get { return LevelModel.Space; } }
+        public Space Space { get { return LevelModel.Space; } }
     }
 }

@@ -47,7 +47,7 @@ namespace ParkingMania.Services
         public void Dispose()
         {
             if(_aiSensorBody != null)
-                LevelService.Instance.LevelEntity.World.RemoveBodies(_aiSensorBody);
+                LevelService.Instance.Space.World.RemoveBodies(_aiSensorBody);
             foreach (var path in _pathes)
                 path.Dispose();
 
