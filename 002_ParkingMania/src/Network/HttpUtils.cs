@@ -74,8 +74,7 @@ namespace ParkingMania.Network
 			result.ResponseCode = 0;
             result.IsSuccess = false;
 
-            var d = string.Format("[HttpUtils] try connect... for sending --> uri {0}, content {1}", requestUri, content);
-            _logger.Debug(d);
+            _logger.Debug(string.Format("[HttpUtils] try connect... for sending --> uri {0}, content {1}", requestUri, content));
 			
 			_logger.Debug("http timeout: {0}", ct.CanBeCanceled);
 
@@ -97,8 +96,7 @@ namespace ParkingMania.Network
                 // Reached only if the continuation did not run to completion.
                 if (!result.IsSuccess)
                 {
-                    var s = string.Format("[HttpUtils] {0}: FAILED: task isn't finished", requestUri);
-                    throw new Exception(s);
+                    throw new Exception(string.Format("[HttpUtils] {0}: FAILED: task isn't finished", requestUri));
                 }
 
 
