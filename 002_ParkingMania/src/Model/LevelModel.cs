@@ -90,7 +90,7 @@ namespace ParkingMania.Model
         }
 
         /// <summary>
-        /// The getter may return null until something assigns it.
+        /// The bunches of the level's traffic lights, each with its TrafficLight part.
         /// </summary>
         public List<Bunch> TrafficLights { get; private set; }
 
