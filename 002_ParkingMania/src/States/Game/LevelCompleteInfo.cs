@@ -51,7 +51,7 @@ namespace ParkingMania.States.Game
 
 			MedalType = starsCount >= 3 ? (isMedal ? LevelScoreMedalType.FIRST_PLACE : LevelScoreMedalType.GOLD_MEDAL)
 				: starsCount == 2 ? LevelScoreMedalType.SILVER_MEDAL : LevelScoreMedalType.BRONZE_MEDAL;
-			FirstPlaceMedalType = MedalType;
+			LastMedalType = MedalType;
 		}
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace ParkingMania.States.Game
 			get
 			{
 				var coinsBunches = _levelModel.Coins.Values.Where(b => b.ObjectPrefab == ObjectPrefab.Coin);
-				var coinsCollectedBunches = coinsBunches.Where(b => b.InitParams.GetParam<bool>(b, "is-collected"));
+				var coinsCollectedBunches = coinsBunches.Where(b => b.InitParams.GetParam<bool>(b, EntityParams.IsCollected));
 				// Each coin adds its Cost parameter, cut to an int.
 				return coinsCollectedBunches.Sum(bunch => (int)bunch.InitParams.GetParam<float>(bunch, EntityParams.Cost));
 			}
@@ -149,7 +149,7 @@ namespace ParkingMania.States.Game
 		/// <summary>
 		/// The medal of the level completed last.
 		/// </summary>
-		public static LevelScoreMedalType FirstPlaceMedalType { get; private set; }
+		public static LevelScoreMedalType LastMedalType { get; private set; }
 
 		public bool IsMedal { get; private set; }
 		
@@ -157,8 +157,7 @@ namespace ParkingMania.States.Game
 		{
 			get
 			{
-				// The level-of-the-day part is run through the script again on each read.
-				return (int)((AwardObjectivesAndCoins + AwardLOTD));
+				return AwardObjectivesAndCoins + AwardLOTD;
 			}
 		}
 		
