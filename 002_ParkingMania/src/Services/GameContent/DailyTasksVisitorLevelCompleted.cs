@@ -32,10 +32,7 @@ namespace ParkingMania.Services.GameContent
                 return;
             if (_info.IsLevelCompletedInTime == false)
                 return;
-            // The level model's Type is cast straight to LevelModelHandling, so both enums must
-            // keep matching values.
-            var levelHandling = (LevelModelHandling)_info.LevelModel.Type;
-            if (levelHandling != task.Handling)
+            if (_info.LevelModel.Type != task.Handling)
                 return;
             task.UpdateProgress(_info.LevelNum, 1);
         }
