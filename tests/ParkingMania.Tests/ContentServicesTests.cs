@@ -89,7 +89,7 @@ namespace ParkingMania.Tests
             GCS.ObjectiveService.CheckObjectives();
             new RewardCar(cars.GetCarById("sport")).Give();
             Assert.Equal(new[] { "jeep", "golden", "bus", "sport" }, unlocked);
-            Assert.Equal(1, PMApplication.CarSpendingStats.TotalRewardCarsCollected);
+            Assert.Equal(1, PMApplication.GameStats.TotalRewardCarsCollected);
             Assert.Equal(5, cars.CarsUnlockedNum);
         }
 
@@ -149,7 +149,7 @@ namespace ParkingMania.Tests
             lotd.Finish(3);
             lotd.Finish(3);
             Assert.True(lotd.Pack.IsFinished);
-            Assert.Equal(3, PMApplication.CarSpendingStats.TotalLOTDBonus);
+            Assert.Equal(3, PMApplication.GameStats.TotalLOTDBonus);
             Assert.Equal(1, lotd.LevelsFinishedNum);
             Assert.Equal(1, GCS.ObjectiveService.GetProgress(ObjectiveType.LevelOfTheDayPassed));
         }
@@ -190,7 +190,7 @@ namespace ParkingMania.Tests
             Assert.Equal(300, coinsTask.Progress);
             Assert.Equal(new[] { coinsTask }, completed);
             Assert.Equal(100, PMApplication.StoreData.Coins);
-            Assert.Equal(1, PMApplication.CarSpendingStats.TotalDailyTasksCompleted);
+            Assert.Equal(1, PMApplication.GameStats.TotalDailyTasksCompleted);
 
             var livesTask = TaskOf<DailyTaskBuyCarLives>();
             var lives = new DailyTasksVisitorLivesBought();
@@ -273,14 +273,14 @@ namespace ParkingMania.Tests
             }
             Assert.Equal(truck.OrderBy(b => b.ImageName), completedStickers.OrderBy(b => b.ImageName));
             Assert.Equal(6, book.BigStickers.Sum(b => b.Stickers.Count(s => s.IsOpened)));
-            Assert.Equal(opened, PMApplication.CarSpendingStats.TotalBoostersOpened);
+            Assert.Equal(opened, PMApplication.GameStats.TotalBoostersOpened);
             Assert.True(GCS.AchievementService.Achievements.Single(a => a.Id == "big_stickers_1").IsUnlocked);
             Assert.True(GCS.AchievementService.Achievements.Single(a => a.Id == "collection_1").IsUnlocked);
 
             PMApplication.StoreData.Tickets = 0;
             Assert.Null(book.BuyBooster(BoosterType.Health));
             new RewardBooster(1, BoosterType.Health).Give();
-            Assert.Equal(1, PMApplication.CarSpendingStats.TotalRewardBoostersCollected);
+            Assert.Equal(1, PMApplication.GameStats.TotalRewardBoostersCollected);
             int bank = PMApplication.StoreData.Coins + PMApplication.StoreData.Tickets + PMApplication.StoreData.MagGlasses + PMApplication.StoreData.Lives;
             var health = book.OpenBooster(BoosterType.Health);
             Assert.All(health.Stickers, s => Assert.IsType<StickerConsumable>(s));

@@ -241,7 +241,7 @@ namespace ParkingMania.Tests
             info.GiveAward();
             info.GiveAward();
             Assert.Equal(coins + 50, PMApplication.StoreData.Coins);
-            Assert.Equal(20, PMApplication.CarSpendingStats.CoinsSpentOnFines);
+            Assert.Equal(20, PMApplication.GameStats.CoinsSpentOnFines);
             Assert.Equal(3, PMApplication.LevelsData[5].Stars);
             Assert.True(PMApplication.LevelsData[5].IsMedal);
 

@@ -12,7 +12,7 @@ namespace ParkingMania.Tests
         {
             new TestGame();
             var rewards = GCS.MPRewards;
-            var stats = PMApplication.CarSpendingStats;
+            var stats = PMApplication.GameStats;
             var magGlasses = stats.TotalRewardMagGlassCollected;
             var boosters = GCS.CarService.BoosterService.GetCount(BoosterType.General);
             var lives = stats.TotalRewardGoldenHelmetFound;

@@ -61,7 +61,7 @@ namespace ParkingMania.Tests
         public void TheMultiplayerButtonRacesTheOpponentFoundAndTheWinnerIsPaid()
         {
             _WriteOpponent(60 * 60);
-            var stats = PMApplication.CarSpendingStats;
+            var stats = PMApplication.GameStats;
             int won = stats.MultiplayerMatchesWon;
             _ChooseSpeedRace();
             for (int i = 0; i < 300 && Controller.LevelModel == null; i++)
@@ -94,7 +94,7 @@ namespace ParkingMania.Tests
         public void ARaceParkedAfterTheOpponentIsLost()
         {
             _WriteOpponent(2, 4343);
-            int lost = PMApplication.CarSpendingStats.MultiplayerMatchesLose;
+            int lost = PMApplication.GameStats.MultiplayerMatchesLose;
             _ChooseSpeedRace();
             for (int i = 0; i < 300 && Controller.LevelModel == null; i++)
                 _menus.Frames(1);
@@ -103,7 +103,7 @@ namespace ParkingMania.Tests
             _menus.Frames(90);
             Assert.NotNull(_menus.Find<LevelWinWindow>(w => true));
             Assert.Equal(1000 - MultiplayerMode.SpeedRace.EnterFee, PMApplication.StoreData.Coins);
-            Assert.Equal(lost + 1, PMApplication.CarSpendingStats.MultiplayerMatchesLose);
+            Assert.Equal(lost + 1, PMApplication.GameStats.MultiplayerMatchesLose);
 
             var rival = MenuTouches.FindAll<RaceCompleteInfoPlate>(_menus.Find<LevelWinWindow>(w => true))[1];
             var placeholder = GE.ImageManager[AtlasDescriptor.FRIENDS_DEFAULT_PICTURE_NAME];

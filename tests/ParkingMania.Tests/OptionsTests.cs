@@ -151,7 +151,7 @@ namespace ParkingMania.Tests
         [Fact]
         public void StatsShowTheCountersAndShareThem()
         {
-            PMApplication.CarSpendingStats.CarsParked = 42;
+            PMApplication.GameStats.CarsParked = 42;
             _menus.OpenOptions();
             _menus.Click(_menus.Button("stats"));
             var row = _menus.Find<Window>(window => window.Name == "stats_cars_parked");

@@ -176,7 +176,7 @@ namespace ParkingMania.Tests
                 PMApplication.LevelsData.AddOneLevel(new LevelData(i, 3, true, true));
             PMApplication.LevelsData.AddOneLevel(new LevelData(31, 1, false, true));
             int coins = PMApplication.StoreData.Coins;
-            double distance = PMApplication.CarSpendingStats.TotalDistanceDriven;
+            double distance = PMApplication.GameStats.TotalDistanceDriven;
             _menus.Click(MenuDriver.FindAny<SlicedButton>(Controller.CurrentMenu, b => b.Size == new Vector2(640, 220)));
             var levels = Assert.IsType<LevelsMenuWindow>(Controller.CurrentMenu);
             // The first time, the help points at the level of the day; a touch takes it away.
@@ -206,7 +206,7 @@ namespace ParkingMania.Tests
             _FramesUntil(() => model.State == LevelState.Finished, 5);
             Assert.Equal(LevelResult.Success, model.Result);
             // At least the straight way from the start, up to the rounding of its steps.
-            Assert.True(PMApplication.CarSpendingStats.TotalDistanceDriven - distance > start - car.Body.Position.Y - 1);
+            Assert.True(PMApplication.GameStats.TotalDistanceDriven - distance > start - car.Body.Position.Y - 1);
             Assert.Equal(0, model.CoinsLeftCount);
             Assert.True(model.IsObjectiveFinished(0));
             var complete = (LevelCompleteWindow)null;

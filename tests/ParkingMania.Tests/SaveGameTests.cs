@@ -62,9 +62,9 @@ namespace ParkingMania.Tests
             PMApplication.StoreData.LivesBought = 1;
             PMApplication.LevelsData.AddOneLevel(new LevelData(3, 4, true, true));
             PMApplication.LevelsData.AddOneLevel(new LevelData(60, 2, false, true));
-            PMApplication.CarSpendingStats.TotalDistanceDriven = 1234.5678;
-            PMApplication.CarSpendingStats.LevelsPlayed = 7;
-            PMApplication.CarSpendingStats.MatchmakingString = "mm";
+            PMApplication.GameStats.TotalDistanceDriven = 1234.5678;
+            PMApplication.GameStats.LevelsPlayed = 7;
+            PMApplication.GameStats.MatchmakingString = "mm";
             PMApplication.StoreData.Coins = 2500;
             Assert.True(GCS.CarService.BuyCar(GCS.CarService.GetCarById("jeep")));
             GCS.CarService.SetCurrentCarById("jeep");
@@ -105,12 +105,12 @@ namespace ParkingMania.Tests
             Assert.True(level.IsCompleted);
             Assert.Equal(60, PMApplication.LevelsData.HighestCompletedLevelNumber);
             Assert.Equal(2, PMApplication.LevelsData.CompletedLevelsNumber);
-            Assert.Equal(1234.5678, PMApplication.CarSpendingStats.TotalDistanceDriven);
-            Assert.Equal(7, PMApplication.CarSpendingStats.LevelsPlayed);
-            Assert.Equal("mm", PMApplication.CarSpendingStats.MatchmakingString);
+            Assert.Equal(1234.5678, PMApplication.GameStats.TotalDistanceDriven);
+            Assert.Equal(7, PMApplication.GameStats.LevelsPlayed);
+            Assert.Equal("mm", PMApplication.GameStats.MatchmakingString);
             Assert.Equal(bank, PMApplication.StoreData.Coins);
             Assert.Equal(tickets, PMApplication.StoreData.Tickets);
-            Assert.Equal(PMApplication.StoreData.Coins, 500 + PMApplication.CarSpendingStats.TotalRewardCoinsCollected);
+            Assert.Equal(PMApplication.StoreData.Coins, 500 + PMApplication.GameStats.TotalRewardCoinsCollected);
             Assert.False(GCS.CarService.GetCarById("jeep").Locked);
             Assert.True(GCS.CarService.GetCarById("sport").Locked);
             Assert.Equal("jeep", GCS.CarService.CurrentCar.Id);
@@ -255,9 +255,9 @@ namespace ParkingMania.Tests
             Assert.True(PMApplication.LevelsData[5].IsMedal);
             Assert.False(PMApplication.LevelsData[4].IsMedal);
             Assert.Equal(0, PMApplication.LevelsData[11].Stars);
-            Assert.Equal(321, PMApplication.CarSpendingStats.CoinsCollected);
-            Assert.Equal(5, PMApplication.CarSpendingStats.TrailersParked);
-            Assert.Equal(9, PMApplication.CarSpendingStats.StaticCarCollisions);
+            Assert.Equal(321, PMApplication.GameStats.CoinsCollected);
+            Assert.Equal(5, PMApplication.GameStats.TrailersParked);
+            Assert.Equal(9, PMApplication.GameStats.StaticCarCollisions);
             Assert.True(PMApplication.StoreData.GoldenCarBought);
             Assert.True(GCS.CarService.GetCarById("golden").IsUnlocked);
             Assert.Equal(2, PMApplication.StoreData.Lives);
@@ -282,7 +282,7 @@ namespace ParkingMania.Tests
             RunningGame.Run(() => PMApplication.Preferences.VibrationEnabled = false, () => true);
             bool vibration = true;
             int sessions = 0;
-            RunningGame.Run(() => { vibration = PMApplication.Preferences.VibrationEnabled; sessions = PMApplication.CarSpendingStats.SessionsNum; }, () => true);
+            RunningGame.Run(() => { vibration = PMApplication.Preferences.VibrationEnabled; sessions = PMApplication.GameStats.SessionsNum; }, () => true);
             Assert.False(vibration);
             Assert.Equal(2, sessions);
         }
@@ -303,7 +303,7 @@ namespace ParkingMania.Tests
             Assert.False(SaveGameService.Instance.IsNewSave);
             Assert.True(PMApplication.Preferences.MusicEnabled);
             Assert.False(PMApplication.Preferences.SoundsEnabled);
-            Assert.Equal(0, PMApplication.CarSpendingStats.TotalDistanceDriven);
+            Assert.Equal(0, PMApplication.GameStats.TotalDistanceDriven);
             Assert.False(PMApplication.LevelsData[1].IsCompleted);
             bool music;
             Assert.False(SaveGameLoaders.Default.LoadItem("MusicEnabled", out music, false));

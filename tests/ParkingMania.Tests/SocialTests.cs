@@ -56,7 +56,7 @@ namespace ParkingMania.Tests
             var menus = new MenuTouches();
             PlatformServices.GameCenter.AuthenticateWithUI();
             menus.Frames(10);
-            PMApplication.CarSpendingStats.CoinsCollected = 1000;
+            PMApplication.GameStats.CoinsCollected = 1000;
             menus.Controller.StartLevel(1, false);
             menus.Controller.LevelModel.Finish(LevelResult.Success);
             menus.Frames(90);

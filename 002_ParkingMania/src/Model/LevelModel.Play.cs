@@ -265,7 +265,7 @@ namespace ParkingMania.Model
                 for (int i = 0; i < steps && _state == LevelState.Active; i++)
                     Space.World.Step(dt / steps);
                 if (CurrentCar != null)
-                    PMApplication.CarSpendingStats.TotalDistanceDriven += Vector2.Distance(carFrom, CurrentCar.Body.Position);
+                    PMApplication.GameStats.TotalDistanceDriven += Vector2.Distance(carFrom, CurrentCar.Body.Position);
                 if (TrafficService != null)
                     TrafficService.Update(gameTime);
                 _CheckParked(dt);
@@ -317,7 +317,7 @@ namespace ParkingMania.Model
 
         private void _OnLevelStarted()
         {
-            PMApplication.CarSpendingStats.LevelsPlayed++;
+            PMApplication.GameStats.LevelsPlayed++;
             _SetState(LevelState.Active);
             if (ObjectivesTotalCount > 0)
                 NewObjective(0);
@@ -450,17 +450,17 @@ namespace ParkingMania.Model
             var trafficCar = other.Body.UserData as Bunch;
             if (_boundsBodies.Contains(other.Body))
             {
-                PMApplication.CarSpendingStats.BoundariesHit++;
+                PMApplication.GameStats.BoundariesHit++;
                 CarCollidedWithBounds();
             }
             else if (_stationaryCarBodies.Contains(other.Body) || other.Body.UserData is Vehicle)
             {
-                PMApplication.CarSpendingStats.StaticCarCollisions++;
+                PMApplication.GameStats.StaticCarCollisions++;
                 CarCollidedWithStationaryCar();
             }
             else if (trafficCar != null)
             {
-                PMApplication.CarSpendingStats.TrafficCollisions++;
+                PMApplication.GameStats.TrafficCollisions++;
                 CarCollidedWithTrafficCar(trafficCar);
             }
 
@@ -484,7 +484,7 @@ namespace ParkingMania.Model
             TrafficLight light;
             if (_stopLines.TryGetValue(sensor, out light) && light.IsRed && CurrentCar.Speed > Vehicle.STOP_SPEED)
             {
-                PMApplication.CarSpendingStats.RedTrafficLightFines++;
+                PMApplication.GameStats.RedTrafficLightFines++;
                 RanRedLight();
             }
         }
@@ -501,7 +501,7 @@ namespace ParkingMania.Model
             {
                 _coinsLeftCount--;
                 CoinsMoney += (int)bonus.InitParams.GetParam<float>(bonus, EntityParams.Cost);
-                PMApplication.CarSpendingStats.CoinsCollected += (int)bonus.InitParams.GetParam<float>(bonus, EntityParams.Cost);
+                PMApplication.GameStats.CoinsCollected += (int)bonus.InitParams.GetParam<float>(bonus, EntityParams.Cost);
                 CoinsLeftChanged();
             }
         }
@@ -525,9 +525,9 @@ namespace ParkingMania.Model
             car.IsParked = true;
             car.Stop();
             car.Body.BodyType = BodyType.Static;
-            PMApplication.CarSpendingStats.CarsParked++;
+            PMApplication.GameStats.CarsParked++;
             if (car.Data.IsTrailer || car.Data.TrailerType != 0)
-                PMApplication.CarSpendingStats.TrailersParked++;
+                PMApplication.GameStats.TrailersParked++;
             AfterCarParked();
             var next = _cars.FirstOrDefault(c => !c.IsParked);
             if (next == null)

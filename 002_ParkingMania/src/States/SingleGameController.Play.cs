@@ -268,7 +268,7 @@ namespace ParkingMania.States
         private void _GiveAwards(LevelCompleteInfo info)
         {
             info.GiveAward();
-            var stats = PMApplication.CarSpendingStats;
+            var stats = PMApplication.GameStats;
             stats.LevelsCompleted++;
             var coinsVisitor = new DailyTasksVisitorCoinsCollected();
             coinsVisitor.Setup(info.CoinsCollected);
@@ -351,7 +351,7 @@ namespace ParkingMania.States
 
         private void _OnObjectiveComplete(int index)
         {
-            PMApplication.CarSpendingStats.ObjectivesCompleted++;
+            PMApplication.GameStats.ObjectivesCompleted++;
             _gameScreen.ShowHint(Hint.DoneObjective(LocalizationService.GetText(_levelModel.LevelData.Objectives[index].Text)));
         }
 

@@ -127,7 +127,7 @@ namespace ParkingMania.States
             var replay = _replay;
             bool isParked = _levelModel.Result == LevelResult.Success;
             bool isWin = isParked && replay.Length < opponent.Length;
-            var stats = PMApplication.CarSpendingStats;
+            var stats = PMApplication.GameStats;
             stats.MultiplayerMatchesFinished++;
             if (isWin)
             {
@@ -168,7 +168,7 @@ namespace ParkingMania.States
         private static void _SubmitScores()
         {
             var levels = PMApplication.LevelsData;
-            var stats = PMApplication.CarSpendingStats;
+            var stats = PMApplication.GameStats;
             var scores = new Dictionary<LeaderboardType, int>
             {
                 { LeaderboardType.LevelsPassed, levels.CompletedLevelsNumber },

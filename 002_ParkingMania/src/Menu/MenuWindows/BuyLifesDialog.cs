@@ -116,7 +116,7 @@ namespace ParkingMania.Menu.MenuWindows
       store.Coins -= cost;
       store.Lives++;
       store.LivesBought++;
-      PMApplication.CarSpendingStats.TotalMoneySpent += cost;
+      PMApplication.GameStats.TotalMoneySpent += cost;
       PMApplication.Save("life");
       PlatformServices.Fuse.RegisterEvent("LifeBought", "Item", _id.ToString(), null);
       var livesBought = new DailyTasksVisitorLivesBought();

@@ -75,7 +75,7 @@ namespace ParkingMania.Menu.MenuWindows
         return;
       }
       store.Coins -= _price;
-      PMApplication.CarSpendingStats.TotalMoneySpent += _price;
+      PMApplication.GameStats.TotalMoneySpent += _price;
       PMApplication.Save("magglass");
       BuyMagGlass();
       MagGlassUsed(true);

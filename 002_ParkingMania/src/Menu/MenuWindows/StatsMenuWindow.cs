@@ -75,7 +75,7 @@ namespace ParkingMania.Menu.MenuWindows
         {
             _scroll.ClearChildren();
             _count = 0;
-            var stats = PMApplication.CarSpendingStats;
+            var stats = PMApplication.GameStats;
             _AddStatsValueWithStamp("stats_rank", GCS.RankService.CurrentRank.Name);
             _AddStatsValue("stats_stars", GCS.RankService.TotalStars.ToString());
             _AddStatsValue("stats_levels_played", stats.LevelsPlayed.ToString());
@@ -176,7 +176,7 @@ namespace ParkingMania.Menu.MenuWindows
         /// </summary>
         private async void _OnShareButtonClicked(Window window)
         {
-            var text = string.Format(LocalizationService.GetText("stats_share_text"), PMApplication.CarSpendingStats.CarsParked, GCS.RankService.CurrentRank.Name);
+            var text = string.Format(LocalizationService.GetText("stats_share_text"), PMApplication.GameStats.CarsParked, GCS.RankService.CurrentRank.Name);
             _shareButton.IsEnabled = false;
             await PlatformServices.Sharer.ShareAsync(text, SHARE_LINK, true);
             _shareButton.IsEnabled = true;

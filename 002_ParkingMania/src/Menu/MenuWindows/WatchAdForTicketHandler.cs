@@ -111,7 +111,7 @@ namespace ParkingMania.Menu.MenuWindows
 		static void OnRewardedVideoWatched()
 		{
 			PMApplication.StoreData.Tickets++;
-			PMApplication.CarSpendingStats.TotalTicketsEarned++;
+			PMApplication.GameStats.TotalTicketsEarned++;
 		}
 	}
 }

@@ -89,7 +89,7 @@ namespace ParkingMania.Services.GameContent
                 return false;
             }
             bank.Coins -= car.Price;
-            PMApplication.CarSpendingStats.TotalMoneySpent += car.Price;
+            PMApplication.GameStats.TotalMoneySpent += car.Price;
             UnlockCar(car);
             return true;
         }

@@ -71,7 +71,7 @@ namespace ParkingMania.Services.GameContent
             {
                 task.IsRewardGiven = true;
                 task.Reward.Give();
-                PMApplication.CarSpendingStats.TotalDailyTasksCompleted++;
+                PMApplication.GameStats.TotalDailyTasksCompleted++;
                 TaskCompleted?.Invoke(task);
             }
         }

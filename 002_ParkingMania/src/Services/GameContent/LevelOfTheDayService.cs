@@ -66,7 +66,7 @@ namespace ParkingMania.Services.GameContent
                 return;
             IsFinished = true;
             LevelsFinishedNum++;
-            PMApplication.CarSpendingStats.TotalLOTDBonus += bonus;
+            PMApplication.GameStats.TotalLOTDBonus += bonus;
             GCS.AchievementService.CheckAchievement(AchievementType.LevelOfTheDayCompleted, LevelsFinishedNum);
             GCS.ObjectiveService.CheckObjectives();
         }

@@ -72,7 +72,7 @@ namespace ParkingMania.Services.GameContent
                     break;
                 case RewardType.Ticket:
                     bank.Tickets += amount;
-                    PMApplication.CarSpendingStats.TotalTicketsEarned += amount;
+                    PMApplication.GameStats.TotalTicketsEarned += amount;
                     break;
                 case RewardType.MagGlass:
                     bank.MagGlasses += amount;

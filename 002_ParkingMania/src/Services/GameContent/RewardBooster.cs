@@ -48,8 +48,8 @@ namespace ParkingMania.Services.GameContent
         /// </summary>
         public override void Give()
         {
-            PMApplication.CarSpendingStats.TotalRewardBoostersCollected += this.Amount;
-            PMApplication.CarSpendingStats.Save();
+            PMApplication.GameStats.TotalRewardBoostersCollected += this.Amount;
+            PMApplication.GameStats.Save();
 
             GCS.AchievementService.IncreaseRewardAchCount(Type, Amount);
 

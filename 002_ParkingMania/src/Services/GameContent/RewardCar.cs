@@ -38,8 +38,8 @@ namespace ParkingMania.Services.GameContent
         public override void Give()
         {
             GCS.CarService.UnlockCar(_car);
-            PMApplication.CarSpendingStats.TotalRewardCarsCollected++;
-            PMApplication.CarSpendingStats.Save();
+            PMApplication.GameStats.TotalRewardCarsCollected++;
+            PMApplication.GameStats.Save();
         }
 
         /// <summary>

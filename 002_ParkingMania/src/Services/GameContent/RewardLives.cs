@@ -30,8 +30,8 @@ namespace ParkingMania.Services.GameContent
         /// </summary>
         public override void Give()
         {
-            PMApplication.CarSpendingStats.TotalRewardGoldenHelmetFound += this.Amount;
-            PMApplication.CarSpendingStats.Save();
+            PMApplication.GameStats.TotalRewardGoldenHelmetFound += this.Amount;
+            PMApplication.GameStats.Save();
             GCS.ObjectiveService.GiveRewardTask(Type, Amount);
         }
     }

@@ -32,8 +32,8 @@ namespace ParkingMania.Services.GameContent
         public override void Give()
         {
             GCS.AchievementService.IncreaseRewardAchCount(this.Type, this.Amount);
-            PMApplication.CarSpendingStats.TotalRewardCoinsCollected += this.Amount;
-            PMApplication.CarSpendingStats.Save();
+            PMApplication.GameStats.TotalRewardCoinsCollected += this.Amount;
+            PMApplication.GameStats.Save();
 
             // Runs after the stats are saved.
             GCS.ObjectiveService.GiveRewardTask(Type, Amount);

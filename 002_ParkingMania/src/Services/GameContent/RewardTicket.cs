@@ -31,8 +31,8 @@ namespace ParkingMania.Services.GameContent
         public override void Give()
         {
             GCS.AchievementService.IncreaseRewardAchCount(this.Type, this.Amount);
-            PMApplication.CarSpendingStats.TotalRewardTicketsCollected += this.Amount;
-            PMApplication.CarSpendingStats.Save();
+            PMApplication.GameStats.TotalRewardTicketsCollected += this.Amount;
+            PMApplication.GameStats.Save();
             GCS.ObjectiveService.GiveRewardTask(Type, Amount);
         }
     }

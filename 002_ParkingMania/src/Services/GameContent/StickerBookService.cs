@@ -110,7 +110,7 @@ namespace ParkingMania.Services.GameContent
             var completed = BigStickers.Where(b => b.IsOpened).ToList();
             int collections = CompletedCollectionsNum;
             booster.GiveAward();
-            PMApplication.CarSpendingStats.TotalBoostersOpened++;
+            PMApplication.GameStats.TotalBoostersOpened++;
             var visitor = new DailyTasksVisitorInMenu();
             visitor.Setup(type);
             GCS.DailyTasksService.Visit(visitor);

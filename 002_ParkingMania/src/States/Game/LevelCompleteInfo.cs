@@ -170,7 +170,7 @@ namespace ParkingMania.States.Game
 				// The fines are paid out of the award, down to no coins left.
 				var bank = PMApplication.StoreData;
 				bank.Coins = Math.Max(0, bank.Coins + AwardTotal - FineTotal);
-				PMApplication.CarSpendingStats.CoinsSpentOnFines += FineTotal;
+				PMApplication.GameStats.CoinsSpentOnFines += FineTotal;
 			
 				// The level keeps its best stars and medal.
 				var level = PMApplication.LevelsData[LevelNum];

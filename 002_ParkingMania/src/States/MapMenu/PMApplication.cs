@@ -31,7 +31,7 @@ namespace ParkingMania.States.MapMenu
 
         public static LevelsData LevelsData { get; private set; }
 
-        public static GameStatsData CarSpendingStats { get; private set; }
+        public static GameStatsData GameStats { get; private set; }
 
         public static void Init()
         {
@@ -43,16 +43,16 @@ namespace ParkingMania.States.MapMenu
             StoreData = new StoreData();
             StoreData.Init();
             LevelsData = new LevelsData();
-            CarSpendingStats = new GameStatsData();
+            GameStats = new GameStatsData();
             GCS.Init();
             LevelsData.AddMultipleLevels(GCSContentLoader.LevelPacks.Select(p => new LevelData((int)p["Num"])).ToList());
-            _saveables = new List<ISaveable> { Preferences, StoreData, LevelsData, CarSpendingStats };
+            _saveables = new List<ISaveable> { Preferences, StoreData, LevelsData, GameStats };
             _saveables.AddRange(GCS.Saveables);
 
             service.Load(_saveables);
             if (service.IsNewSave)
                 _LoadLegacySave(Path.Combine(service.Folder, LEGACY_FILENAME));
-            CarSpendingStats.SessionsNum++;
+            GameStats.SessionsNum++;
             GCS.OnLoaded(DateTime.Now);
         }
 
@@ -81,9 +81,9 @@ namespace ParkingMania.States.MapMenu
             for (int i = 0; i < data.MaxLevelsNum; i++)
                 levels.Add(new LevelData(i + 1, (int)data.levelStars[i], data.levelMedal[i], data.levelPassed[i]));
             LevelsData.AddMultipleLevels(levels);
-            CarSpendingStats.CoinsCollected = (int)data.coinsCount;
-            CarSpendingStats.TrailersParked = (int)data.parkedTrailersCount;
-            CarSpendingStats.StaticCarCollisions = (int)data.carsCollideCount;
+            GameStats.CoinsCollected = (int)data.coinsCount;
+            GameStats.TrailersParked = (int)data.parkedTrailersCount;
+            GameStats.StaticCarCollisions = (int)data.carsCollideCount;
             StoreData.GoldenCarBought = data.hasGoldenCar;
             if (data.hasGoldenCar)
                 GCS.CarService.UnlockCarByProductId(ProductId.GoldenCar);
