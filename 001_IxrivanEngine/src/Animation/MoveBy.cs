@@ -4,7 +4,7 @@ namespace Ixrivan.Engine.Animation
 {
     /// <summary>
     /// A move of one unit per millisecond for a duration in milliseconds: each update hands the
-    /// distance covered so far to UnCallback, which moves what it moves; Callback runs at the end.
+    /// distance covered so far to UpdateCallback, which moves what it moves; Callback runs at the end.
     /// </summary>
     public class MoveBy : AnimationAction
     {
@@ -17,7 +17,7 @@ namespace Ixrivan.Engine.Animation
         }
 
         public Action Callback { get; set; }
-        public Action<float> UnCallback { get; set; }
+        public Action<float> UpdateCallback { get; set; }
 
         protected override void OnStart()
         {
@@ -25,8 +25,8 @@ namespace Ixrivan.Engine.Animation
 
         protected override void OnProgress(float amount)
         {
-            if (UnCallback != null)
-                UnCallback(_durationMs * amount);
+            if (UpdateCallback != null)
+                UpdateCallback(_durationMs * amount);
         }
 
         protected override void OnFinished()

@@ -93,7 +93,7 @@ namespace ParkingMania.Menu.MenuWindows
     {
       _RankAnim(0);
       var anim = new MoveBy((int)RANK_ANIM_TIME);
-      anim.UnCallback = ms => _RankAnim(ms / RANK_ANIM_TIME);
+      anim.UpdateCallback = ms => _RankAnim(ms / RANK_ANIM_TIME);
       anim.Callback = _RankAnimFinished;
       RunAnimationAction(anim);
     }

@@ -73,7 +73,7 @@ namespace ParkingMania.Services.Particles
         {
             var animation = new MoveBy(ANIM_TIME_MS);
             animation.Callback = _AnimationFinished;
-            animation.UnCallback = _Animate;
+            animation.UpdateCallback = _Animate;
             animation.Start(null);
             AnimationManager.Instance.Play(animation);
         }
